@@ -1,0 +1,175 @@
+using System; 
+using System.IO;
+using System.Runtime.InteropServices;
+
+namespace pdrinstall
+
+{
+	class PacketDriverInstaller
+	{
+		const int SERVICE_QUERY_CONFIG = 0x00000001;
+        const int SERVICE_CHANGE_CONFIG = 0x00000002;
+        const int SERVICE_QUERY_STATUS = 0x00000004;
+        const int SERVICE_ENUMERATE_DEPENDENTS = 0x00000008;
+        const int SERVICE_START = 0x00000010;
+        const int SERVICE_STOP = 0x00000020;
+        const int SERVICE_PAUSE_CONTINUE = 0x00000040;
+        const int SERVICE_INTERROGATE = 0x00000080;
+        const int SERVICE_USER_DEFINED_CONTROL = 0x00000100;
+        const int SERVICE_STOPPED = 0x00000001;
+        const int SERVICE_RUNNING = 0x00000004;
+        const int ERROR_SERVICE_ALREADY_RUNNING = 0x00000420;
+        const int ERROR_ALREADY_EXISTS = 183; // 0xB7
+        const int ERROR_SERVICE_EXISTS = 1073; // 0x431
+        const int SERVICE_ERROR_NORMAL = 1; // 0x1
+        const int SERVICE_DEMAND_START = 3;
+        const int SERVICE_KERNEL_DRIVER = 1;
+        const int STANDARD_RIGHTS_REQUIRED = 0xF0000;
+        const int SC_MANAGER_CONNECT = 1;
+        const int SC_MANAGER_CREATE_SERVICE = 2;
+        const int SC_MANAGER_ENUMERATE_SERVICE = 4;
+        const int SC_MANAGER_LOCK = 8;
+        const int SC_MANAGER_QUERY_LOCK_STATUS = 16; // 0x00000010
+        const int SC_MANAGER_MODIFY_BOOT_CONFIG = 32; // 0x00000020
+        const int SC_MANAGER_ALL_ACCESS = 983103; //F003F
+        const int SERVICE_ALL_ACCESS = 983551; //F01FF
+        static string ServiceDesc  = "Lanvolor Packet Driver";
+        static string DriverPath = @"c:\windows\system32\drivers\Pdr.sys";
+        static string ServiceName = "Pdr";
+        static int srvHandle;
+
+        [DllImport("Advapi32.dll", SetLastError = true)]
+        public static extern int OpenSCManager(IntPtr lpMachineName, IntPtr lpDatabaseName, int dwDesiredAccess);
+
+        [DllImport("Advapi32.dll", SetLastError = true, CharSet = CharSet.Auto)]
+        public static extern int OpenService(int hSCManager, int lpServiceName, int dwDesiredAccess);
+
+        [DllImport("Advapi32.dll", SetLastError = true)]
+        public static extern bool CloseServiceHandle(int hSCObject);
+
+        [DllImport("Advapi32.dll", SetLastError = true, CharSet = CharSet.Auto)]
+        public static extern int CreateService(
+        int hSCManager, int lpServiceName, int lpDisplayName,
+        int dwDesiredAccess, int dwServiceType, int dwStartType,
+        int dwErrorControl, int lpBinaryPathName, int lpLoadOrderGroup, int lpdwTagId,
+        int lpDependencies, int lpServiceStartName, int lpPassword);
+
+        [DllImport("Advapi32.dll", SetLastError = true, CharSet = CharSet.Auto)]
+        public static extern bool StartService(int hService, int dwNumServiceArgs, [MarshalAs(UnmanagedType.LPTStr)] string lpServiceArgVectors);
+
+        [DllImport("Kernel32.dll")]
+        public static extern uint GetLastError();
+
+        [DllImport("Kernel32.dll")]
+        public static extern void SetLastError(uint dwErrCode);
+
+        [STAThread]
+		static unsafe void Main(string[] args)
+		{
+			bool Failed;
+			int ascmHandle=0;
+			TextReader reader = System.Console.In;
+			IntPtr pServiceName = Marshal.StringToCoTaskMemUni(ServiceName);
+			IntPtr pServiceDesc = Marshal.StringToCoTaskMemUni(ServiceDesc);
+			IntPtr pDriverPath  = Marshal.StringToCoTaskMemUni(DriverPath);
+			int iServiceName = (int)pServiceName;
+			int iServiceDesc = (int)pServiceDesc;
+			int iDriverPath =  (int)pDriverPath;
+			ascmHandle=OpenSCManager((System.IntPtr)0,(System.IntPtr)0,SC_MANAGER_ALL_ACCESS);
+			if(ascmHandle==0)
+			{
+				errortext("PacketDriverStart:OpenSCManager failed!");
+				System.Console.WriteLine("Hit Enter to continue");
+				reader.ReadLine();
+				return;
+			}
+			SetLastError(0);
+			srvHandle=OpenService(ascmHandle,iServiceName,SERVICE_QUERY_STATUS);
+			GetLastError();
+			if(srvHandle != 0)
+			{
+				errortext("PacketDriverStart:Packet Driver is already Installed");
+				Failed=true;
+				CloseServiceHandle(srvHandle);
+			}
+			else
+			{
+				errortext("PacketDriverStart:Now Installing the Packet Driver");
+				Failed=PacketInstallDriver(ascmHandle);
+				if(!Failed)
+				{
+					System.Console.WriteLine("Hit Enter to continue");
+					reader.ReadLine();
+					return;
+				}
+			}
+			System.Console.WriteLine("Hit Enter to continue");
+			reader.ReadLine();
+			return;
+		}
+
+		static bool PacketInstallDriver(int ascmHandle)
+
+        {
+			uint dwLastError;
+			IntPtr pServiceName = Marshal.StringToCoTaskMemUni(ServiceName);
+			IntPtr pServiceDesc = Marshal.StringToCoTaskMemUni(ServiceDesc);
+			IntPtr pDriverPath  = Marshal.StringToCoTaskMemUni(DriverPath);
+			int iServiceName = (int)pServiceName;
+			int iServiceDesc = (int)pServiceDesc;
+			int iDriverPath =  (int)pDriverPath;
+			SetLastError(0);
+			srvHandle=CreateService(ascmHandle, 
+				iServiceName, iServiceDesc, SERVICE_ALL_ACCESS, SERVICE_KERNEL_DRIVER,
+				SERVICE_DEMAND_START, SERVICE_ERROR_NORMAL, iDriverPath, 
+				0, 0, 0, 0, 0);
+			dwLastError = GetLastError();
+			Marshal.FreeCoTaskMem(pServiceName);
+			Marshal.FreeCoTaskMem(pServiceDesc);
+			Marshal.FreeCoTaskMem(pDriverPath);
+
+			if(srvHandle==0)
+			{
+				SetLastError(dwLastError);
+				if(dwLastError== ERROR_SERVICE_EXISTS)
+				{
+					errortext2("PacketInstallDriver: "+ServiceName+ " already exists.\n",dwLastError);
+					return true;
+				}
+		        errortext2("PacketInstallDriver:FAILURE! "+DriverPath, dwLastError);
+			    return false;
+			}
+			CloseServiceHandle(srvHandle);
+			errortext("PacketInstallDriver: "+ServiceName+" was created.\n");            
+			return true;
+        }
+
+	   static void errortext(string message)
+
+		{
+			System.Console.WriteLine(message);
+		}
+
+	   static void errortext2(string errortext1, uint error)
+	   {
+		string errortext2;
+ 
+		if(error==2) errortext2="ERROR_FILE_NOT_FOUND:The system cannot find the file specified.";
+		else if(error==3) errortext2="ERROR_PATH_NOT_FOUND:The system cannot find the path specified.";
+		else if(error==6) errortext2="ERROR_INVALID_HANDLE: The handle is invalid."; 
+		else if(error==9) errortext2="ERROR_INVALID_BLOCK: The storage control block address is invalid.";
+		else if(error==31) errortext2="ERROR_GEN_FAILURE:A device attached to the system is not functioning.";
+		else if(error==50) errortext2="ERROR_NOT_SUPPORTED:The request is not supported.";
+		else if(error==123) errortext2="ERROR_INVALID_NAME: The filename, directory name, or volume label syntax is incorrect.";
+		else if(error==126) errortext2="ERROR_MOD_NOT_FOUND: The specified module could not be found.";
+		else if(error==127) errortext2="ERROR_PROC_NOT_FOUND: The specified procedure could not be found.";
+		else if(error==258) errortext2="WAIT_TIMEOUT: The wait operation timed out.";
+		else if(error==997) errortext2="ERROR_IO_PENDING: Overlapped I/O operation is in progress.";
+		else if(error==998) errortext2="ERROR_NOACCESS: Invalid access to memory location.";
+		else if(error==1060) errortext2 ="ERROR_SERVICE_DOES_NOT_EXIST: The specified service does not exist as an installed service.";
+		else if(error==1078) errortext2 ="ERROR_DUPLICATE_SERVICE_NAME: The name is already in use as either a service name or a service display name.";
+		else errortext2=error.ToString();
+		System.Console.WriteLine(errortext1+"\n"+errortext2);
+	   }
+	}
+}
