@@ -38,6 +38,103 @@ namespace DBS
 			Header.Reserved = 35;
 			Header.HeaderFlags = 53;
 			Header.LinkType = 1;
+			Record = new RecordBuffer(1);
+			for(int i = 0; i < 8; i++)
+			{
+				Record.Fields [i].Reset(1);
+			}
+			Protocols = new ProtocolEntry[8];
+			for(int i = 0; i < 8; i++)
+			{
+				Protocols [i] = new ProtocolEntry(1);
+			}
+			candidateEntry = new ProtocolEntry(1);
+			cacheKeyBuilder = new StringBuilder();
+			tempBuffer = new MemoryStream();
+			protocolKey = new StringBuilder();
+			alternateKey = new StringBuilder();
+			unknownName = new StringBuilder();
+			MatchTable = new FieldMatch[200, FieldCount];
+			for(int i = 0; i < 200; i++)
+			{
+				for(int j = 0; j < FieldCount; j++)
+				{
+					MatchTable [i, j].Field.Reset(1);
+				}
+			}
+			FieldIndexTable = new FieldIndex(1);
+			for(int i = 0; i < FieldIndexTable.Entries.Length; i++)
+			{
+				FieldIndexTable.Entries [i] = new Condition(1);
+			}
+			ProtocolRules = new ProtocolRule[1];
+			ProtocolRules [0] = new ProtocolRule(1);
+			PatternBytes = new byte[10];
+			nameBuffer = new byte[20];
+			BaseTime = new DateTime(1970, 1, 1);
+			processId = System.Diagnostics.Process.GetCurrentProcess().Id;
+			OpenTempFiles();
+		}
+		// makes the record index files ph0/ph1 and the statistics of a new read
+		private void OpenTempFiles()
+		{
+			if(indexWriter != null)
+			{
+				CloseTempFiles();
+			}
+			FileStream indexFile = new FileStream(Application.StartupPath + "\\ph0" + processId.ToString (), FileMode.Create, FileAccess.Write, FileShare.ReadWrite, 1);
+			indexWriter = new BinaryWriter(indexFile);
+			indexReader = new BinaryReader(new FileStream(indexFile.Name, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
+			FileStream fieldFile = new FileStream(Application.StartupPath + "\\ph1" + processId.ToString (), FileMode.Create, FileAccess.Write, FileShare.ReadWrite, 1);
+			fieldWriter = new BinaryWriter(fieldFile);
+			fieldReader = new BinaryReader(new FileStream(fieldFile.Name, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
+			ExtendedOffset = 0L;
+			Counters = new RecordCounters(0);
+			CacheTable = new Hashtable();
+		}
+		// links each protocol to the parents named in its slots: parent name + value, or parent name + "?" + n when it is found by its signature
+		public void LoadProtocolLinks()
+		{
+			protocolLinks = new Hashtable();
+			Hashtable signatureCounts = new Hashtable();
+			ProtocolEntry entry = new ProtocolEntry(1);
+			for(int i = 0; i < 4000; i++)
+			{
+				entry.Read(i);
+				if(entry.Name.Length == 0)
+				{
+					continue;
+				}
+				for(int j = 0; j < 6; j++)
+				{
+					string parent = ByteStrings.ReadText(entry.Slots [j].Label);
+					if(parent.Length == 0)
+					{
+						break;
+					}
+					ProtocolReference reference = new ProtocolReference(1);
+					reference.Index = i;
+					reference.Name = entry.Name;
+					if(j < 4 && entry.Flags [j])
+					{
+						int n = signatureCounts.ContainsKey(parent) ? (int) signatureCounts [parent] : 0;
+						signatureCounts [parent] = n + 1;
+						protocolLinks [parent + "?" + n.ToString()] = reference;
+					}
+					else
+					{
+						protocolLinks [parent + entry.Slots [j].Code.ToString()] = reference;
+					}
+				}
+			}
+		}
+		private void LoadProtocolEntry(ref ProtocolEntry entry, ProtocolReference reference)
+		{
+			if(!entry.Open(reference.Name))
+			{
+				entry.Name = reference.Name;
+				entry.Definition.ClearState();
+			}
 		}
 		private static CultureInfo culture; //culture info of protocol definitions
 		private static Calendar calendar; //calendar info
@@ -137,6 +234,7 @@ namespace DBS
 				if(!(fileName == null))
 				{
 					ErrorCount = 0;
+					OpenTempFiles();
 					stream = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 6000000);
 					reader = new BinaryReader(stream);
 					WrittenCount = 0;
@@ -1097,6 +1195,7 @@ namespace DBS
 				}
 				binaryReader3.Close();
 				fileStream3.Close();
+				LoadProtocolLinks();
 			}
 			catch(Exception ex)
 			{
@@ -3480,6 +3579,31 @@ namespace DBS
 					Label = new byte[14];
 					Code = 0;
 				}
+			}
+			public ProtocolEntry(int x)
+			{
+				Slot = 0;
+				Block = new byte[256];
+				Name = "";
+				Extra = new byte[35];
+				Description = "";
+				Checksum = 0;
+				Slots = new ProtocolSlot[6];
+				for(int i = 0; i < 6; i++)
+				{
+					Slots [i] = new ProtocolSlot(1);
+				}
+				Definition = new ProtocolDefinition();
+				Width = 0;
+				StartPos = 0;
+				ByteOrder = 0;
+				nameLabel = null;
+				descriptionLabel = null;
+				Selector = null;
+				Flags = new bool[6];
+				FieldCount = 0;
+				Signature = new byte[6];
+				links = null;
 			}
 			public void Open(int index)
 			{

@@ -4,6 +4,8 @@ namespace AxVBOLock
     [System.ComponentModel.DesignTimeVisibleAttribute(true)]
     public partial class VboLockControl : System.Windows.Forms.AxHost
     {
+        private VBOLock.ILockControl c;
+        private LockEventSink d;
         private System.Windows.Forms.AxHost.ConnectionPointCookie cookie;
         private System.EventHandler verifiedEvent;
         private System.EventHandler backDateEvent;
@@ -578,57 +580,58 @@ namespace AxVBOLock
 
     public partial class LockEventSink : VBOLock.ILockControlEvents
     {
+        private VboLockControl parent;
         public LockEventSink(VboLockControl parent)
         {
-            this.b6a159a84cb992d6 = parent;
+            this.parent = parent;
         }
 
         public virtual void OnVerified()
         {
             System.EventArgs e = new System.EventArgs();
-            this.b6a159a84cb992d6.RaiseVerified(this.b6a159a84cb992d6, e);
+            this.parent.RaiseVerified(this.parent, e);
         }
 
         public virtual void OnBackDate()
         {
             System.EventArgs e = new System.EventArgs();
-            this.b6a159a84cb992d6.RaiseBackDate(this.b6a159a84cb992d6, e);
+            this.parent.RaiseBackDate(this.parent, e);
         }
 
         public virtual void OnRunning()
         {
             System.EventArgs e = new System.EventArgs();
-            this.b6a159a84cb992d6.RaiseRunning(this.b6a159a84cb992d6, e);
+            this.parent.RaiseRunning(this.parent, e);
         }
 
         public virtual void OnMissing()
         {
             System.EventArgs e = new System.EventArgs();
-            this.b6a159a84cb992d6.RaiseMissing(this.b6a159a84cb992d6, e);
+            this.parent.RaiseMissing(this.parent, e);
         }
 
         public virtual void OnExpired()
         {
             System.EventArgs e = new System.EventArgs();
-            this.b6a159a84cb992d6.RaiseExpired(this.b6a159a84cb992d6, e);
+            this.parent.RaiseExpired(this.parent, e);
         }
 
         public virtual void OnIllegal()
         {
             System.EventArgs e = new System.EventArgs();
-            this.b6a159a84cb992d6.RaiseIllegal(this.b6a159a84cb992d6, e);
+            this.parent.RaiseIllegal(this.parent, e);
         }
 
         public virtual void OnMaxtimes()
         {
             System.EventArgs e = new System.EventArgs();
-            this.b6a159a84cb992d6.RaiseMaxTimes(this.b6a159a84cb992d6, e);
+            this.parent.RaiseMaxTimes(this.parent, e);
         }
 
         public virtual void OnRegistered()
         {
             System.EventArgs e = new System.EventArgs();
-            this.b6a159a84cb992d6.RaiseRegistered(this.b6a159a84cb992d6, e);
+            this.parent.RaiseRegistered(this.parent, e);
         }
     }
 }

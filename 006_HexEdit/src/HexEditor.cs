@@ -503,6 +503,7 @@ namespace HexEdit {
 			this.addressStartColumn.Caption = "address";
 			this.addressStartColumn.ColumnName = "addressstart";
 			this.addressStartColumn.DataType = typeof(System.Int16);
+			for(int i = 33; i <= 64; i++) this.rawBytes.Columns.Add("Column" + i, typeof(string)); // the character columns
 			// 
 			// tableStyle
 			// 
