@@ -72,6 +72,11 @@ namespace DBS
 			PatternBytes = new byte[10];
 			nameBuffer = new byte[20];
 			BaseTime = new DateTime(1970, 1, 1);
+			LinkTypeOne = "ETHER";
+			LinkTypeOneFive = "WLAN";
+			PppTypeName = "ETHER";
+			IpTypeName = "UDP";
+			IpAltName = "TCP";
 			processId = System.Diagnostics.Process.GetCurrentProcess().Id;
 			OpenTempFiles();
 		}
@@ -82,10 +87,10 @@ namespace DBS
 			{
 				CloseTempFiles();
 			}
-			FileStream indexFile = new FileStream(Application.StartupPath + "\\ph0" + processId.ToString (), FileMode.Create, FileAccess.Write, FileShare.ReadWrite, 1);
+			FileStream indexFile = new FileStream(Application.StartupPath + "\\ph0" + processId.ToString (), FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
 			indexWriter = new BinaryWriter(indexFile);
 			indexReader = new BinaryReader(new FileStream(indexFile.Name, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
-			FileStream fieldFile = new FileStream(Application.StartupPath + "\\ph1" + processId.ToString (), FileMode.Create, FileAccess.Write, FileShare.ReadWrite, 1);
+			FileStream fieldFile = new FileStream(Application.StartupPath + "\\ph1" + processId.ToString (), FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
 			fieldWriter = new BinaryWriter(fieldFile);
 			fieldReader = new BinaryReader(new FileStream(fieldFile.Name, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
 			ExtendedOffset = 0L;
@@ -818,6 +823,8 @@ namespace DBS
 					}
 				}
 				WrittenCount++;
+				indexWriter.Flush();
+				fieldWriter.Flush();
 			}
 			catch(Exception ex)
 			{
@@ -841,6 +848,7 @@ namespace DBS
 			try
 			{
 				indexReader.BaseStream.Seek((long)(x * 135), SeekOrigin.Begin);
+				ClearFieldValues();
 				DataOffset = indexReader.ReadInt64();
 				Record.Info.Seconds = indexReader.ReadUInt32();
 				Record.Info.Fraction = indexReader.ReadUInt32();
