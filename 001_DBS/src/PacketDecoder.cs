@@ -587,7 +587,7 @@ namespace DBS
 			{
 				for(int num2 = 0; num2 < ActiveFields; num2++)
 				{
-					if(Record.Fields [num2].Name == MatchTable [num, num2].Field.Name)
+					if(Record.Fields [num2].Name == ByteStrings.ReadText(FieldIndexTable.Entries [num].KeyBytes))
 					{
 						currentCondition = FieldIndexTable.Entries [num];
 						FindField(ref conditionField, Protocols [num2].Definition, 0, currentCondition.StartIndex, currentCondition.Path);

@@ -173,7 +173,7 @@ namespace datatables
         private DataGridTextBoxColumn dataGridTextBoxColumn26;
         private DataGridTextBoxColumn dataGridTextBoxColumn27;
         private DataColumn specchar;
-        private ProtocolTreeControl packetFilter1;
+        private protocoltree.ProtocolTreeControl packetFilter1;
         private DataColumn specchar2;
         private DataGridTextBoxColumn dataGridTextBoxColumn28;
         private DataColumn selfselectstring;
@@ -187,8 +187,8 @@ namespace datatables
         private Panel panel1;
         private Panel panel2;
         private SaveFileDialog filedialog;
-        private PrintPreviewForm printer1;
-        private PrintPreviewForm printpreview;
+        private TextPrintPreviewDialog printer1;
+        private TextPrintPreviewDialog printpreview;
         private Panel panel3;
         private Label label2;
         private Button Loadbutton;
@@ -196,7 +196,7 @@ namespace datatables
 		private Button c_activate;
         private OpenFileDialog openFileDialog1;
         private Label label4;
-        private ProtocolDatabase m_datapage;
+        private PacketDecoder m_datapage;
         private StreamWriter m_writer;
         private StreamReader m_reader;
         private StreamWriter m_unloadwriter;
@@ -215,7 +215,7 @@ namespace datatables
             m_reader = new System.IO.StreamReader(m_memorystream);
             Button printbutton = new Button();
             printbutton.Text = "Page Setup";
-            printer1 = new PrintPreviewForm();
+            printer1 = new TextPrintPreviewDialog();
         }
 
         /// <summary>
@@ -362,7 +362,7 @@ namespace datatables
 			this.dataGridTextBoxColumn31 = new System.Windows.Forms.DataGridTextBoxColumn();
 			this.dataGridTextBoxColumn32 = new System.Windows.Forms.DataGridTextBoxColumn();
 			this.tabPage3 = new System.Windows.Forms.TabPage();
-			this.packetFilter1 = new PacketFilter.ProtocolTreeControl();
+			this.packetFilter1 = new protocoltree.ProtocolTreeControl();
 			this.panel2 = new System.Windows.Forms.Panel();
 			this.match_list_box = new System.Windows.Forms.RichTextBox();
 			this.get_matches = new System.Windows.Forms.Button();
@@ -409,7 +409,7 @@ namespace datatables
 			this.nextfreedisplay = new System.Windows.Forms.TextBox();
 			this.panel1 = new System.Windows.Forms.Panel();
 			this.filedialog = new System.Windows.Forms.SaveFileDialog();
-			this.printpreview = new printer.PrintPreviewForm();
+			this.printpreview = new printer.TextPrintPreviewDialog();
 			this.openFileDialog1 = new System.Windows.Forms.OpenFileDialog();
 			this.label4 = new System.Windows.Forms.Label();
 			this.tabControl2.SuspendLayout();
@@ -1786,38 +1786,38 @@ namespace datatables
 		}
         #endregion
 
-        public void AssignDatabase(ProtocolDatabase system, System.Drawing.Printing.PrintDocument mypage)
+        public void AssignDatabase(PacketDecoder system, System.Drawing.Printing.PrintDocument mypage)
         {
             m_datapage = system;
             packetFilter1.SetData(system);
         }
         private void updatethedatabase_Click(object sender, System.EventArgs e)
         {
-            packetFilter1.updatethedatabase(true);
+            packetFilter1.LoadTree();
 
             DataRow tblRow;
-            ProtocolDatabase.ProtocolEntry myprotocol = new ProtocolDatabase.ProtocolEntry((int)(1));
+            PacketDecoder.ProtocolEntry myprotocol = new PacketDecoder.ProtocolEntry((int)(1));
             protocols.Rows.Clear();
             protocols.BeginLoadData();
             for (int i = 0; i < 4000; ++i)
             {
-                myprotocol.getit(i);
-                if (myprotocol.protocolname.Length > 0)
+                myprotocol.Read(i);
+                if (myprotocol.Name.Length > 0)
                 {
 
                     tblRow = protocols.NewRow();
-                    tblRow["protocolname"] = myprotocol.protocolname;
-                    tblRow["protocoldescription"] = ProtocolDatabase.TextEncoding.extractstring(myprotocol.protocoldescription);
-                    tblRow["mainrecord"] = myprotocol.mainrecord;
+                    tblRow["protocolname"] = myprotocol.Name;
+                    tblRow["protocoldescription"] = PacketDecoder.ByteStrings.ReadText(myprotocol.Extra);
+                    tblRow["mainrecord"] = myprotocol.Description;
                     tblRow["protocolnumber"] = i;
-                    tblRow["parent1"] = ProtocolDatabase.TextEncoding.extractstring(myprotocol.parents[0].m_PNAME);
-                    tblRow["p1pnumber"] = myprotocol.parents[0].m_PNUMBER.ToString();
-                    tblRow["parent2"] = ProtocolDatabase.TextEncoding.extractstring(myprotocol.parents[1].m_PNAME);
-                    tblRow["p2pnumber"] = myprotocol.parents[1].m_PNUMBER.ToString();
-                    tblRow["parent3"] = ProtocolDatabase.TextEncoding.extractstring(myprotocol.parents[2].m_PNAME);
-                    tblRow["p3pnumber"] = myprotocol.parents[2].m_PNUMBER.ToString();
-                    tblRow["parent4"] = ProtocolDatabase.TextEncoding.extractstring(myprotocol.parents[3].m_PNAME);
-                    tblRow["p4pnumber"] = myprotocol.parents[3].m_PNUMBER.ToString();
+                    tblRow["parent1"] = PacketDecoder.ByteStrings.ReadText(myprotocol.Slots[0].Label);
+                    tblRow["p1pnumber"] = myprotocol.Slots[0].Code.ToString();
+                    tblRow["parent2"] = PacketDecoder.ByteStrings.ReadText(myprotocol.Slots[1].Label);
+                    tblRow["p2pnumber"] = myprotocol.Slots[1].Code.ToString();
+                    tblRow["parent3"] = PacketDecoder.ByteStrings.ReadText(myprotocol.Slots[2].Label);
+                    tblRow["p3pnumber"] = myprotocol.Slots[2].Code.ToString();
+                    tblRow["parent4"] = PacketDecoder.ByteStrings.ReadText(myprotocol.Slots[3].Label);
+                    tblRow["p4pnumber"] = myprotocol.Slots[3].Code.ToString();
                     protocols.Rows.Add(tblRow);
 
 
@@ -1826,26 +1826,26 @@ namespace datatables
             protocols.EndLoadData();
 
 
-            ProtocolDatabase.RecordEntry myrecord = new ProtocolDatabase.RecordEntry();
+            PacketDecoder.ProtocolDefinition myrecord = new PacketDecoder.ProtocolDefinition();
             records.Rows.Clear();
             records.BeginLoadData();
 
             for (int i = 0; i < 8000; ++i)
             {
-                myrecord.getit(i);
-                if (myrecord.recordname.Length > 0)
+                myrecord.Load(i);
+                if (myrecord.Name.Length > 0)
                 {
 
                     tblRow = records.NewRow();
 
-                    tblRow["recordname"] = myrecord.recordname;
-                    tblRow["recorddescription"] = ProtocolDatabase.TextEncoding.extractstring(myrecord.recorddescription);
+                    tblRow["recordname"] = myrecord.Name;
+                    tblRow["recorddescription"] = PacketDecoder.ByteStrings.ReadText(myrecord.Trailer);
                     for (int y = 0; y < 30; ++y)
                     {
                         int columnref;
                         columnref = y + 1;
                         String columnstring = "field" + columnref.ToString();
-                        tblRow[columnstring] = (myrecord.fieldsnumbers[y].ToString());
+                        tblRow[columnstring] = (myrecord.FieldOffsets[y].ToString());
                     }
                     tblRow["recordnumber"] = i;
                     records.Rows.Add(tblRow);
@@ -1855,35 +1855,35 @@ namespace datatables
 
             // fields table
 
-            ProtocolDatabase.FieldEntry myfield2 = new ProtocolDatabase.FieldEntry();
-            nextfreedisplay.Text = m_datapage.nextfreefield.ToString();
+            PacketDecoder.FieldDefinition myfield2 = new PacketDecoder.FieldDefinition();
+            nextfreedisplay.Text = m_datapage.FieldsVersion.ToString();
 
             fields.Rows.Clear();
             fields.BeginLoadData();
             for (int i = 1; i < 4000; ++i)
             {
-                myfield2.getit(i);
-                if (myfield2.fieldname.Length > 0)
+                myfield2.ReadDefinition(i);
+                if (myfield2.FieldName.Length > 0)
                 {
 
                     tblRow = fields.NewRow();
-                    tblRow["fieldname"] = myfield2.fieldname;
-                    tblRow["fielddescription"] = ProtocolDatabase.TextEncoding.extractstring(myfield2.fielddescription);
-                    tblRow["fielddisplaytype"] = myfield2.fielddisplaytype;
-                    tblRow["fieldtype"] = myfield2.fieldtype;
-                    tblRow["packetaffect"] = myfield2.packetaffect;
-                    tblRow["protocolflag"] = myfield2.protocolflagbool;
+                    tblRow["fieldname"] = myfield2.FieldName;
+                    tblRow["fielddescription"] = PacketDecoder.ByteStrings.ReadText(myfield2.Description);
+                    tblRow["fielddisplaytype"] = myfield2.Mode;
+                    tblRow["fieldtype"] = myfield2.FieldType;
+                    tblRow["packetaffect"] = myfield2.Action;
+                    tblRow["protocolflag"] = myfield2.Present;
 
-                    tblRow["fieldaffect"] = myfield2.fieldaffect;
-                    tblRow["length"] = myfield2.length;
-                    tblRow["count"] = myfield2.count;
+                    tblRow["fieldaffect"] = myfield2.SubType;
+                    tblRow["length"] = myfield2.Size;
+                    tblRow["count"] = myfield2.Count;
                     tblRow["fieldnumber"] = i;
-                    tblRow["specchar"] = myfield2.specificchar;
-                    tblRow["specchar2"] = myfield2.specificchar2;
-                    tblRow["selfselectstring"] = myfield2.selfselectstring;
-                    tblRow["selfselectstring2"] = myfield2.selfselectstring2;
-                    tblRow["fieldaffected"] = (myfield2.fieldaffected.ToString());
-                    tblRow["fieldaffected2"] = (myfield2.fieldaffected2.ToString());
+                    tblRow["specchar"] = myfield2.Terminator;
+                    tblRow["specchar2"] = myfield2.SecondaryLength;
+                    tblRow["selfselectstring"] = myfield2.LowText;
+                    tblRow["selfselectstring2"] = myfield2.HighText;
+                    tblRow["fieldaffected"] = (myfield2.StartIndex.ToString());
+                    tblRow["fieldaffected2"] = (myfield2.EndIndex.ToString());
 
                     fields.Rows.Add(tblRow);
                 }
@@ -1892,7 +1892,7 @@ namespace datatables
 
             // start of coding loading
 
-            ProtocolDatabase.CodingEntry codeit = new ProtocolDatabase.CodingEntry();
+            PacketDecoder.CodingTable codeit = new PacketDecoder.CodingTable();
 
             codings.Rows.Clear();
             codings.BeginLoadData();
@@ -1900,17 +1900,17 @@ namespace datatables
             BinaryReader r1 = new BinaryReader(f1);
             for (int i = 1; i < 2000; ++i)
             {
-                codeit.getit(r1, i);
-                if (codeit.codestrings[0].Length > 0)
+                codeit.Load(r1, i);
+                if (codeit.Codings[0].Length > 0)
                 {
 
                     tblRow = codings.NewRow();
                     tblRow["codenumber"] = i;
                     for (int y = 0; y < 10; ++y)
                     {
-                        if (codeit.codestrings[y].Length > 0)
+                        if (codeit.Codings[y].Length > 0)
                         {
-                            tblRow["code" + y.ToString()] = codeit.codestrings[y];
+                            tblRow["code" + y.ToString()] = codeit.Codings[y];
                         }
 
                     }
@@ -1925,18 +1925,18 @@ namespace datatables
         private void loadprotocoltree()
         {
             match_list_box.Text = "";
-            for (int count = 0; count < m_datapage.numberofselections; ++count)
+            for (int count = 0; count < m_datapage.MatchCount; ++count)
             {
-                String matchstring = m_datapage.protocolselections[count, 0].prot.protocolname;
-                if (m_datapage.protocolselections[count, 0].allchilds == true) matchstring += " matches all child protocols";
-                if (m_datapage.protocolselections[count, 1].prot.protocolname.Length > 0) matchstring += " " + m_datapage.protocolselections[count, 1].prot.protocolname;
-                if (m_datapage.protocolselections[count, 1].allchilds == true) matchstring += " matches all child protocols";
-                if (m_datapage.protocolselections[count, 2].prot.protocolname.Length > 0) matchstring += " " + m_datapage.protocolselections[count, 2].prot.protocolname;
-                if (m_datapage.protocolselections[count, 2].allchilds == true) matchstring += " matches all child protocols";
-                if (m_datapage.protocolselections[count, 3].prot.protocolname.Length > 0) matchstring += " " + m_datapage.protocolselections[count, 3].prot.protocolname;
-                if (m_datapage.protocolselections[count, 3].allchilds == true) matchstring += " matches all child protocols";
-                if (m_datapage.protocolselections[count, 4].prot.protocolname.Length > 0) matchstring += " " + m_datapage.protocolselections[count, 4].prot.protocolname;
-                if (m_datapage.protocolselections[count, 4].allchilds == true) matchstring += " matches all child protocols";
+                String matchstring = m_datapage.MatchTable[count, 0].Field.Name;
+                if (m_datapage.MatchTable[count, 0].IsMatch == true) matchstring += " matches all child protocols";
+                if (m_datapage.MatchTable[count, 1].Field.Name.Length > 0) matchstring += " " + m_datapage.MatchTable[count, 1].Field.Name;
+                if (m_datapage.MatchTable[count, 1].IsMatch == true) matchstring += " matches all child protocols";
+                if (m_datapage.MatchTable[count, 2].Field.Name.Length > 0) matchstring += " " + m_datapage.MatchTable[count, 2].Field.Name;
+                if (m_datapage.MatchTable[count, 2].IsMatch == true) matchstring += " matches all child protocols";
+                if (m_datapage.MatchTable[count, 3].Field.Name.Length > 0) matchstring += " " + m_datapage.MatchTable[count, 3].Field.Name;
+                if (m_datapage.MatchTable[count, 3].IsMatch == true) matchstring += " matches all child protocols";
+                if (m_datapage.MatchTable[count, 4].Field.Name.Length > 0) matchstring += " " + m_datapage.MatchTable[count, 4].Field.Name;
+                if (m_datapage.MatchTable[count, 4].IsMatch == true) matchstring += " matches all child protocols";
                 match_list_box.Text += matchstring;
                 match_list_box.Text += "\n";
             }
@@ -1971,7 +1971,7 @@ namespace datatables
 
         private void get_matches_Click(object sender, System.EventArgs e)
         {
-            packetFilter1.makeselections();
+            packetFilter1.BuildCheckedPaths();
             loadprotocoltree();
         }
 
@@ -2029,7 +2029,7 @@ namespace datatables
             {
                 w3.Write(bytestrim128, 0, 128);
             }
-            m_datapage.nextfreefield = 0;
+            m_datapage.FieldsVersion = 0;
             for (int i = 0; i < number_of_bytes2; ++i)
             {
                 w2.Write(recordstring, 0, 256);
@@ -2080,8 +2080,8 @@ namespace datatables
                 File.Copy(selected + "/" + databasefiles.Items[i], databasefiles.Items[i].ToString(), true);
             }
 
-            ProtocolDatabase.downloadfirst = false;
-            m_datapage.updatethedatabase();
+            PacketDecoder.IsLoaded = false;
+            m_datapage.LoadDatabases();
         }
 
         private void storetext()
@@ -2170,7 +2170,7 @@ namespace datatables
         {
             storetext();
 
-            printer1.ShowPreview(m_memorystream);
+            printer1.ShowText(m_memorystream);
             m_reader.BaseStream.Position = 0;
 
         }
@@ -2200,98 +2200,104 @@ namespace datatables
             m_progressform.label1.Text = "Unloading Database";
             m_progressform.Show();
             m_unloadwriter = new StreamWriter(pathname.Text.ToString() + filename.Text.ToString());
-            ProtocolDatabase.ProtocolEntry iprotocol = new ProtocolDatabase.ProtocolEntry(1);
+            PacketDecoder.ProtocolEntry iprotocol = new PacketDecoder.ProtocolEntry(1);
             for (int k = 0; k < 4000; ++k)
             {
-                printit(k);
+                iprotocol.Read(k);
+                if (iprotocol.Name.Length > 0)
+                {
+                    iprotocol.Definition = new PacketDecoder.ProtocolDefinition();
+                    iprotocol.Reload();
+                    printit(iprotocol);
+                }
                 m_progressform.progressBar1.Value = k;
                 m_progressform.Refresh();
             }
             m_unloadwriter.Close();
             m_progressform.Close();
         }
-        private void printit(ProtocolDatabase.ProtocolEntry iprotocol)
+        private void printit(PacketDecoder.ProtocolEntry iprotocol)
         {
 
             m_work1.Length = 0;
             m_work1.Append("P,");
-            m_work1.Append(iprotocol.protocolname + ",");
-            m_work1.Append(ProtocolDatabase.TextEncoding.extractstring(iprotocol.protocoldescription) + ",");
-            m_work1.Append(iprotocol.mainrecord + ",");
-            m_work1.Append(iprotocol.protocolnumber.ToString() + ",");
-            m_work1.Append(iprotocol.numberofchilds.ToString() + ",");
-            m_work1.Append(iprotocol.substractheader.ToString() + ",");
+            m_work1.Append(iprotocol.Name + ",");
+            m_work1.Append(PacketDecoder.ByteStrings.ReadText(iprotocol.Extra) + ",");
+            m_work1.Append(iprotocol.Description + ",");
+            m_work1.Append(iprotocol.Checksum.ToString() + ",");
+            m_work1.Append(iprotocol.ByteOrder.ToString() + ",");
+            m_work1.Append(iprotocol.FieldCount.ToString() + ",");
             for (int y = 0; y < 6; ++y)
             {
-                m_work1.Append(iprotocol.sparebytes[y].ToString() + ",");
+                m_work1.Append(iprotocol.Signature[y].ToString() + ",");
             }
 
-            m_work1.Append(ProtocolDatabase.TextEncoding.extractstring(iprotocol.parents[0].m_PNAME) + ",");
-            m_work1.Append(iprotocol.parents[0].m_PNUMBER.ToString() + ",");
-            m_work1.Append(iprotocol.parents[0].preandsuf.ToString() + ",");
-            m_work1.Append(iprotocol.nextstring[0].ToString() + ",");
+            m_work1.Append(PacketDecoder.ByteStrings.ReadText(iprotocol.Slots[0].Label) + ",");
+            m_work1.Append(iprotocol.Slots[0].Code.ToString() + ",");
+            m_work1.Append(iprotocol.Slots[0].Kind.ToString() + ",");
+            m_work1.Append(iprotocol.Flags[0].ToString() + ",");
 
-            m_work1.Append(ProtocolDatabase.TextEncoding.extractstring(iprotocol.parents[1].m_PNAME) + ",");
-            m_work1.Append(iprotocol.parents[1].m_PNUMBER.ToString() + ",");
-            m_work1.Append(iprotocol.parents[1].preandsuf.ToString() + ",");
-            m_work1.Append(iprotocol.nextstring[1].ToString() + ",");
+            m_work1.Append(PacketDecoder.ByteStrings.ReadText(iprotocol.Slots[1].Label) + ",");
+            m_work1.Append(iprotocol.Slots[1].Code.ToString() + ",");
+            m_work1.Append(iprotocol.Slots[1].Kind.ToString() + ",");
+            m_work1.Append(iprotocol.Flags[1].ToString() + ",");
 
-            m_work1.Append(ProtocolDatabase.TextEncoding.extractstring(iprotocol.parents[2].m_PNAME) + ",");
-            m_work1.Append(iprotocol.parents[2].m_PNUMBER.ToString() + ",");
-            m_work1.Append(iprotocol.parents[2].preandsuf.ToString() + ",");
-            m_work1.Append(iprotocol.nextstring[2].ToString() + ",");
+            m_work1.Append(PacketDecoder.ByteStrings.ReadText(iprotocol.Slots[2].Label) + ",");
+            m_work1.Append(iprotocol.Slots[2].Code.ToString() + ",");
+            m_work1.Append(iprotocol.Slots[2].Kind.ToString() + ",");
+            m_work1.Append(iprotocol.Flags[2].ToString() + ",");
 
-            m_work1.Append(ProtocolDatabase.TextEncoding.extractstring(iprotocol.parents[3].m_PNAME) + ",");
-            m_work1.Append(iprotocol.parents[3].m_PNUMBER.ToString() + ",");
-            m_work1.Append(iprotocol.parents[3].preandsuf.ToString() + ",");
-            m_work1.Append(iprotocol.nextstring[3].ToString() + ",");
+            m_work1.Append(PacketDecoder.ByteStrings.ReadText(iprotocol.Slots[3].Label) + ",");
+            m_work1.Append(iprotocol.Slots[3].Code.ToString() + ",");
+            m_work1.Append(iprotocol.Slots[3].Kind.ToString() + ",");
+            m_work1.Append(iprotocol.Flags[3].ToString() + ",");
 
             m_unloadwriter.WriteLine(m_work1.ToString());
-            printit2(m_unloadwriter, iprotocol.record, iprotocol.mainrecord, iprotocol.protocolname, "M,");
+            printit2(m_unloadwriter, iprotocol.Definition, iprotocol.Description, iprotocol.Name, "M,");
 
         }
 
-        private void printit2(StreamWriter writer, ProtocolDatabase.RecordEntry record, String recordname, String protocolname, String M)
+        private void printit2(StreamWriter writer, PacketDecoder.ProtocolDefinition record, String recordname, String protocolname, String M)
         {
 
             for (int i = 0; i < 30; ++i)
             {
-                if (record.fields[i].fieldname.Length == 0) break;
+                if (record.Fields[i].FieldName.Length == 0) break;
                 m_work.Length = 0;
                 m_work.Append(M);
                 m_work.Append(recordname + ",");
-                m_work.Append(record.recordname + ",");
-                m_work.Append(ProtocolDatabase.TextEncoding.extractstring(record.recorddescription) + ",");
-                m_work.Append(record.fields[i].fieldname + ",");
-                m_work.Append(ProtocolDatabase.TextEncoding.extractstring(record.fields[i].fielddescription) + ",");
-                m_work.Append(record.fields[i].fieldtype.ToString() + ",");
-                m_work.Append(record.fields[i].fieldaffect.ToString() + ",");
-                m_work.Append(record.fields[i].fielddisplaytype.ToString() + ",");
-                m_work.Append(record.fields[i].packetaffect.ToString() + ",");
-                m_work.Append(record.fields[i].protocolflag.ToString() + ",");
-                m_work.Append(record.fields[i].length.ToString() + ",");
-                m_work.Append(record.fields[i].count.ToString() + ",");
-                m_work.Append(record.fields[i].defaultvalue.ToString() + ",");
-                if (record.fields[i].fieldaffect == 0) { record.fields[i].fieldaffected = 0; record.fields[i].fieldaffected2 = 0; }
-                m_work.Append(record.fields[i].fieldaffected.ToString() + ",");
-                m_work.Append(record.fields[i].fieldaffected2.ToString() + ",");
-                m_work.Append(record.fields[i].endofpacket.ToString() + ",");
-                m_work.Append(record.fields[i].length_multiplier.ToString() + ",");
-                m_work.Append(record.fields[i].restofpacket.ToString() + ",");
-                m_work.Append(ProtocolDatabase.TextEncoding.extractstring(record.fields[i].displaystring) + ",");
-                m_work.Append(record.fields[i].preandsuf.ToString() + ",");
-                m_work.Append(record.fields[i].sendingdestinationport.ToString() + ",");
-                m_work.Append(record.fields[i].specificchar.ToString() + ",");
-                m_work.Append(record.fields[i].specificchar2.ToString() + ",");
-                m_work.Append(record.fields[i].selfselectstring + ",");
-                m_work.Append(record.fields[i].selfselectstring2 + ",");
-                m_work.Append((char)record.fields[i].displaycharacter);
+                m_work.Append(record.Name + ",");
+                m_work.Append(PacketDecoder.ByteStrings.ReadText(record.Trailer) + ",");
+                m_work.Append(record.Fields[i].FieldName + ",");
+                m_work.Append(PacketDecoder.ByteStrings.ReadText(record.Fields[i].Description) + ",");
+                m_work.Append(record.Fields[i].FieldType.ToString() + ",");
+                m_work.Append(record.Fields[i].SubType.ToString() + ",");
+                m_work.Append(record.Fields[i].Mode.ToString() + ",");
+                m_work.Append(record.Fields[i].Action.ToString() + ",");
+                m_work.Append(record.Fields[i].Flags.ToString() + ",");
+                m_work.Append(record.Fields[i].Size.ToString() + ",");
+                m_work.Append(record.Fields[i].Count.ToString() + ",");
+                m_work.Append(record.Fields[i].Separator.ToString() + ",");
+                if (record.Fields[i].SubType == 0) { record.Fields[i].StartIndex = 0; record.Fields[i].EndIndex = 0; }
+                m_work.Append(record.Fields[i].StartIndex.ToString() + ",");
+                m_work.Append(record.Fields[i].EndIndex.ToString() + ",");
+                m_work.Append(record.Fields[i].BitOffset.ToString() + ",");
+                m_work.Append(record.Fields[i].BitLength.ToString() + ",");
+                m_work.Append(record.Fields[i].Reserved.ToString() + ",");
+                m_work.Append(PacketDecoder.ByteStrings.ReadText(record.Fields[i].Extension) + ",");
+                m_work.Append(record.Fields[i].Display.ToString() + ",");
+                m_work.Append(record.Fields[i].Repeat.ToString() + ",");
+                m_work.Append(record.Fields[i].Terminator.ToString() + ",");
+                m_work.Append(record.Fields[i].SecondaryLength.ToString() + ",");
+                m_work.Append(record.Fields[i].LowText + ",");
+                m_work.Append(record.Fields[i].HighText + ",");
+                m_work.Append((char)record.Fields[i].Encoding);
                 m_work.Append(',');
-                m_work.Append(record.fields[i].selectspecific.ToString() + ",");
-                m_work.Append(record.fields[i].sparebyte.ToString() + ",");
-                m_work.Append(record.fields[i].directionport.ToString() + ",");
-                m_work.Append(record.fields[i].fieldsequence.ToString() + ",");
-                m_work.Append(record.fields[i].sparebyte2.ToString() + ",");
+                m_work.Append(record.Fields[i].Repeating.ToString() + ",");
+                m_work.Append(record.Fields[i].Format.ToString() + ",");
+                m_work.Append(record.Fields[i].CipherMode.ToString() + ",");
+                m_work.Append(record.Fields[i].Comparison.ToString() + ",");
+                m_work.Append(record.Fields[i].Alignment.ToString() + ",");
 
                 writer.WriteLine(m_work.ToString());
 
@@ -2300,11 +2306,11 @@ namespace datatables
 
             for (int i = 0; i < 30; ++i)
             {
-                if (record.recursivelinks[i] != null)
+                if (record.SubProtocols[i] != null)
                 {
-                    if (i <= 0 || record.fields[i].fieldname != record.fields[i - 1].fieldname)
+                    if (i <= 0 || record.Fields[i].FieldName != record.Fields[i - 1].FieldName)
                     {
-                        printit2(writer, record.recursivelinks[i], record.recordname, protocolname, "S,");
+                        printit2(writer, record.SubProtocols[i], record.Name, protocolname, "S,");
                     }
                 }
             }
@@ -2329,9 +2335,10 @@ namespace datatables
             String protocolholder = "";
             String name, data, first;
             int fieldcount = 0;
-            int protocolcount = 1;
-            ProtocolDatabase.ProtocolEntry p = new ProtocolDatabase.ProtocolEntry(1);
-            ProtocolDatabase.RecordEntry r = new ProtocolDatabase.RecordEntry();
+            m_datapage.LoadFieldsVersion();
+            int protocolcount = m_datapage.FieldsVersion;
+            PacketDecoder.ProtocolEntry p = new PacketDecoder.ProtocolEntry(1);
+            PacketDecoder.ProtocolDefinition r = new PacketDecoder.ProtocolDefinition();
             Boolean go = false;
             int count2;
             FileStream t = new FileStream(openFileDialog1.FileName, FileMode.Open);
@@ -2347,31 +2354,31 @@ namespace datatables
                 if (first == "P")
                 {
                     name = enchun(ref work, ref holder, ref count2);
-                    p = new ProtocolDatabase.ProtocolEntry(1);
-                    r = new ProtocolDatabase.RecordEntry();
+                    p = new PacketDecoder.ProtocolEntry(1);
+                    r = new PacketDecoder.ProtocolDefinition();
                     fieldcount = 0;
-                    p.protocolname = name;
+                    p.Name = name;
 
                     lastpart(holder, ref p, ref count2);
-                    p.storeit();
-                    p.recalculate();
+                    p.SaveBlock();
+                    p.WriteBlock();
 
 
                 }
                 else
                 {
 
-                    data = ProtocolDatabase.TextEncoding.setfixedstringsize(enchun(ref work, ref holder, ref count2), 40);
+                    data = PacketDecoder.ByteStrings.ReadText(PacketDecoder.ByteStrings.ToBytes(enchun(ref work, ref holder, ref count2), 40));
 
                     name = enchun(ref work, ref holder, ref count2);
                     if (name != protocolholder)
                     {
                         fieldcount = 0;
                         protocolholder = name;
-                        r = new ProtocolDatabase.RecordEntry();
+                        r = new PacketDecoder.ProtocolDefinition();
 
                     }
-                    r.recordname = name;
+                    r.Name = name;
                     lastpart2(holder, ref r, ref protocolcount, ref fieldcount, ref count2);
 
 
@@ -2384,8 +2391,8 @@ namespace datatables
             }
             filedialog.Close();
             m_datapage.SetNextFreeDisplay(protocolcount);
-            m_datapage.protocolchange();
-            m_datapage.saveallprotocolstofile();
+            m_datapage.LoadProtocolLinks();
+            m_datapage.SaveDatabases();
         }
 
         private void reloaddatabase_Click(object sender, System.EventArgs e)
@@ -2397,15 +2404,15 @@ namespace datatables
             String name, data, first;
             int fieldcount = 0;
             int protocolcount = 1;
-            ProtocolDatabase.ProtocolEntry p = new ProtocolDatabase.ProtocolEntry(1);
-            ProtocolDatabase.RecordEntry r = new ProtocolDatabase.RecordEntry();
+            PacketDecoder.ProtocolEntry p = new PacketDecoder.ProtocolEntry(1);
+            PacketDecoder.ProtocolDefinition r = new PacketDecoder.ProtocolDefinition();
             Boolean go = false;
             int count2;
             FileStream t = new FileStream(pathname.Text.ToString() + filename.Text.ToString(), FileMode.Open);
             StreamReader filedialog = new StreamReader(t);
             clearprotocolsandscreen();
-            ProtocolDatabase.downloadfirst = false;
-            m_datapage.updatethedatabase();
+            PacketDecoder.IsLoaded = false;
+            m_datapage.LoadDatabases();
             m_progressform = new ProgressForm();
 
             m_progressform.label1.Text = "Reloading Database";
@@ -2426,31 +2433,31 @@ namespace datatables
                     name = enchun(ref work, ref holder, ref count2);
                     if (name != protocolholder)
                     {
-                        p = new ProtocolDatabase.ProtocolEntry(1);
-                        r = new ProtocolDatabase.RecordEntry();
+                        p = new PacketDecoder.ProtocolEntry(1);
+                        r = new PacketDecoder.ProtocolDefinition();
                         fieldcount = 0;
                         protocolholder = name;
-                        p.protocolname = name;
+                        p.Name = name;
 
                         lastpart(holder, ref p, ref count2);
-                        p.storeit();
-                        p.recalculate();
+                        p.SaveBlock();
+                        p.WriteBlock();
                     }
 
                 }
                 else
                 {
-                    data = ProtocolDatabase.TextEncoding.setfixedstringsize(enchun(ref work, ref holder, ref count2), 40);
+                    data = PacketDecoder.ByteStrings.ReadText(PacketDecoder.ByteStrings.ToBytes(enchun(ref work, ref holder, ref count2), 40));
 
                     name = enchun(ref work, ref holder, ref count2);
                     if (name != recordholder)
                     {
                         fieldcount = 0;
                         recordholder = name;
-                        r = new ProtocolDatabase.RecordEntry();
+                        r = new PacketDecoder.ProtocolDefinition();
 
                     }
-                    r.recordname = name;
+                    r.Name = name;
                     lastpart2(holder, ref r, ref protocolcount, ref fieldcount, ref count2);
 
 
@@ -2463,89 +2470,89 @@ namespace datatables
             }
             filedialog.Close();
             m_datapage.SetNextFreeDisplay(protocolcount);
-            m_datapage.protocolchange();
-            m_datapage.saveallprotocolstofile();
+            m_datapage.LoadProtocolLinks();
+            m_datapage.SaveDatabases();
             m_progressform.Close();
         }
 
-        private void lastpart(String holder, ref ProtocolDatabase.ProtocolEntry p, ref Int32 count2)
+        private void lastpart(String holder, ref PacketDecoder.ProtocolEntry p, ref Int32 count2)
         {
             StringBuilder work = new StringBuilder();
-            p.protocoldescription = ProtocolDatabase.TextEncoding.setfixedstringsize(enchun(ref work, ref holder, ref count2), 35);
+            p.Extra = PacketDecoder.ByteStrings.ToBytes(enchun(ref work, ref holder, ref count2), 35);
 
-            p.mainrecord = enchun(ref work, ref holder, ref count2);
-            p.protocolnumber = Int32.Parse(enchun(ref work, ref holder, ref count2));
-            p.numberofchilds = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
-            p.substractheader = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
+            p.Description = enchun(ref work, ref holder, ref count2);
+            p.Checksum = Int32.Parse(enchun(ref work, ref holder, ref count2));
+            p.ByteOrder = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
+            p.FieldCount = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
             for (int y = 0; y < 6; ++y)
             {
-                p.sparebytes[y] = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
+                p.Signature[y] = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
             }
-            p.parents[0].m_PNAME = ProtocolDatabase.TextEncoding.setfixedstringsize(enchun(ref work, ref holder, ref count2), 14);
-            p.parents[0].m_PNUMBER = (UInt16)Int32.Parse(enchun(ref work, ref holder, ref count2));
-            p.parents[0].preandsuf = (Byte)Int32.Parse(enchun(ref work, ref holder, ref count2));
-            p.nextstring[0] = ("True" == enchun(ref work, ref holder, ref count2));
-            p.parents[1].m_PNAME = ProtocolDatabase.TextEncoding.setfixedstringsize(enchun(ref work, ref holder, ref count2), 14);
-            p.parents[1].m_PNUMBER = (UInt16)Int32.Parse(enchun(ref work, ref holder, ref count2));
-            p.parents[1].preandsuf = (Byte)Int32.Parse(enchun(ref work, ref holder, ref count2));
-            p.nextstring[1] = ("True" == enchun(ref work, ref holder, ref count2));
-            p.parents[2].m_PNAME = ProtocolDatabase.TextEncoding.setfixedstringsize(enchun(ref work, ref holder, ref count2), 14);
-            p.parents[2].m_PNUMBER = (UInt16)Int32.Parse(enchun(ref work, ref holder, ref count2));
-            p.parents[2].preandsuf = (Byte)Int32.Parse(enchun(ref work, ref holder, ref count2));
-            p.nextstring[2] = ("True" == enchun(ref work, ref holder, ref count2));
-            p.parents[3].m_PNAME = ProtocolDatabase.TextEncoding.setfixedstringsize(enchun(ref work, ref holder, ref count2), 14);
-            p.parents[3].m_PNUMBER = (UInt16)Int32.Parse(enchun(ref work, ref holder, ref count2));
-            p.parents[3].preandsuf = (Byte)Int32.Parse(enchun(ref work, ref holder, ref count2));
-            p.nextstring[3] = ("True" == enchun(ref work, ref holder, ref count2));
+            p.Slots[0].Label = PacketDecoder.ByteStrings.ToBytes(enchun(ref work, ref holder, ref count2), 14);
+            p.Slots[0].Code = (UInt16)Int32.Parse(enchun(ref work, ref holder, ref count2));
+            p.Slots[0].Kind = (Byte)Int32.Parse(enchun(ref work, ref holder, ref count2));
+            p.Flags[0] = ("True" == enchun(ref work, ref holder, ref count2));
+            p.Slots[1].Label = PacketDecoder.ByteStrings.ToBytes(enchun(ref work, ref holder, ref count2), 14);
+            p.Slots[1].Code = (UInt16)Int32.Parse(enchun(ref work, ref holder, ref count2));
+            p.Slots[1].Kind = (Byte)Int32.Parse(enchun(ref work, ref holder, ref count2));
+            p.Flags[1] = ("True" == enchun(ref work, ref holder, ref count2));
+            p.Slots[2].Label = PacketDecoder.ByteStrings.ToBytes(enchun(ref work, ref holder, ref count2), 14);
+            p.Slots[2].Code = (UInt16)Int32.Parse(enchun(ref work, ref holder, ref count2));
+            p.Slots[2].Kind = (Byte)Int32.Parse(enchun(ref work, ref holder, ref count2));
+            p.Flags[2] = ("True" == enchun(ref work, ref holder, ref count2));
+            p.Slots[3].Label = PacketDecoder.ByteStrings.ToBytes(enchun(ref work, ref holder, ref count2), 14);
+            p.Slots[3].Code = (UInt16)Int32.Parse(enchun(ref work, ref holder, ref count2));
+            p.Slots[3].Kind = (Byte)Int32.Parse(enchun(ref work, ref holder, ref count2));
+            p.Flags[3] = ("True" == enchun(ref work, ref holder, ref count2));
 
         }
-        private void lastpart2(String holder, ref ProtocolDatabase.RecordEntry record, ref int nextfield, ref int fieldindex, ref int count2)
+        private void lastpart2(String holder, ref PacketDecoder.ProtocolDefinition record, ref int nextfield, ref int fieldindex, ref int count2)
         {
 
             StringBuilder work = new StringBuilder();
-            record.recorddescription = ProtocolDatabase.TextEncoding.setfixedstringsize(enchun(ref work, ref holder, ref count2), 35);
-            record.fieldsnumbers[fieldindex] = nextfield;
+            record.Trailer = PacketDecoder.ByteStrings.ToBytes(enchun(ref work, ref holder, ref count2), 35);
+            record.FieldOffsets[fieldindex] = nextfield;
             nextfield = nextfield + 1;
-            record.fields[fieldindex].fieldname = enchun(ref work, ref holder, ref count2);
-            record.fields[fieldindex].fielddescription = ProtocolDatabase.TextEncoding.setfixedstringsize(enchun(ref work, ref holder, ref count2), 35);
-            record.fields[fieldindex].fieldtype = Int32.Parse(enchun(ref work, ref holder, ref count2));
-            record.fields[fieldindex].fieldaffect = Int32.Parse(enchun(ref work, ref holder, ref count2));
-            record.fields[fieldindex].fielddisplaytype = Int32.Parse(enchun(ref work, ref holder, ref count2));
-            record.fields[fieldindex].packetaffect = Int32.Parse(enchun(ref work, ref holder, ref count2));
-            record.fields[fieldindex].protocolflag = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
-            if ((record.fields[fieldindex].protocolflag & 1) == 1)
+            record.Fields[fieldindex].FieldName = enchun(ref work, ref holder, ref count2);
+            record.Fields[fieldindex].Description = PacketDecoder.ByteStrings.ToBytes(enchun(ref work, ref holder, ref count2), 35);
+            record.Fields[fieldindex].FieldType = Int32.Parse(enchun(ref work, ref holder, ref count2));
+            record.Fields[fieldindex].SubType = Int32.Parse(enchun(ref work, ref holder, ref count2));
+            record.Fields[fieldindex].Mode = Int32.Parse(enchun(ref work, ref holder, ref count2));
+            record.Fields[fieldindex].Action = Int32.Parse(enchun(ref work, ref holder, ref count2));
+            record.Fields[fieldindex].Flags = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
+            if ((record.Fields[fieldindex].Flags & 1) == 1)
             {
-                record.fields[fieldindex].protocolflagbool = true;
+                record.Fields[fieldindex].Present = true;
             }
             else
             {
-                record.fields[fieldindex].protocolflagbool = false;
+                record.Fields[fieldindex].Present = false;
             }
-            record.fields[fieldindex].length = Int32.Parse(enchun(ref work, ref holder, ref count2));
-            record.fields[fieldindex].count = Int32.Parse(enchun(ref work, ref holder, ref count2));
-            record.fields[fieldindex].defaultvalue = enchun(ref work, ref holder, ref count2);
-            record.fields[fieldindex].fieldaffected = Int32.Parse(enchun(ref work, ref holder, ref count2));
-            record.fields[fieldindex].fieldaffected2 = Int32.Parse(enchun(ref work, ref holder, ref count2));
-            record.fields[fieldindex].endofpacket = Int32.Parse(enchun(ref work, ref holder, ref count2));
-            record.fields[fieldindex].length_multiplier = Int32.Parse(enchun(ref work, ref holder, ref count2));
-            record.fields[fieldindex].restofpacket = Int32.Parse(enchun(ref work, ref holder, ref count2));
-            record.fields[fieldindex].displaystring = ProtocolDatabase.TextEncoding.setfixedstringsize(enchun(ref work, ref holder, ref count2), 20);
-            record.fields[fieldindex].preandsuf = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
-            record.fields[fieldindex].sendingdestinationport = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
-            record.fields[fieldindex].specificchar = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
-            record.fields[fieldindex].specificchar2 = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
-            record.fields[fieldindex].selfselectstring = enchun(ref work, ref holder, ref count2);
-            record.fields[fieldindex].selfselectstring2 = enchun(ref work, ref holder, ref count2);
-            record.fields[fieldindex].displaycharacter = (Byte)((enchun(ref work, ref holder, ref count2))[0]);
-            record.fields[fieldindex].selectspecific = ("True" == enchun(ref work, ref holder, ref count2));
-            record.fields[fieldindex].sparebyte = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
-            record.fields[fieldindex].directionport = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
-            record.fields[fieldindex].fieldsequence = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
-            record.fields[fieldindex].sparebyte2 = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
-            record.storeit();
-            record.recalculate();
-            record.fields[fieldindex].storeit();
-            record.fields[fieldindex].recalculate(record.fieldsnumbers[fieldindex]);
+            record.Fields[fieldindex].Size = Int32.Parse(enchun(ref work, ref holder, ref count2));
+            record.Fields[fieldindex].Count = Int32.Parse(enchun(ref work, ref holder, ref count2));
+            record.Fields[fieldindex].Separator = enchun(ref work, ref holder, ref count2);
+            record.Fields[fieldindex].StartIndex = Int32.Parse(enchun(ref work, ref holder, ref count2));
+            record.Fields[fieldindex].EndIndex = Int32.Parse(enchun(ref work, ref holder, ref count2));
+            record.Fields[fieldindex].BitOffset = Int32.Parse(enchun(ref work, ref holder, ref count2));
+            record.Fields[fieldindex].BitLength = Int32.Parse(enchun(ref work, ref holder, ref count2));
+            record.Fields[fieldindex].Reserved = Int32.Parse(enchun(ref work, ref holder, ref count2));
+            record.Fields[fieldindex].Extension = PacketDecoder.ByteStrings.ToBytes(enchun(ref work, ref holder, ref count2), 20);
+            record.Fields[fieldindex].Display = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
+            record.Fields[fieldindex].Repeat = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
+            record.Fields[fieldindex].Terminator = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
+            record.Fields[fieldindex].SecondaryLength = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
+            record.Fields[fieldindex].LowText = enchun(ref work, ref holder, ref count2);
+            record.Fields[fieldindex].HighText = enchun(ref work, ref holder, ref count2);
+            record.Fields[fieldindex].Encoding = (Byte)((enchun(ref work, ref holder, ref count2))[0]);
+            record.Fields[fieldindex].Repeating = ("True" == enchun(ref work, ref holder, ref count2));
+            record.Fields[fieldindex].Format = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
+            record.Fields[fieldindex].CipherMode = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
+            record.Fields[fieldindex].Comparison = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
+            record.Fields[fieldindex].Alignment = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
+            record.FillHeader();
+            record.SaveToDatabase();
+            record.Fields[fieldindex].SaveToBuffer();
+            record.Fields[fieldindex].WriteDefinition(record.FieldOffsets[fieldindex]);
             fieldindex = fieldindex + 1;
 
         }

@@ -98,28 +98,28 @@ namespace protocoltree
 
 		void FieldTree_AfterCheck(Object sender,TreeViewEventArgs e)
 		{
-			filteritemform.__n1e5804157b3d721d01033c5c item;
+			filteritemform.FilterItemControl item;
 			int index;
 			index = (int)currentItemIndex;
-			item = ((filteritemform.__n1e5804157b3d721d01033c5c[])filterItems)[index];
+			item = ((filteritemform.FilterItemControl[])filterItems)[index];
 			if (FieldTree.SelectedNode.Checked)
 			{
-				item.__n274ca7e1945e15c17292a51b.Text = ((FieldTreeNode)FieldTree.SelectedNode).Key;
-				item.__ncfd15193caa3a2f0a9c0d11f.Text = ((FieldTreeNode)FieldTree.SelectedNode).FieldName;
-				item.__nba9a292173e99daded898463 = ((FieldTreeNode)FieldTree.SelectedNode).FieldType;
-				item.d74041011a57f774 = ((FieldTreeNode)FieldTree.SelectedNode).Depth;
-				item.cea71f495ebd164b = new int[10];
-				for (int level = 0; level < item.d74041011a57f774; level++)
+				item.NameLabel.Text = ((FieldTreeNode)FieldTree.SelectedNode).Key;
+				item.FieldNameLabel.Text = ((FieldTreeNode)FieldTree.SelectedNode).FieldName;
+				item.ItemNumber = ((FieldTreeNode)FieldTree.SelectedNode).FieldType;
+				item.ItemCount = ((FieldTreeNode)FieldTree.SelectedNode).Depth;
+				item.ScratchValues = new int[10];
+				for (int level = 0; level <= item.ItemCount; level++)
 				{
-					item.cea71f495ebd164b[level] = ((FieldTreeNode)FieldTree.SelectedNode).PathIndices[level];
+					item.ScratchValues[level] = ((FieldTreeNode)FieldTree.SelectedNode).PathIndices[level];
 				}
 				if (((FieldTreeNode)FieldTree.SelectedNode).CheckedState == 0)
 				{
-					item.b3b1f1cc12aff119.Text = "D";
+					item.ModeButton.Text = "D";
 				}
 				else
 				{
-					item.b3b1f1cc12aff119.Text = "H";
+					item.ModeButton.Text = "H";
 				}
 				index++;
 				currentItemIndex = index;

@@ -19,8 +19,8 @@ namespace protocoltree
 		/// Required designer variable.
 		/// </summary>
 		private System.ComponentModel.Container components;
-		private DBS.f4b8e8610eb72929[] foundNodes;
-		private DBS.f4b8e8610eb72929 newNode;
+		private DBS.StateNode[] foundNodes;
+		private DBS.StateNode newNode;
 		public System.Windows.Forms.TreeView ProtocolTree;
 		private int foundCount;
 		private bool suppressCheck;
@@ -31,9 +31,22 @@ namespace protocoltree
 		public FieldFilterSelectForm filterForm;
 		private int mouseX;
 		private int mouseY;
-		private DBS.e69466dfc1834a04 database;
+		private DBS.PacketDecoder database;
 		private IComparer entryComparer;
 		private int depth;
+
+		public ProtocolTreeControl()
+		{
+			InitializeComponent();
+			foundNodes = new DBS.StateNode[4000];
+			entries = new ProtocolEntry[4000 * 6];
+			for (int i = 0; i < entries.Length; i++)
+			{
+				entries[i] = new ProtocolEntry(1);
+			}
+			entryComparer = new EntryComparer();
+			filterForm = new FieldFilterSelectForm();
+		}
 		/// <summary>
 		/// Clean up any resources being used.
 		/// </summary>
@@ -98,7 +111,7 @@ namespace protocoltree
 
 
 
-		public void SetData(DBS.e69466dfc1834a04 x) {
+		public void SetData(DBS.PacketDecoder x) {
 			database = x;
 		}
 		#endregion
@@ -107,17 +120,17 @@ namespace protocoltree
 			foundCount = 0;
 			for (int i2 = 0;i2 < foundNodes.Length; i2++)
 			{
-				foundNodes[i2] = new DBS.f4b8e8610eb72929 (1);
+				foundNodes[i2] = new DBS.StateNode (1);
 			}
 			if (entries[x].Key == "")
 			{
-				newNode = new DBS.f4b8e8610eb72929 (1);
+				newNode = new DBS.StateNode (1);
 				newNode.Text = entries[x].Name + " " +
-					DBS.e69466dfc1834a04.ba7f585ba69ce92c.__nd2161a327e87f1015af536bf(entries[x].Data);
-				newNode.c15bd84e01929885 = entries[x].Name;
-				newNode.b6a159a84cb992d6 = entries[x].Key;
-				entries[x].Data.CopyTo(newNode.c2358fbac7da3d45,0);
-				newNode.__n3ff7fa37d713a458d61c04b4 = entries[x].Type;
+					DBS.PacketDecoder.ByteStrings.ReadText(entries[x].Data);
+				newNode.Label = entries[x].Name;
+				newNode.Key = entries[x].Key;
+				entries[x].Data.CopyTo(newNode.Cells,0);
+				newNode.Depth = entries[x].Type;
 				ProtocolTree.Nodes.Add(newNode);
 				entries[x].Added = true;
 				return;
@@ -125,34 +138,34 @@ namespace protocoltree
 			FindParentNodes(entries[x].Key);
 			for (int i1 = 0; i1 < foundNodes.Length; i1++)
 			{
-				if ((foundNodes[i1].c15bd84e01929885.Length == 0) ||
+				if ((foundNodes[i1].Label.Length == 0) ||
 					HasChildNamed(foundNodes[i1],entries[x].Name))
 				{     
 					break;
 				}
 
-				newNode = new DBS.f4b8e8610eb72929 (1);
+				newNode = new DBS.StateNode (1);
 				newNode.Text = entries[x].Name + " " +
-					DBS.e69466dfc1834a04.ba7f585ba69ce92c.__nd2161a327e87f1015af536bf(entries[x].Data);
-				newNode.c15bd84e01929885 = entries[x].Name;
-				newNode.b6a159a84cb992d6 = entries[x].Key;
-				entries[x].Data.CopyTo(newNode.c2358fbac7da3d45, 0);
-				newNode.__n3ff7fa37d713a458d61c04b4 = entries[x].Type;
+					DBS.PacketDecoder.ByteStrings.ReadText(entries[x].Data);
+				newNode.Label = entries[x].Name;
+				newNode.Key = entries[x].Key;
+				entries[x].Data.CopyTo(newNode.Cells, 0);
+				newNode.Depth = entries[x].Type;
 				foundNodes[i1].Nodes.Add(newNode);
 				entries[x].Added = true;
 			}
-			if (foundNodes.Length == 0)
+			if (foundCount == 0)
 			{
 				MessageBox.Show("protocoltree todisplay(int)" + entries[x].Key + " NOT FOUND");
 				allParentsFound = false;
 			}
 		}
 
-		private bool HasChildNamed(DBS.f4b8e8610eb72929 x,string name)
+		private bool HasChildNamed(DBS.StateNode x,string name)
 		{
-			foreach (DBS.f4b8e8610eb72929 i2 in x.Nodes)
+			foreach (DBS.StateNode i2 in x.Nodes)
 			{
-				if (i2.c15bd84e01929885 == name)
+				if (i2.Label == name)
 				{
 					return true;
 				}
@@ -164,9 +177,9 @@ namespace protocoltree
 		
 		private void FindParentNodes(string parentName)
 		{
-			foreach(DBS.f4b8e8610eb72929 x in ProtocolTree.Nodes)
+			foreach(DBS.StateNode x in ProtocolTree.Nodes)
 			{
-				if (x.c15bd84e01929885 == parentName)
+				if (x.Label == parentName)
 				{
 					foundNodes[foundCount] = x;
 					foundCount++;
@@ -179,11 +192,11 @@ namespace protocoltree
 		}
 		
 		
-		private void FindParentNodesIn(DBS.f4b8e8610eb72929 parent,string parentName)
+		private void FindParentNodesIn(DBS.StateNode parent,string parentName)
 		{
-			foreach(DBS.f4b8e8610eb72929 x in parent.Nodes)
+			foreach(DBS.StateNode x in parent.Nodes)
 			{
-				if (x.c15bd84e01929885 == parentName)
+				if (x.Label == parentName)
 				{
 					foundNodes[foundCount] = x;
 					foundCount++;
@@ -200,26 +213,26 @@ namespace protocoltree
 			int x = 0;
 			for (int i2 = 0; i2 < 4000; i2++)
 			{
-				database.dbad939f77fec67e[0].__n3ca53b1915a7c5fd88199b7a(i2);
-				if (database.dbad939f77fec67e[0].a3cdc19a1a52a499.Length > 0)
+				database.Protocols[0].Read(i2);
+				if (database.Protocols[0].Name.Length > 0)
 				{
-					for (int i1 = 0; i1 < database.dbad939f77fec67e[0].__n9451eb333df912f259ce98e7.Length; i1++)
+					for (int i1 = 0; i1 < database.Protocols[0].Slots.Length; i1++)
 					{
 						if (
 							(i1 == 0) ||
-							(database.dbad939f77fec67e[0].__n9451eb333df912f259ce98e7[i1].c15bd84e01929885[0] != 0)
+							(database.Protocols[0].Slots[i1].Label[0] != 0)
 							)
 						{
-							entries[x].Name = database.dbad939f77fec67e[0].a3cdc19a1a52a499;
-							database.dbad939f77fec67e[0].__n542cbaefdcca788ad280c5f1.CopyTo(
+							entries[x].Name = database.Protocols[0].Name;
+							database.Protocols[0].Extra.CopyTo(
 								entries[x].Data,0);
 
-							entries[x].Key = DBS.e69466dfc1834a04.ba7f585ba69ce92c.__nd2161a327e87f1015af536bf(
-								database.dbad939f77fec67e[0].__n9451eb333df912f259ce98e7[i1].c15bd84e01929885);
-							entries[x].Type = database.dbad939f77fec67e[0].__n9451eb333df912f259ce98e7[i1].__nbe6f3da72f48f1a49673e7c4;
+							entries[x].Key = DBS.PacketDecoder.ByteStrings.ReadText(
+								database.Protocols[0].Slots[i1].Label);
+							entries[x].Type = database.Protocols[0].Slots[i1].Code;
 							x++;
 						}
-						if (database.dbad939f77fec67e[0].__n9451eb333df912f259ce98e7[i1].c15bd84e01929885[0] == 0)
+						if (database.Protocols[0].Slots[i1].Label[0] == 0)
 						{
 							break;
 						}
@@ -252,33 +265,33 @@ namespace protocoltree
 			{
 				for (int i1 = 0; i1 < 5; i1++)
 				{
-					database.f6923dde9afbd6f9[i2, i1].__n522db4912b85e14c568223d5 = false;
-					database.f6923dde9afbd6f9[i2, i1].__nf53d5eadd358100c82e6fbb0.__n2cf40747628d60f39950179d(1);
+					database.MatchTable[i2, i1].IsMatch = false;
+					database.MatchTable[i2, i1].Field.Reset(1);
 				}
 			}
-			database.__n6ba7b7639be82d1de08f495f = 0;
+			database.MatchCount = 0;
 			if (ProtocolTree.CheckBoxes)
 			{
-				foreach (DBS.f4b8e8610eb72929 node in ProtocolTree.Nodes)
+				foreach (DBS.StateNode node in ProtocolTree.Nodes)
 				{
 					depth = 0;
 					if (node.Checked)
 					{
 
-						database.f6923dde9afbd6f9[database.__n6ba7b7639be82d1de08f495f,
-							0].__nf53d5eadd358100c82e6fbb0.a3cdc19a1a52a499 = node.c15bd84e01929885;
-						database.f6923dde9afbd6f9[database.__n6ba7b7639be82d1de08f495f,0].__n522db4912b85e14c568223d5 = true;
-						database.__n6ba7b7639be82d1de08f495f++;
+						database.MatchTable[database.MatchCount,
+							0].Field.Name = node.Label;
+						database.MatchTable[database.MatchCount,0].IsMatch = true;
+						database.MatchCount++;
 					}
 					else
 					{
-						foreach (DBS.f4b8e8610eb72929 child in node.Nodes)
+						foreach (DBS.StateNode child in node.Nodes)
 						{
 							CollectChecked(child);
 						}
 					}
 				}
-				if (database.__n6ba7b7639be82d1de08f495f > 0)
+				if (database.MatchCount > 0)
 				{
 					x = true;
 				}
@@ -287,24 +300,24 @@ namespace protocoltree
 
 			this.depth = 0;
 			{
-				DBS.f4b8e8610eb72929 node = (DBS.f4b8e8610eb72929)ProtocolTree.SelectedNode;
-				while (node.b6a159a84cb992d6 != "")
+				DBS.StateNode node = (DBS.StateNode)ProtocolTree.SelectedNode;
+				while (node.Key != "")
 				{
 					this.depth++;
-					node = (DBS.f4b8e8610eb72929)node.Parent;
+					node = (DBS.StateNode)node.Parent;
 				}
-				database.f6923dde9afbd6f9[database.__n6ba7b7639be82d1de08f495f,
-					this.depth].__n522db4912b85e14c568223d5 = true;
+				database.MatchTable[database.MatchCount,
+					this.depth].IsMatch = true;
 
-				node = (DBS.f4b8e8610eb72929)ProtocolTree.SelectedNode;
+				node = (DBS.StateNode)ProtocolTree.SelectedNode;
 				WritePath(node);
-				database.__n6ba7b7639be82d1de08f495f++;
+				database.MatchCount++;
 				return x;
 			}
 		}
 	
 
-		private void CollectChecked(DBS.f4b8e8610eb72929 node)
+		private void CollectChecked(DBS.StateNode node)
 		{
 			depth++;
 			if (node.Nodes.Count != 0)
@@ -312,13 +325,13 @@ namespace protocoltree
 				if (node.Checked)
 				{
 					WritePath(node);
-					database.f6923dde9afbd6f9[database.__n6ba7b7639be82d1de08f495f,
-						depth].__n522db4912b85e14c568223d5 = true;
-					database.__n6ba7b7639be82d1de08f495f +=1;
+					database.MatchTable[database.MatchCount,
+						depth].IsMatch = true;
+					database.MatchCount +=1;
 				}
 				else
 				{
-					foreach (DBS.f4b8e8610eb72929 child in node.Nodes)
+					foreach (DBS.StateNode child in node.Nodes)
 					{
 						CollectChecked(child);
 					}					
@@ -327,18 +340,18 @@ namespace protocoltree
 			else if (node.Checked)
 			{
 				WritePath(node);
-				database.__n6ba7b7639be82d1de08f495f += 1;
+				database.MatchCount += 1;
 			}
 			depth--;
 		}
 
-		private void WritePath(DBS.f4b8e8610eb72929 node)
+		private void WritePath(DBS.StateNode node)
 		{
 			int level = depth;
 			do
 			{
-				database.f6923dde9afbd6f9[database.__n6ba7b7639be82d1de08f495f, level].__nf53d5eadd358100c82e6fbb0.a3cdc19a1a52a499 = node.c15bd84e01929885;
-				node = (DBS.f4b8e8610eb72929)node.Parent;					
+				database.MatchTable[database.MatchCount, level].Field.Name = node.Label;
+				node = (DBS.StateNode)node.Parent;					
 				level--;
 			} while (!(level < 0));
 		}
@@ -354,7 +367,7 @@ namespace protocoltree
 					return;
 				}
 				tags = (int[])e.Node.Tag;
-				foreach (DBS.f4b8e8610eb72929 child in e.Node.Nodes)
+				foreach (DBS.StateNode child in e.Node.Nodes)
 				{
 					child.Checked = e.Node.Checked;
 					tags = (int[])child.Tag;
@@ -387,13 +400,13 @@ namespace protocoltree
 			string protocolName;
 			int spaceIndex = 0;
 			int[] path = new int[10];
-			spaceIndex = ((DBS.f4b8e8610eb72929)ProtocolTree.SelectedNode).Text.IndexOf(" ");
-			protocolName = ((DBS.f4b8e8610eb72929)ProtocolTree.SelectedNode).Text.Substring(0, spaceIndex - 1);
-			DBS.e69466dfc1834a04.a14515f0be3920e8 structure = new DBS.e69466dfc1834a04.a14515f0be3920e8(1);
-			structure.__n146367b333a3e1ef538614a6(protocolName);
-			structure.f0208faf34a0d2e9();
+			spaceIndex = ((DBS.StateNode)ProtocolTree.SelectedNode).Text.IndexOf(" ");
+			protocolName = ((DBS.StateNode)ProtocolTree.SelectedNode).Text.Substring(0, spaceIndex);
+			DBS.PacketDecoder.ProtocolEntry structure = new DBS.PacketDecoder.ProtocolEntry(1);
+			structure.Read(protocolName);
+			structure.Reload();
 			filterForm.FieldTree.Nodes.Clear();
-			AddFieldNodes(ref structure.__n410a8e0e069149650920c1a5, protocolName, 0, ref path);
+			AddFieldNodes(ref structure.Definition, protocolName, 0, ref path);
 			Point origin;
 			Point screen;
 			origin = new Point(0,0);
@@ -435,16 +448,16 @@ namespace protocoltree
 			}
 		}
 
-		private void AddFieldNodes(ref DBS.e69466dfc1834a04.a71d725cbde3e9e6 structure, string x, int level, ref int[] path)
+		private void AddFieldNodes(ref DBS.PacketDecoder.ProtocolDefinition structure, string x, int level, ref int[] path)
 		{
-			if (structure.cc0c40e64bee359c.Length == 0)
+			if (structure.Name.Length == 0)
 			{
 				return;
 			}
 			FieldTreeNode l = new FieldTreeNode(4);
 			for (int i1 = 0; i1 < 30; i1++)
 			{
-				if (structure.__nae1127cd16acba7c612f0853[i1].c8a7a42f60ef3b8d.Length == 0)
+				if (structure.Fields[i1].FieldName.Length == 0)
 				{
 					return;
 				}
@@ -452,22 +465,22 @@ namespace protocoltree
 				l.Key = x;
 				l.Text = x;
 				l.Depth = level;
+				path[level] = i1;
 				if (
-					(structure.__nae1127cd16acba7c612f0853[i1].__nba9a292173e99daded898463 != 4) &
-					(structure.__nae1127cd16acba7c612f0853[i1].__nba9a292173e99daded898463 != 3))
+					(structure.Fields[i1].FieldType != 4) &
+					(structure.Fields[i1].FieldType != 3))
 				{
-					path[level] = i1;
 					l.PathIndices = (int[])path.Clone();
-					l.FieldName = structure.__nae1127cd16acba7c612f0853[i1].c8a7a42f60ef3b8d;
-					l.FieldType = structure.__nae1127cd16acba7c612f0853[i1].__nba9a292173e99daded898463;
-					l.CheckedState = structure.__nae1127cd16acba7c612f0853[i1].__n518f9121ca437f27d60334d2;
-					l.Offset = structure.__nae1127cd16acba7c612f0853[i1].__n21f1f607d28e924fa2d08e69;
-					l.Text += structure.__nae1127cd16acba7c612f0853[i1].c8a7a42f60ef3b8d;
+					l.FieldName = structure.Fields[i1].FieldName;
+					l.FieldType = structure.Fields[i1].FieldType;
+					l.CheckedState = structure.Fields[i1].Display;
+					l.Offset = structure.Fields[i1].Count;
+					l.Text += structure.Fields[i1].FieldName;
 					filterForm.FieldTree.Nodes.Add(l);
 				}
 				else
 				{
-					AddFieldNodes(ref structure.__n56a9ba1c4fce97bd00b70fc6[i1],
+					AddFieldNodes(ref structure.SubProtocols[i1],
 						x,level + 1,ref path);
 				}
 			}

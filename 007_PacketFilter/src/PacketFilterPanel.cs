@@ -22,7 +22,7 @@ namespace PacketFilter
         private System.Windows.Forms.TabControl tabControl;
         private System.Windows.Forms.TabPage protocolsPage;
         private System.Windows.Forms.TabPage filtersPage;
-        private FilterDocument document;
+        private PacketDecoder document;
         private System.Windows.Forms.ContextMenu fieldMenu;
         private System.Windows.Forms.MenuItem deleteMenuItem;
         private System.Windows.Forms.MenuItem repeatMenuItem;
@@ -35,39 +35,41 @@ namespace PacketFilter
         public string[] SelectedLabels;
         public int[] SelectedIndices;
 
-        public void SetDocument(FilterDocument filterDocument)
+        public void SetDocument(PacketDecoder filterDocument)
 		{ 
 			document = filterDocument;
-			z.__na3edc5d44ff6bc0c1278799f(filterDocument);
+			protocolTree1.SetData(filterDocument);
         }
 
         public PacketFilterPanel()
 		{
-            ba55cd5a31aec50a=new filteritemform.FilterItemForm[16];
+            filterItems=new filteritemform.FilterItemControl[16];
             FilterCount=0;
             filtersEnabled=true;
             SelectionDirty=false;
             SelectedLabels=new string[8];
             SelectedIndices=new int[8];
             InitializeComponent();
-            z.__n8761624031bff3edcfbffa75.__n91532e7acd2482c77b68c69e=ba55cd5a31aec50a;
-            z.__n8761624031bff3edcfbffa75.__n31c226d3db509728add8fb72=FilterCount;
-            ba55cd5a31aec50a[0]=eca5c892f6cc736d;
-            ba55cd5a31aec50a[1]=n;
-            ba55cd5a31aec50a[2]=f7cebe8ce781d104;
-            ba55cd5a31aec50a[3]=o;
-            ba55cd5a31aec50a[4]=p;
-            ba55cd5a31aec50a[5]=e988b24c67c47911;
-            ba55cd5a31aec50a[6]=a2a162edd6da986a;
-            ba55cd5a31aec50a[7]=q;
-            ba55cd5a31aec50a[8]=r;
-            ba55cd5a31aec50a[9]=s;
-            ba55cd5a31aec50a[10]=t;
-            ba55cd5a31aec50a[11]=u;
-            ba55cd5a31aec50a[12]=v;
-            ba55cd5a31aec50a[13]=w;
-            ba55cd5a31aec50a[14]=x;
-            ba55cd5a31aec50a[15]=y;
+            protocolTree1.filterForm.filterItems=filterItems;
+            protocolTree1.filterForm.currentItemIndex=FilterCount;
+            filterItems[0]=filteritemform1;
+            filterItems[1]=filteritemform2;
+            filterItems[2]=filteritemform3;
+            filterItems[3]=filteritemform4;
+            filterItems[4]=filteritemform5;
+            filterItems[5]=filteritemform6;
+            filterItems[6]=filteritemform7;
+            filterItems[7]=filteritemform8;
+            filterItems[8]=filteritemform9;
+            filterItems[9]=filteritemform10;
+            filterItems[10]=filteritemform11;
+            filterItems[11]=filteritemform12;
+            filterItems[12]=filteritemform13;
+            filterItems[13]=filteritemform14;
+            filterItems[14]=filteritemform15;
+            filterItems[15]=filteritemform16;
+            for (int row=0 ; row<16 ; row++)
+                filterItems[row].ContextMenu=fieldMenu;
         }
 
         protected override void Dispose(bool disposing)
@@ -92,26 +94,26 @@ namespace PacketFilter
             this.toolTip = new System.Windows.Forms.ToolTip(this.components);
             this.tabControl = new System.Windows.Forms.TabControl();
             this.protocolsPage = new System.Windows.Forms.TabPage();
-            this.z = new protocoltree.__nbb1b9920acfeda484bf62e0c();
+            this.protocolTree1 = new protocoltree.ProtocolTreeControl();
             this.splitter = new System.Windows.Forms.Splitter();
             this.optionsPanel = new System.Windows.Forms.Panel();
             this.filtersPage = new System.Windows.Forms.TabPage();
-            this.y = new filteritemform.FilterItemForm();
-            this.x = new filteritemform.FilterItemForm();
-            this.w = new filteritemform.FilterItemForm();
-            this.v = new filteritemform.FilterItemForm();
-            this.u = new filteritemform.FilterItemForm();
-            this.t = new filteritemform.FilterItemForm();
-            this.s = new filteritemform.FilterItemForm();
-            this.r = new filteritemform.FilterItemForm();
-            this.q = new filteritemform.FilterItemForm();
-            this.a2a162edd6da986a = new filteritemform.FilterItemForm();
-            this.e988b24c67c47911 = new filteritemform.FilterItemForm();
-            this.p = new filteritemform.FilterItemForm();
-            this.o = new filteritemform.FilterItemForm();
-            this.f7cebe8ce781d104 = new filteritemform.FilterItemForm();
-            this.n = new filteritemform.FilterItemForm();
-            this.eca5c892f6cc736d = new filteritemform.FilterItemForm();
+            this.filteritemform16 = new filteritemform.FilterItemControl();
+            this.filteritemform15 = new filteritemform.FilterItemControl();
+            this.filteritemform14 = new filteritemform.FilterItemControl();
+            this.filteritemform13 = new filteritemform.FilterItemControl();
+            this.filteritemform12 = new filteritemform.FilterItemControl();
+            this.filteritemform11 = new filteritemform.FilterItemControl();
+            this.filteritemform10 = new filteritemform.FilterItemControl();
+            this.filteritemform9 = new filteritemform.FilterItemControl();
+            this.filteritemform8 = new filteritemform.FilterItemControl();
+            this.filteritemform7 = new filteritemform.FilterItemControl();
+            this.filteritemform6 = new filteritemform.FilterItemControl();
+            this.filteritemform5 = new filteritemform.FilterItemControl();
+            this.filteritemform4 = new filteritemform.FilterItemControl();
+            this.filteritemform3 = new filteritemform.FilterItemControl();
+            this.filteritemform2 = new filteritemform.FilterItemControl();
+            this.filteritemform1 = new filteritemform.FilterItemControl();
             this.fieldMenu = new System.Windows.Forms.ContextMenu();
             this.deleteMenuItem = new System.Windows.Forms.MenuItem();
             this.repeatMenuItem = new System.Windows.Forms.MenuItem();
@@ -185,7 +187,7 @@ namespace PacketFilter
             // 
             // tabPage1
             // 
-            this.protocolsPage.Controls.Add(this.z);
+            this.protocolsPage.Controls.Add(this.protocolTree1);
             this.protocolsPage.Controls.Add(this.splitter);
             this.protocolsPage.Controls.Add(this.optionsPanel);
             this.protocolsPage.Location = new System.Drawing.Point(4, 22);
@@ -196,12 +198,12 @@ namespace PacketFilter
             // 
             // protocolTree1
             // 
-            this.z.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.z.Location = new System.Drawing.Point(0, 0);
-            this.z.Name = "protocolTree1";
-            this.z.Size = new System.Drawing.Size(776, 646);
-            this.z.TabIndex = 146;
-            this.z.Validated += new System.EventHandler(this.OnTreeValidated);
+            this.protocolTree1.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.protocolTree1.Location = new System.Drawing.Point(0, 0);
+            this.protocolTree1.Name = "protocolTree1";
+            this.protocolTree1.Size = new System.Drawing.Size(776, 646);
+            this.protocolTree1.TabIndex = 146;
+            this.protocolTree1.Validated += new System.EventHandler(this.OnTreeValidated);
             // 
             // splitter1
             // 
@@ -228,22 +230,22 @@ namespace PacketFilter
             // 
             // tabPage2
             // 
-            this.filtersPage.Controls.Add(this.y);
-            this.filtersPage.Controls.Add(this.x);
-            this.filtersPage.Controls.Add(this.w);
-            this.filtersPage.Controls.Add(this.v);
-            this.filtersPage.Controls.Add(this.u);
-            this.filtersPage.Controls.Add(this.t);
-            this.filtersPage.Controls.Add(this.s);
-            this.filtersPage.Controls.Add(this.r);
-            this.filtersPage.Controls.Add(this.q);
-            this.filtersPage.Controls.Add(this.a2a162edd6da986a);
-            this.filtersPage.Controls.Add(this.e988b24c67c47911);
-            this.filtersPage.Controls.Add(this.p);
-            this.filtersPage.Controls.Add(this.o);
-            this.filtersPage.Controls.Add(this.f7cebe8ce781d104);
-            this.filtersPage.Controls.Add(this.n);
-            this.filtersPage.Controls.Add(this.eca5c892f6cc736d);
+            this.filtersPage.Controls.Add(this.filteritemform16);
+            this.filtersPage.Controls.Add(this.filteritemform15);
+            this.filtersPage.Controls.Add(this.filteritemform14);
+            this.filtersPage.Controls.Add(this.filteritemform13);
+            this.filtersPage.Controls.Add(this.filteritemform12);
+            this.filtersPage.Controls.Add(this.filteritemform11);
+            this.filtersPage.Controls.Add(this.filteritemform10);
+            this.filtersPage.Controls.Add(this.filteritemform9);
+            this.filtersPage.Controls.Add(this.filteritemform8);
+            this.filtersPage.Controls.Add(this.filteritemform7);
+            this.filtersPage.Controls.Add(this.filteritemform6);
+            this.filtersPage.Controls.Add(this.filteritemform5);
+            this.filtersPage.Controls.Add(this.filteritemform4);
+            this.filtersPage.Controls.Add(this.filteritemform3);
+            this.filtersPage.Controls.Add(this.filteritemform2);
+            this.filtersPage.Controls.Add(this.filteritemform1);
             this.filtersPage.Location = new System.Drawing.Point(4, 22);
             this.filtersPage.Name = "tabPage2";
             this.filtersPage.Size = new System.Drawing.Size(920, 646);
@@ -252,115 +254,115 @@ namespace PacketFilter
             // 
             // filteritemform16
             // 
-            this.y.Location = new System.Drawing.Point(8, 608);
-            this.y.Name = "filteritemform16";
-            this.y.Size = new System.Drawing.Size(768, 32);
-            this.y.TabIndex = 15;
+            this.filteritemform16.Location = new System.Drawing.Point(8, 608);
+            this.filteritemform16.Name = "filteritemform16";
+            this.filteritemform16.Size = new System.Drawing.Size(768, 32);
+            this.filteritemform16.TabIndex = 15;
             // 
             // filteritemform15
             // 
-            this.x.Location = new System.Drawing.Point(8, 568);
-            this.x.Name = "filteritemform15";
-            this.x.Size = new System.Drawing.Size(768, 32);
-            this.x.TabIndex = 14;
+            this.filteritemform15.Location = new System.Drawing.Point(8, 568);
+            this.filteritemform15.Name = "filteritemform15";
+            this.filteritemform15.Size = new System.Drawing.Size(768, 32);
+            this.filteritemform15.TabIndex = 14;
             // 
             // filteritemform14
             // 
-            this.w.Location = new System.Drawing.Point(8, 528);
-            this.w.Name = "filteritemform14";
-            this.w.Size = new System.Drawing.Size(768, 32);
-            this.w.TabIndex = 13;
+            this.filteritemform14.Location = new System.Drawing.Point(8, 528);
+            this.filteritemform14.Name = "filteritemform14";
+            this.filteritemform14.Size = new System.Drawing.Size(768, 32);
+            this.filteritemform14.TabIndex = 13;
             // 
             // filteritemform13
             // 
-            this.v.Location = new System.Drawing.Point(8, 488);
-            this.v.Name = "filteritemform13";
-            this.v.Size = new System.Drawing.Size(768, 32);
-            this.v.TabIndex = 12;
+            this.filteritemform13.Location = new System.Drawing.Point(8, 488);
+            this.filteritemform13.Name = "filteritemform13";
+            this.filteritemform13.Size = new System.Drawing.Size(768, 32);
+            this.filteritemform13.TabIndex = 12;
             // 
             // filteritemform12
             // 
-            this.u.Location = new System.Drawing.Point(8, 448);
-            this.u.Name = "filteritemform12";
-            this.u.Size = new System.Drawing.Size(768, 32);
-            this.u.TabIndex = 11;
+            this.filteritemform12.Location = new System.Drawing.Point(8, 448);
+            this.filteritemform12.Name = "filteritemform12";
+            this.filteritemform12.Size = new System.Drawing.Size(768, 32);
+            this.filteritemform12.TabIndex = 11;
             // 
             // filteritemform11
             // 
-            this.t.Location = new System.Drawing.Point(8, 408);
-            this.t.Name = "filteritemform11";
-            this.t.Size = new System.Drawing.Size(768, 32);
-            this.t.TabIndex = 10;
+            this.filteritemform11.Location = new System.Drawing.Point(8, 408);
+            this.filteritemform11.Name = "filteritemform11";
+            this.filteritemform11.Size = new System.Drawing.Size(768, 32);
+            this.filteritemform11.TabIndex = 10;
             // 
             // filteritemform10
             // 
-            this.s.Location = new System.Drawing.Point(8, 368);
-            this.s.Name = "filteritemform10";
-            this.s.Size = new System.Drawing.Size(768, 32);
-            this.s.TabIndex = 9;
+            this.filteritemform10.Location = new System.Drawing.Point(8, 368);
+            this.filteritemform10.Name = "filteritemform10";
+            this.filteritemform10.Size = new System.Drawing.Size(768, 32);
+            this.filteritemform10.TabIndex = 9;
             // 
             // filteritemform9
             // 
-            this.r.Location = new System.Drawing.Point(8, 328);
-            this.r.Name = "filteritemform9";
-            this.r.Size = new System.Drawing.Size(768, 32);
-            this.r.TabIndex = 8;
+            this.filteritemform9.Location = new System.Drawing.Point(8, 328);
+            this.filteritemform9.Name = "filteritemform9";
+            this.filteritemform9.Size = new System.Drawing.Size(768, 32);
+            this.filteritemform9.TabIndex = 8;
             // 
             // filteritemform8
             // 
-            this.q.Location = new System.Drawing.Point(8, 288);
-            this.q.Name = "filteritemform8";
-            this.q.Size = new System.Drawing.Size(768, 32);
-            this.q.TabIndex = 7;
+            this.filteritemform8.Location = new System.Drawing.Point(8, 288);
+            this.filteritemform8.Name = "filteritemform8";
+            this.filteritemform8.Size = new System.Drawing.Size(768, 32);
+            this.filteritemform8.TabIndex = 7;
             // 
             // filteritemform7
             // 
-            this.a2a162edd6da986a.Location = new System.Drawing.Point(8, 248);
-            this.a2a162edd6da986a.Name = "filteritemform7";
-            this.a2a162edd6da986a.Size = new System.Drawing.Size(768, 32);
-            this.a2a162edd6da986a.TabIndex = 6;
+            this.filteritemform7.Location = new System.Drawing.Point(8, 248);
+            this.filteritemform7.Name = "filteritemform7";
+            this.filteritemform7.Size = new System.Drawing.Size(768, 32);
+            this.filteritemform7.TabIndex = 6;
             // 
             // filteritemform6
             // 
-            this.e988b24c67c47911.Location = new System.Drawing.Point(8, 208);
-            this.e988b24c67c47911.Name = "filteritemform6";
-            this.e988b24c67c47911.Size = new System.Drawing.Size(768, 32);
-            this.e988b24c67c47911.TabIndex = 5;
+            this.filteritemform6.Location = new System.Drawing.Point(8, 208);
+            this.filteritemform6.Name = "filteritemform6";
+            this.filteritemform6.Size = new System.Drawing.Size(768, 32);
+            this.filteritemform6.TabIndex = 5;
             // 
             // filteritemform5
             // 
-            this.p.Location = new System.Drawing.Point(8, 168);
-            this.p.Name = "filteritemform5";
-            this.p.Size = new System.Drawing.Size(768, 32);
-            this.p.TabIndex = 4;
+            this.filteritemform5.Location = new System.Drawing.Point(8, 168);
+            this.filteritemform5.Name = "filteritemform5";
+            this.filteritemform5.Size = new System.Drawing.Size(768, 32);
+            this.filteritemform5.TabIndex = 4;
             // 
             // filteritemform4
             // 
-            this.o.Location = new System.Drawing.Point(8, 128);
-            this.o.Name = "filteritemform4";
-            this.o.Size = new System.Drawing.Size(768, 32);
-            this.o.TabIndex = 3;
+            this.filteritemform4.Location = new System.Drawing.Point(8, 128);
+            this.filteritemform4.Name = "filteritemform4";
+            this.filteritemform4.Size = new System.Drawing.Size(768, 32);
+            this.filteritemform4.TabIndex = 3;
             // 
             // filteritemform3
             // 
-            this.f7cebe8ce781d104.Location = new System.Drawing.Point(8, 88);
-            this.f7cebe8ce781d104.Name = "filteritemform3";
-            this.f7cebe8ce781d104.Size = new System.Drawing.Size(768, 32);
-            this.f7cebe8ce781d104.TabIndex = 2;
+            this.filteritemform3.Location = new System.Drawing.Point(8, 88);
+            this.filteritemform3.Name = "filteritemform3";
+            this.filteritemform3.Size = new System.Drawing.Size(768, 32);
+            this.filteritemform3.TabIndex = 2;
             // 
             // filteritemform2
             // 
-            this.n.Location = new System.Drawing.Point(8, 48);
-            this.n.Name = "filteritemform2";
-            this.n.Size = new System.Drawing.Size(768, 32);
-            this.n.TabIndex = 1;
+            this.filteritemform2.Location = new System.Drawing.Point(8, 48);
+            this.filteritemform2.Name = "filteritemform2";
+            this.filteritemform2.Size = new System.Drawing.Size(768, 32);
+            this.filteritemform2.TabIndex = 1;
             // 
             // filteritemform1
             // 
-            this.eca5c892f6cc736d.Location = new System.Drawing.Point(8, 8);
-            this.eca5c892f6cc736d.Name = "filteritemform1";
-            this.eca5c892f6cc736d.Size = new System.Drawing.Size(768, 32);
-            this.eca5c892f6cc736d.TabIndex = 0;
+            this.filteritemform1.Location = new System.Drawing.Point(8, 8);
+            this.filteritemform1.Name = "filteritemform1";
+            this.filteritemform1.Size = new System.Drawing.Size(768, 32);
+            this.filteritemform1.TabIndex = 0;
             // 
             // contextMenu1
             // 
@@ -420,19 +422,19 @@ namespace PacketFilter
 
         public void DisableCheckBoxes()
 		{
-			z.__n85d358a63d48f70f2ddd8762.CheckBoxes=false;
+			protocolTree1.ProtocolTree.CheckBoxes=false;
 		}
 
         private void OnTreeValidated(object sender, System.EventArgs e)
 		{
-			if (z.__n85d358a63d48f70f2ddd8762.CheckBoxes==false)
+			if (protocolTree1.ProtocolTree.CheckBoxes==false)
 				UpdateSelection();
 		}
 
 		private void UpdateSelection()
 		{
             SelectionDirty=true;
-			ProtocolNode node = (ProtocolNode) z.__n85d358a63d48f70f2ddd8762.SelectedNode;
+			StateNode node = (StateNode) protocolTree1.ProtocolTree.SelectedNode;
 			if (node==null)
 			{
 				SelectedDepth=1;
@@ -441,17 +443,17 @@ namespace PacketFilter
 			else
 			{
 				SelectedDepth=1;
-				while (node.b6a159a84cb992d6!="")
+				while (node.Key!="")
 				{
 					SelectedDepth=SelectedDepth+1;
-					node = (ProtocolNode) node.Parent;
+					node = (StateNode) node.Parent;
 				}
-				node = (ProtocolNode) z.__n85d358a63d48f70f2ddd8762.SelectedNode;
+				node = (StateNode) protocolTree1.ProtocolTree.SelectedNode;
 				for (int level=SelectedDepth-1; level>=0 ; level--)
 				{
-					SelectedLabels[level]=node.c15bd84e01929885;
-					if (level>0) SelectedIndices[level-1]=node.__n3ff7fa37d713a458d61c04b4;
-					node = (ProtocolNode) node.Parent;
+					SelectedLabels[level]=node.Label;
+					if (level>0) SelectedIndices[level-1]=node.Depth;
+					node = (StateNode) node.Parent;
 				}
 			}
 		}
@@ -459,7 +461,7 @@ namespace PacketFilter
 		public void SetFiltersEnabled(bool enabled)
 		{
 			filtersEnabled=enabled;
-			z.__n93e8f6257ca48f1562087b69();
+			protocolTree1.LoadTree();
 			if (filtersEnabled==false)
 			{
 				this.PacketStartBox.Hide();
@@ -468,12 +470,12 @@ namespace PacketFilter
 				this.startLabel.Hide();
 				this.stopLabel.Hide();
 				for (int row=10 ; row<16 ; row++)
-                    ba55cd5a31aec50a[row].Hide();
+                    filterItems[row].Hide();
 				for (int row=0 ; row<10 ; row++)
 				{
-                    ba55cd5a31aec50a[row].__n609b966b9a082a8625279a23.Hide();
-                    ba55cd5a31aec50a[row].__nfb522a4e4667e3b0a1fb57af.Hide();
-                    ba55cd5a31aec50a[row].b3b1f1cc12aff119.Hide();
+                    filterItems[row].FromTextBox.Hide();
+                    filterItems[row].ToTextBox.Hide();
+                    filterItems[row].ModeButton.Hide();
                     fieldMenu.MenuItems[0].Text="Add Field";
 				}
 			}
@@ -481,54 +483,57 @@ namespace PacketFilter
 
 		public void SaveFilters()
 		{
-            z.__n125fdc792b29f2fd24995de6();
-            document.__n69a69388eb60277a07f56a08=FilterCount;
+            protocolTree1.BuildCheckedPaths();
+            FilterCount=(int)protocolTree1.filterForm.currentItemIndex;
+            document.IndexCount=FilterCount;
 			for (int item=1; item<=FilterCount; item++)
 			{
-				document.__n79b166eecb7d4bea974a39d6.f8b54ce7724a27f2[item-1].a3cdc19a1a52a499 = FilterDocument.TextParser.__n1174f108c779f4f032582ed7(ba55cd5a31aec50a[item-1].__n274ca7e1945e15c17292a51b.Text,14);
-				document.__n79b166eecb7d4bea974a39d6.f8b54ce7724a27f2[item-1].c8a7a42f60ef3b8d = FilterDocument.TextParser.__n1174f108c779f4f032582ed7(ba55cd5a31aec50a[item-1].__ncfd15193caa3a2f0a9c0d11f.Text,20);
-				document.__n79b166eecb7d4bea974a39d6.f8b54ce7724a27f2[item-1].__n518f9121ca437f27d60334d2=(ba55cd5a31aec50a[item-1].b3b1f1cc12aff119.Text=="H");
-				document.__n79b166eecb7d4bea974a39d6.f8b54ce7724a27f2[item-1].__nba9a292173e99daded898463=ba55cd5a31aec50a[item-1].__nba9a292173e99daded898463;
-				document.__n79b166eecb7d4bea974a39d6.f8b54ce7724a27f2[item-1].d74041011a57f774=ba55cd5a31aec50a[item-1].d74041011a57f774;
-				document.__n79b166eecb7d4bea974a39d6.f8b54ce7724a27f2[item-1].a8accc1df8119d82=ba55cd5a31aec50a[item-1].cea71f495ebd164b;
-				if (ba55cd5a31aec50a[item-1].__nba9a292173e99daded898463 == 0)
+				document.FieldIndexTable.Entries[item-1].KeyBytes = PacketDecoder.ByteStrings.ToBytes(filterItems[item-1].NameLabel.Text,14);
+				document.FieldIndexTable.Entries[item-1].ValueBytes = PacketDecoder.ByteStrings.ToBytes(filterItems[item-1].FieldNameLabel.Text,20);
+				document.FieldIndexTable.Entries[item-1].Negated=(filterItems[item-1].ModeButton.Text=="H");
+				document.FieldIndexTable.Entries[item-1].Kind=filterItems[item-1].ItemNumber;
+				document.FieldIndexTable.Entries[item-1].StartIndex=filterItems[item-1].ItemCount;
+				document.FieldIndexTable.Entries[item-1].Path=filterItems[item-1].ScratchValues;
+				document.FieldIndexTable.Entries[item-1].IsRange=filterItems[item-1].FromToCheckBox.Checked;
+				document.FieldIndexTable.Entries[item-1].TermCount=CountParts(filterItems[item-1].FromTextBox.Text);
+				if (filterItems[item-1].ItemNumber == 0)
 				{
-					int count=CountDots(ba55cd5a31aec50a[item-1].__n609b966b9a082a8625279a23.Text);
-					string text = ba55cd5a31aec50a[item-1].__n609b966b9a082a8625279a23.Text;
+					int count=CountParts(filterItems[item-1].FromTextBox.Text);
+					string text = filterItems[item-1].FromTextBox.Text;
 					for (int part=0; part<count; part++)
 					{
 						string segment = TakeSegment(ref text);
-						document.__n79b166eecb7d4bea974a39d6.f8b54ce7724a27f2[item-1].__n5ebe615a25f643fd40fe3ca5[0] = uint.Parse(segment);
+						document.FieldIndexTable.Entries[item-1].MinLimits[part] = uint.Parse(segment);
 					}
-					count=CountDots(ba55cd5a31aec50a[item-1].__nfb522a4e4667e3b0a1fb57af.Text);
-					text = ba55cd5a31aec50a[item-1].__nfb522a4e4667e3b0a1fb57af.Text;
+					count=CountParts(filterItems[item-1].ToTextBox.Text);
+					text = filterItems[item-1].ToTextBox.Text;
 					for (int part=0; part<count; part++)
 					{
 						string segment = TakeSegment(ref text);
-						document.__n79b166eecb7d4bea974a39d6.f8b54ce7724a27f2[item-1].b43ff50aabf787fa[0] = uint.Parse(segment);
+						document.FieldIndexTable.Entries[item-1].MaxLimits[part] = uint.Parse(segment);
 					}
 				}
-				else if (ba55cd5a31aec50a[item-1].__nba9a292173e99daded898463 == 1)
+				else if (filterItems[item-1].ItemNumber == 1)
 				{
-					int count=CountDots(ba55cd5a31aec50a[item-1].__n609b966b9a082a8625279a23.Text);
-					string text = ba55cd5a31aec50a[item-1].__n609b966b9a082a8625279a23.Text;
+					int count=CountParts(filterItems[item-1].FromTextBox.Text);
+					string text = filterItems[item-1].FromTextBox.Text;
 					for (int part=0; part<count; part++)
 					{
 						string segment = TakeSegment(ref text);
-						document.__n79b166eecb7d4bea974a39d6.f8b54ce7724a27f2[item-1].__n5ee8e21860312afa974995b5[0] = int.Parse(segment);
+						document.FieldIndexTable.Entries[item-1].MinValues[part] = int.Parse(segment);
 					}
-					count=CountDots(ba55cd5a31aec50a[item-1].__nfb522a4e4667e3b0a1fb57af.Text);
-					text = ba55cd5a31aec50a[item-1].__nfb522a4e4667e3b0a1fb57af.Text;
+					count=CountParts(filterItems[item-1].ToTextBox.Text);
+					text = filterItems[item-1].ToTextBox.Text;
 					for (int part=0; part<count; part++)
 					{
 						string segment = TakeSegment(ref text);
-						document.__n79b166eecb7d4bea974a39d6.f8b54ce7724a27f2[item-1].__nc2f686ea405e1d02fd408037[0] = int.Parse(segment);
+						document.FieldIndexTable.Entries[item-1].MaxValues[part] = int.Parse(segment);
 					}
 				}
-				else if (ba55cd5a31aec50a[item-1].__nba9a292173e99daded898463 == 2 | ba55cd5a31aec50a[item-1].__nba9a292173e99daded898463 == 5 | ba55cd5a31aec50a[item-1].__nba9a292173e99daded898463 == 6 | ba55cd5a31aec50a[item-1].__nba9a292173e99daded898463 == 7)
+				else if (filterItems[item-1].ItemNumber == 2 | filterItems[item-1].ItemNumber == 5 | filterItems[item-1].ItemNumber == 6 | filterItems[item-1].ItemNumber == 7)
 				{
-					document.__n79b166eecb7d4bea974a39d6.f8b54ce7724a27f2[item-1].__n609b966b9a082a8625279a23 = ba55cd5a31aec50a[item-1].__n609b966b9a082a8625279a23.Text;
-					document.__n79b166eecb7d4bea974a39d6.f8b54ce7724a27f2[item-1].__nfb522a4e4667e3b0a1fb57af = ba55cd5a31aec50a[item-1].__nfb522a4e4667e3b0a1fb57af.Text;
+					document.FieldIndexTable.Entries[item-1].MinText = filterItems[item-1].FromTextBox.Text;
+					document.FieldIndexTable.Entries[item-1].MaxText = filterItems[item-1].ToTextBox.Text;
 				}
 			}
 			return;
@@ -539,11 +544,11 @@ namespace PacketFilter
 			string original=text;
 			int dot= text.IndexOf(".");
 			if (dot < 0) dot = text.Length;
-			text.Remove(0,dot);
+			text = text.Substring(Math.Min(dot + 1, text.Length));
 			return (original.Substring(0,dot));
 		}
 
-		private int CountDots(string text)
+		private int CountParts(string text)
 		{
 			int count=0,position=0;
 			while ((position=text.IndexOf(".",position)) > 0)
@@ -551,7 +556,7 @@ namespace PacketFilter
 				count++;
 				position++;
 			}
-			return (count);
+			return (text.Length > 0 ? count + 1 : 0);
 		}
 
 
@@ -597,47 +602,49 @@ namespace PacketFilter
 
 		private void OnDeleteFieldFilter(object sender, System.EventArgs e)
 		{
-		int index = ((filteritemform.FilterItemForm) fieldMenu.SourceControl).TabIndex;
-        ba55cd5a31aec50a[index].__n274ca7e1945e15c17292a51b.Text="";
-        ba55cd5a31aec50a[index].__ncfd15193caa3a2f0a9c0d11f.Text="";
-        ba55cd5a31aec50a[index].__n609b966b9a082a8625279a23.Text="";
-        ba55cd5a31aec50a[index].__nfb522a4e4667e3b0a1fb57af.Text="";
-        ba55cd5a31aec50a[index].b3b1f1cc12aff119.Text="D";
-        ba55cd5a31aec50a[index].__nbf6f791fe10b3562b6ab57b7.Checked=false;
-        ba55cd5a31aec50a[index].__nba9a292173e99daded898463=0;
-        ba55cd5a31aec50a[index].d74041011a57f774=0;
-        ba55cd5a31aec50a[index].cea71f495ebd164b=new int[10];
+		int index = ((filteritemform.FilterItemControl) fieldMenu.SourceControl).TabIndex;
+        filterItems[index].NameLabel.Text="";
+        filterItems[index].FieldNameLabel.Text="";
+        filterItems[index].FromTextBox.Text="";
+        filterItems[index].ToTextBox.Text="";
+        filterItems[index].ModeButton.Text="D";
+        filterItems[index].FromToCheckBox.Checked=false;
+        filterItems[index].ItemNumber=0;
+        filterItems[index].ItemCount=0;
+        filterItems[index].ScratchValues=new int[10];
 		for (int row=index; row < 15; row++)
 		{
-            ba55cd5a31aec50a[row].__n274ca7e1945e15c17292a51b.Text=ba55cd5a31aec50a[(row+1)].__n274ca7e1945e15c17292a51b.Text;
-            ba55cd5a31aec50a[row].__ncfd15193caa3a2f0a9c0d11f.Text=ba55cd5a31aec50a[(row+1)].__ncfd15193caa3a2f0a9c0d11f.Text;
-            ba55cd5a31aec50a[row].__n609b966b9a082a8625279a23.Text=ba55cd5a31aec50a[(row+1)].__n609b966b9a082a8625279a23.Text;
-            ba55cd5a31aec50a[row].__nfb522a4e4667e3b0a1fb57af.Text=ba55cd5a31aec50a[(row+1)].__nfb522a4e4667e3b0a1fb57af.Text;
-            ba55cd5a31aec50a[row].b3b1f1cc12aff119.Text=ba55cd5a31aec50a[(row+1)].b3b1f1cc12aff119.Text;
-            ba55cd5a31aec50a[row].__nbf6f791fe10b3562b6ab57b7.Checked=ba55cd5a31aec50a[(row+1)].__nbf6f791fe10b3562b6ab57b7.Checked;
-            ba55cd5a31aec50a[row].__nba9a292173e99daded898463=ba55cd5a31aec50a[(row+1)].__nba9a292173e99daded898463;
-            ba55cd5a31aec50a[row].d74041011a57f774=ba55cd5a31aec50a[(row+1)].d74041011a57f774;
+            filterItems[row].NameLabel.Text=filterItems[(row+1)].NameLabel.Text;
+            filterItems[row].FieldNameLabel.Text=filterItems[(row+1)].FieldNameLabel.Text;
+            filterItems[row].FromTextBox.Text=filterItems[(row+1)].FromTextBox.Text;
+            filterItems[row].ToTextBox.Text=filterItems[(row+1)].ToTextBox.Text;
+            filterItems[row].ModeButton.Text=filterItems[(row+1)].ModeButton.Text;
+            filterItems[row].FromToCheckBox.Checked=filterItems[(row+1)].FromToCheckBox.Checked;
+            filterItems[row].ItemNumber=filterItems[(row+1)].ItemNumber;
+            filterItems[row].ItemCount=filterItems[(row+1)].ItemCount;
 			for (int slot = 0; slot < 10; slot++)
-                ba55cd5a31aec50a[row].cea71f495ebd164b[slot]=ba55cd5a31aec50a[(row+1)].cea71f495ebd164b[slot];
+                filterItems[row].ScratchValues[slot]=filterItems[(row+1)].ScratchValues[slot];
 		}
+        protocolTree1.filterForm.currentItemIndex=(int)protocolTree1.filterForm.currentItemIndex-1;
 		}
 
 		private void OnRepeatFieldFilter(object sender, System.EventArgs e)
 		{
-			int index = ((filteritemform.FilterItemForm) fieldMenu.SourceControl).TabIndex;
+			int index = ((filteritemform.FilterItemControl) fieldMenu.SourceControl).TabIndex;
 			for (int row=14; row>index; row--)
 			{
-                ba55cd5a31aec50a[row].__n274ca7e1945e15c17292a51b.Text=ba55cd5a31aec50a[(row-1)].__n274ca7e1945e15c17292a51b.Text;
-                ba55cd5a31aec50a[row].__ncfd15193caa3a2f0a9c0d11f.Text=ba55cd5a31aec50a[(row-1)].__ncfd15193caa3a2f0a9c0d11f.Text;
-                ba55cd5a31aec50a[row].__n609b966b9a082a8625279a23.Text=ba55cd5a31aec50a[(row-1)].__n609b966b9a082a8625279a23.Text;
-                ba55cd5a31aec50a[row].__nfb522a4e4667e3b0a1fb57af.Text=ba55cd5a31aec50a[(row-1)].__nfb522a4e4667e3b0a1fb57af.Text;
-                ba55cd5a31aec50a[row].b3b1f1cc12aff119.Text=ba55cd5a31aec50a[(row-1)].b3b1f1cc12aff119.Text;
-                ba55cd5a31aec50a[row].__nbf6f791fe10b3562b6ab57b7.Checked=ba55cd5a31aec50a[(row-1)].__nbf6f791fe10b3562b6ab57b7.Checked;
-                ba55cd5a31aec50a[row].__nba9a292173e99daded898463=ba55cd5a31aec50a[(row-1)].__nba9a292173e99daded898463;
-                ba55cd5a31aec50a[row].d74041011a57f774=ba55cd5a31aec50a[(row-1)].d74041011a57f774;
+                filterItems[row].NameLabel.Text=filterItems[(row-1)].NameLabel.Text;
+                filterItems[row].FieldNameLabel.Text=filterItems[(row-1)].FieldNameLabel.Text;
+                filterItems[row].FromTextBox.Text=filterItems[(row-1)].FromTextBox.Text;
+                filterItems[row].ToTextBox.Text=filterItems[(row-1)].ToTextBox.Text;
+                filterItems[row].ModeButton.Text=filterItems[(row-1)].ModeButton.Text;
+                filterItems[row].FromToCheckBox.Checked=filterItems[(row-1)].FromToCheckBox.Checked;
+                filterItems[row].ItemNumber=filterItems[(row-1)].ItemNumber;
+                filterItems[row].ItemCount=filterItems[(row-1)].ItemCount;
 				for (int slot = 0; slot < 10; slot++)
-                    ba55cd5a31aec50a[row].cea71f495ebd164b[slot]=ba55cd5a31aec50a[(row-1)].cea71f495ebd164b[slot];
+                    filterItems[row].ScratchValues[slot]=filterItems[(row-1)].ScratchValues[slot];
 			}
+			protocolTree1.filterForm.currentItemIndex=(int)protocolTree1.filterForm.currentItemIndex+1;
 		}
     }
 }

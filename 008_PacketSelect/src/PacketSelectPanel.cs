@@ -64,7 +64,7 @@ namespace PacketSelect
       // set once the protocol tree has been built
       public bool isPopulated;
 
-      private DBS.ProtocolDatabase protocols;            // protocol stats table
+      private DBS.PacketDecoder protocols;            // protocol stats table
       private StringBuilder textBuilder;                 // build up output strings
       private int columnCount;                           //# columns
       private DataRow currentRow;
@@ -79,7 +79,7 @@ namespace PacketSelect
       {
          isPopulated = false;
          textBuilder = new StringBuilder();
-         q = new DBS.ProtocolNode(1);
+         q = new DBS.TreeRecord();
          columnNames = new string[256];
          rowNames = new string[256];
          matrix = new int[256,256];
@@ -457,23 +457,23 @@ namespace PacketSelect
 		}
 		#endregion
 
-      public void SetDatabase(DBS.ProtocolDatabase proto){protocols = proto;}
-      private void CopyLevelData (ref DBS.ProtocolNode node,
-                                       DBS.ProtocolDatabase.ProtocolEntry pp,
+      public void SetDatabase(DBS.PacketDecoder proto){protocols = proto;}
+      private void CopyLevelData (ref DBS.TreeRecord node,
+                                       DBS.PacketDecoder.CacheEntry pp,
                                        int level)
       {
          for(int i = 0;i<=level;i++)
          {
-            node.__n7a33f25d7441877a34f4d654.__n9ba88351a3399eb467aa60d8[i].a3cdc19a1a52a499 =
-               pp.__naf7c52abec17e1c35e76cd1d.__n9ba88351a3399eb467aa60d8[i].a3cdc19a1a52a499;
-            node.__n7a33f25d7441877a34f4d654.__n9ba88351a3399eb467aa60d8[i].__nbe6f3da72f48f1a49673e7c4 =
-               protocols.__n610e5c88e22af2112d9017a8.__nba87d9ae56c4f730f0ab7ec7[i].__nbe6f3da72f48f1a49673e7c4;
-            node.__n7a33f25d7441877a34f4d654.__n9ba88351a3399eb467aa60d8[i].__n77ffaba6fe761aa34d35297a =
-               protocols.__n610e5c88e22af2112d9017a8.__nba87d9ae56c4f730f0ab7ec7[i].__n77ffaba6fe761aa34d35297a;
-            node.__n7a33f25d7441877a34f4d654.__n9ba88351a3399eb467aa60d8[i].cb2badb221325434 =
-               protocols.__n610e5c88e22af2112d9017a8.__nba87d9ae56c4f730f0ab7ec7[i].cb2badb221325434.ToString();
-            node.__n7a33f25d7441877a34f4d654.__n9ba88351a3399eb467aa60d8[i].fc2b2f873ce44ecd =
-               protocols.__n610e5c88e22af2112d9017a8.__nba87d9ae56c4f730f0ab7ec7[i].fc2b2f873ce44ecd.ToString();
+            node.State.Fields[i].Name =
+               pp.Rule.Fields[i].Name;
+            node.State.Fields[i].Value =
+               protocols.Record.Fields[i].Value;
+            node.State.Fields[i].Separator =
+               protocols.Record.Fields[i].Size;
+            node.State.Fields[i].ValueText =
+               protocols.Record.Fields[i].ValueText.ToString();
+            node.State.Fields[i].HexText =
+               protocols.Record.Fields[i].HexText.ToString();
          }
       }
 
@@ -487,76 +487,76 @@ namespace PacketSelect
          reportType.SelectedIndex = 0;
          displayData.SelectedIndex = 0;
          protocolTree.BeginUpdate();
-         foreach (DBS.ProtocolDatabase.ProtocolEntry pp in protocols.__nce0673941a5adef79098c229.Values)
+         foreach (DBS.PacketDecoder.CacheEntry pp in protocols.CacheTable.Values)
          {
             if(protocolTree.Nodes.Count == 0)
             {
-               ProtocolNode rootnode = new ProtocolNode(1);
-               rootnode.c15bd84e01929885 = pp.a8c8af27f7cd0f82[0];
+               TreeRecord rootnode = new TreeRecord();
+               rootnode.Title = pp.Values[0];
                CopyLevelData(ref rootnode, pp, 0);
-               rootnode.__n5a94eefc09603fa42c9dfadd = 0;
-               rootnode.__n21f1f607d28e924fa2d08e69 = pp.__n21f1f607d28e924fa2d08e69;
-               rootnode.__n97d55d040186bb9b6301a419 = pp.f9a0d04800d70471;
+               rootnode.Level = 0;
+               rootnode.Rank = pp.Hits;
+               rootnode.Weight = pp.Total;
                textBuilder.Remove(0,textBuilder.Length);
-               textBuilder.Append(rootnode.c15bd84e01929885);
+               textBuilder.Append(rootnode.Title);
                textBuilder.Append(" Bytes:");
-               textBuilder.Append(pp.f9a0d04800d70471);
+               textBuilder.Append(pp.Total);
                textBuilder.Append(" Count:");
-               textBuilder.Append(pp.__n21f1f607d28e924fa2d08e69);
+               textBuilder.Append(pp.Hits);
                rootnode.Text = textBuilder.ToString();
-               rootnode.__n67cb5c6e2ce607cbc6bc479a = pp.__n67cb5c6e2ce607cbc6bc479a;
-               rootnode.f8b54ce7724a27f2 = pp.f8b54ce7724a27f2;
+               rootnode.Priority = pp.LastField;
+               rootnode.Details = pp.Children;
                protocolTree.Nodes.Add(rootnode);
                AddChildNodes(pp,1,rootnode);
             }
             else
             {
-               ProtocolNode node;
+               TreeRecord node;
                int countsum,bytesum;
                bool found = false;
-               foreach(ProtocolNode n1 in protocolTree.Nodes)
+               foreach(TreeRecord n1 in protocolTree.Nodes)
                {
-                  if(n1.c15bd84e01929885 == pp.a8c8af27f7cd0f82[0])
+                  if(n1.Title == pp.Values[0])
                   {
                      found = true;
                      node = n1;
                      AddChildNodes(pp,1,node);
-                     node.__n21f1f607d28e924fa2d08e69 +=pp.__n21f1f607d28e924fa2d08e69;
-                     node.__n97d55d040186bb9b6301a419 +=pp.f9a0d04800d70471;
-                     countsum = node.__n21f1f607d28e924fa2d08e69;
-                     bytesum = node.__n97d55d040186bb9b6301a419;
+                     node.Rank +=pp.Hits;
+                     node.Weight +=pp.Total;
+                     countsum = node.Rank;
+                     bytesum = node.Weight;
                      textBuilder.Remove(0,textBuilder.Length);
-                     textBuilder.Append(node.c15bd84e01929885);
+                     textBuilder.Append(node.Title);
                      textBuilder.Append(" Bytes:");
                      textBuilder.Append(bytesum.ToString());
                      textBuilder.Append(" Count:");
                      textBuilder.Append(countsum.ToString());
                      node.Text = textBuilder.ToString();
-                     node.f8b54ce7724a27f2 = node.f8b54ce7724a27f2.f67469fe423a64b5(pp.f8b54ce7724a27f2);
-                     if(pp.__n67cb5c6e2ce607cbc6bc479a < node.__n67cb5c6e2ce607cbc6bc479a)
+                     node.Details = node.Details.Merge(pp.Children);
+                     if(pp.LastField < node.Priority)
                      {
-                        node.__n67cb5c6e2ce607cbc6bc479a = pp.__n67cb5c6e2ce607cbc6bc479a;
+                        node.Priority = pp.LastField;
                      }
                      break;
                   }
                }
                if(found == false)
                {
-                  node = new ProtocolNode(1);
-                  node.c15bd84e01929885 = pp.a8c8af27f7cd0f82[0];
+                  node = new TreeRecord();
+                  node.Title = pp.Values[0];
                   CopyLevelData(ref node, pp, 0);
-                  node.__n5a94eefc09603fa42c9dfadd = 0;
-                  node.__n21f1f607d28e924fa2d08e69 = pp.__n21f1f607d28e924fa2d08e69;
-                  node.__n97d55d040186bb9b6301a419 = pp.f9a0d04800d70471;
+                  node.Level = 0;
+                  node.Rank = pp.Hits;
+                  node.Weight = pp.Total;
                   textBuilder.Remove(0,textBuilder.Length);
-                  textBuilder.Append(node.c15bd84e01929885);
+                  textBuilder.Append(node.Title);
                   textBuilder.Append(" Bytes:");
-                  textBuilder.Append(pp.f9a0d04800d70471);
+                  textBuilder.Append(pp.Total);
                   textBuilder.Append(" Count:");
-                  textBuilder.Append(pp.__n21f1f607d28e924fa2d08e69);
+                  textBuilder.Append(pp.Hits);
                   node.Text = textBuilder.ToString();
-                  node.__n67cb5c6e2ce607cbc6bc479a = pp.__n67cb5c6e2ce607cbc6bc479a;
-                  node.f8b54ce7724a27f2 = pp.f8b54ce7724a27f2;
+                  node.Priority = pp.LastField;
+                  node.Details = pp.Children;
                   protocolTree.Nodes.Add(node);
                   AddChildNodes(pp,1,node);
                }
@@ -566,78 +566,78 @@ namespace PacketSelect
          protocolTree.EndUpdate();
       }
 
-      private void AddChildNodes(DBS.ProtocolDatabase.ProtocolEntry pp, int level, DBS.ProtocolNode node)
+      private void AddChildNodes(DBS.PacketDecoder.CacheEntry pp, int level, DBS.TreeRecord node)
       {
          if(level == 8)
          {
             return;
          }
-         if(pp.a8c8af27f7cd0f82[level] == null)
+         if(pp.Values[level] == null)
          {
             return;
          }
          if(node.Nodes.Count == 0)
          {
-            DBS.ProtocolNode node2 = new ProtocolNode(1);
-            node2.c15bd84e01929885 = pp.a8c8af27f7cd0f82[level];
-            node2.__n21f1f607d28e924fa2d08e69 = pp.__n21f1f607d28e924fa2d08e69;
-            node2.__n5a94eefc09603fa42c9dfadd = level;
-            node2.__n97d55d040186bb9b6301a419 = pp.f9a0d04800d70471;
+            DBS.TreeRecord node2 = new TreeRecord();
+            node2.Title = pp.Values[level];
+            node2.Rank = pp.Hits;
+            node2.Level = level;
+            node2.Weight = pp.Total;
             CopyLevelData(ref node2,pp,level);
             textBuilder.Remove(0,textBuilder.Length);
-            textBuilder.Append(node2.c15bd84e01929885);
+            textBuilder.Append(node2.Title);
             textBuilder.Append(" Bytes:");
-            textBuilder.Append(pp.f9a0d04800d70471.ToString());
+            textBuilder.Append(pp.Total.ToString());
             textBuilder.Append(" Count:");
-            textBuilder.Append(pp.__n21f1f607d28e924fa2d08e69.ToString());
+            textBuilder.Append(pp.Hits.ToString());
             node2.Text = textBuilder.ToString();
-            node2.__n67cb5c6e2ce607cbc6bc479a = pp.__n67cb5c6e2ce607cbc6bc479a;
-            node2.f8b54ce7724a27f2 = pp.f8b54ce7724a27f2;
+            node2.Priority = pp.LastField;
+            node2.Details = pp.Children;
             node.Nodes.Add (node2);
             AddChildNodes (pp,level+1,node2);
          }
          else
          {
-            foreach (DBS.ProtocolNode n1 in node.Nodes)
+            foreach (DBS.TreeRecord n1 in node.Nodes)
             {
-               if(n1.c15bd84e01929885 == pp.a8c8af27f7cd0f82[level])
+               if(n1.Title == pp.Values[level])
                {
                   AddChildNodes(pp,level+1,n1);
-                  n1.__n97d55d040186bb9b6301a419 +=pp.f9a0d04800d70471;
-                  n1.__n21f1f607d28e924fa2d08e69 +=pp.__n21f1f607d28e924fa2d08e69;
-                  int countsum = n1.__n21f1f607d28e924fa2d08e69;
-                  int bytesum = n1.__n97d55d040186bb9b6301a419;
+                  n1.Weight +=pp.Total;
+                  n1.Rank +=pp.Hits;
+                  int countsum = n1.Rank;
+                  int bytesum = n1.Weight;
                   textBuilder.Remove(0,textBuilder.Length);
-                  textBuilder.Append(n1.c15bd84e01929885);
+                  textBuilder.Append(n1.Title);
                   textBuilder.Append(" Bytes:");
                   textBuilder.Append(bytesum.ToString());
                   textBuilder.Append(" Count:");
                   textBuilder.Append(countsum.ToString());
                   n1.Text = textBuilder.ToString();
-                  n1.f8b54ce7724a27f2 = n1.f8b54ce7724a27f2.f67469fe423a64b5(pp.f8b54ce7724a27f2);
-                  if(pp.__n67cb5c6e2ce607cbc6bc479a < n1.__n67cb5c6e2ce607cbc6bc479a)
+                  n1.Details = n1.Details.Merge(pp.Children);
+                  if(pp.LastField < n1.Priority)
                   {
-                     n1.__n67cb5c6e2ce607cbc6bc479a = pp.__n67cb5c6e2ce607cbc6bc479a;
+                     n1.Priority = pp.LastField;
                   }
                   return;
                }
             }
-            DBS.ProtocolNode node3 = new ProtocolNode(1);
-            node3.Text = pp.a8c8af27f7cd0f82[level];
-            node3.c15bd84e01929885 = pp.a8c8af27f7cd0f82[level];
+            DBS.TreeRecord node3 = new TreeRecord();
+            node3.Text = pp.Values[level];
+            node3.Title = pp.Values[level];
             CopyLevelData(ref node3,pp,level);
-            node3.__n21f1f607d28e924fa2d08e69 = pp.__n21f1f607d28e924fa2d08e69;
-            node3.__n5a94eefc09603fa42c9dfadd = level;
-            node3.__n97d55d040186bb9b6301a419 = pp.f9a0d04800d70471;
+            node3.Rank = pp.Hits;
+            node3.Level = level;
+            node3.Weight = pp.Total;
             textBuilder.Remove(0,textBuilder.Length);
-            textBuilder.Append(node3.c15bd84e01929885);
+            textBuilder.Append(node3.Title);
             textBuilder.Append(" Bytes:");
-            textBuilder.Append(pp.f9a0d04800d70471.ToString());
+            textBuilder.Append(pp.Total.ToString());
             textBuilder.Append(" Count:");
-            textBuilder.Append(pp.__n21f1f607d28e924fa2d08e69.ToString());
+            textBuilder.Append(pp.Hits.ToString());
             node3.Text = textBuilder.ToString();
-            node3.__n67cb5c6e2ce607cbc6bc479a = pp.__n67cb5c6e2ce607cbc6bc479a;
-            node3.f8b54ce7724a27f2 = pp.f8b54ce7724a27f2;
+            node3.Priority = pp.LastField;
+            node3.Details = pp.Children;
             node.Nodes.Add(node3);
             AddChildNodes(pp,level+1,node3);
          }
@@ -646,18 +646,18 @@ namespace PacketSelect
       private void protocolTree_AfterSelect(object sender, System.Windows.Forms.TreeViewEventArgs e)
       {
          System.Windows.Forms.TreeView tree = (System.Windows.Forms.TreeView)sender;
-         q = (DBS.ProtocolNode) tree.SelectedNode;
-         for(int i2 = 0;i2<=q.__n5a94eefc09603fa42c9dfadd;i2++)
+         q = (DBS.TreeRecord) tree.SelectedNode;
+         for(int i2 = 0;i2<=q.Level;i2++)
          {
-            protocols.__n3878b513ff538c19e9dc5ba9[0].__n9ba88351a3399eb467aa60d8[i2].a3cdc19a1a52a499 =
-               q.__n7a33f25d7441877a34f4d654.__n9ba88351a3399eb467aa60d8[i2].a3cdc19a1a52a499;
+            protocols.ProtocolRules[0].Fields[i2].Name =
+               q.State.Fields[i2].Name;
          }
-         protocols.__n3878b513ff538c19e9dc5ba9[0].__n67cb5c6e2ce607cbc6bc479a = q.__n67cb5c6e2ce607cbc6bc479a;
-         protocols.__n3878b513ff538c19e9dc5ba9[0].__n5a94eefc09603fa42c9dfadd = q.__n5a94eefc09603fa42c9dfadd;
-         protocols.__n3878b513ff538c19e9dc5ba9[0].f8b54ce7724a27f2 = q.f8b54ce7724a27f2;
-         protocols.__n3878b513ff538c19e9dc5ba9[0].afe68c01b9ac343c = ' ';
-         protocols.__n3878b513ff538c19e9dc5ba9[0].__na2fa3dc5137418d7819e5fae = ' ';
-         protocols.d7f2a993e1113237 = 1;
+         protocols.ProtocolRules[0].Depth = q.Priority;
+         protocols.ProtocolRules[0].LastField = q.Level;
+         protocols.ProtocolRules[0].Children = q.Details;
+         protocols.ProtocolRules[0].PrimaryKind = ' ';
+         protocols.ProtocolRules[0].SecondaryKind = ' ';
+         protocols.RuleCount = 1;
       }
 
       private void goButton_Click (object sender, System.EventArgs e)
@@ -671,15 +671,15 @@ namespace PacketSelect
 
          if(reportType.SelectedIndex == 0)
          {
-            ae();
+            SourceDestinationReport();
          }
          if(reportType.SelectedIndex == 1)
          {
-            d955880280d7cbf2();
+            SubProtocolSourceReport();
          }
          if(reportType.SelectedIndex == 2)
          {
-            ag();
+            SubProtocolDestinationReport();
          }
       }
 
@@ -722,35 +722,35 @@ namespace PacketSelect
       private void selectRowItem_Click (object sender, System.EventArgs e)
       {
          int i2;
-         for(i2 = 0;i2<=q.__n5a94eefc09603fa42c9dfadd;i2++)
+         for(i2 = 0;i2<=q.Level;i2++)
          {
-            protocols.__n3878b513ff538c19e9dc5ba9[0].__n9ba88351a3399eb467aa60d8[i2].a3cdc19a1a52a499 =
-               q.__n7a33f25d7441877a34f4d654.__n9ba88351a3399eb467aa60d8[i2].a3cdc19a1a52a499;
+            protocols.ProtocolRules[0].Fields[i2].Name =
+               q.State.Fields[i2].Name;
          }
-         protocols.__n3878b513ff538c19e9dc5ba9[0].__n5a94eefc09603fa42c9dfadd = q.__n5a94eefc09603fa42c9dfadd;
+         protocols.ProtocolRules[0].LastField = q.Level;
          if(reportType.SelectedIndex == 0)
          {
-            protocols.__n3878b513ff538c19e9dc5ba9[0].afe68c01b9ac343c = 's';
+            protocols.ProtocolRules[0].PrimaryKind = 's';
          }
          else if(reportType.SelectedIndex == 1)
          {
-            protocols.__n3878b513ff538c19e9dc5ba9[0].afe68c01b9ac343c = 's';
+            protocols.ProtocolRules[0].PrimaryKind = 's';
          }
          else if(reportType.SelectedIndex == 2)
          {
-            protocols.__n3878b513ff538c19e9dc5ba9[0].afe68c01b9ac343c = 'd';
+            protocols.ProtocolRules[0].PrimaryKind = 'd';
          }
-         protocols.__n3878b513ff538c19e9dc5ba9[0].__na2fa3dc5137418d7819e5fae = ' ';
+         protocols.ProtocolRules[0].SecondaryKind = ' ';
          int currentrow = protocolDisplay.CurrentCell.RowNumber;
 
-         if(protocols.__n3878b513ff538c19e9dc5ba9[0].afe68c01b9ac343c == 's')
+         if(protocols.ProtocolRules[0].PrimaryKind == 's')
          {
-            protocols.__n3878b513ff538c19e9dc5ba9[0].__n9ba88351a3399eb467aa60d8[q.__n5a94eefc09603fa42c9dfadd].cb2badb221325434 =
+            protocols.ProtocolRules[0].Fields[q.Level].ValueText =
                (string) protocolsTable.Rows[currentrow][0];
          }
-         if(protocols.__n3878b513ff538c19e9dc5ba9[0].afe68c01b9ac343c == 'd')
+         if(protocols.ProtocolRules[0].PrimaryKind == 'd')
          {
-            protocols.__n3878b513ff538c19e9dc5ba9[0].__n9ba88351a3399eb467aa60d8[q.__n5a94eefc09603fa42c9dfadd].fc2b2f873ce44ecd =
+            protocols.ProtocolRules[0].Fields[q.Level].HexText =
                (string) protocolsTable.Rows[currentrow][0];
          }
       }
@@ -758,69 +758,69 @@ namespace PacketSelect
       private void selectCellItem_Click (object sender, System.EventArgs e)
       {
          int i2;
-         for(i2 = 0;i2<=q.__n5a94eefc09603fa42c9dfadd;i2++)
+         for(i2 = 0;i2<=q.Level;i2++)
          {
-            protocols.__n3878b513ff538c19e9dc5ba9[0].__n9ba88351a3399eb467aa60d8[i2].a3cdc19a1a52a499 =
-               q.__n7a33f25d7441877a34f4d654.__n9ba88351a3399eb467aa60d8[i2].a3cdc19a1a52a499;
+            protocols.ProtocolRules[0].Fields[i2].Name =
+               q.State.Fields[i2].Name;
          }
-         protocols.__n3878b513ff538c19e9dc5ba9[0].__n5a94eefc09603fa42c9dfadd = q.__n5a94eefc09603fa42c9dfadd;
+         protocols.ProtocolRules[0].LastField = q.Level;
 
          if(reportType.SelectedIndex == 0)
          {
-            protocols.__n3878b513ff538c19e9dc5ba9[0].afe68c01b9ac343c = 's';
-            protocols.__n3878b513ff538c19e9dc5ba9[0].__na2fa3dc5137418d7819e5fae = 'd';
+            protocols.ProtocolRules[0].PrimaryKind = 's';
+            protocols.ProtocolRules[0].SecondaryKind = 'd';
          }
          else if(reportType.SelectedIndex == 1)
          {
-            protocols.__n3878b513ff538c19e9dc5ba9[0].afe68c01b9ac343c = 's';
-            protocols.__n3878b513ff538c19e9dc5ba9[0].__na2fa3dc5137418d7819e5fae = 'p';
+            protocols.ProtocolRules[0].PrimaryKind = 's';
+            protocols.ProtocolRules[0].SecondaryKind = 'p';
          }
          else if(reportType.SelectedIndex == 2)
          {
-            protocols.__n3878b513ff538c19e9dc5ba9[0].afe68c01b9ac343c = 'd';
-            protocols.__n3878b513ff538c19e9dc5ba9[0].__na2fa3dc5137418d7819e5fae = 'p';
+            protocols.ProtocolRules[0].PrimaryKind = 'd';
+            protocols.ProtocolRules[0].SecondaryKind = 'p';
          }
 
          int currentrow = protocolDisplay.CurrentCell.RowNumber;
          int currentcolumn = protocolDisplay.CurrentCell.ColumnNumber;
 
-         if(protocols.__n3878b513ff538c19e9dc5ba9[0].afe68c01b9ac343c == 's')
+         if(protocols.ProtocolRules[0].PrimaryKind == 's')
          {
-            protocols.__n3878b513ff538c19e9dc5ba9[0].__n9ba88351a3399eb467aa60d8[q.__n5a94eefc09603fa42c9dfadd].cb2badb221325434 =
+            protocols.ProtocolRules[0].Fields[q.Level].ValueText =
                (string) protocolsTable.Rows[currentrow][0];
          }
-         if(protocols.__n3878b513ff538c19e9dc5ba9[0].afe68c01b9ac343c == 'd')
+         if(protocols.ProtocolRules[0].PrimaryKind == 'd')
          {
-            protocols.__n3878b513ff538c19e9dc5ba9[0].__n9ba88351a3399eb467aa60d8[q.__n5a94eefc09603fa42c9dfadd].fc2b2f873ce44ecd =
+            protocols.ProtocolRules[0].Fields[q.Level].HexText =
                (string) protocolsTable.Rows[currentrow][0];
          }
-         if(protocols.__n3878b513ff538c19e9dc5ba9[0].__na2fa3dc5137418d7819e5fae == 's')
+         if(protocols.ProtocolRules[0].SecondaryKind == 's')
          {
-            protocols.__n3878b513ff538c19e9dc5ba9[0].__n9ba88351a3399eb467aa60d8[q.__n5a94eefc09603fa42c9dfadd].cb2badb221325434 =
+            protocols.ProtocolRules[0].Fields[q.Level].ValueText =
                protocolsTable.Columns[currentcolumn].ColumnName;
             
          }
-         if(protocols.__n3878b513ff538c19e9dc5ba9[0].__na2fa3dc5137418d7819e5fae == 'd')
+         if(protocols.ProtocolRules[0].SecondaryKind == 'd')
          {
-            protocols.__n3878b513ff538c19e9dc5ba9[0].__n9ba88351a3399eb467aa60d8[q.__n5a94eefc09603fa42c9dfadd].fc2b2f873ce44ecd =
+            protocols.ProtocolRules[0].Fields[q.Level].HexText =
                protocolsTable.Columns[currentcolumn].ColumnName;
          }
-         if(protocols.__n3878b513ff538c19e9dc5ba9[0].__na2fa3dc5137418d7819e5fae == 'p')
+         if(protocols.ProtocolRules[0].SecondaryKind == 'p')
          {
-            protocols.__n3878b513ff538c19e9dc5ba9[0].__n9ba88351a3399eb467aa60d8[q.__n5a94eefc09603fa42c9dfadd].a3cdc19a1a52a499 =
+            protocols.ProtocolRules[0].Fields[q.Level+1].Name =
                protocolsTable.Columns[currentcolumn].ColumnName;
          }
       }
 
       private void ClearSelection()
       {
-         for(int i2 = 0;i2<q.__n7a33f25d7441877a34f4d654.__n9ba88351a3399eb467aa60d8.Length;i2++)
+         for(int i2 = 0;i2<q.State.Fields.Length;i2++)
          {
-            q.__n7a33f25d7441877a34f4d654.__n9ba88351a3399eb467aa60d8[i2].a3cdc19a1a52a499 = "";
-            q.__n7a33f25d7441877a34f4d654.__n9ba88351a3399eb467aa60d8[i2].cb2badb221325434 = "";
-            q.__n7a33f25d7441877a34f4d654.__n9ba88351a3399eb467aa60d8[i2].fc2b2f873ce44ecd = "";
+            q.State.Fields[i2].Name = "";
+            q.State.Fields[i2].ValueText = "";
+            q.State.Fields[i2].HexText = "";
          }
-         q.__n5a94eefc09603fa42c9dfadd = 0;
+         q.Level = 0;
       }
 
       private void protocolDisplay_MouseDown (object sender, System.Windows.Forms.MouseEventArgs e)
@@ -1054,63 +1054,63 @@ namespace PacketSelect
       {
          if(hex0.Text.Length > 0)
          {
-            protocols.f250747fc249af53[0] =
+            protocols.PatternBytes[0] =
                (byte) int.Parse(hex0.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
-            protocols.__n0b9c410c5836b35011673ea6 = 1;
+            protocols.PatternLength = 1;
          }
          if(hex1.Text.Length > 0)
          {
-            protocols.f250747fc249af53[1] =
+            protocols.PatternBytes[1] =
                (byte) int.Parse(hex1.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
-            protocols.__n0b9c410c5836b35011673ea6 = 2;
+            protocols.PatternLength = 2;
          }
          if(hex2.Text.Length > 0)
          {
-            protocols.f250747fc249af53[2] =
+            protocols.PatternBytes[2] =
                (byte) int.Parse(hex2.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
-            protocols.__n0b9c410c5836b35011673ea6 = 3;
+            protocols.PatternLength = 3;
          }
          if(hex3.Text.Length > 0)
          {
-            protocols.f250747fc249af53[3] =
+            protocols.PatternBytes[3] =
                (byte) int.Parse(hex3.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
-            protocols.__n0b9c410c5836b35011673ea6 = 4;
+            protocols.PatternLength = 4;
          }
          if(hex4.Text.Length > 0)
          {
-            protocols.f250747fc249af53[4] =
+            protocols.PatternBytes[4] =
                (byte) int.Parse(hex4.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
-            protocols.__n0b9c410c5836b35011673ea6 = 5;
+            protocols.PatternLength = 5;
          }
          if(hex5.Text.Length > 0)
          {
-            protocols.f250747fc249af53[5] =
+            protocols.PatternBytes[5] =
                (byte) int.Parse(hex5.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
-            protocols.__n0b9c410c5836b35011673ea6 = 6;
+            protocols.PatternLength = 6;
          }
          if(hex6.Text.Length > 0)
          {
-            protocols.f250747fc249af53[6] =
+            protocols.PatternBytes[6] =
                (byte) int.Parse(hex6.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
-            protocols.__n0b9c410c5836b35011673ea6 = 7;
+            protocols.PatternLength = 7;
          }
          if(hex7.Text.Length > 0)
          {
-            protocols.f250747fc249af53[7] =
+            protocols.PatternBytes[7] =
                (byte) int.Parse(hex7.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
-            protocols.__n0b9c410c5836b35011673ea6 = 8;
+            protocols.PatternLength = 8;
          }
          if(hex8.Text.Length > 0)
          {
-            protocols.f250747fc249af53[8] =
+            protocols.PatternBytes[8] =
                (byte) int.Parse(hex8.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
-            protocols.__n0b9c410c5836b35011673ea6 = 9;
+            protocols.PatternLength = 9;
          }
          if(hex9.Text.Length > 0)
          {
-            protocols.f250747fc249af53[9] =
+            protocols.PatternBytes[9] =
                (byte) int.Parse(hex9.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
-            protocols.__n0b9c410c5836b35011673ea6 = 10;
+            protocols.PatternLength = 10;
          }
       }
    }

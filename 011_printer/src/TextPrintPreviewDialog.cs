@@ -87,6 +87,7 @@ namespace printer
 		this.pagesetupdialog1.ShowDialog();
 		this.str.BaseStream.Position = 0;
 		this.Document = this.printDocument1;
+		this.PrintPreviewControl.InvalidatePreview(); // the preview keeps its old pages until told
 	}
 
 	public void ShowText(MemoryStream ms)

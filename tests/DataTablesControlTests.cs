@@ -1,0 +1,174 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Windows.Forms;
+using datatables;
+using DBS;
+using Xunit;
+
+namespace Tests
+{
+    // Run from the program's folder with MONO_IOMAP=all: the screen mixes StartupPath + "\\x.db1" with "x.db1".
+    public class DataTablesControlTests : IDisposable
+    {
+        // two protocols, IPV4 a child of ETHER; ETHER's OPTS field (type 4) has its own record
+        const string Text =
+            "P,ETHER,Ethernet II,ETHERmain,1,0,14,0,0,0,0,0,0,,0,0,False,,0,0,False,,0,0,False,,0,0,False,\n" +
+            "M,ETHERmain,ETHERmain,Ethernet header,DEST,Destination,1,0,1,0,1,6,1,:,0,0,0,0,0,,1,0,0,0,,,M,False,0,0,0,0,\n" +
+            "M,ETHERmain,ETHERmain,Ethernet header,OPTS,Options,4,0,0,0,0,2,1,.,0,0,0,0,0,,0,0,0,0,,,M,False,0,0,0,0,\n" +
+            "M,ETHERmain,ETHERmain,Ethernet header,TYPE,Type,0,1,1,2,1,2,1,.,1,2,0,0,7,hex,1,0,0,0,aa,zz,A,True,3,4,5,6,\n" +
+            "S,ETHERmain,ETHEROPTS,Options,KIND,Kind,0,0,0,0,0,1,1,.,0,0,0,0,0,,0,0,0,0,,,M,False,0,0,0,0,\n" +
+            "P,IPV4,Internet Protocol,IPV4main,2,0,20,0,0,0,0,0,0,ETHER,2048,0,False,,0,0,False,,0,0,False,,0,0,False,\n" +
+            "M,IPV4main,IPV4main,IP header,VER,Version,0,0,0,0,1,1,1,.,0,0,0,0,0,,0,0,0,0,,,M,False,0,0,0,0,\n";
+        readonly string dir = Application.StartupPath + Path.DirectorySeparatorChar;
+        readonly PacketDecoder decoder;
+        readonly DataTablesControl control = new DataTablesControl();
+        readonly Form form = new Form();
+
+        public DataTablesControlTests()
+        {
+            Directory.SetCurrentDirectory(Application.StartupPath);
+            decoder = new PacketDecoder();
+            control.AssignDatabase(decoder, null);
+            form.Controls.Add(control);
+            form.Show();
+            Field<TextBox>("pathname").Text = dir;
+        }
+
+        public void Dispose()
+        {
+            form.Dispose();
+            decoder.CloseTempFiles();
+        }
+
+        T Field<T>(string name) => (T)typeof(DataTablesControl).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control);
+
+        void Click(int tab, string button)
+        {
+            Field<TabControl>("tabControl2").SelectedIndex = tab;
+            Field<Button>(button).PerformClick();
+        }
+
+        void Reload(string file, string text)
+        {
+            File.WriteAllText(dir + file, text);
+            Field<TextBox>("filename").Text = file;
+            Click(5, "reloaddatabase");
+        }
+
+        string Unload()
+        {
+            Field<TextBox>("filename").Text = "unloaded.txt";
+            Click(5, "unloaddatabase");
+            return File.ReadAllText(dir + "unloaded.txt");
+        }
+
+        static string Shipped([CallerFilePath] string self = "") => Path.Combine(Path.GetDirectoryName(self), "..", "001_DBS", "data", "textdatabase1.txt");
+
+        DataRow[] Rows(string table) => control.AppDataSet.Tables[table].Rows.Cast<DataRow>().ToArray();
+
+        [Fact]
+        public void ReloadThenUnloadGivesBackTheText()
+        {
+            Reload("reload.txt", Text);
+            var progress = Field<ProgressForm>("m_progressform");
+            Assert.Equal("Reloading Database", progress.label1.Text);
+            Assert.Equal(Text.Length, progress.progressBar1.Maximum);
+            Assert.True(progress.IsDisposed);
+            Assert.Equal(Text, Unload());
+        }
+
+        [Fact]
+        public void UpdateFillsTheGridsWithTheShippedFile()
+        {
+            var lines = File.ReadAllLines(Shipped()).Select(l => l.Split(',')).ToArray();
+            var fieldLines = lines.Where(l => l[0] != "P").ToArray();
+            Reload("textdatabase1.txt", File.ReadAllText(Shipped()));
+            Field<Button>("updateprotocols").PerformClick();
+            Assert.Equal(lines.Where(l => l[0] == "P").Select(l => $"{l[1]}|{l[2]}|{l[3]}|{l[13]}|{l[14]}").OrderBy(s => s),
+                Rows("protocols").Select(r => $"{r["protocolname"]}|{r["protocoldescription"]}|{r["mainrecord"]}|{r["parent1"]}|{r["p1pnumber"]}").OrderBy(s => s));
+            Assert.Equal(fieldLines.Select((l, i) => (l, i)).GroupBy(x => x.l[2]).Select(g => $"{g.Key}|{g.First().l[3]}|{string.Join(" ", g.Select(x => x.i + 1))}").OrderBy(s => s),
+                Rows("records").Select(r => $"{r["recordname"]}|{r["recorddescription"]}|{string.Join(" ", Enumerable.Range(1, 30).Select(y => r["field" + y].ToString()).Where(n => n != "0"))}").OrderBy(s => s));
+            Assert.Equal(fieldLines.Select((l, i) => $"{i + 1}|{l[4]}|{l[5]}|{l[6]}|{l[11]}|{l[12]}"),
+                Rows("fields").Select(r => $"{r["fieldnumber"]}|{r["fieldname"]}|{r["fielddescription"]}|{r["fieldtype"]}|{r["length"]}|{r["count"]}"));
+            Assert.Empty(Rows("codings"));
+            Assert.Equal((fieldLines.Length + 1).ToString(), Field<TextBox>("nextfreedisplay").Text);
+        }
+
+        [Fact]
+        public void ClearMakesEmptyFilesOfTheBoxSizesAndClearCodesEmptiesTheCodings()
+        {
+            foreach (var f in Directory.GetFiles(dir, "*.db1")) File.Delete(f);
+            Field<TextBox>("protocollength").Text = "3";
+            Field<TextBox>("recordslength").Text = "4";
+            Field<TextBox>("fieldslength").Text = "5";
+            Field<TextBox>("codingslength").Text = "2";
+            Assert.False(Field<Button>("cleardatabase").Enabled);
+            Click(5, "c_activate");
+            Click(5, "cleardatabase");
+            foreach (var (file, size) in new[] { ("protocols", 3 * 256), ("records", 4 * 256), ("fields", 5 * 128), ("codings", 2 * 1024) })
+                Assert.Equal(new byte[size], File.ReadAllBytes(dir + file + ".db1"));
+            File.WriteAllBytes(dir + "codings.db1", Enumerable.Repeat((byte)7, 2 * 1024).ToArray());
+            Click(5, "clearcodes");
+            Assert.Equal(new byte[2 * 1024], File.ReadAllBytes(dir + "codings.db1"));
+        }
+
+        [Fact]
+        public void BackupThenRestoreBringsTheFilesBack()
+        {
+            Reload("reload.txt", Text);
+            var before = File.ReadAllBytes(dir + "protocols.db1");
+            Click(5, "backup");
+            var backup = Directory.GetDirectories(dir, "dbu*").Single();
+            try
+            {
+                Assert.Equal(before, File.ReadAllBytes(Path.Combine(backup, "protocols.db1")));
+                Assert.Equal(4, Directory.GetFiles(backup, "*.db1").Length);
+                Reload("other.txt", Text.Substring(0, Text.IndexOf("P,IPV4")));
+                Assert.NotEqual(before, File.ReadAllBytes(dir + "protocols.db1"));
+                Field<TabControl>("tabControl2").SelectedIndex = 0;
+                Field<TabControl>("tabControl2").SelectedIndex = 5;
+                Field<ListBox>("backups").SelectedIndex = 0;
+                Click(5, "restore");
+                Assert.Equal(before, File.ReadAllBytes(dir + "protocols.db1"));
+                Assert.Equal(Text, Unload());
+            }
+            finally
+            {
+                Directory.Delete(backup, true);
+            }
+        }
+
+        [Fact]
+        public void GetMatchesListsTheCheckedProtocols()
+        {
+            Reload("reload.txt", Text);
+            Field<Button>("updateprotocols").PerformClick();
+            var tree = Field<protocoltree.ProtocolTreeControl>("packetFilter1").ProtocolTree;
+            tree.Nodes[0].Nodes[0].Checked = true;
+            Click(4, "get_matches");
+            Assert.Equal("ETHER IPV4\n", Field<RichTextBox>("match_list_box").Text);
+        }
+
+        [Fact]
+        public void PrintPreviewShowsTheProtocolList()
+        {
+            Reload("reload.txt", Text);
+            Field<Button>("updateprotocols").PerformClick();
+            var preview = Field<printer.TextPrintPreviewDialog>("printer1");
+            var document = (System.Drawing.Printing.PrintDocument)typeof(printer.TextPrintPreviewDialog).GetField("printDocument1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(preview);
+            int pages = 0;
+            document.PrintPage += (s, e) => pages++;
+            document.EndPrint += (s, e) => preview.BeginInvoke((Action)preview.Close);
+            Field<ContextMenu>("contextMenu2").MenuItems[0].PerformClick();
+            Assert.True(pages > 0);
+            var lines = new StreamReader(new MemoryStream(Field<MemoryStream>("m_memorystream").ToArray())).ReadToEnd().Split('\n');
+            Assert.Equal("PROTOCOLS", lines[0]);
+            Assert.StartsWith("2293   ETHER          Ethernet II", lines[2]);
+            Assert.StartsWith("2683   IPV4           Internet Protocol                  ETHER", lines[3]);
+        }
+    }
+}
