@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -11,7 +12,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Run from the program's folder with MONO_IOMAP=all: the screen mixes StartupPath + "\\x.db1" with "x.db1".
+    // Needs MONO_IOMAP=all: the screen mixes StartupPath + "\\x.db1" with "x.db1", so the tests run from StartupPath.
     public class DataTablesControlTests : IDisposable
     {
         // two protocols, IPV4 a child of ETHER; ETHER's OPTS field (type 4) has its own record
@@ -23,7 +24,9 @@ namespace Tests
             "S,ETHERmain,ETHEROPTS,Options,KIND,Kind,0,0,0,0,0,1,1,.,0,0,0,0,0,,0,0,0,0,,,M,False,0,0,0,0,\n" +
             "P,IPV4,Internet Protocol,IPV4main,2,0,20,0,0,0,0,0,0,ETHER,2048,0,False,,0,0,False,,0,0,False,,0,0,False,\n" +
             "M,IPV4main,IPV4main,IP header,VER,Version,0,0,0,0,1,1,1,.,0,0,0,0,0,,0,0,0,0,,,M,False,0,0,0,0,\n";
+        static readonly string Ether = Text.Substring(0, Text.IndexOf("P,IPV4")), Ipv4 = Text.Substring(Ether.Length);
         readonly string dir = Application.StartupPath + Path.DirectorySeparatorChar;
+        readonly List<string> written = new List<string>();
         readonly PacketDecoder decoder;
         readonly DataTablesControl control = new DataTablesControl();
         readonly Form form = new Form();
@@ -35,16 +38,27 @@ namespace Tests
             control.AssignDatabase(decoder, null);
             form.Controls.Add(control);
             form.Show();
-            Field<TextBox>("pathname").Text = dir;
         }
 
         public void Dispose()
         {
             form.Dispose();
             decoder.CloseTempFiles();
+            written.ForEach(File.Delete);
         }
 
+        static string Shipped([CallerFilePath] string self = "") => Path.Combine(Path.GetDirectoryName(self), "..", "001_DBS", "data", "textdatabase1.txt");
+
         T Field<T>(string name) => (T)typeof(DataTablesControl).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control);
+
+        DataRow[] Rows(string table) => control.AppDataSet.Tables[table].Rows.Cast<DataRow>().ToArray();
+
+        string Write(string file, string text)
+        {
+            written.Add(dir + file);
+            File.WriteAllText(dir + file, text);
+            return dir + file;
+        }
 
         void Click(int tab, string button)
         {
@@ -52,28 +66,26 @@ namespace Tests
             Field<Button>(button).PerformClick();
         }
 
-        void Reload(string file, string text)
+        void Reload(string path)
         {
-            File.WriteAllText(dir + file, text);
-            Field<TextBox>("filename").Text = file;
+            Field<TextBox>("pathname").Text = Path.GetDirectoryName(path) + Path.DirectorySeparatorChar;
+            Field<TextBox>("filename").Text = Path.GetFileName(path);
             Click(5, "reloaddatabase");
         }
 
         string Unload()
         {
+            Field<TextBox>("pathname").Text = dir;
             Field<TextBox>("filename").Text = "unloaded.txt";
+            written.Add(dir + "unloaded.txt");
             Click(5, "unloaddatabase");
             return File.ReadAllText(dir + "unloaded.txt");
         }
 
-        static string Shipped([CallerFilePath] string self = "") => Path.Combine(Path.GetDirectoryName(self), "..", "001_DBS", "data", "textdatabase1.txt");
-
-        DataRow[] Rows(string table) => control.AppDataSet.Tables[table].Rows.Cast<DataRow>().ToArray();
-
         [Fact]
         public void ReloadThenUnloadGivesBackTheText()
         {
-            Reload("reload.txt", Text);
+            Reload(Write("reload.txt", Text));
             var progress = Field<ProgressForm>("m_progressform");
             Assert.Equal("Reloading Database", progress.label1.Text);
             Assert.Equal(Text.Length, progress.progressBar1.Maximum);
@@ -86,7 +98,7 @@ namespace Tests
         {
             var lines = File.ReadAllLines(Shipped()).Select(l => l.Split(',')).ToArray();
             var fieldLines = lines.Where(l => l[0] != "P").ToArray();
-            Reload("textdatabase1.txt", File.ReadAllText(Shipped()));
+            Reload(Shipped());
             Field<Button>("updateprotocols").PerformClick();
             Assert.Equal(lines.Where(l => l[0] == "P").Select(l => $"{l[1]}|{l[2]}|{l[3]}|{l[13]}|{l[14]}").OrderBy(s => s),
                 Rows("protocols").Select(r => $"{r["protocolname"]}|{r["protocoldescription"]}|{r["mainrecord"]}|{r["parent1"]}|{r["p1pnumber"]}").OrderBy(s => s));
@@ -96,6 +108,30 @@ namespace Tests
                 Rows("fields").Select(r => $"{r["fieldnumber"]}|{r["fieldname"]}|{r["fielddescription"]}|{r["fieldtype"]}|{r["length"]}|{r["count"]}"));
             Assert.Empty(Rows("codings"));
             Assert.Equal((fieldLines.Length + 1).ToString(), Field<TextBox>("nextfreedisplay").Text);
+        }
+
+        [Fact]
+        public void LoadAddsAProtocolFileAfterTheLastField()
+        {
+            Reload(Write("reload.txt", Ether));
+            Write("ipv4.pro", Ipv4);
+            Field<OpenFileDialog>("openFileDialog1").InitialDirectory = dir;
+            int tries = 0;
+            var timer = new Timer { Interval = 300 };
+            timer.Tick += (s, e) => // types the file name into the dialog and presses Open
+            {
+                var dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text.StartsWith("Protocol File"));
+                if (dialog == null) return;
+                if (++tries > 5) { dialog.Close(); return; }
+                var box = dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown);
+                box.Focus();
+                box.Text = "ipv4.pro";
+                dialog.Controls.OfType<Button>().Single(b => b.Text == "Open").PerformClick();
+            };
+            timer.Start();
+            Click(5, "Loadbutton");
+            timer.Dispose();
+            Assert.Equal(Text, Unload());
         }
 
         [Fact]
@@ -119,7 +155,7 @@ namespace Tests
         [Fact]
         public void BackupThenRestoreBringsTheFilesBack()
         {
-            Reload("reload.txt", Text);
+            Reload(Write("reload.txt", Text));
             var before = File.ReadAllBytes(dir + "protocols.db1");
             Click(5, "backup");
             var backup = Directory.GetDirectories(dir, "dbu*").Single();
@@ -127,7 +163,7 @@ namespace Tests
             {
                 Assert.Equal(before, File.ReadAllBytes(Path.Combine(backup, "protocols.db1")));
                 Assert.Equal(4, Directory.GetFiles(backup, "*.db1").Length);
-                Reload("other.txt", Text.Substring(0, Text.IndexOf("P,IPV4")));
+                Reload(Write("other.txt", Ether));
                 Assert.NotEqual(before, File.ReadAllBytes(dir + "protocols.db1"));
                 Field<TabControl>("tabControl2").SelectedIndex = 0;
                 Field<TabControl>("tabControl2").SelectedIndex = 5;
@@ -145,10 +181,9 @@ namespace Tests
         [Fact]
         public void GetMatchesListsTheCheckedProtocols()
         {
-            Reload("reload.txt", Text);
+            Reload(Write("reload.txt", Text));
             Field<Button>("updateprotocols").PerformClick();
-            var tree = Field<protocoltree.ProtocolTreeControl>("packetFilter1").ProtocolTree;
-            tree.Nodes[0].Nodes[0].Checked = true;
+            Field<protocoltree.ProtocolTreeControl>("packetFilter1").ProtocolTree.Nodes[0].Nodes[0].Checked = true;
             Click(4, "get_matches");
             Assert.Equal("ETHER IPV4\n", Field<RichTextBox>("match_list_box").Text);
         }
@@ -156,7 +191,7 @@ namespace Tests
         [Fact]
         public void PrintPreviewShowsTheProtocolList()
         {
-            Reload("reload.txt", Text);
+            Reload(Write("reload.txt", Text));
             Field<Button>("updateprotocols").PerformClick();
             var preview = Field<printer.TextPrintPreviewDialog>("printer1");
             var document = (System.Drawing.Printing.PrintDocument)typeof(printer.TextPrintPreviewDialog).GetField("printDocument1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(preview);
@@ -164,7 +199,7 @@ namespace Tests
             document.PrintPage += (s, e) => pages++;
             document.EndPrint += (s, e) => preview.BeginInvoke((Action)preview.Close);
             Field<ContextMenu>("contextMenu2").MenuItems[0].PerformClick();
-            Assert.True(pages > 0);
+            Assert.Equal(1, pages);
             var lines = new StreamReader(new MemoryStream(Field<MemoryStream>("m_memorystream").ToArray())).ReadToEnd().Split('\n');
             Assert.Equal("PROTOCOLS", lines[0]);
             Assert.StartsWith("2293   ETHER          Ethernet II", lines[2]);

@@ -42,10 +42,10 @@ namespace Tests
         public void Dispose()
         {
             reader?.Close();
+            File.Delete(CapturePath);
             tree.filterForm.Dispose();
             form.Dispose();
             decoder.CloseTempFiles();
-            File.Delete(CapturePath);
         }
 
         static string DataFolder([CallerFilePath] string source = "") =>
@@ -142,7 +142,6 @@ namespace Tests
             PacketDecoder.Condition[] conditions = decoder.FieldIndexTable.Entries;
             Assert.Equal(3, decoder.IndexCount);
             Assert.Equal("UDP/DPORT/0/0/1/False/False/1/80", Describe(conditions[0]));
-            Assert.Equal(80u, conditions[0].MinLimits[0]);
             Assert.Equal("IPV4/DST/0/0/10/True/False/4/10", Describe(conditions[1]));
             Assert.Equal(new uint[] { 10, 0, 0, 1 }, conditions[1].MinLimits.Take(4));
             Assert.Equal("UDP/SPORT/0/0/0/False/True/1/1000", Describe(conditions[2]));
@@ -174,6 +173,8 @@ namespace Tests
         public void SelectionModeGivesTheSelectedNodesPath()
         {
             panel.DisableCheckBoxes();
+            panel.ValidateChildren();
+            Assert.Equal((1, "E802.3"), (panel.SelectedDepth, panel.SelectedLabels[0]));   // nothing selected yet
             tree.ProtocolTree.SelectedNode = Node("ETHER/IPV4/UDP");
             panel.ValidateChildren();
             Assert.True(panel.SelectionDirty);

@@ -27,7 +27,9 @@ namespace Tests
             Read(50, "Ethernet", 1, 2, "IPv4", 10, 21, "TCP", 80, 1027);
             panel.SetDatabase(decoder);
             form.Controls.Add(panel);
+            P("before show");
             form.Show();
+            P("after show");
             panel.BuildTree();
         }
 
@@ -75,12 +77,16 @@ namespace Tests
             return node;
         }
 
+        void P(string w) { var g = Get<DataGrid>("protocolDisplay"); Console.WriteLine(w + " scc=" + typeof(DataGrid).GetField("setting_current_cell", BindingFlags.NonPublic|BindingFlags.Instance).GetValue(g) + " " + g.CurrentCell); }
         void Go(string path, int report, int display)
         {
+            P("start");
             Get<TreeView>("protocolTree").SelectedNode = Node(path);
             Get<ComboBox>("reportType").SelectedIndex = report;
             Get<ComboBox>("displayData").SelectedIndex = display;
+            P("before go");
             Get<Button>("goButton").PerformClick();
+            P("after go");
         }
 
         string Selected() =>
@@ -131,7 +137,7 @@ namespace Tests
             Get<DataGrid>("protocolDisplay").CurrentCell = new DataGridCell(r, column == null ? 0 : table.Columns.IndexOf(column));
             var g = Get<DataGrid>("protocolDisplay");
             foreach (var pi in new[]{"RowsCount","ListManager","CurrentTableStyle"}) { var pp = typeof(DataGrid).GetProperty(pi, BindingFlags.NonPublic|BindingFlags.Public|BindingFlags.Instance); Console.WriteLine(pi + "=" + (pp == null ? "none" : pp.GetValue(g))); }
-            Console.WriteLine(g.IsHandleCreated + " " + g.Visible + " " + g.Size + " " + g.TableStyles.Count + " " + (g.BindingContext[table] == typeof(DataGrid).GetProperty("ListManager", BindingFlags.NonPublic|BindingFlags.Instance).GetValue(g)));
+            Console.WriteLine(((DataGridTableStyle)typeof(DataGrid).GetProperty("CurrentTableStyle", BindingFlags.NonPublic|BindingFlags.Instance).GetValue(g)).GridColumnStyles.Count + " cols");Console.WriteLine("scc=" + typeof(DataGrid).GetField("setting_current_cell", BindingFlags.NonPublic|BindingFlags.Instance).GetValue(g));Console.WriteLine(g.IsHandleCreated + " " + g.Visible + " " + g.Size + " " + g.TableStyles.Count + " " + (g.BindingContext[table] == typeof(DataGrid).GetProperty("ListManager", BindingFlags.NonPublic|BindingFlags.Instance).GetValue(g)));
             Console.WriteLine(Get<DataGrid>("protocolDisplay").BindingContext[table].Count + " " + Get<DataGrid>("protocolDisplay").VisibleRowCount + " " + r + " " + Get<DataGrid>("protocolDisplay").CurrentCell + " " + string.Join("/", table.Rows.Cast<DataRow>().Select(x => x[0])));
             Get<MenuItem>(item).PerformClick();
             Assert.Equal(expected, Selected());

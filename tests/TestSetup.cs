@@ -69,22 +69,33 @@ namespace Tests
         // builds the *.db1 files from the shipped definition file with the database screen's Reload, as a user does
         public static void LoadShippedDatabase(PacketDecoder decoder)
         {
+            using (var control = new datatables.DataTablesControl())
+            {
+                control.AssignDatabase(decoder, null);
+                ReloadShippedDatabase(control);
+            }
+        }
+
+        public static void ReloadShippedDatabase(datatables.DataTablesControl control)
+        {
             Directory.SetCurrentDirectory(Application.StartupPath);
-            var control = new datatables.DataTablesControl();
-            control.AssignDatabase(decoder, null);
             Private<TextBox>(control, "pathname").Text = AppDomain.CurrentDomain.BaseDirectory + Path.DirectorySeparatorChar;
             Private<TextBox>(control, "filename").Text = "textdatabase1.txt";
-            control.GetType().GetMethod("reloaddatabase_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { null, EventArgs.Empty });
-            control.Dispose();
+            Handler(control, "reloaddatabase_Click");
         }
+
+        public static void Handler(object owner, string name) =>
+            owner.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, new object[] { null, EventArgs.Empty });
 
         // opens the capture through the decoder's own file dialog
         public static void OpenCapture(PacketDecoder decoder, ref BinaryReader reader, ref FileStream stream, ref long position)
         {
             string name = null;
-            Answer(form => AcceptFile(form, WriteCapture()));
+            AnswerOpenDialog();
             decoder.OpenPacketFile(new OpenFileDialog(), ref reader, ref stream, ref name, ref position);
         }
+
+        public static void AnswerOpenDialog() => Answer(form => AcceptFile(form, WriteCapture()));
 
         public static StatusBar NewStatusBar()
         {

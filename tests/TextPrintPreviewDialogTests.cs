@@ -35,12 +35,10 @@ namespace Tests
                 };
                 dlg.Shown += (s, e) =>
                 {
+                    answer.Start(); // runs until the end, so an error box cannot hang the test
                     Application.DoEvents();
-                    answer.Start();
-                    dlg.Controls.OfType<Button>().First(b => b.Text == "Page Setup").PerformClick();
-                    answer.Stop();
-                    Application.DoEvents();
-                    dlg.Close();
+                    try { dlg.Controls.OfType<Button>().First(b => b.Text == "Page Setup").PerformClick(); }
+                    finally { Application.DoEvents(); dlg.Close(); }
                 };
                 dlg.ShowText(new MemoryStream(Encoding.ASCII.GetBytes(text)));
             }

@@ -17,7 +17,7 @@ namespace DBS
         public TreeRecord()
         {
             Details = new IntSequence();
-            State = new PacketDecoder.ProtocolRule();
+            State = new PacketDecoder.ProtocolRule(1);
         }
     }
 }

@@ -662,6 +662,7 @@ namespace PacketSelect
 
       private void goButton_Click (object sender, System.EventArgs e)
       {
+         protocolDisplay.DataSource = null;
          protocolsTable.Clear();
          protocolDataSet.Clear();
          protocolDisplay.TableStyles.Clear();
@@ -681,6 +682,7 @@ namespace PacketSelect
          {
             SubProtocolDestinationReport();
          }
+         protocolDisplay.DataSource = protocolsTable;
       }
 
       private void FillTable ()
