@@ -108,6 +108,9 @@ namespace Tests
                 Rows("fields").Select(r => $"{r["fieldnumber"]}|{r["fieldname"]}|{r["fielddescription"]}|{r["fieldtype"]}|{r["length"]}|{r["count"]}"));
             Assert.Empty(Rows("codings"));
             Assert.Equal((fieldLines.Length + 1).ToString(), Field<TextBox>("nextfreedisplay").Text);
+            Field<TabControl>("tabControl2").SelectedIndex = 2;
+            Application.DoEvents();
+            Assert.Equal(Rows("records").Length + 1, Field<DataGrid>("dataGrid2").VisibleRowCount); // and the new-row line
         }
 
         [Fact]
@@ -137,19 +140,26 @@ namespace Tests
         [Fact]
         public void ClearMakesEmptyFilesOfTheBoxSizesAndClearCodesEmptiesTheCodings()
         {
+            var boxes = new[] { ("protocols", "protocollength", 256), ("records", "recordslength", 256), ("fields", "fieldslength", 128), ("codings", "codingslength", 1024) };
+            var defaults = boxes.Select(b => Field<TextBox>(b.Item2).Text).ToArray();
             foreach (var f in Directory.GetFiles(dir, "*.db1")) File.Delete(f);
-            Field<TextBox>("protocollength").Text = "3";
-            Field<TextBox>("recordslength").Text = "4";
-            Field<TextBox>("fieldslength").Text = "5";
-            Field<TextBox>("codingslength").Text = "2";
-            Assert.False(Field<Button>("cleardatabase").Enabled);
-            Click(5, "c_activate");
-            Click(5, "cleardatabase");
-            foreach (var (file, size) in new[] { ("protocols", 3 * 256), ("records", 4 * 256), ("fields", 5 * 128), ("codings", 2 * 1024) })
-                Assert.Equal(new byte[size], File.ReadAllBytes(dir + file + ".db1"));
-            File.WriteAllBytes(dir + "codings.db1", Enumerable.Repeat((byte)7, 2 * 1024).ToArray());
-            Click(5, "clearcodes");
-            Assert.Equal(new byte[2 * 1024], File.ReadAllBytes(dir + "codings.db1"));
+            try
+            {
+                foreach (var (_, box, _) in boxes) Field<TextBox>(box).Text = "3";
+                Assert.False(Field<Button>("cleardatabase").Enabled);
+                Click(5, "c_activate");
+                Click(5, "cleardatabase");
+                foreach (var (file, _, size) in boxes)
+                    Assert.Equal(new byte[3 * size], File.ReadAllBytes(dir + file + ".db1"));
+                File.WriteAllBytes(dir + "codings.db1", Enumerable.Repeat((byte)7, 3 * 1024).ToArray());
+                Click(5, "clearcodes");
+                Assert.Equal(new byte[3 * 1024], File.ReadAllBytes(dir + "codings.db1"));
+            }
+            finally // leaves the shipped database for the tests that follow
+            {
+                for (int i = 0; i < boxes.Length; i++) Field<TextBox>(boxes[i].Item2).Text = defaults[i];
+                Reload(Shipped());
+            }
         }
 
         [Fact]

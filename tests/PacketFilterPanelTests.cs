@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using DBS;
 using PacketFilter;
@@ -24,35 +23,22 @@ namespace Tests
 
         public PacketFilterPanelTests()
         {
-            // the database screen's reload builds the *.db1 files from the shipped definition file
-            var tables = new datatables.DataTablesControl();
-            tables.AssignDatabase(decoder, null);
-            Get<TextBox>(tables, "pathname").Text = DataFolder();
-            Get<TextBox>(tables, "filename").Text = "textdatabase1.txt";
-            typeof(datatables.DataTablesControl).GetMethod("reloaddatabase_Click", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(tables, new object[] { null, EventArgs.Empty });
+            Setup.LoadShippedDatabase(decoder);
             form.Controls.Add(panel);
             form.Show();
             panel.SetDocument(decoder);
             panel.SetFiltersEnabled(true);
-            tree = Get<ProtocolTreeControl>(panel, "protocolTree1");
-            rows = Get<FilterItemControl[]>(panel, "filterItems");
+            tree = Setup.Private<ProtocolTreeControl>(panel, "protocolTree1");
+            rows = Setup.Private<FilterItemControl[]>(panel, "filterItems");
         }
 
         public void Dispose()
         {
             reader?.Close();
-            File.Delete(CapturePath);
             tree.filterForm.Dispose();
             form.Dispose();
             decoder.CloseTempFiles();
         }
-
-        static string DataFolder([CallerFilePath] string source = "") =>
-            Path.Combine(Path.GetDirectoryName(source), "..", "001_DBS", "data") + Path.DirectorySeparatorChar;
-
-        static T Get<T>(object owner, string name, Type type = null) =>
-            (T)(type ?? owner.GetType()).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
 
         TreeNode Node(string path)
         {
@@ -87,7 +73,7 @@ namespace Tests
         [Fact]
         public void StartAndLimitShowTheErrorUntilAValidNumber()
         {
-            var errors = Get<ErrorProvider>(panel, "errorProvider");
+            var errors = Setup.Private<ErrorProvider>(panel, "errorProvider");
             panel.PacketStartBox.Text = "abc";
             panel.PacketLimitBox.Text = "-1";
             panel.ValidateChildren();
@@ -130,7 +116,7 @@ namespace Tests
             AddFilter("ETHER/IPV4/UDP", "DPORT");
             AddFilter("ETHER/IPV4", "DST");
             AddFilter("ETHER/IPV4/UDP", "SPORT");
-            Get<TabControl>(panel, "tabControl").SelectedIndex = 1;
+            Setup.Private<TabControl>(panel, "tabControl").SelectedIndex = 1;
             rows[0].FromTextBox.Text = "80";
             rows[1].FromTextBox.Text = "10.0.0.1";
             rows[1].ModeButton.PerformClick();
@@ -189,7 +175,7 @@ namespace Tests
             panel.SetFiltersEnabled(false);
             Assert.True(tree.Visible);
             Assert.False(panel.PacketStartBox.Visible || panel.PacketLimitBox.Visible);
-            Get<TabControl>(panel, "tabControl").SelectedIndex = 1;
+            Setup.Private<TabControl>(panel, "tabControl").SelectedIndex = 1;
             Assert.True(rows[9].Visible && rows[9].NameLabel.Visible);
             Assert.False(rows[9].FromTextBox.Visible || rows[9].ToTextBox.Visible || rows[9].ModeButton.Visible);
             Assert.False(rows[10].Visible);
@@ -198,70 +184,22 @@ namespace Tests
         [Fact]
         public void ReadWithAFieldFilterKeepsOnlyPacketsWhoseFieldMatches()
         {
-            string capture = Capture(Udp(53), Udp(53), Udp(80), Tcp(53), Arp(), Udp(53));
             Node("ETHER/IPV4").Checked = true;
             AddFilter("ETHER/IPV4/UDP", "DPORT");
             rows[0].FromTextBox.Text = "53";
-            panel.PacketStartBox.Text = "1";
+            panel.PacketStartBox.Text = "2";
             panel.ValidateChildren();
             panel.SaveFilters();
 
-            Read(capture);
-            Assert.Equal(0, decoder.ErrorCount);
-            // 0 is before the start, 2 is UDP to port 80, 4 is ARP, not under IPV4
-            Assert.Equal("1,3,5", string.Join(",", Enumerable.Range(0, decoder.Counters.Selected)
-                .Select(i => decoder.LoadRecordIndex(i) ? decoder.Record.Info.Seconds : 99)));
-        }
-
-        // File -> Open as the main window does it: the file dialog answered with the capture, then the read
-        void Read(string capture)
-        {
-            var dialog = new OpenFileDialog();
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                timer.Stop();
-                Get<ComboBox>(dialog, "fileNameComboBox", typeof(FileDialog)).Text = capture;
-                Get<Button>(dialog, "openSaveButton", typeof(FileDialog)).PerformClick();
-            };
-            timer.Start();
-            string fileName = null;
+            // File -> Open as the main window does it, then the read from the panel's start and limit
             long position = 0, since = 0, interval = 100000;
-            decoder.OpenPacketFile(dialog, ref reader, ref stream, ref fileName, ref position);
-            var status = new StatusBar();
-            for (int i = 0; i < 4; i++) status.Panels.Add("");
-            decoder.ReadRecordsWithProgress(status, new ProgressBar(), ref reader, panel.StartValue, panel.LimitValue,
+            Setup.OpenCapture(decoder, ref reader, ref stream, ref position);
+            decoder.ReadRecordsWithProgress(Setup.NewStatusBar(), new ProgressBar(), ref reader, panel.StartValue, panel.LimitValue,
                 ref stream, ref position, ref since, ref interval);
+            Assert.Equal(0, decoder.ErrorCount);
+            // 0 and 1 are before the start, 2 is UDP to port 1025; 3 and 4 are TCP, 5 is UDP to port 53
+            Assert.Equal("1003,1004,1005", string.Join(",", Enumerable.Range(0, decoder.Counters.Selected)
+                .Select(i => decoder.LoadRecordIndex(i) ? decoder.Record.Info.Seconds : 0)));
         }
-
-        // libpcap layout, link type 1; each record's seconds field holds its number
-        static readonly string CapturePath =
-            Path.Combine(Path.GetTempPath(), "packetfilter-" + System.Diagnostics.Process.GetCurrentProcess().Id + ".pkt");
-
-        static string Capture(params byte[][] packets)
-        {
-            using (var w = new BinaryWriter(File.Create(CapturePath)))
-            {
-                w.Write(0xa1b2c3d4); w.Write((short)2); w.Write((short)4); w.Write(0); w.Write(0); w.Write(65535); w.Write(1);
-                for (int i = 0; i < packets.Length; i++)
-                {
-                    w.Write(i); w.Write(0); w.Write(packets[i].Length); w.Write(packets[i].Length); w.Write(packets[i]);
-                }
-            }
-            return CapturePath;
-        }
-
-        static byte[] Frame(int type, params byte[] body) =>
-            new byte[] { 0, 1, 2, 3, 4, 5, 0, 1, 2, 3, 4, 6, (byte)(type >> 8), (byte)type }.Concat(body).ToArray();
-
-        static byte[] Ip(byte protocol, byte[] transport) => Frame(0x0800, new byte[] {
-            0x45, 0, 0, (byte)(20 + transport.Length), 0, 1, 0, 0, 64, protocol, 0, 0, 10, 0, 0, 1, 10, 0, 0, 2 }.Concat(transport).ToArray());
-
-        static byte[] Udp(int port) => Ip(17, new byte[] { 0x30, 0x39, (byte)(port >> 8), (byte)port, 0, 8, 0, 0 });
-
-        static byte[] Tcp(int port) => Ip(6, new byte[] {
-            0x30, 0x39, (byte)(port >> 8), (byte)port, 0, 0, 0, 1, 0, 0, 0, 0, 0x50, 0x02, 0x20, 0, 0, 0, 0, 0 });
-
-        static byte[] Arp() => Frame(0x0806, 0, 1, 8, 0, 6, 4, 0, 1, 0, 1, 2, 3, 4, 5, 10, 0, 0, 1, 0, 0, 0, 0, 0, 0, 10, 0, 0, 2);
     }
 }

@@ -687,7 +687,7 @@ namespace DBS
 				}
 				if(ProtocolRules [num].PrimaryKind == 'p' || ProtocolRules [num].SecondaryKind == 'p')
 				{
-					if(ProtocolRules [num].Fields [ProtocolRules [num].LastField].Name != Record.Fields [ProtocolRules [num].LastField].Name)
+					if(ProtocolRules [num].Fields [ProtocolRules [num].LastField + 1].Name != Record.Fields [ProtocolRules [num].LastField + 1].Name)
 					{
 						return false;
 					}
@@ -1204,6 +1204,7 @@ namespace DBS
 				binaryReader3.Close();
 				fileStream3.Close();
 				LoadProtocolLinks();
+				LoadFieldsVersion();
 			}
 			catch(Exception ex)
 			{

@@ -1798,7 +1798,6 @@ namespace datatables
             DataRow tblRow;
             PacketDecoder.ProtocolEntry myprotocol = new PacketDecoder.ProtocolEntry((int)(1));
             protocols.Rows.Clear();
-            protocols.BeginLoadData();
             for (int i = 0; i < 4000; ++i)
             {
                 myprotocol.Read(i);
@@ -1823,12 +1822,10 @@ namespace datatables
 
                 }
             }
-            protocols.EndLoadData();
 
 
             PacketDecoder.ProtocolDefinition myrecord = new PacketDecoder.ProtocolDefinition();
             records.Rows.Clear();
-            records.BeginLoadData();
 
             for (int i = 0; i < 8000; ++i)
             {
@@ -1851,7 +1848,6 @@ namespace datatables
                     records.Rows.Add(tblRow);
                 }
             }
-            records.EndLoadData();
 
             // fields table
 
@@ -1859,7 +1855,6 @@ namespace datatables
             nextfreedisplay.Text = m_datapage.FieldsVersion.ToString();
 
             fields.Rows.Clear();
-            fields.BeginLoadData();
             for (int i = 1; i < 4000; ++i)
             {
                 myfield2.ReadDefinition(i);
@@ -1888,14 +1883,12 @@ namespace datatables
                     fields.Rows.Add(tblRow);
                 }
             }
-            fields.EndLoadData();
 
             // start of coding loading
 
             PacketDecoder.CodingTable codeit = new PacketDecoder.CodingTable();
 
             codings.Rows.Clear();
-            codings.BeginLoadData();
             FileStream f1 = new FileStream("codings.db1", FileMode.OpenOrCreate, FileAccess.Read);
             BinaryReader r1 = new BinaryReader(f1);
             for (int i = 1; i < 2000; ++i)
@@ -1918,7 +1911,6 @@ namespace datatables
                 }
             }
             f1.Close();
-            codings.EndLoadData();
 
         }
 

@@ -340,6 +340,8 @@ namespace protocoltree
 			else if (node.Checked)
 			{
 				WritePath(node);
+				database.MatchTable[database.MatchCount,
+					depth].IsMatch = true;
 				database.MatchCount += 1;
 			}
 			depth--;

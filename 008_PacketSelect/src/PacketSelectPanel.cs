@@ -1054,6 +1054,7 @@ namespace PacketSelect
 
       private void UpdateFilterBytes()
       {
+         protocols.PatternLength = 0;
          if(hex0.Text.Length > 0)
          {
             protocols.PatternBytes[0] =
