@@ -195,7 +195,7 @@ namespace Tests
             Field<Button>("updateprotocols").PerformClick();
             Field<protocoltree.ProtocolTreeControl>("packetFilter1").ProtocolTree.Nodes[0].Nodes[0].Checked = true;
             Click(4, "get_matches");
-            Assert.Equal("ETHER IPV4\n", Field<RichTextBox>("match_list_box").Text);
+            Assert.Equal("ETHER IPV4 matches all child protocols\n", Field<RichTextBox>("match_list_box").Text);
         }
 
         [Fact]

@@ -16,14 +16,12 @@ namespace Tests
     // Helpers shared by the tests: a capture file, the shipped database, and answers to modal windows.
     public static class Setup
     {
-        public static readonly string Folder = Application.StartupPath + Path.DirectorySeparatorChar;
-
         // six frames between 10.0.0.1, 10.0.0.2 and 10.0.0.3 (MAC 00:00:00:00:00:0n):
         // 0 ARP 1 asks for 2; 1 UDP 1:1025 -> 2:53; 2 UDP 2:53 -> 1:1025; 3 TCP 1:1030 -> 3:80 "GET / HTTP/1.0";
         // 4 TCP 3:80 -> 1:1030; 5 UDP 3:5000 -> 2:53. Frames are padded to 60 bytes; 3 and 4 are 68 and 69.
         public static string WriteCapture()
         {
-            string path = Folder + "sample.pkt";
+            string path = Path.Combine(Path.GetTempPath(), "sample" + Guid.NewGuid().ToString("N") + ".pkt");
             using (BinaryWriter w = new BinaryWriter(File.Create(path)))
             {
                 foreach (int v in new[] { unchecked((int)0xa1b2c3d4), 0x00040002, 0, 0, 65535, 1 }) w.Write(v);
