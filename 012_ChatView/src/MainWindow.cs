@@ -233,6 +233,7 @@ namespace ChatView
 			{
 				HexEditor.HexGrid [i / 32, i % 32 + 1] = Decoder.RecordData [i];
 			}
+			HexEditor.HexGrid.Refresh();
 		}
 
 		private void ExitMenuItem_Click(object sender, EventArgs e)
