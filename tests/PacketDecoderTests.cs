@@ -107,6 +107,18 @@ namespace Tests
             Read();
             Assert.Equal(new[] { "UDP[1025>53]", "UDP[5000>53]" }, new[] { Stack(0), Stack(1) }.Select(s => s.Split(' ')[2]));
             Assert.Equal(2, decoder.Counters.Selected);
+
+            // a range checks every part of a dotted value: IPv4 source 10.0.0.2 to 10.0.0.3
+            condition.KeyBytes = PacketDecoder.ByteStrings.ToBytes("IPV4", 14);
+            condition.Path = new[] { 9 };
+            condition.IsRange = true;
+            condition.TermCount = 4;
+            new uint[] { 10, 0, 0, 2 }.CopyTo(condition.MinLimits, 0);
+            new uint[] { 10, 0, 0, 3 }.CopyTo(condition.MaxLimits, 0);
+            decoder.FieldIndexTable.Entries[0] = condition;
+            Read();
+            Assert.Equal(new[] { "IPV4[10.0.0.2>10.0.0.1]", "IPV4[10.0.0.3>10.0.0.2]" }, new[] { Stack(0), Stack(1) }.Select(s => s.Split(' ')[1]));
+            Assert.Equal(2, decoder.Counters.Selected);
         }
 
         [Fact]

@@ -618,8 +618,9 @@ namespace DBS
 									{
 										return false;
 									}
-									return true;
+									num3++;
 								}
+								return true;
 							}
 							if(currentCondition.Kind == 1)
 							{
@@ -630,8 +631,9 @@ namespace DBS
 									{
 										return false;
 									}
-									return true;
+									num4++;
 								}
+								return true;
 							}
 						}
 					}
