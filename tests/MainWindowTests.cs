@@ -1,7 +1,9 @@
 using System.Data;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using ChatView;
+using DBS;
 using Xunit;
 
 namespace Tests
@@ -45,6 +47,29 @@ namespace Tests
             Setup.Answer(form => Setup.ClickButton(form, "YES"));
             window.Close();
             Assert.True(window.IsDisposed);
+        }
+
+        // the README's first run: no database, Reload on the Database page, back to the Filter page; then a restart
+        [Fact]
+        public void FilterPageTreeIsBuiltOnceTheDatabaseIsAndAtStart()
+        {
+            foreach (string file in Directory.GetFiles(Application.StartupPath, "*.db1")) File.Delete(file);
+            PacketDecoder.IsLoaded = false;
+            var window = new MainWindow();
+            window.Show();
+            TreeView tree = Setup.Private<protocoltree.ProtocolTreeControl>(window.FilterPanel, "protocolTree1").ProtocolTree;
+            Assert.Empty(tree.Nodes);
+            window.Pages.SelectedIndex = 3;
+            Setup.ReloadShippedDatabase(window.DataTables);
+            window.Pages.SelectedIndex = 0;
+            Assert.Equal(new[] { "ARP", "IPV4" }, tree.Nodes.Cast<StateNode>().Single(n => n.Label == "ETHER").Nodes.Cast<StateNode>().Select(n => n.Label));
+
+            var restarted = new MainWindow();
+            tree = Setup.Private<protocoltree.ProtocolTreeControl>(restarted.FilterPanel, "protocolTree1").ProtocolTree;
+            Assert.Equal("ETHER", ((StateNode)tree.Nodes[0]).Label);
+            Setup.Answer(form => Setup.ClickButton(form, "YES"));
+            window.Close();
+            restarted.Dispose();
         }
     }
 }

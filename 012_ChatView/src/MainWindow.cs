@@ -42,6 +42,10 @@ namespace ChatView
 			FilterPanel.SetDocument(Decoder);
 			SelectPanel.SetDatabase(Decoder);
 			DataTables.AssignDatabase(Decoder, new System.Drawing.Printing.PrintDocument());
+			if(PacketDecoder.IsLoaded)
+			{
+				FilterPanel.SetFiltersEnabled(true);
+			}
 		}
 
 		private void InitializeComponent()
@@ -98,6 +102,7 @@ namespace ChatView
 			this.Pages.Dock = DockStyle.Fill;
 			this.Pages.TabPages.AddRange(tabs);
 			this.Pages.SelectedIndexChanged += new EventHandler(this.Pages_SelectedIndexChanged);
+			this.Pages.Deselected += new TabControlEventHandler(this.Pages_Deselected);
 			// 
 			// status bar: read, selected, state, errors; the read's progress beside it
 			// 
@@ -196,6 +201,15 @@ namespace ChatView
 			if(Pages.SelectedIndex == 2 && Decoder.Counters.Selected > 0)
 			{
 				ShowPackets(0);
+			}
+		}
+
+		// leaving the database page: the filter page's protocol tree is built from the database as it now stands
+		private void Pages_Deselected(object sender, TabControlEventArgs e)
+		{
+			if(e.TabPageIndex == 3 && PacketDecoder.IsLoaded)
+			{
+				FilterPanel.SetFiltersEnabled(true);
 			}
 		}
 
