@@ -40,6 +40,9 @@ namespace Tests
             Assert.Equal(new[] { "Header{0,0}", "ETHER{0,13}", "IPV4{14,33}", "TCP{34,53}", "Data:" }, window.PacketTree.Nodes.Cast<TreeNode>().Select(n => n.Text));
             Assert.Equal(0x0800, window.HexEditor.ReadUInt16(12));
             Assert.Equal(3u, window.HexEditor.ReadByte(29));
+            Setup.AnswerOpenDialog();
+            window.Menu.MenuItems[0].MenuItems[0].PerformClick();
+            Assert.Equal(6, window.PacketList.Items.Count);
 
             Setup.Answer(form => Setup.ClickButton(form, "No"));
             window.Menu.MenuItems[0].MenuItems[1].PerformClick();

@@ -154,6 +154,7 @@ namespace ChatView
 			Decoder.ReadRecordsWithProgress(StatusBar, ProgressBar, ref reader, FilterPanel.StartValue, FilterPanel.LimitValue, ref stream, ref position, ref sinceUpdate, ref updateInterval);
 			SelectPanel.isPopulated = false;
 			SelectPanel.BuildTree();
+			Decoder.RuleCount = 0;
 			packets = null;
 			ShowPackets(0);
 		}
