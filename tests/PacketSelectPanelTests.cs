@@ -123,14 +123,25 @@ namespace Tests
             Assert.Equal("47 45 54 ", string.Join(" ", Enumerable.Range(0, 4).Select(i => Get<TextBox>("hex" + i).Text)));
             Assert.Equal("3", Selected());
 
-            Get<TextBox>("hex1").Text = "4F";
-            typeof(PacketSelectPanel).GetMethod("hex1_Validating", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(panel, new object[] { Get<TextBox>("hex1"), new CancelEventArgs() });
+            Type(1, "4F");
             Assert.Equal("GOT", search.Text);
             Assert.Equal("GOT", Encoding.ASCII.GetString(decoder.PatternBytes, 0, decoder.PatternLength));
 
+            search.Text = "OK";
+            Assert.Equal("4", Selected());
             search.Text = "";
             Assert.Equal("0,1,2,3,4,5", Selected());
+            Type(0, "69");
+            Type(1, "6A");
+            Assert.Equal("ij", search.Text);
+            Assert.Equal("5", Selected());
+        }
+
+        void Type(int box, string hex)
+        {
+            Get<TextBox>("hex" + box).Text = hex;
+            typeof(PacketSelectPanel).GetMethod("hex" + box + "_Validating", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(panel, new object[] { Get<TextBox>("hex" + box), new CancelEventArgs() });
         }
     }
 }

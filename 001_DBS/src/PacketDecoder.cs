@@ -699,7 +699,7 @@ namespace DBS
 			{
 				bool flagx = false;
 		        ReadDataRecord();
-				for(int num3 = 0; num3 < (long) ((ulong) Record.Info.Length) - PatternLength; num3++)
+				for(int num3 = 0; num3 <= (long) ((ulong) Record.Info.Length) - PatternLength; num3++)
 				{
 					flagx = true;
 					for(int num4 = 0; num4 < PatternLength; num4++)

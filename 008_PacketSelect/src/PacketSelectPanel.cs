@@ -993,63 +993,62 @@ namespace PacketSelect
          if(hex0.Text.Length > 0)
          {
             ch = (char) int.Parse(hex0.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
-            searchText.Text = ch + searchText.Text.Substring(1,(searchText.Text.Length-1));
+            SetSearchCharacter(0, ch);
          }
          if(hex1.Text.Length > 0)
          {
             ch = (char) int.Parse(hex1.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
-            searchText.Text = searchText.Text.Substring(0,1) + ch +
-            							 searchText.Text.Substring(2,(searchText.Text.Length-2));
+            SetSearchCharacter(1, ch);
          }
          if(hex2.Text.Length > 0)
          {
             ch = (char) int.Parse(hex2.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
-            searchText.Text = searchText.Text.Substring(0,2) + ch +
-            							 searchText.Text.Substring(3,(searchText.Text.Length-3));
+            SetSearchCharacter(2, ch);
          }
          if(hex3.Text.Length > 0)
          {
             ch = (char) int.Parse(hex3.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
-            searchText.Text = searchText.Text.Substring(0,3) + ch +
-            							 searchText.Text.Substring(4,(searchText.Text.Length-4));
+            SetSearchCharacter(3, ch);
          }
          if(hex4.Text.Length > 0)
          {
             ch = (char) int.Parse(hex4.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
-            searchText.Text = searchText.Text.Substring(0,4) + ch +
-            							 searchText.Text.Substring(5,(searchText.Text.Length-5));
+            SetSearchCharacter(4, ch);
          }
          if(hex5.Text.Length > 0)
          {
             ch = (char) int.Parse(hex5.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
-            searchText.Text = searchText.Text.Substring(0,5) + ch +
-            							 searchText.Text.Substring(6,(searchText.Text.Length-6));
+            SetSearchCharacter(5, ch);
          }
          if(hex6.Text.Length > 0)
          {
             ch = (char) int.Parse(hex6.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
-            searchText.Text = searchText.Text.Substring(0,6) + ch +
-            							 searchText.Text.Substring(7,(searchText.Text.Length-7));
+            SetSearchCharacter(6, ch);
          }
          if(hex7.Text.Length > 0)
          {
             ch = (char) int.Parse(hex7.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
-            searchText.Text = searchText.Text.Substring(0,7) + ch +
-            							 searchText.Text.Substring(8,(searchText.Text.Length-8));
+            SetSearchCharacter(7, ch);
          }
          if(hex8.Text.Length > 0)
          {
             ch = (char) int.Parse(hex8.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
-            searchText.Text = searchText.Text.Substring(0,8) + ch +
-            							 searchText.Text.Substring(9,(searchText.Text.Length-9));
+            SetSearchCharacter(8, ch);
          }
          if(hex9.Text.Length > 0)
          {
             ch = (char) int.Parse(hex9.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
-            searchText.Text = searchText.Text.Substring(0,9) + ch;
+            SetSearchCharacter(9, ch);
          }
 
          UpdateFilterBytes();
+      }
+
+      // puts ch at index of the search text, padding with spaces a text that ends before it
+      private void SetSearchCharacter(int index, char ch)
+      {
+         string text = searchText.Text.PadRight(index + 1);
+         searchText.Text = text.Substring(0, index) + ch + text.Substring(index + 1);
       }
 
       private void UpdateFilterBytes()
