@@ -198,6 +198,29 @@ namespace Tests
             Assert.Equal("ETHER IPV4 matches all child protocols\n", Field<RichTextBox>("match_list_box").Text);
         }
 
+        // Font on the Fields grid: Cancel keeps its font, a size chosen in the dialog becomes that grid's alone
+        [Fact]
+        public void FontItemSetsTheFontOfTheGridItWasOpenedOn()
+        {
+            DataGrid fields = Field<DataGrid>("dataGrid3");
+            ContextMenu menu = Field<ContextMenu>("contextMenu2");
+            typeof(ContextMenu).GetField("src_control", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(menu, fields);
+            float size = fields.Font.Size, protocolsSize = Field<DataGrid>("dataGrid1").Font.Size;
+            Setup.Answer(f => Setup.ClickButton(f, "Cancel"));
+            menu.MenuItems[1].PerformClick();
+            Assert.Equal(size, fields.Font.Size);
+
+            Setup.Answer(f =>
+            {
+                ListBox sizes = Setup.All(f).OfType<ListBox>().OrderBy(c => c.Left).Last();
+                sizes.SelectedIndex = sizes.FindStringExact("20");
+                Setup.ClickButton(f, "OK");
+            });
+            menu.MenuItems[1].PerformClick();
+            Assert.Equal(20, fields.Font.Size);
+            Assert.Equal(protocolsSize, Field<DataGrid>("dataGrid1").Font.Size);
+        }
+
         [Fact]
         public void PrintPreviewShowsTheProtocolList()
         {

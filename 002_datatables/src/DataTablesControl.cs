@@ -1935,6 +1935,13 @@ namespace datatables
         }
         private void menuItem4_Click(object sender, System.EventArgs e)
         {
+            Control grid = contextMenu2.SourceControl;
+            FontDialog fontdialog = new FontDialog();
+            fontdialog.Font = grid.Font;
+            if (fontdialog.ShowDialog() == DialogResult.OK)
+            {
+                grid.Font = fontdialog.Font;
+            }
         }
 
         private void tabControl2_SelectedIndexChanged(object sender, System.EventArgs e)
