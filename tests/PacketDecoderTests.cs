@@ -24,11 +24,13 @@ namespace Tests
             decoder.CloseTempFiles();
         }
 
-        void Read(int start = 0, int end = 0)
+        void Read(int start = 0, int end = 0, params byte[][] extra)
         {
             long position = 0, sinceUpdate = 0, interval = 1;
-            Setup.OpenCapture(decoder, ref reader, ref stream, ref position);
+            Setup.OpenCapture(decoder, ref reader, ref stream, ref position, extra);
+            Timer errorBox = Setup.Answer(form => form.Close());
             decoder.ReadRecordsWithProgress(status, new ProgressBar(), ref reader, start, end, ref stream, ref position, ref sinceUpdate, ref interval);
+            errorBox.Stop();
         }
 
         string Stack(int record)
@@ -62,6 +64,15 @@ namespace Tests
             Assert.Equal(68u, decoder.Record.Info.Length);
         }
 
+        // ether type 0 ends the stack at its first layer: the entry, with an empty second name, is written and read back whole
+        [Fact]
+        public void OneLayerPacketIsIndexed()
+        {
+            Read(0, 0, Setup.Frame(1, 2, 0, new byte[0]));
+            Assert.Equal(7, decoder.Counters.Selected);
+            Assert.Equal("ETHER[00:00:00:00:00:01>00:00:00:00:00:02]", Stack(6));
+        }
+
         [Fact]
         public void ReadHonoursStartAndEnd()
         {
@@ -85,6 +96,26 @@ namespace Tests
             Assert.Contains("TYPE Ether Type: 0X800", tree.Nodes[1].Nodes.Cast<TreeNode>().Select(n => n.Text));
             Assert.Equal(new[] { "SRC Source Address: 10.0.0.1", "DST Destination Address: 10.0.0.3" }, tree.Nodes[2].Nodes.Cast<TreeNode>().Skip(9).Select(n => n.Text));
             Assert.Equal(new[] { "SPORT Source Port: 1030", "DPORT Destination Port: 80" }, tree.Nodes[3].Nodes.Cast<TreeNode>().Take(2).Select(n => n.Text));
+        }
+
+        // after ARP the protocols known by their signature are tried in turn; the second one's fields: a bit field
+        // over two bytes and a list up to its terminator
+        [Fact]
+        public void SignatureProtocolDecodesItsBitFieldAndList()
+        {
+            Setup.LoadShippedDatabase(decoder,
+                "P,SIGA,Signature A,SIGAmain,6,0,2,65,65,0,0,0,0,ARP,0,0,True,,0,0,False,,0,0,False,,0,0,False,",
+                "P,SIGB,Signature B,SIGBmain,7,0,2,66,66,0,0,0,0,ARP,0,0,True,,0,0,False,,0,0,False,,0,0,False,",
+                "M,SIGBmain,SIGBmain,SIGB header,MAGIC,Magic,2,0,0,0,0,2,1,.,0,0,0,0,0,,0,0,0,0,,,M,False,0,0,0,0,",
+                "M,SIGBmain,SIGBmain,SIGB header,BITS,Bits,0,0,0,0,0,2,1,.,0,0,4,8,0,,0,0,0,0,,,I,False,0,0,0,0,",
+                "M,SIGBmain,SIGBmain,SIGB header,LIST,List,0,0,3,0,0,1,1,.,0,0,0,0,0,,0,0,0,0,,,M,False,0,0,0,0,");
+            Read(0, 0, Setup.Frame(1, 2, 0x0806, new byte[28].Concat(new byte[] { 66, 66, 0x12, 0x34, 1, 2, 3, 0 }).ToArray()));
+            Assert.EndsWith(" SIGB", Stack(6));
+            decoder.ReadDataRecord();
+            decoder.StartRecordDecode(true);
+            TreeView tree = new TreeView();
+            decoder.BuildTree(ref tree);
+            Assert.Equal(new[] { "MAGIC Magic: BB", "BITS Bits: 35", "LIST List: 52.1.2.3" }, tree.Nodes[3].Nodes.Cast<TreeNode>().Select(n => n.Text));
         }
 
         [Fact]

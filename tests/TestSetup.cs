@@ -19,17 +19,18 @@ namespace Tests
         // six frames between 10.0.0.1, 10.0.0.2 and 10.0.0.3 (MAC 00:00:00:00:00:0n):
         // 0 ARP 1 asks for 2; 1 UDP 1:1025 -> 2:53; 2 UDP 2:53 -> 1:1025; 3 TCP 1:1030 -> 3:80 "GET / HTTP/1.0";
         // 4 TCP 3:80 -> 1:1030; 5 UDP 3:5000 -> 2:53. Frames are padded to 60 bytes; 3 and 4 are 68 and 69.
-        public static string WriteCapture()
+        // further frames follow the six
+        public static string WriteCapture(params byte[][] extra)
         {
             string path = Path.Combine(Path.GetTempPath(), "sample" + Guid.NewGuid().ToString("N") + ".pkt");
             using (BinaryWriter w = new BinaryWriter(File.Create(path)))
             {
                 foreach (int v in new[] { unchecked((int)0xa1b2c3d4), 0x00040002, 0, 0, 65535, 1 }) w.Write(v);
-                byte[][] frames = {
+                byte[][] frames = new[] {
                     Frame(1, 0, 0x0806, new byte[] { 0, 1, 8, 0, 6, 4, 0, 1, 0, 0, 0, 0, 0, 1, 10, 0, 0, 1, 0, 0, 0, 0, 0, 0, 10, 0, 0, 2 }),
                     Ip(1, 2, 17, 1025, 53, "abcd"), Ip(2, 1, 17, 53, 1025, "efgh"),
                     Ip(1, 3, 6, 1030, 80, "GET / HTTP/1.0"), Ip(3, 1, 6, 80, 1030, "HTTP/1.0 200 OK"),
-                    Ip(3, 2, 17, 5000, 53, "ijklmnop") };
+                    Ip(3, 2, 17, 5000, 53, "ijklmnop") }.Concat(extra).ToArray();
                 for (int i = 0; i < frames.Length; i++)
                 {
                     foreach (int v in new[] { 1000 + i, i * 10, frames[i].Length, frames[i].Length }) w.Write(v);
@@ -39,7 +40,7 @@ namespace Tests
             return path;
         }
 
-        static byte[] Frame(int source, int destination, int type, byte[] payload)
+        public static byte[] Frame(int source, int destination, int type, byte[] payload)
         {
             byte[] frame = new byte[Math.Max(60, 14 + payload.Length)];
             for (int i = 0; i < 6; i++) frame[i] = destination == 0 ? (byte)255 : (byte)0;
@@ -64,20 +65,26 @@ namespace Tests
             return Frame(source, destination, 0x0800, ip);
         }
 
-        // builds the *.db1 files from the shipped definition file with the database screen's Reload, as a user does
-        public static void LoadShippedDatabase(PacketDecoder decoder)
+        // builds the *.db1 files from the shipped definition file, and any further lines, with the database screen's Reload, as a user does
+        public static void LoadShippedDatabase(PacketDecoder decoder, params string[] extra)
         {
             using (var control = new datatables.DataTablesControl())
             {
                 control.AssignDatabase(decoder, null);
-                ReloadShippedDatabase(control);
+                ReloadShippedDatabase(control, extra);
             }
         }
 
-        public static void ReloadShippedDatabase(datatables.DataTablesControl control)
+        public static void ReloadShippedDatabase(datatables.DataTablesControl control, params string[] extra)
         {
             Directory.SetCurrentDirectory(Application.StartupPath);
-            Private<TextBox>(control, "pathname").Text = AppDomain.CurrentDomain.BaseDirectory + Path.DirectorySeparatorChar;
+            string folder = AppDomain.CurrentDomain.BaseDirectory + Path.DirectorySeparatorChar;
+            if (extra.Length > 0)
+            {
+                File.WriteAllLines(Path.GetTempPath() + "textdatabase1.txt", File.ReadAllLines(folder + "textdatabase1.txt").Concat(extra));
+                folder = Path.GetTempPath();
+            }
+            Private<TextBox>(control, "pathname").Text = folder;
             Private<TextBox>(control, "filename").Text = "textdatabase1.txt";
             Handler(control, "reloaddatabase_Click");
         }
@@ -86,14 +93,14 @@ namespace Tests
             owner.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, new object[] { null, EventArgs.Empty });
 
         // opens the capture through the decoder's own file dialog
-        public static void OpenCapture(PacketDecoder decoder, ref BinaryReader reader, ref FileStream stream, ref long position)
+        public static void OpenCapture(PacketDecoder decoder, ref BinaryReader reader, ref FileStream stream, ref long position, params byte[][] extra)
         {
             string name = null;
-            AnswerOpenDialog();
+            AnswerOpenDialog(extra);
             decoder.OpenPacketFile(new OpenFileDialog(), ref reader, ref stream, ref name, ref position);
         }
 
-        public static void AnswerOpenDialog() => Answer(form => AcceptFile(form, WriteCapture()));
+        public static void AnswerOpenDialog(params byte[][] extra) => Answer(form => AcceptFile(form, WriteCapture(extra)));
 
         public static StatusBar NewStatusBar()
         {
@@ -109,7 +116,7 @@ namespace Tests
             parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 
         // answers the next modal window once it is open
-        public static void Answer(Action<Form> answer)
+        public static Timer Answer(Action<Form> answer)
         {
             var timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>
@@ -120,6 +127,7 @@ namespace Tests
                 answer(form);
             };
             timer.Start();
+            return timer;
         }
 
         public static void ClickButton(Form form, string text) =>

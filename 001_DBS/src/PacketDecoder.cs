@@ -311,7 +311,7 @@ namespace DBS
 					return;
 				}
 				x.Rule.Fields [num].Value = Record.Fields [num].Value;
-				x.Rule.Fields [num].Separator = Record.Fields [num].Size;
+				x.Rule.Fields [num].Separator = Record.Fields [num].Separator;
 				x.Rule.Fields [num].ValueText = Record.Fields [num].ValueText.ToString();
 				x.Rule.Fields [num].HexText = Record.Fields [num].HexText.ToString();
 			}
@@ -377,7 +377,7 @@ namespace DBS
 					ErrorCount++;
 					if(OutputBox == null)
 					{
-						MessageBox.Show("Bad protocol Definition: at record " + Counters.Selected.ToString() + " " + currentDefinition.Name + " field " + currentField.ToString() + Record.Fields [ActiveFields].Name + "/n" + ex.ToString());
+						MessageBox.Show("Bad protocol Definition: at record " + Counters.Selected.ToString() + " " + currentDefinition.Name + " field " + currentField.ToString() + Record.Fields [ActiveFields].Name + "\n" + ex.ToString());
 					}
 					else
 					{
@@ -459,16 +459,16 @@ namespace DBS
 					
 					if(OutputBox == null)
 					{
-						MessageBox.Show("Bad protocol Definition: at record " + Counters.Selected.ToString() + " " + currentDefinition.Name + " field " + currentField.ToString() + "/n" + Record.Fields [ActiveFields].Name + ex.ToString());
+						MessageBox.Show("Bad protocol Definition: at record " + Counters.Selected.ToString() + " " + currentDefinition.Name + " field " + currentField.ToString() + "\n" + Record.Fields [ActiveFields].Name + ex.ToString());
 					}
 					else
 					{
-						this.OutputBox.AppendText ( "/n");
-						this.OutputBox.AppendText ("Field Decode Error!!!/n");
+						this.OutputBox.AppendText ( "\n");
+						this.OutputBox.AppendText ("Field Decode Error!!!\n");
 						this.OutputBox.AppendText ( "Record:" + currentDefinition.Name +  " Field: " +  currentField.ToString () + "Protocol:" + Record.Fields [ActiveFields].Name);
-						this.OutputBox.AppendText ( "/n");
+						this.OutputBox.AppendText ( "\n");
 						this.OutputBox.AppendText ( ex.ToString() );
-						this.OutputBox.AppendText ( "___________________________________________________________________________________________________________________/n");
+						this.OutputBox.AppendText ( "___________________________________________________________________________________________________________________\n");
 					}
 				}
 				if(sinceUpdate >= updateInterval)
@@ -728,10 +728,7 @@ namespace DBS
 				for(int num = 0; num < 2; num++)
 				{
 					indexWriter.Write(Record.Fields [num].Value);
-					indexWriter.Write((byte) Record.Fields [num].Name [0]);
-					indexWriter.Write((byte) Record.Fields [num].Name [1]);
-					indexWriter.Write((byte) Record.Fields [num].Name [2]);
-					for(int num2 = 3; num2 < 14; num2++)
+					for(int num2 = 0; num2 < 14; num2++)
 					{
 						if(Record.Fields [num].Name.Length > num2)
 						{
@@ -781,10 +778,7 @@ namespace DBS
 					{
 						ExtendedOffset += 51L;
 						fieldWriter.Write(Record.Fields [num3].Value);
-						fieldWriter.Write((byte) Record.Fields [num3].Name [0]);
-						fieldWriter.Write((byte) Record.Fields [num3].Name [1]);
-						fieldWriter.Write((byte) Record.Fields [num3].Name [2]);
-						for(int num4 = 3; num4 < 14; num4++)
+						for(int num4 = 0; num4 < 14; num4++)
 						{
 							if(Record.Fields [num3].Name.Length > num4)
 							{
@@ -863,7 +857,10 @@ namespace DBS
 					indexReader.Read(nameBuffer, 0, 14);
 					Record.Fields [i].Name = ByteStrings.ReadText(nameBuffer);
 					if(Record.Fields [i].Name.Length == 0)
-						break;
+					{
+						indexReader.ReadBytes(35);
+						continue;
+					}
 					Record.Fields [i].Size = (byte) indexReader.ReadByte();
 					for(int i2 = 0 ; i2 < 8; i2++)
 					{
@@ -1118,6 +1115,7 @@ namespace DBS
 					bool flag11 = false;
 					do
 					{
+						protocolKey.Length = 0;
 						protocolKey.Append(Record.Fields [ActiveFields].Name);
 						protocolKey.Append("?");
 						protocolKey.Append(num2.ToString());
@@ -1210,6 +1208,7 @@ namespace DBS
 			}
 			catch(Exception ex)
 			{
+				IsLoaded = false;
 				MessageBox.Show(ex.ToString());
 			}
 		}
@@ -1618,7 +1617,7 @@ namespace DBS
 										if(flag7)
 										{
 											ReadFieldValues(definition, num4, 0, definition.Fields [num4].Count, enqueue, false, 0, pass);
-											bool flag8 = definition.Fields [num4].FieldType != 4 && definition.Fields [x].FieldType != 11 && enqueue;
+											bool flag8 = definition.Fields [num4].FieldType != 4 && definition.Fields [num4].FieldType != 11 && enqueue;
 											if(flag8)
 											{
 												EnqueueField(definition, num4, 0, definition.Fields [num4].Count, false, 0);
@@ -1645,7 +1644,7 @@ namespace DBS
 									num++;
 								}
 								ValueStart = num5;
-								definition.Fields [x].Count = num - 1;
+								definition.Fields [x].Count = num;
 								bool flag10 = definition.Fields [x].FieldType != 4 && definition.Fields [x].FieldType != 11 && enqueue;
 								if(flag10)
 								{
@@ -1899,7 +1898,7 @@ namespace DBS
 											}
 											int num9 = definition.Fields [index].BitOffset;
 											num6 <<= num9;
-											num5 = ((ulong) RecordData [ReadOffset] & num6) >> num9;
+											num5 = (definition.Fields [index].Values [0] & num6) >> num9;
 											definition.Fields [index].Values [0] = num5;
 											bool flag17 = definition.Fields [index].BitOffset + definition.Fields [index].BitLength < 16;
 											if(flag17)
@@ -2273,7 +2272,7 @@ namespace DBS
 							{
 								fallbackDefinition.Fields [fallbackIndex].Count = 1;
 							}
-							ReadFieldValues(fallbackDefinition, fallbackIndex, 0, definition.Fields [fallbackIndex].Count, enqueue, true, depth, pass);
+							ReadFieldValues(fallbackDefinition, fallbackIndex, 0, fallbackDefinition.Fields [fallbackIndex].Count, enqueue, true, depth, pass);
 							bool flag14 = fallbackDefinition.Fields [fallbackIndex].FieldType != 4 && enqueue;
 							if(flag14)
 							{
@@ -2440,7 +2439,7 @@ namespace DBS
 						result = true;
 						return result;
 					}
-					bool flag15 = num2 == definition.Fields [fieldIndex].SignedValues [0];
+					bool flag15 = flag13 && num2 == definition.Fields [fieldIndex].SignedValues [0];
 					if(flag15)
 					{
 						result = true;
@@ -4066,18 +4065,22 @@ namespace DBS
 				this.Offset = this.Block * 1024;
 				fileStream.Seek((long)this.Offset, SeekOrigin.Begin);
 				this.Count = 0;
-			
-				for(int i = 0; i < 32; i++)
+				try
 				{
-					this.Codings[i] = binaryReader.ReadString();
-				
-					if(this.Codings[i].Length > 0)
+					for(int i = 0; i < 32; i++)
 					{
-						this.Count++;
+						this.Codings[i] = binaryReader.ReadString();
+					
+						if(this.Codings[i].Length > 0)
+						{
+							this.Count++;
+						}
 					}
 				}
-
-				fileStream.Close();
+				finally
+				{
+					fileStream.Close();
+				}
 			}
 			public void Load(System.IO.BinaryReader x, int block)
 			{
