@@ -75,8 +75,18 @@ namespace Tests
         [Fact]
         public void LoadTree_NestsProtocolsUnderTheirParents()
         {
-            using (var control = Tree(Database()))
+            PacketDecoder decoder = Database();
+            // entries that sort before their parents: added on the second pass, after the "NOT FOUND" boxes
+            Protocol("CCC", "C", "AAA", 1);
+            Protocol("AAA", "A", "BBB", 1);
+            Protocol("BBB", "B", "ARP", 1);
+            var notFound = new Timer { Interval = 100 };
+            notFound.Tick += (s, e) => Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal)?.Close();
+            notFound.Start();
+            using (var control = Tree(decoder))
             {
+                notFound.Stop();
+                Assert.Equal(new[] { "CCC" }, Labels(Find(Find(Find(Find(control.ProtocolTree.Nodes, "ETHER").Nodes, "ARP").Nodes, "BBB").Nodes, "AAA").Nodes));
                 var ether = Find(control.ProtocolTree.Nodes, "ETHER");
                 Assert.Equal("ETHER Ethernet II", ether.Text);
                 Assert.Equal(new[] { "ARP", "IPV4" }, Labels(ether.Nodes));
@@ -153,6 +163,10 @@ namespace Tests
                 var rows = Enumerable.Range(0, 16).Select(i => new FilterItemControl()).ToArray();
                 control.filterForm.filterItems = rows;
                 control.filterForm.currentItemIndex = 0;
+                // right-click on empty space: no node, no fields
+                control.ProtocolTree.SelectedNode = null;
+                control.ProtocolTree.ContextMenu.MenuItems[0].PerformClick();
+                Assert.False(control.filterForm.Visible);
                 control.ProtocolTree.SelectedNode = Find(Find(control.ProtocolTree.Nodes, "ETHER").Nodes, "IPV4");
                 control.ProtocolTree.ContextMenu.MenuItems[0].PerformClick();
 

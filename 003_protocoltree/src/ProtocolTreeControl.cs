@@ -402,6 +402,10 @@ namespace protocoltree
 			string protocolName;
 			int spaceIndex = 0;
 			int[] path = new int[10];
+			if (ProtocolTree.SelectedNode == null)
+			{
+				return;
+			}
 			spaceIndex = ((DBS.StateNode)ProtocolTree.SelectedNode).Text.IndexOf(" ");
 			protocolName = ((DBS.StateNode)ProtocolTree.SelectedNode).Text.Substring(0, spaceIndex);
 			DBS.PacketDecoder.ProtocolEntry structure = new DBS.PacketDecoder.ProtocolEntry(1);
