@@ -36,26 +36,26 @@ namespace pdrinstall
         static string ServiceDesc  = "Lanvolor Packet Driver";
         static string DriverPath = @"c:\windows\system32\drivers\Pdr.sys";
         static string ServiceName = "Pdr";
-        static int srvHandle;
+        static IntPtr srvHandle;
 
         [DllImport("Advapi32.dll", SetLastError = true)]
-        public static extern int OpenSCManager(IntPtr lpMachineName, IntPtr lpDatabaseName, int dwDesiredAccess);
+        public static extern IntPtr OpenSCManager(IntPtr lpMachineName, IntPtr lpDatabaseName, int dwDesiredAccess);
 
         [DllImport("Advapi32.dll", SetLastError = true, CharSet = CharSet.Auto)]
-        public static extern int OpenService(int hSCManager, int lpServiceName, int dwDesiredAccess);
+        public static extern IntPtr OpenService(IntPtr hSCManager, IntPtr lpServiceName, int dwDesiredAccess);
 
         [DllImport("Advapi32.dll", SetLastError = true)]
-        public static extern bool CloseServiceHandle(int hSCObject);
+        public static extern bool CloseServiceHandle(IntPtr hSCObject);
 
         [DllImport("Advapi32.dll", SetLastError = true, CharSet = CharSet.Auto)]
-        public static extern int CreateService(
-        int hSCManager, int lpServiceName, int lpDisplayName,
+        public static extern IntPtr CreateService(
+        IntPtr hSCManager, IntPtr lpServiceName, IntPtr lpDisplayName,
         int dwDesiredAccess, int dwServiceType, int dwStartType,
-        int dwErrorControl, int lpBinaryPathName, int lpLoadOrderGroup, int lpdwTagId,
-        int lpDependencies, int lpServiceStartName, int lpPassword);
+        int dwErrorControl, IntPtr lpBinaryPathName, IntPtr lpLoadOrderGroup, IntPtr lpdwTagId,
+        IntPtr lpDependencies, IntPtr lpServiceStartName, IntPtr lpPassword);
 
         [DllImport("Advapi32.dll", SetLastError = true, CharSet = CharSet.Auto)]
-        public static extern bool StartService(int hService, int dwNumServiceArgs, [MarshalAs(UnmanagedType.LPTStr)] string lpServiceArgVectors);
+        public static extern bool StartService(IntPtr hService, int dwNumServiceArgs, [MarshalAs(UnmanagedType.LPTStr)] string lpServiceArgVectors);
 
         [DllImport("Kernel32.dll")]
         public static extern uint GetLastError();
@@ -67,16 +67,16 @@ namespace pdrinstall
 		static unsafe void Main(string[] args)
 		{
 			bool Failed;
-			int ascmHandle=0;
+			IntPtr ascmHandle=IntPtr.Zero;
 			TextReader reader = System.Console.In;
 			IntPtr pServiceName = Marshal.StringToCoTaskMemUni(ServiceName);
 			IntPtr pServiceDesc = Marshal.StringToCoTaskMemUni(ServiceDesc);
 			IntPtr pDriverPath  = Marshal.StringToCoTaskMemUni(DriverPath);
-			int iServiceName = (int)pServiceName;
-			int iServiceDesc = (int)pServiceDesc;
-			int iDriverPath =  (int)pDriverPath;
+			IntPtr iServiceName = pServiceName;
+			IntPtr iServiceDesc = pServiceDesc;
+			IntPtr iDriverPath =  pDriverPath;
 			ascmHandle=OpenSCManager((System.IntPtr)0,(System.IntPtr)0,SC_MANAGER_ALL_ACCESS);
-			if(ascmHandle==0)
+			if(ascmHandle==IntPtr.Zero)
 			{
 				errortext("PacketDriverStart:OpenSCManager failed!");
 				System.Console.WriteLine("Hit Enter to continue");
@@ -86,7 +86,7 @@ namespace pdrinstall
 			SetLastError(0);
 			srvHandle=OpenService(ascmHandle,iServiceName,SERVICE_QUERY_STATUS);
 			GetLastError();
-			if(srvHandle != 0)
+			if(srvHandle != IntPtr.Zero)
 			{
 				errortext("PacketDriverStart:Packet Driver is already Installed");
 				Failed=true;
@@ -108,27 +108,27 @@ namespace pdrinstall
 			return;
 		}
 
-		static bool PacketInstallDriver(int ascmHandle)
+		static bool PacketInstallDriver(IntPtr ascmHandle)
 
         {
 			uint dwLastError;
 			IntPtr pServiceName = Marshal.StringToCoTaskMemUni(ServiceName);
 			IntPtr pServiceDesc = Marshal.StringToCoTaskMemUni(ServiceDesc);
 			IntPtr pDriverPath  = Marshal.StringToCoTaskMemUni(DriverPath);
-			int iServiceName = (int)pServiceName;
-			int iServiceDesc = (int)pServiceDesc;
-			int iDriverPath =  (int)pDriverPath;
+			IntPtr iServiceName = pServiceName;
+			IntPtr iServiceDesc = pServiceDesc;
+			IntPtr iDriverPath =  pDriverPath;
 			SetLastError(0);
 			srvHandle=CreateService(ascmHandle, 
 				iServiceName, iServiceDesc, SERVICE_ALL_ACCESS, SERVICE_KERNEL_DRIVER,
 				SERVICE_DEMAND_START, SERVICE_ERROR_NORMAL, iDriverPath, 
-				0, 0, 0, 0, 0);
+				IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
 			dwLastError = GetLastError();
 			Marshal.FreeCoTaskMem(pServiceName);
 			Marshal.FreeCoTaskMem(pServiceDesc);
 			Marshal.FreeCoTaskMem(pDriverPath);
 
-			if(srvHandle==0)
+			if(srvHandle==IntPtr.Zero)
 			{
 				SetLastError(dwLastError);
 				if(dwLastError== ERROR_SERVICE_EXISTS)

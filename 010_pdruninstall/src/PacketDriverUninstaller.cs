@@ -112,22 +112,22 @@ namespace pdruninstall
 
 		/// <summary>
 		/// Zero pointers for machine and database select the local machine and its default
-		/// database; a zero return means failure, and the handle is kept as an int.
+		/// database; a zero return means failure, and the handle is kept as an IntPtr.
 		/// </summary>
 		[System.Runtime.InteropServices.DllImport("Advapi32.dll", SetLastError = true)]
-		public static extern int OpenSCManager(
+		public static extern IntPtr OpenSCManager(
 			IntPtr lpMachineName, 
 			IntPtr lpDatabaseName,
 			int dwDesiredAccess);
 
 		/// <summary>
-		/// lpServiceName is an int, so the caller passes the raw address of an unmanaged string
+		/// lpServiceName is an IntPtr, so the caller passes the raw address of an unmanaged string
 		/// rather than a managed string.
 		/// </summary>
 		[ System.Runtime.InteropServices.DllImport("Advapi32.dll", CharSet = System.Runtime.InteropServices.CharSet.Auto, SetLastError = true) ]
-		public static extern int OpenService(
-			int hSCManager,
-			int lpServiceName,
+		public static extern IntPtr OpenService(
+			IntPtr hSCManager,
+			IntPtr lpServiceName,
 			int dwDesiredAccess);
 
 		/// <summary>
@@ -136,26 +136,26 @@ namespace pdruninstall
 		/// </summary>
 		[System.Runtime.InteropServices.DllImport("Advapi32.dll", CharSet = System.Runtime.InteropServices.CharSet.Auto, SetLastError = true)]
 		public static extern bool ControlService(
-			int hService,
+			IntPtr hService,
 			int dwControl,
 			out SERVICE_STATUS lpServiceStatus);
 
 		 [System.Runtime.InteropServices.DllImport("Advapi32.dll", CharSet = System.Runtime.InteropServices.CharSet.Auto, SetLastError = true)]
 		public static extern bool DeleteService(//BOOL
-			int hService);  //SC_HANDLE
+			IntPtr hService);  //SC_HANDLE
 				
 		 [System.Runtime.InteropServices.DllImport("Advapi32.dll", SetLastError = true)]
 		public static extern bool CloseServiceHandle(//BOOL
-			int hSCObject);  //SC_HANDLE
+			IntPtr hSCObject);  //SC_HANDLE
 				
 		[System.Runtime.InteropServices.DllImport("Advapi32.dll")]
 		public static extern bool QueryServiceStatus(
-			int hService,  //SC_HANDLE 
+			IntPtr hService,  //SC_HANDLE 
 			out SERVICE_STATUS lpServiceStatus);  //LPSERVICE_STATUS
 
 		[System.Runtime.InteropServices.DllImport("Advapi32.dll", CharSet = System.Runtime.InteropServices.CharSet.Auto, SetLastError=true)]
 		public static extern bool StartService(
-			int hService, //SC_HANDLE 
+			IntPtr hService, //SC_HANDLE 
 			int dwNumServiceArgs,  //DWORD, 
 			[System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.LPTStr)] string lpServiceArgVectors);
 
@@ -168,8 +168,8 @@ namespace pdruninstall
 		static void Main(string[] args)
 		{
 			bool flag;
-			int sh=0;
-			int sh2=0;
+			IntPtr sh=IntPtr.Zero;
+			IntPtr sh2=IntPtr.Zero;
 			uint errorcode;
 			SERVICE_STATUS ss;
 			System.IO.TextReader kb = Console.In;
@@ -181,14 +181,14 @@ namespace pdruninstall
 			System.IntPtr dvrpath = System.Runtime.InteropServices.Marshal.StringToCoTaskMemUni(DriverPath);
             
 			// The buffer's address is handed to OpenService as its lpServiceName argument.
-			int iDisplayName = (int)displayname;
+			IntPtr iDisplayName = displayname;
 
 			sh = OpenSCManager((IntPtr) 0, (IntPtr) 0, SC_MANAGER_ALL_ACCESS);
 
 
 			// Nothing else has been opened yet, so Main only reports the failure, waits for Enter
 			// and returns.
-			if (sh == 0) 
+			if (sh == IntPtr.Zero) 
 			{
 				errortext("OpenSCManager failed!");
 				Console.WriteLine("Hit Enter to continue");
@@ -204,12 +204,12 @@ namespace pdruninstall
 			sh2=OpenService(sh,iDisplayName,SERVICE_ALL_ACCESS);
 			errorcode = GetLastError();
 
-			if (sh2==0)
+			if (sh2==IntPtr.Zero)
 			{
 				errortext2("Failure on Opening Packet Driver",errorcode);
 			}
 
-			if (sh2!=0) 
+			if (sh2!=IntPtr.Zero) 
 			{
 				
 				flag=QueryServiceStatus(sh2,out ss);
@@ -232,7 +232,7 @@ namespace pdruninstall
 					if  (flag==false) 
 					{
 						errortext2("Service Stop Failed.",errorcode);
-						if (sh!=0)
+						if (sh!=IntPtr.Zero)
 						{
 							CloseServiceHandle(sh);
 						}
@@ -258,7 +258,7 @@ namespace pdruninstall
 						errortext2("Service Marked for Deletion. Please reboot!!!",errorcode);
 					}
 					errortext2("Service Deletion Failed.",errorcode);
-					if (sh!=0)
+					if (sh!=IntPtr.Zero)
 					{
 						CloseServiceHandle (sh);
 					}
@@ -267,7 +267,7 @@ namespace pdruninstall
 				if (flag==true)
 				{
 					errortext ("Service Deleted.");
-					if (sh != 0) 
+					if (sh != IntPtr.Zero) 
 					{
 						CloseServiceHandle (sh);
 					}
@@ -276,7 +276,7 @@ namespace pdruninstall
 				// The service handle is closed on every path that opened it, whatever the delete
 				// result.
 				CloseServiceHandle (sh2);
-				sh2=0;
+				sh2=IntPtr.Zero;
 
 				Console.WriteLine("Hit Enter to continue");
 				kb.ReadLine();

@@ -7,9 +7,6 @@
  * folder named by PDR_SERVICES_DIR, by default the folder the program is
  * started in. One line a service, tab-separated: name, display name, type,
  * start type, state, binary path.
- *
- * The programs pass string addresses as int: on 64-bit Mono only the low
- * 32 bits arrive, and the address is rebuilt from a fresh malloc's high half.
  */
 #include <stdint.h>
 #include <stdio.h>
@@ -111,32 +108,15 @@ static struct service *find(const char *name)
 	return NULL;
 }
 
-/* the nearest address to a fresh malloc whose low 32 bits are low */
-static const uint16_t *address(int low)
+/* copies the UTF-16 string at w */
+static void copy_string(char *to, int size, const uint16_t *w)
 {
-	void *p = malloc(1);
-	uint64_t here = (uintptr_t)p;
-	uint64_t a = (here & 0xffffffff00000000ULL) | (uint32_t)low;
-
-	free(p);
-	if (a > here && a - here > 0x80000000ULL)
-		a -= 0x100000000ULL;
-	else if (a < here && here - a > 0x80000000ULL)
-		a += 0x100000000ULL;
-	return (const uint16_t *)(uintptr_t)a;
-}
-
-/* copies the UTF-16 string at the int address from */
-static void copy_string(char *to, int size, int from)
-{
-	const uint16_t *w = address(from);
-
 	while (*w && --size > 0)
 		*to++ = (char)*w++;
 	*to = 0;
 }
 
-static int open_handle(const char *name)
+static intptr_t open_handle(const char *name)
 {
 	int h;
 
@@ -149,12 +129,12 @@ static int open_handle(const char *name)
 	return h + 1;
 }
 
-static const char *handle_name(int h)
+static const char *handle_name(intptr_t h)
 {
 	return h > 0 && h <= MAX_HANDLES && used[h - 1] ? handles[h - 1] : NULL;
 }
 
-static int is_manager(int h)
+static int is_manager(intptr_t h)
 {
 	const char *name = handle_name(h);
 
@@ -162,7 +142,7 @@ static int is_manager(int h)
 }
 
 /* the table entry behind a service handle, or NULL with the error set */
-static struct service *service_of(int h)
+static struct service *service_of(intptr_t h)
 {
 	const char *name = handle_name(h);
 	struct service *s;
@@ -184,12 +164,12 @@ static void status_of(struct service *s, SERVICE_STATUS *status)
 	status->dwCurrentState = s->state;
 }
 
-int OpenSCManager(void *machine, void *database, int access)
+intptr_t OpenSCManager(void *machine, void *database, int access)
 {
 	return open_handle("");
 }
 
-int OpenService(int manager, int name, int access)
+intptr_t OpenService(intptr_t manager, const uint16_t *name, int access)
 {
 	char n[64];
 
@@ -201,8 +181,9 @@ int OpenService(int manager, int name, int access)
 	return open_handle(n);
 }
 
-int CreateService(int manager, int name, int display, int access, int type, int start,
-	int error_control, int path, int group, int tag, int dependencies, int start_name, int password)
+intptr_t CreateService(intptr_t manager, const uint16_t *name, const uint16_t *display, int access,
+	int type, int start, int error_control, const uint16_t *path, void *group, void *tag,
+	void *dependencies, void *start_name, void *password)
 {
 	struct service *s;
 	char n[64];
@@ -226,7 +207,7 @@ int CreateService(int manager, int name, int display, int access, int type, int 
 	return open_handle(n);
 }
 
-int StartService(int service, int argc, const char *args)
+int StartService(intptr_t service, int argc, const char *args)
 {
 	struct service *s = service_of(service);
 
@@ -238,7 +219,7 @@ int StartService(int service, int argc, const char *args)
 	return save();
 }
 
-int ControlService(int service, int control, SERVICE_STATUS *status)
+int ControlService(intptr_t service, int control, SERVICE_STATUS *status)
 {
 	struct service *s = service_of(service);
 
@@ -253,7 +234,7 @@ int ControlService(int service, int control, SERVICE_STATUS *status)
 	return save();
 }
 
-int QueryServiceStatus(int service, SERVICE_STATUS *status)
+int QueryServiceStatus(intptr_t service, SERVICE_STATUS *status)
 {
 	struct service *s = service_of(service);
 
@@ -263,7 +244,7 @@ int QueryServiceStatus(int service, SERVICE_STATUS *status)
 	return 1;
 }
 
-int DeleteService(int service)
+int DeleteService(intptr_t service)
 {
 	struct service *s = service_of(service);
 
@@ -273,7 +254,7 @@ int DeleteService(int service)
 	return save();
 }
 
-int CloseServiceHandle(int h)
+int CloseServiceHandle(intptr_t h)
 {
 	if (!handle_name(h))
 		return fail(ERROR_INVALID_HANDLE);
