@@ -79,6 +79,9 @@ namespace pdrinstall
 			if(ascmHandle==IntPtr.Zero)
 			{
 				errortext("PacketDriverStart:OpenSCManager failed!");
+				Marshal.FreeCoTaskMem(pServiceName);
+				Marshal.FreeCoTaskMem(pServiceDesc);
+				Marshal.FreeCoTaskMem(pDriverPath);
 				System.Console.WriteLine("Hit Enter to continue");
 				reader.ReadLine();
 				return;
@@ -86,6 +89,9 @@ namespace pdrinstall
 			SetLastError(0);
 			srvHandle=OpenService(ascmHandle,iServiceName,SERVICE_QUERY_STATUS);
 			GetLastError();
+			Marshal.FreeCoTaskMem(pServiceName);
+			Marshal.FreeCoTaskMem(pServiceDesc);
+			Marshal.FreeCoTaskMem(pDriverPath);
 			if(srvHandle != IntPtr.Zero)
 			{
 				errortext("PacketDriverStart:Packet Driver is already Installed");
