@@ -97,11 +97,13 @@ namespace pdrinstall
 				errortext("PacketDriverStart:Packet Driver is already Installed");
 				Failed=true;
 				CloseServiceHandle(srvHandle);
+				CloseServiceHandle(ascmHandle);
 			}
 			else
 			{
 				errortext("PacketDriverStart:Now Installing the Packet Driver");
 				Failed=PacketInstallDriver(ascmHandle);
+				CloseServiceHandle(ascmHandle);
 				if(!Failed)
 				{
 					System.Console.WriteLine("Hit Enter to continue");
