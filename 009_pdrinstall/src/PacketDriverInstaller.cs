@@ -131,7 +131,7 @@ namespace pdrinstall
 				iServiceName, iServiceDesc, SERVICE_ALL_ACCESS, SERVICE_KERNEL_DRIVER,
 				SERVICE_DEMAND_START, SERVICE_ERROR_NORMAL, iDriverPath, 
 				IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
-			dwLastError = GetLastError();
+			dwLastError = (uint)Marshal.GetLastWin32Error();
 			Marshal.FreeCoTaskMem(pServiceName);
 			Marshal.FreeCoTaskMem(pServiceDesc);
 			Marshal.FreeCoTaskMem(pDriverPath);

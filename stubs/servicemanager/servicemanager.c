@@ -7,7 +7,11 @@
  * folder named by PDR_SERVICES_DIR, by default the folder the program is
  * started in. One line a service, tab-separated: name, display name, type,
  * start type, state, binary path.
+ *
+ * A failing call also leaves its code in errno, where Mono reads the last
+ * error for a DllImport with SetLastError = true.
  */
+#include <errno.h>
 #include <stdint.h>
 #include <stdio.h>
 #include <stdlib.h>
@@ -51,7 +55,7 @@ void SetLastError(unsigned code) { last_error = code; }
 
 static int fail(unsigned code)
 {
-	last_error = code;
+	last_error = errno = code;
 	return 0;
 }
 
