@@ -202,7 +202,7 @@ namespace pdruninstall
 			// "Failure on Opening Packet Driver" followed by the ERROR_SERVICE_DOES_NOT_EXIST
 			// text, and the else branch at the end adds "Uninstall failed! Pdr".
 			sh2=OpenService(sh,iDisplayName,SERVICE_ALL_ACCESS);
-			errorcode = GetLastError();
+			errorcode = (uint)System.Runtime.InteropServices.Marshal.GetLastWin32Error();
 
 			if (sh2==IntPtr.Zero)
 			{
@@ -226,7 +226,7 @@ namespace pdruninstall
 					errortext("Packet Driver is running, Now stopping the Packet Driver");
 					SetLastError(0);
 					flag=ControlService(sh2,SERVICE_CONTROL_STOP,out ss); 
-					errorcode = GetLastError();
+					errorcode = (uint)System.Runtime.InteropServices.Marshal.GetLastWin32Error();
 					// When the stop fails, the SCM handle is closed and Main waits for Enter.
 					// Execution then continues to the delete step below.
 					if  (flag==false) 
@@ -247,7 +247,7 @@ namespace pdruninstall
 				SetLastError(0);
 
 				flag =DeleteService(sh2);
-				errorcode = GetLastError();
+				errorcode = (uint)System.Runtime.InteropServices.Marshal.GetLastWin32Error();
 
 				// For code 1072 the reboot notice is printed first. The general "Service Deletion
 				// Failed." line follows with the same code.
