@@ -148,7 +148,7 @@ namespace pdruninstall
 		public static extern bool CloseServiceHandle(//BOOL
 			IntPtr hSCObject);  //SC_HANDLE
 				
-		[System.Runtime.InteropServices.DllImport("Advapi32.dll")]
+		[System.Runtime.InteropServices.DllImport("Advapi32.dll", SetLastError = true)]
 		public static extern bool QueryServiceStatus(
 			IntPtr hService,  //SC_HANDLE 
 			out SERVICE_STATUS lpServiceStatus);  //LPSERVICE_STATUS
@@ -213,6 +213,7 @@ namespace pdruninstall
 			{
 				
 				flag=QueryServiceStatus(sh2,out ss);
+				errorcode = (uint)System.Runtime.InteropServices.Marshal.GetLastWin32Error();
 
 				if (flag==false)
 				{
