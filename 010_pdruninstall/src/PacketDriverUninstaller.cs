@@ -236,6 +236,7 @@ namespace pdruninstall
 						if (sh!=IntPtr.Zero)
 						{
 							CloseServiceHandle(sh);
+							sh=IntPtr.Zero;
 						}
 						
 						Console.WriteLine("Hit Enter to continue");
