@@ -286,6 +286,7 @@ namespace pdruninstall
 			else
 			{
 				errortext("Uninstall failed! " + ServiceName);
+				CloseServiceHandle (sh);
 				Console.WriteLine("Hit Enter to continue");
 				kb.ReadLine();
 			}
