@@ -566,8 +566,9 @@ namespace PacketFilter
 			{
     			if (this.PacketLimitBox.Text.Length > 0) 
 				{
-					LimitValue=int.Parse(this.PacketLimitBox.Text);
-					if (LimitValue < 0 | LimitValue > 10000000) throw (null);
+					int limit=int.Parse(this.PacketLimitBox.Text);
+					if (limit < 0 | limit > 10000000) throw (null);
+					LimitValue=limit;
 				}
                 errorProvider.SetError(this.PacketLimitBox, "");
 				return;
@@ -586,8 +587,9 @@ namespace PacketFilter
 			{
     			if (this.PacketStartBox.Text.Length > 0) 
 				{
-					StartValue=int.Parse(this.PacketStartBox.Text);
-					if (StartValue < 0 | StartValue > 10000000) throw (null);
+					int start=int.Parse(this.PacketStartBox.Text);
+					if (start < 0 | start > 10000000) throw (null);
+					StartValue=start;
 				}
                 errorProvider.SetError(this.PacketStartBox, "");
 				return;
@@ -631,7 +633,7 @@ namespace PacketFilter
 		private void OnRepeatFieldFilter(object sender, System.EventArgs e)
 		{
 			int index = ((filteritemform.FilterItemControl) fieldMenu.SourceControl).TabIndex;
-			for (int row=14; row>index; row--)
+			for (int row=15; row>index; row--)
 			{
                 filterItems[row].NameLabel.Text=filterItems[(row-1)].NameLabel.Text;
                 filterItems[row].FieldNameLabel.Text=filterItems[(row-1)].FieldNameLabel.Text;
