@@ -135,6 +135,27 @@ namespace Tests
             Type(1, "6A");
             Assert.Equal("ij", search.Text);
             Assert.Equal("5", Selected());
+            Type(2, "ZZ");   // not hex: the box is set again from the text
+            Assert.Equal(new[] { "ij", "" }, new[] { search.Text, Get<TextBox>("hex2").Text });
+        }
+
+        // Select Row before any report: nothing to select; a report of more than 256 destinations
+        [Fact]
+        public void SelectBeforeAReportAndAReportOfManyDestinations()
+        {
+            Get<MenuItem>("selectRowItem").PerformClick();
+            Get<MenuItem>("selectCellItem").PerformClick();
+            Assert.Equal(0, decoder.ProtocolRules[0].LastField);
+
+            long position = 0, sinceUpdate = 0, interval = 1;
+            Setup.OpenCapture(decoder, ref reader, ref stream, ref position, Enumerable.Range(256, 300).Select(d => Setup.Ip(1, d, 17, 1025, 53, "")).ToArray());
+            decoder.ReadRecordsWithProgress(Setup.NewStatusBar(), new ProgressBar(), ref reader, 0, 0, ref stream, ref position, ref sinceUpdate, ref interval);
+            panel.isPopulated = false;
+            panel.BuildTree();
+            Go("ETHER/IPV4", 0, 0);
+            DataTable table = Get<DataTable>("protocolsTable");
+            Assert.Equal(304, table.Columns.Count);
+            Assert.Equal("1", table.Rows.Cast<DataRow>().First(r => (string)r[0] == "10.0.0.1")["10.0.2.43"]);
         }
 
         void Type(int box, string hex)

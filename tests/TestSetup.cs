@@ -52,12 +52,12 @@ namespace Tests
             return frame;
         }
 
-        static byte[] Ip(int source, int destination, int protocol, int sourcePort, int destinationPort, string data)
+        public static byte[] Ip(int source, int destination, int protocol, int sourcePort, int destinationPort, string data)
         {
             int header = protocol == 17 ? 8 : 20;
             byte[] ip = new byte[20 + header + data.Length];
             ip[0] = 0x45; ip[2] = (byte)(ip.Length >> 8); ip[3] = (byte)ip.Length; ip[8] = 64; ip[9] = (byte)protocol;
-            ip[12] = 10; ip[15] = (byte)source; ip[16] = 10; ip[19] = (byte)destination;
+            ip[12] = 10; ip[15] = (byte)source; ip[16] = 10; ip[18] = (byte)(destination >> 8); ip[19] = (byte)destination;
             ip[20] = (byte)(sourcePort >> 8); ip[21] = (byte)sourcePort; ip[22] = (byte)(destinationPort >> 8); ip[23] = (byte)destinationPort;
             if (protocol == 17) ip[25] = (byte)(header + data.Length);
             else { ip[32] = 0x50; ip[33] = 0x18; ip[34] = 0x20; }

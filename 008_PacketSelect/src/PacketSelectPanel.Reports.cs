@@ -59,13 +59,19 @@ namespace PacketSelect
                rowTable.Add(rowname,trow);
             }
             trow = (ProtocolRowValues) rowTable[rowname];
+            int column = GetColumnIndex(columnname);
+            if(column >= trow.rowdata.Length)
+            {
+               System.Array.Resize(ref trow.rowdata, columnNames.Length);
+               rowTable[rowname] = trow;
+            }
             if(displayData.SelectedIndex == 1)
             {
-               trow.rowdata[GetColumnIndex(columnname)] += (int) protocols.Record.Info.Length;
+               trow.rowdata[column] += (int) protocols.Record.Info.Length;
             }
             else
             {
-               trow.rowdata[GetColumnIndex(columnname)]++;
+               trow.rowdata[column]++;
             }
          }
          if(destinationRows)

@@ -700,7 +700,7 @@ namespace PacketSelect
             currentRow[0] = trow.rowname;
             for(int i=0;i<columnCount;i++)
             {
-               currentRow[i+1] = trow.rowdata[i];
+               currentRow[i+1] = i < trow.rowdata.Length ? trow.rowdata[i] : 0;
             }
             protocolDataSet.Tables[0].Rows.Add(currentRow);
          }
@@ -716,6 +716,10 @@ namespace PacketSelect
                return i;
             }
          }
+         if(columnCount == columnNames.Length)
+         {
+            Array.Resize(ref columnNames, columnCount * 2);
+         }
          columnNames[columnCount] = name;
          columnCount++;
          return columnCount-1;
@@ -724,6 +728,10 @@ namespace PacketSelect
       private void selectRowItem_Click (object sender, System.EventArgs e)
       {
          int i2;
+         if(protocolsTable.Rows.Count == 0)
+         {
+            return;
+         }
          for(i2 = 0;i2<=q.Level;i2++)
          {
             protocols.ProtocolRules[0].Fields[i2].Name =
@@ -760,6 +768,10 @@ namespace PacketSelect
       private void selectCellItem_Click (object sender, System.EventArgs e)
       {
          int i2;
+         if(protocolsTable.Rows.Count == 0)
+         {
+            return;
+         }
          for(i2 = 0;i2<=q.Level;i2++)
          {
             protocols.ProtocolRules[0].Fields[i2].Name =
@@ -990,58 +1002,66 @@ namespace PacketSelect
       {
          char ch;
 
-         if(hex0.Text.Length > 0)
+         try
          {
-            ch = (char) int.Parse(hex0.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
-            SetSearchCharacter(0, ch);
-         }
-         if(hex1.Text.Length > 0)
-         {
-            ch = (char) int.Parse(hex1.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
-            SetSearchCharacter(1, ch);
-         }
-         if(hex2.Text.Length > 0)
-         {
-            ch = (char) int.Parse(hex2.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
-            SetSearchCharacter(2, ch);
-         }
-         if(hex3.Text.Length > 0)
-         {
-            ch = (char) int.Parse(hex3.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
-            SetSearchCharacter(3, ch);
-         }
-         if(hex4.Text.Length > 0)
-         {
-            ch = (char) int.Parse(hex4.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
-            SetSearchCharacter(4, ch);
-         }
-         if(hex5.Text.Length > 0)
-         {
-            ch = (char) int.Parse(hex5.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
-            SetSearchCharacter(5, ch);
-         }
-         if(hex6.Text.Length > 0)
-         {
-            ch = (char) int.Parse(hex6.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
-            SetSearchCharacter(6, ch);
-         }
-         if(hex7.Text.Length > 0)
-         {
-            ch = (char) int.Parse(hex7.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
-            SetSearchCharacter(7, ch);
-         }
-         if(hex8.Text.Length > 0)
-         {
-            ch = (char) int.Parse(hex8.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
-            SetSearchCharacter(8, ch);
-         }
-         if(hex9.Text.Length > 0)
-         {
-            ch = (char) int.Parse(hex9.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
-            SetSearchCharacter(9, ch);
-         }
+            if(hex0.Text.Length > 0)
+            {
+               ch = (char) int.Parse(hex0.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
+               SetSearchCharacter(0, ch);
+            }
+            if(hex1.Text.Length > 0)
+            {
+               ch = (char) int.Parse(hex1.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
+               SetSearchCharacter(1, ch);
+            }
+            if(hex2.Text.Length > 0)
+            {
+               ch = (char) int.Parse(hex2.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
+               SetSearchCharacter(2, ch);
+            }
+            if(hex3.Text.Length > 0)
+            {
+               ch = (char) int.Parse(hex3.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
+               SetSearchCharacter(3, ch);
+            }
+            if(hex4.Text.Length > 0)
+            {
+               ch = (char) int.Parse(hex4.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
+               SetSearchCharacter(4, ch);
+            }
+            if(hex5.Text.Length > 0)
+            {
+               ch = (char) int.Parse(hex5.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
+               SetSearchCharacter(5, ch);
+            }
+            if(hex6.Text.Length > 0)
+            {
+               ch = (char) int.Parse(hex6.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
+               SetSearchCharacter(6, ch);
+            }
+            if(hex7.Text.Length > 0)
+            {
+               ch = (char) int.Parse(hex7.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
+               SetSearchCharacter(7, ch);
+            }
+            if(hex8.Text.Length > 0)
+            {
+               ch = (char) int.Parse(hex8.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
+               SetSearchCharacter(8, ch);
+            }
+            if(hex9.Text.Length > 0)
+            {
+               ch = (char) int.Parse(hex9.Text,System.Globalization.NumberStyles.AllowHexSpecifier);
+               SetSearchCharacter(9, ch);
+            }
 
-         UpdateFilterBytes();
+            UpdateFilterBytes();
+         }
+         catch(FormatException)
+         {
+            // not a hex byte: the boxes are set again from the search text
+            searchText_TextChanged(searchText, EventArgs.Empty);
+         }
       }
 
       // puts ch at index of the search text, padding with spaces a text that ends before it
