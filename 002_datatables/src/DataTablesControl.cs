@@ -2153,7 +2153,8 @@ namespace datatables
                     }
                 }
 
-                m_writer.Write(protocols.Rows[i]["parent3"].ToString());
+                m_writer.Write(protocols.Rows[i]["parent3"].ToString().PadRight(15));
+                m_writer.Write(protocols.Rows[i]["parent4"].ToString());
 
                 m_writer.WriteLine(" ");
 
