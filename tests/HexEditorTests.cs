@@ -48,6 +48,22 @@ namespace Tests
         }
 
         [Fact]
+        public void EnterAfterAClickOnAColumnHeaderConvertsNothing()
+        {
+            using (var f = new Form())
+            {
+                var g = Shown(f).HexGrid;
+                g[0, 1] = (byte)0x41;
+                var b = g.GetCellBounds(0, 1);
+                var e = new MouseEventArgs(MouseButtons.Left, 1, b.X + 3, b.Y - 3, 0); // on the header
+                Raise(g, "OnMouseDown", e);
+                Raise(g, "OnMouseUp", e);
+                Raise(g, "OnKeyUp", new KeyEventArgs(Keys.Enter));
+                Assert.Equal(DBNull.Value, g[0, 33]);
+            }
+        }
+
+        [Fact]
         public void ReadsCrossRowsAndClearCellsEmptiesHexOnly()
         {
             using (var f = new Form())

@@ -1335,6 +1335,9 @@ namespace HexEdit {
 			if(currentRow > rowCount) {
 				return;
 			}
+			if(currentRow < 0) {
+				return;
+			}
 			// Any Alt, Control or Shift combination is ignored, so Shift+Enter does not convert.
 			if(e.Alt) {
 				return;
