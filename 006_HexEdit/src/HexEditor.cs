@@ -1274,7 +1274,7 @@ namespace HexEdit {
 			if(currentColumn < 0) {
 				return;
 			}
-			if(currentColumn > bytesPerRow) {
+			if(currentColumn > (bytesPerRow * 2)) {
 				return;
 			}
 
