@@ -134,10 +134,11 @@ namespace printer
 		} 
 
 		//if more lines exist, print another page.
-		if (line !=null)
+		if (str.Peek() !=-1)
 		e.HasMorePages=true;
 		else
 		e.HasMorePages=false; 
+		PrintFont.Dispose();
 	}
 	}
 }
