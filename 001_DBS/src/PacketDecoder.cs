@@ -858,7 +858,7 @@ namespace DBS
 					Record.Fields [i].Name = ByteStrings.ReadText(nameBuffer);
 					if(Record.Fields [i].Name.Length == 0)
 					{
-						indexReader.ReadBytes(35);
+						indexReader.ReadBytes(35); // the rest of the unused field: size, parts, extras, hex flag, separator
 						continue;
 					}
 					Record.Fields [i].Size = (byte) indexReader.ReadByte();
