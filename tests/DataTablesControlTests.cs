@@ -47,7 +47,7 @@ namespace Tests
             written.ForEach(File.Delete);
         }
 
-        static string Shipped([CallerFilePath] string self = "") => Path.Combine(Path.GetDirectoryName(self), "..", "001_DBS", "data", "textdatabase1.txt");
+        static string Shipped([CallerFilePath] string self = "") => Path.Combine(Path.GetDirectoryName(self), "..", "DBS", "data", "textdatabase1.txt");
 
         T Field<T>(string name) => (T)typeof(DataTablesControl).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control);
 
