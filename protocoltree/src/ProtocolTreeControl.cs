@@ -111,61 +111,61 @@ namespace protocoltree
 
 
 
-		public void SetData(DBS.PacketDecoder x) {
-			database = x;
+		public void SetData(DBS.PacketDecoder decoder) {
+			database = decoder;
 		}
 		#endregion
 
-		public void AddEntryNodes(int x) {
+		public void AddEntryNodes(int index) {
 			foundCount = 0;
-			for (int i2 = 0;i2 < foundNodes.Length; i2++)
+			for (int i = 0;i < foundNodes.Length; i++)
 			{
-				foundNodes[i2] = new DBS.StateNode (1);
+				foundNodes[i] = new DBS.StateNode (1);
 			}
-			if (entries[x].Key == "")
+			if (entries[index].Key == "")
 			{
 				newNode = new DBS.StateNode (1);
-				newNode.Text = entries[x].Name + " " +
-					DBS.PacketDecoder.ByteStrings.ReadText(entries[x].Data);
-				newNode.Label = entries[x].Name;
-				newNode.Key = entries[x].Key;
-				entries[x].Data.CopyTo(newNode.Cells,0);
-				newNode.Depth = entries[x].Type;
+				newNode.Text = entries[index].Name + " " +
+					DBS.PacketDecoder.ByteStrings.ReadText(entries[index].Data);
+				newNode.Label = entries[index].Name;
+				newNode.Key = entries[index].Key;
+				entries[index].Data.CopyTo(newNode.Cells,0);
+				newNode.Depth = entries[index].Type;
 				ProtocolTree.Nodes.Add(newNode);
-				entries[x].Added = true;
+				entries[index].Added = true;
 				return;
 			}
-			FindParentNodes(entries[x].Key);
-			for (int i1 = 0; i1 < foundNodes.Length; i1++)
+			FindParentNodes(entries[index].Key);
+			for (int i = 0; i < foundNodes.Length; i++)
 			{
-				if ((foundNodes[i1].Label.Length == 0) ||
-					HasChildNamed(foundNodes[i1],entries[x].Name))
+				if ((foundNodes[i].Label.Length == 0) ||
+					HasChildNamed(foundNodes[i],entries[index].Name))
 				{     
 					break;
 				}
 
 				newNode = new DBS.StateNode (1);
-				newNode.Text = entries[x].Name + " " +
-					DBS.PacketDecoder.ByteStrings.ReadText(entries[x].Data);
-				newNode.Label = entries[x].Name;
-				newNode.Key = entries[x].Key;
-				entries[x].Data.CopyTo(newNode.Cells, 0);
-				newNode.Depth = entries[x].Type;
-				foundNodes[i1].Nodes.Add(newNode);
-				entries[x].Added = true;
+				newNode.Text = entries[index].Name + " " +
+					DBS.PacketDecoder.ByteStrings.ReadText(entries[index].Data);
+				newNode.Label = entries[index].Name;
+				newNode.Key = entries[index].Key;
+				entries[index].Data.CopyTo(newNode.Cells, 0);
+				newNode.Depth = entries[index].Type;
+				foundNodes[i].Nodes.Add(newNode);
+				entries[index].Added = true;
 			}
 			if (foundCount == 0)
 			{
-				MessageBox.Show("protocoltree todisplay(int)" + entries[x].Key + " NOT FOUND");
+				MessageBox.Show("protocoltree todisplay(int)" + entries[index].Key + " NOT FOUND");
 				allParentsFound = false;
 			}
 		}
 
-		private bool HasChildNamed(DBS.StateNode x,string name)
+		private bool HasChildNamed(DBS.StateNode parent,string name)
 		{
-			foreach (DBS.StateNode i2 in x.Nodes)
+			foreach (DBS.StateNode child in parent.Nodes)
 			{
-				if (i2.Label == name)
+				if (child.Label == name)
 				{
 					return true;
 				}
@@ -177,16 +177,16 @@ namespace protocoltree
 		
 		private void FindParentNodes(string parentName)
 		{
-			foreach(DBS.StateNode x in ProtocolTree.Nodes)
+			foreach(DBS.StateNode node in ProtocolTree.Nodes)
 			{
-				if (x.Label == parentName)
+				if (node.Label == parentName)
 				{
-					foundNodes[foundCount] = x;
+					foundNodes[foundCount] = node;
 					foundCount++;
 				}
 				else
 				{
-					FindParentNodesIn(x,parentName);
+					FindParentNodesIn(node,parentName);
 				}
 			}
 		}
@@ -194,62 +194,62 @@ namespace protocoltree
 		
 		private void FindParentNodesIn(DBS.StateNode parent,string parentName)
 		{
-			foreach(DBS.StateNode x in parent.Nodes)
+			foreach(DBS.StateNode node in parent.Nodes)
 			{
-				if (x.Label == parentName)
+				if (node.Label == parentName)
 				{
-					foundNodes[foundCount] = x;
+					foundNodes[foundCount] = node;
 					foundCount++;
 				}
 				else
 				{
-					FindParentNodesIn(x,parentName);
+					FindParentNodesIn(node,parentName);
 				}
 			}
 		}
 
 		public void LoadTree()
 		{
-			int x = 0;
-			for (int i2 = 0; i2 < 4000; i2++)
+			int count = 0;
+			for (int index = 0; index < 4000; index++)
 			{
-				database.Protocols[0].Read(i2);
+				database.Protocols[0].Read(index);
 				if (database.Protocols[0].Name.Length > 0)
 				{
-					for (int i1 = 0; i1 < database.Protocols[0].Slots.Length; i1++)
+					for (int slot = 0; slot < database.Protocols[0].Slots.Length; slot++)
 					{
 						if (
-							(i1 == 0) ||
-							(database.Protocols[0].Slots[i1].Label[0] != 0)
+							(slot == 0) ||
+							(database.Protocols[0].Slots[slot].Label[0] != 0)
 							)
 						{
-							entries[x].Name = database.Protocols[0].Name;
+							entries[count].Name = database.Protocols[0].Name;
 							database.Protocols[0].Extra.CopyTo(
-								entries[x].Data,0);
+								entries[count].Data,0);
 
-							entries[x].Key = DBS.PacketDecoder.ByteStrings.ReadText(
-								database.Protocols[0].Slots[i1].Label);
-							entries[x].Type = database.Protocols[0].Slots[i1].Code;
-							x++;
+							entries[count].Key = DBS.PacketDecoder.ByteStrings.ReadText(
+								database.Protocols[0].Slots[slot].Label);
+							entries[count].Type = database.Protocols[0].Slots[slot].Code;
+							count++;
 						}
-						if (database.Protocols[0].Slots[i1].Label[0] == 0)
+						if (database.Protocols[0].Slots[slot].Label[0] == 0)
 						{
 							break;
 						}
 					}
 				}
 			}
-			Array.Sort(entries,0,x,entryComparer);
+			Array.Sort(entries,0,count,entryComparer);
 			ProtocolTree.Nodes.Clear();
 			allParentsFound = true;
-			for (int i2 = 0;i2 < x; i2++)
+			for (int i = 0;i < count; i++)
 			{
-				AddEntryNodes(i2);
+				AddEntryNodes(i);
 			}
 			if (allParentsFound == false)
 			{
 				allParentsFound = true;
-				for (int k = 0;k < x; k++)
+				for (int k = 0;k < count; k++)
 				{
 					if (entries[k].Added == false)
 					{
@@ -260,13 +260,13 @@ namespace protocoltree
 		}
 		public bool BuildCheckedPaths()
 		{
-			bool x = false;
-			for (int i2 = 0; i2 < 200; i2++)
+			bool anyChecked = false;
+			for (int row = 0; row < 200; row++)
 			{
-				for (int i1 = 0; i1 < 5; i1++)
+				for (int level = 0; level < 5; level++)
 				{
-					database.MatchTable[i2, i1].IsMatch = false;
-					database.MatchTable[i2, i1].Field.Reset(1);
+					database.MatchTable[row, level].IsMatch = false;
+					database.MatchTable[row, level].Field.Reset(1);
 				}
 			}
 			database.MatchCount = 0;
@@ -293,9 +293,9 @@ namespace protocoltree
 				}
 				if (database.MatchCount > 0)
 				{
-					x = true;
+					anyChecked = true;
 				}
-				return x;
+				return anyChecked;
 			}
 
 			this.depth = 0;
@@ -312,7 +312,7 @@ namespace protocoltree
 				node = (DBS.StateNode)ProtocolTree.SelectedNode;
 				WritePath(node);
 				database.MatchCount++;
-				return x;
+				return anyChecked;
 			}
 		}
 	
@@ -374,18 +374,18 @@ namespace protocoltree
 					child.Checked = e.Node.Checked;
 					tags = (int[])child.Tag;
 				}
-				TreeNode nx = new TreeNode();
-				nx = e.Node;
+				TreeNode node = new TreeNode();
+				node = e.Node;
 				if(!e.Node.Checked)
 				{
-					while(!ProtocolTree.Nodes.Contains(nx))
+					while(!ProtocolTree.Nodes.Contains(node))
 					{
 						this.suppressCheck = true;
-						if (nx != ProtocolTree.Nodes[0])
+						if (node != ProtocolTree.Nodes[0])
 						{
-							nx = nx.Parent;
-							nx.Checked = false;
-							tags = (int[])nx.Tag;
+							node = node.Parent;
+							node.Checked = false;
+							tags = (int[])node.Tag;
 						}
 						this.suppressCheck = false;
 					}
@@ -408,11 +408,11 @@ namespace protocoltree
 			}
 			spaceIndex = ((DBS.StateNode)ProtocolTree.SelectedNode).Text.IndexOf(" ");
 			protocolName = ((DBS.StateNode)ProtocolTree.SelectedNode).Text.Substring(0, spaceIndex);
-			DBS.PacketDecoder.ProtocolEntry structure = new DBS.PacketDecoder.ProtocolEntry(1);
-			structure.Read(protocolName);
-			structure.Reload();
+			DBS.PacketDecoder.ProtocolEntry entry = new DBS.PacketDecoder.ProtocolEntry(1);
+			entry.Read(protocolName);
+			entry.Reload();
 			filterForm.FieldTree.Nodes.Clear();
-			AddFieldNodes(ref structure.Definition, protocolName, 0, ref path);
+			AddFieldNodes(ref entry.Definition, protocolName, 0, ref path);
 			Point origin;
 			Point screen;
 			origin = new Point(0,0);
@@ -454,40 +454,40 @@ namespace protocoltree
 			}
 		}
 
-		private void AddFieldNodes(ref DBS.PacketDecoder.ProtocolDefinition structure, string x, int level, ref int[] path)
+		private void AddFieldNodes(ref DBS.PacketDecoder.ProtocolDefinition definition, string protocolName, int level, ref int[] path)
 		{
-			if (structure.Name.Length == 0)
+			if (definition.Name.Length == 0)
 			{
 				return;
 			}
-			FieldTreeNode l = new FieldTreeNode(4);
-			for (int i1 = 0; i1 < 30; i1++)
+			FieldTreeNode node = new FieldTreeNode(4);
+			for (int i = 0; i < 30; i++)
 			{
-				if (structure.Fields[i1].FieldName.Length == 0)
+				if (definition.Fields[i].FieldName.Length == 0)
 				{
 					return;
 				}
-				l = new FieldTreeNode(4);
-				l.Key = x;
-				l.Text = x;
-				l.Depth = level;
-				path[level] = i1;
+				node = new FieldTreeNode(4);
+				node.Key = protocolName;
+				node.Text = protocolName;
+				node.Depth = level;
+				path[level] = i;
 				if (
-					(structure.Fields[i1].FieldType != 4) &
-					(structure.Fields[i1].FieldType != 3))
+					(definition.Fields[i].FieldType != 4) &
+					(definition.Fields[i].FieldType != 3))
 				{
-					l.PathIndices = (int[])path.Clone();
-					l.FieldName = structure.Fields[i1].FieldName;
-					l.FieldType = structure.Fields[i1].FieldType;
-					l.CheckedState = structure.Fields[i1].Display;
-					l.Offset = structure.Fields[i1].Count;
-					l.Text += structure.Fields[i1].FieldName;
-					filterForm.FieldTree.Nodes.Add(l);
+					node.PathIndices = (int[])path.Clone();
+					node.FieldName = definition.Fields[i].FieldName;
+					node.FieldType = definition.Fields[i].FieldType;
+					node.CheckedState = definition.Fields[i].Display;
+					node.Offset = definition.Fields[i].Count;
+					node.Text += definition.Fields[i].FieldName;
+					filterForm.FieldTree.Nodes.Add(node);
 				}
 				else
 				{
-					AddFieldNodes(ref structure.SubProtocols[i1],
-						x,level + 1,ref path);
+					AddFieldNodes(ref definition.SubProtocols[i],
+						protocolName,level + 1,ref path);
 				}
 			}
 		}
