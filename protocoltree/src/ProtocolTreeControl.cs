@@ -406,8 +406,8 @@ namespace protocoltree
 			{
 				return;
 			}
-			spaceIndex = ((DBS.StateNode)ProtocolTree.SelectedNode).Text.IndexOf(" ");
-			protocolName = ((DBS.StateNode)ProtocolTree.SelectedNode).Text.Substring(0, spaceIndex);
+			spaceIndex = ProtocolTree.SelectedNode.Text.IndexOf(" ");
+			protocolName = ProtocolTree.SelectedNode.Text.Substring(0, spaceIndex);
 			DBS.PacketDecoder.ProtocolEntry entry = new DBS.PacketDecoder.ProtocolEntry(1);
 			entry.Read(protocolName);
 			entry.Reload();
