@@ -32,7 +32,6 @@ namespace protocoltree
 			this.FieldType = 0;
 			this.Depth = 0;
 			this.PathIndices = new int[10];
-			count = 0;
 			CheckedState = 0;
 			this.Indices = new int[4];
 			this.Indices[0] = 0;

@@ -360,22 +360,17 @@ namespace protocoltree
 
 		void ProtocolTree_AfterCheck(object sender,TreeViewEventArgs e)
 		{
-			int[] tags;
 			try
 			{
-				tags = new int[2];
 				if (this.suppressCheck)
 				{
 					return;
 				}
-				tags = (int[])e.Node.Tag;
 				foreach (DBS.StateNode child in e.Node.Nodes)
 				{
 					child.Checked = e.Node.Checked;
-					tags = (int[])child.Tag;
 				}
-				TreeNode node = new TreeNode();
-				node = e.Node;
+				TreeNode node = e.Node;
 				if(!e.Node.Checked)
 				{
 					while(!ProtocolTree.Nodes.Contains(node))
@@ -385,7 +380,6 @@ namespace protocoltree
 						{
 							node = node.Parent;
 							node.Checked = false;
-							tags = (int[])node.Tag;
 						}
 						this.suppressCheck = false;
 					}
@@ -460,7 +454,7 @@ namespace protocoltree
 			{
 				return;
 			}
-			FieldTreeNode node = new FieldTreeNode(4);
+			FieldTreeNode node;
 			for (int i = 0; i < 30; i++)
 			{
 				if (definition.Fields[i].FieldName.Length == 0)
