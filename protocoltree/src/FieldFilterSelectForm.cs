@@ -113,7 +113,7 @@ namespace protocoltree
 				{
 					item.ScratchValues[level] = ((FieldTreeNode)FieldTree.SelectedNode).PathIndices[level];
 				}
-				if (((FieldTreeNode)FieldTree.SelectedNode).CheckedState == 0)
+				if (((FieldTreeNode)FieldTree.SelectedNode).Display == 0)
 				{
 					item.ModeButton.Text = "D";
 				}

@@ -19,8 +19,8 @@ namespace protocoltree
 		public int FieldType;
 		public int Depth;
 		public int[] PathIndices;
-		public int Offset;
-		public byte CheckedState;
+		public int Count;
+		public byte Display;
 		#endregion
 
 		#region Constructors, destructor
@@ -32,7 +32,7 @@ namespace protocoltree
 			this.FieldType = 0;
 			this.Depth = 0;
 			this.PathIndices = new int[10];
-			CheckedState = 0;
+			Display = 0;
 			this.Indices = new int[4];
 			this.Indices[0] = 0;
 			this.Indices[1] = 0;

@@ -473,8 +473,8 @@ namespace protocoltree
 					node.PathIndices = (int[])path.Clone();
 					node.FieldName = definition.Fields[i].FieldName;
 					node.FieldType = definition.Fields[i].FieldType;
-					node.CheckedState = definition.Fields[i].Display;
-					node.Offset = definition.Fields[i].Count;
+					node.Display = definition.Fields[i].Display;
+					node.Count = definition.Fields[i].Count;
 					node.Text += definition.Fields[i].FieldName;
 					filterForm.FieldTree.Nodes.Add(node);
 				}
