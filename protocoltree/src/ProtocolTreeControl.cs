@@ -89,12 +89,12 @@ namespace protocoltree
 			this.ProtocolTree.MouseDown += new System.Windows.Forms.MouseEventHandler(this.ProtocolTree_MouseDown);
             this.ProtocolTree.AfterCheck += new System.Windows.Forms.TreeViewEventHandler(this.ProtocolTree_AfterCheck);
 			// 
-			// contextMenu1
+			// contextMenu
 			// 
 			this.contextMenu.MenuItems.AddRange(new MenuItem[] {  this.addFilterMenuItem });
             this.contextMenu.Popup += new EventHandler(this.ContextMenu_Popup);
 			// 
-			// menuItem1
+			// addFilterMenuItem
 			// 
 			this.addFilterMenuItem.Index = 0;
 			this.addFilterMenuItem.Text = "ADD FILTER";
