@@ -75,7 +75,7 @@ namespace pdrinstall
 			IntPtr iServiceName = pServiceName;
 			IntPtr iServiceDesc = pServiceDesc;
 			IntPtr iDriverPath =  pDriverPath;
-			ascmHandle=OpenSCManager((System.IntPtr)0,(System.IntPtr)0,SC_MANAGER_ALL_ACCESS);
+			ascmHandle=OpenSCManager(IntPtr.Zero,IntPtr.Zero,SC_MANAGER_ALL_ACCESS);
 			if(ascmHandle==IntPtr.Zero)
 			{
 				errortext("PacketDriverStart:OpenSCManager failed!");
