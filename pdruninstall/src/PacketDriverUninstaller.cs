@@ -183,7 +183,7 @@ namespace pdruninstall
 			// The buffer's address is handed to OpenService as its lpServiceName argument.
 			IntPtr iDisplayName = displayname;
 
-			sh = OpenSCManager((IntPtr) 0, (IntPtr) 0, SC_MANAGER_ALL_ACCESS);
+			sh = OpenSCManager(IntPtr.Zero, IntPtr.Zero, SC_MANAGER_ALL_ACCESS);
 
 
 			// Nothing else has been opened yet, so Main only reports the failure, waits for Enter
