@@ -72,9 +72,6 @@ namespace pdrinstall
 			IntPtr pServiceName = Marshal.StringToCoTaskMemUni(ServiceName);
 			IntPtr pServiceDesc = Marshal.StringToCoTaskMemUni(ServiceDesc);
 			IntPtr pDriverPath  = Marshal.StringToCoTaskMemUni(DriverPath);
-			IntPtr iServiceName = pServiceName;
-			IntPtr iServiceDesc = pServiceDesc;
-			IntPtr iDriverPath =  pDriverPath;
 			ascmHandle=OpenSCManager(IntPtr.Zero,IntPtr.Zero,SC_MANAGER_ALL_ACCESS);
 			if(ascmHandle==IntPtr.Zero)
 			{
@@ -87,7 +84,7 @@ namespace pdrinstall
 				return;
 			}
 			SetLastError(0);
-			srvHandle=OpenService(ascmHandle,iServiceName,SERVICE_QUERY_STATUS);
+			srvHandle=OpenService(ascmHandle,pServiceName,SERVICE_QUERY_STATUS);
 			GetLastError();
 			Marshal.FreeCoTaskMem(pServiceName);
 			Marshal.FreeCoTaskMem(pServiceDesc);
@@ -123,13 +120,10 @@ namespace pdrinstall
 			IntPtr pServiceName = Marshal.StringToCoTaskMemUni(ServiceName);
 			IntPtr pServiceDesc = Marshal.StringToCoTaskMemUni(ServiceDesc);
 			IntPtr pDriverPath  = Marshal.StringToCoTaskMemUni(DriverPath);
-			IntPtr iServiceName = pServiceName;
-			IntPtr iServiceDesc = pServiceDesc;
-			IntPtr iDriverPath =  pDriverPath;
 			SetLastError(0);
 			srvHandle=CreateService(ascmHandle, 
-				iServiceName, iServiceDesc, SERVICE_ALL_ACCESS, SERVICE_KERNEL_DRIVER,
-				SERVICE_DEMAND_START, SERVICE_ERROR_NORMAL, iDriverPath, 
+				pServiceName, pServiceDesc, SERVICE_ALL_ACCESS, SERVICE_KERNEL_DRIVER,
+				SERVICE_DEMAND_START, SERVICE_ERROR_NORMAL, pDriverPath, 
 				IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
 			dwLastError = (uint)Marshal.GetLastWin32Error();
 			Marshal.FreeCoTaskMem(pServiceName);
