@@ -181,7 +181,6 @@ namespace pdruninstall
 			System.IntPtr dvrpath = System.Runtime.InteropServices.Marshal.StringToCoTaskMemUni(DriverPath);
             
 			// The buffer's address is handed to OpenService as its lpServiceName argument.
-			IntPtr iDisplayName = displayname;
 
 			sh = OpenSCManager(IntPtr.Zero, IntPtr.Zero, SC_MANAGER_ALL_ACCESS);
 
@@ -201,7 +200,7 @@ namespace pdruninstall
 			// A missing service makes this return 0 with code 1060. errortext2 then prints
 			// "Failure on Opening Packet Driver" followed by the ERROR_SERVICE_DOES_NOT_EXIST
 			// text, and the else branch at the end adds "Uninstall failed! Pdr".
-			sh2=OpenService(sh,iDisplayName,SERVICE_ALL_ACCESS);
+			sh2=OpenService(sh,displayname,SERVICE_ALL_ACCESS);
 			errorcode = (uint)System.Runtime.InteropServices.Marshal.GetLastWin32Error();
 
 			if (sh2==IntPtr.Zero)
