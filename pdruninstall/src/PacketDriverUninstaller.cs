@@ -167,31 +167,31 @@ namespace pdruninstall
 		[STAThread]
 		static void Main(string[] args)
 		{
-			bool flag;
-			IntPtr sh=IntPtr.Zero;
-			IntPtr sh2=IntPtr.Zero;
+			bool succeeded;
+			IntPtr scmHandle=IntPtr.Zero;
+			IntPtr serviceHandle=IntPtr.Zero;
 			uint errorcode;
-			SERVICE_STATUS ss;
-			System.IO.TextReader kb = Console.In;
+			SERVICE_STATUS status;
+			System.IO.TextReader reader = Console.In;
 			
 			// Copies the service name into unmanaged UTF-16 memory; CharSet.Auto picks the
 			// wide-character entry point on NT-based Windows, which reads this encoding.
-			System.IntPtr displayname = System.Runtime.InteropServices.Marshal.StringToCoTaskMemUni(ServiceName);
-			System.IntPtr description = System.Runtime.InteropServices.Marshal.StringToCoTaskMemUni(ServiceDesc);
-			System.IntPtr dvrpath = System.Runtime.InteropServices.Marshal.StringToCoTaskMemUni(DriverPath);
+			System.IntPtr pServiceName = System.Runtime.InteropServices.Marshal.StringToCoTaskMemUni(ServiceName);
+			System.IntPtr pServiceDesc = System.Runtime.InteropServices.Marshal.StringToCoTaskMemUni(ServiceDesc);
+			System.IntPtr pDriverPath = System.Runtime.InteropServices.Marshal.StringToCoTaskMemUni(DriverPath);
             
 			// The buffer's address is handed to OpenService as its lpServiceName argument.
 
-			sh = OpenSCManager(IntPtr.Zero, IntPtr.Zero, SC_MANAGER_ALL_ACCESS);
+			scmHandle = OpenSCManager(IntPtr.Zero, IntPtr.Zero, SC_MANAGER_ALL_ACCESS);
 
 
 			// Nothing else has been opened yet, so Main only reports the failure, waits for Enter
 			// and returns.
-			if (sh == IntPtr.Zero) 
+			if (scmHandle == IntPtr.Zero) 
 			{
 				errortext("OpenSCManager failed!");
 				Console.WriteLine("Hit Enter to continue");
-				kb.ReadLine();
+				reader.ReadLine();
 				return;
 			}
 
@@ -200,46 +200,46 @@ namespace pdruninstall
 			// A missing service makes this return 0 with code 1060. errortext2 then prints
 			// "Failure on Opening Packet Driver" followed by the ERROR_SERVICE_DOES_NOT_EXIST
 			// text, and the else branch at the end adds "Uninstall failed! Pdr".
-			sh2=OpenService(sh,displayname,SERVICE_ALL_ACCESS);
+			serviceHandle=OpenService(scmHandle,pServiceName,SERVICE_ALL_ACCESS);
 			errorcode = (uint)System.Runtime.InteropServices.Marshal.GetLastWin32Error();
 
-			if (sh2==IntPtr.Zero)
+			if (serviceHandle==IntPtr.Zero)
 			{
 				errortext2("Failure on Opening Packet Driver",errorcode);
 			}
 
-			if (sh2!=IntPtr.Zero) 
+			if (serviceHandle!=IntPtr.Zero) 
 			{
 				
-				flag=QueryServiceStatus(sh2,out ss);
+				succeeded=QueryServiceStatus(serviceHandle,out status);
 				errorcode = (uint)System.Runtime.InteropServices.Marshal.GetLastWin32Error();
 
-				if (flag==false)
+				if (succeeded==false)
 				{
 					errortext2("Failure on Querying Packet Driver",errorcode);
 				}
 				
 				// Only state 4 (running) triggers a stop; any other state goes straight to
 				// deletion.
-				if (ss.dwCurrentState == SERVICE_RUNNING ) 
+				if (status.dwCurrentState == SERVICE_RUNNING ) 
 				{
 					errortext("Packet Driver is running, Now stopping the Packet Driver");
 					SetLastError(0);
-					flag=ControlService(sh2,SERVICE_CONTROL_STOP,out ss); 
+					succeeded=ControlService(serviceHandle,SERVICE_CONTROL_STOP,out status); 
 					errorcode = (uint)System.Runtime.InteropServices.Marshal.GetLastWin32Error();
 					// When the stop fails, the SCM handle is closed and Main waits for Enter.
 					// Execution then continues to the delete step below.
-					if  (flag==false) 
+					if  (succeeded==false) 
 					{
 						errortext2("Service Stop Failed.",errorcode);
-						if (sh!=IntPtr.Zero)
+						if (scmHandle!=IntPtr.Zero)
 						{
-							CloseServiceHandle(sh);
-							sh=IntPtr.Zero;
+							CloseServiceHandle(scmHandle);
+							scmHandle=IntPtr.Zero;
 						}
 						
 						Console.WriteLine("Hit Enter to continue");
-						kb.ReadLine();
+						reader.ReadLine();
 						
 					}
 				}
@@ -247,47 +247,47 @@ namespace pdruninstall
 				errortext("Now Uninstalling the Packet Driver");
 				SetLastError(0);
 
-				flag =DeleteService(sh2);
+				succeeded =DeleteService(serviceHandle);
 				errorcode = (uint)System.Runtime.InteropServices.Marshal.GetLastWin32Error();
 
 				// For code 1072 the reboot notice is printed first. The general "Service Deletion
 				// Failed." line follows with the same code.
-				if (flag == false)
+				if (succeeded == false)
 				{
 					if (errorcode == 1072) 
 					{
 						errortext2("Service Marked for Deletion. Please reboot!!!",errorcode);
 					}
 					errortext2("Service Deletion Failed.",errorcode);
-					if (sh!=IntPtr.Zero)
+					if (scmHandle!=IntPtr.Zero)
 					{
-						CloseServiceHandle (sh);
+						CloseServiceHandle (scmHandle);
 					}
 				}
 
-				if (flag==true)
+				if (succeeded==true)
 				{
 					errortext ("Service Deleted.");
-					if (sh != IntPtr.Zero) 
+					if (scmHandle != IntPtr.Zero) 
 					{
-						CloseServiceHandle (sh);
+						CloseServiceHandle (scmHandle);
 					}
 				}
 				
 				// The service handle is closed on every path that opened it, whatever the delete
 				// result.
-				CloseServiceHandle (sh2);
-				sh2=IntPtr.Zero;
+				CloseServiceHandle (serviceHandle);
+				serviceHandle=IntPtr.Zero;
 
 				Console.WriteLine("Hit Enter to continue");
-				kb.ReadLine();
+				reader.ReadLine();
 			}
 			else
 			{
 				errortext("Uninstall failed! " + ServiceName);
-				CloseServiceHandle (sh);
+				CloseServiceHandle (scmHandle);
 				Console.WriteLine("Hit Enter to continue");
-				kb.ReadLine();
+				reader.ReadLine();
 			}
 		}
 		
