@@ -66,7 +66,7 @@ namespace pdrinstall
         [STAThread]
 		static unsafe void Main(string[] args)
 		{
-			bool Failed;
+			bool installed;
 			IntPtr ascmHandle=IntPtr.Zero;
 			TextReader reader = System.Console.In;
 			IntPtr pServiceName = Marshal.StringToCoTaskMemUni(ServiceName);
@@ -92,16 +92,16 @@ namespace pdrinstall
 			if(srvHandle != IntPtr.Zero)
 			{
 				errortext("PacketDriverStart:Packet Driver is already Installed");
-				Failed=true;
+				installed=true;
 				CloseServiceHandle(srvHandle);
 				CloseServiceHandle(ascmHandle);
 			}
 			else
 			{
 				errortext("PacketDriverStart:Now Installing the Packet Driver");
-				Failed=PacketInstallDriver(ascmHandle);
+				installed=PacketInstallDriver(ascmHandle);
 				CloseServiceHandle(ascmHandle);
-				if(!Failed)
+				if(!installed)
 				{
 					System.Console.WriteLine("Hit Enter to continue");
 					reader.ReadLine();
