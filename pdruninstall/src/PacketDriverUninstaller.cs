@@ -301,72 +301,72 @@ namespace pdruninstall
 		/// heading on one line and that text on the next. Codes not listed fall back to their
 		/// decimal value; for example, 5 prints as "5".
 		/// </summary>
-		private static void errortext2 (string errortext1, uint error)
+		private static void errortext2 (string message, uint error)
 		{
-			string errortext2;
+			string description;
 
 			if (error==2) 
 			{
-				errortext2 = "ERROR_FILE_NOT_FOUND:The system cannot find the file specified.";
+				description = "ERROR_FILE_NOT_FOUND:The system cannot find the file specified.";
 			}
 			else if (error==3)
 			{
-				errortext2 = "ERROR_PATH_NOT_FOUND:The system cannot find the path specified.";
+				description = "ERROR_PATH_NOT_FOUND:The system cannot find the path specified.";
 			}
 			else if (error==6)
 			{
-				errortext2 = "ERROR_INVALID_HANDLE: The handle is invalid.";
+				description = "ERROR_INVALID_HANDLE: The handle is invalid.";
 			}
 			else if (error==9)
 			{
-				errortext2 = "ERROR_INVALID_BLOCK: The storage control block address is invalid.";
+				description = "ERROR_INVALID_BLOCK: The storage control block address is invalid.";
 			}
 			else if (error==31)
 			{
-				errortext2 = "ERROR_GEN_FAILURE:A device attached to the system is not functioning.";
+				description = "ERROR_GEN_FAILURE:A device attached to the system is not functioning.";
 			}
 			else if (error==50)
 			{
-				errortext2 = "ERROR_NOT_SUPPORTED:The request is not supported.";
+				description = "ERROR_NOT_SUPPORTED:The request is not supported.";
 			}
 			else if (error==123)
 			{
-				errortext2 = "ERROR_INVALID_NAME: The filename, directory name, or volume label syntax is incorrect.";
+				description = "ERROR_INVALID_NAME: The filename, directory name, or volume label syntax is incorrect.";
 			}
 			else if (error==126)
 			{
-				errortext2 = "ERROR_MOD_NOT_FOUND: The specified module could not be found.";
+				description = "ERROR_MOD_NOT_FOUND: The specified module could not be found.";
 			}
 			else if (error==127)
 			{
-				errortext2 = "ERROR_PROC_NOT_FOUND: The specified procedure could not be found.";
+				description = "ERROR_PROC_NOT_FOUND: The specified procedure could not be found.";
 			}
 			else if (error==258)
 			{
-				errortext2 = "WAIT_TIMEOUT: The wait operation timed out.";
+				description = "WAIT_TIMEOUT: The wait operation timed out.";
 			}
 			else if (error==997)
 			{
-				errortext2 = "ERROR_IO_PENDING: Overlapped I/O operation is in progress.";
+				description = "ERROR_IO_PENDING: Overlapped I/O operation is in progress.";
 			}
 			else if (error==998)
 			{
-				errortext2 = "ERROR_NOACCESS: Invalid access to memory location.";
+				description = "ERROR_NOACCESS: Invalid access to memory location.";
 			}
 			else if (error==1060)
 			{
-				errortext2 = "ERROR_SERVICE_DOES_NOT_EXIST: The specified service does not exist as an installed service.";
+				description = "ERROR_SERVICE_DOES_NOT_EXIST: The specified service does not exist as an installed service.";
 			}
 			else if (error==1078)
 			{
-				errortext2 = "ERROR_DUPLICATE_SERVICE_NAME: The name is already in use as either a service name or a service display name.";
+				description = "ERROR_DUPLICATE_SERVICE_NAME: The name is already in use as either a service name or a service display name.";
 			}
 			else 
 			{
-				errortext2 = error.ToString();
+				description = error.ToString();
 			}
 
-			Console.WriteLine (errortext1 + "\n" + errortext2);
+			Console.WriteLine (message + "\n" + description);
 		}
 
        /// <summary>
