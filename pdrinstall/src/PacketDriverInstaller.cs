@@ -135,10 +135,10 @@ namespace pdrinstall
 				SetLastError(dwLastError);
 				if(dwLastError== ERROR_SERVICE_EXISTS)
 				{
-					errortext2("PacketInstallDriver: "+ServiceName+ " already exists.\n",dwLastError);
+					errorcodetext("PacketInstallDriver: "+ServiceName+ " already exists.\n",dwLastError);
 					return true;
 				}
-		        errortext2("PacketInstallDriver:FAILURE! "+DriverPath, dwLastError);
+		        errorcodetext("PacketInstallDriver:FAILURE! "+DriverPath, dwLastError);
 			    return false;
 			}
 			CloseServiceHandle(srvHandle);
@@ -152,7 +152,7 @@ namespace pdrinstall
 			System.Console.WriteLine(message);
 		}
 
-	   static void errortext2(string message, uint error)
+	   static void errorcodetext(string message, uint error)
 	   {
 		string description;
  
