@@ -3,7 +3,7 @@
  * with full access, opens the service by name and reads its state. If the service is running, Main
  * sends it a stop control, then calls DeleteService and prints the outcome. Before each Win32 call
  * the thread's last-error value is set to zero, so the code read afterwards belongs to that call;
- * errortext2 turns such codes into readable text. Every exit path waits for Enter so the console
+ * errorcodetext turns such codes into readable text. Every exit path waits for Enter so the console
  * output stays visible.
  */
 using System;
@@ -197,7 +197,7 @@ namespace pdruninstall
 
 			SetLastError(0);
 			errortext("Now opening the Packet Driver");
-			// A missing service makes this return 0 with code 1060. errortext2 then prints
+			// A missing service makes this return 0 with code 1060. errorcodetext then prints
 			// "Failure on Opening Packet Driver" followed by the ERROR_SERVICE_DOES_NOT_EXIST
 			// text, and the else branch at the end adds "Uninstall failed! Pdr".
 			serviceHandle=OpenService(scmHandle,pServiceName,SERVICE_ALL_ACCESS);
@@ -205,7 +205,7 @@ namespace pdruninstall
 
 			if (serviceHandle==IntPtr.Zero)
 			{
-				errortext2("Failure on Opening Packet Driver",errorcode);
+				errorcodetext("Failure on Opening Packet Driver",errorcode);
 			}
 
 			if (serviceHandle!=IntPtr.Zero) 
@@ -216,7 +216,7 @@ namespace pdruninstall
 
 				if (succeeded==false)
 				{
-					errortext2("Failure on Querying Packet Driver",errorcode);
+					errorcodetext("Failure on Querying Packet Driver",errorcode);
 				}
 				
 				// Only state 4 (running) triggers a stop; any other state goes straight to
@@ -231,7 +231,7 @@ namespace pdruninstall
 					// Execution then continues to the delete step below.
 					if  (succeeded==false) 
 					{
-						errortext2("Service Stop Failed.",errorcode);
+						errorcodetext("Service Stop Failed.",errorcode);
 						if (scmHandle!=IntPtr.Zero)
 						{
 							CloseServiceHandle(scmHandle);
@@ -256,9 +256,9 @@ namespace pdruninstall
 				{
 					if (errorcode == 1072) 
 					{
-						errortext2("Service Marked for Deletion. Please reboot!!!",errorcode);
+						errorcodetext("Service Marked for Deletion. Please reboot!!!",errorcode);
 					}
-					errortext2("Service Deletion Failed.",errorcode);
+					errorcodetext("Service Deletion Failed.",errorcode);
 					if (scmHandle!=IntPtr.Zero)
 					{
 						CloseServiceHandle (scmHandle);
@@ -301,7 +301,7 @@ namespace pdruninstall
 		/// heading on one line and that text on the next. Codes not listed fall back to their
 		/// decimal value; for example, 5 prints as "5".
 		/// </summary>
-		private static void errortext2 (string message, uint error)
+		private static void errorcodetext (string message, uint error)
 		{
 			string description;
 
