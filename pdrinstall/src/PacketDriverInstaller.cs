@@ -64,7 +64,7 @@ namespace pdrinstall
         public static extern void SetLastError(uint dwErrCode);
 
         [STAThread]
-		static unsafe void Main(string[] args)
+		static void Main(string[] args)
 		{
 			bool installed;
 			IntPtr ascmHandle=IntPtr.Zero;
