@@ -3,7 +3,7 @@ namespace PacketSelect
 
    public partial class PacketSelectPanel
    {
-      private DBS.TreeRecord q;                         // selected protocol node
+      private DBS.TreeRecord selectedNode;              // selected protocol node
 
       // rows: source, columns: destination of the selected protocol
       private void SourceDestinationReport()
@@ -25,28 +25,28 @@ namespace PacketSelect
 
       private void FillReport (bool destinationRows, bool protocolColumns)
       {
-         ProtocolRowValues trow;
+         ProtocolRowValues row;
          string rowname;
          string columnname;
          columnCount = 0;
-         for(int i = 0;i<=q.Details.LastIndex;i++)
+         for(int i = 0;i<=selectedNode.Details.LastIndex;i++)
          {
-            protocols.LoadRecordIndex(q.Details.ReadAt(i));
+            protocols.LoadRecordIndex(selectedNode.Details.ReadAt(i));
             if(destinationRows)
             {
-               rowname = protocols.Record.Fields[q.Level].HexText.ToString();
+               rowname = protocols.Record.Fields[selectedNode.Level].HexText.ToString();
             }
             else
             {
-               rowname = protocols.Record.Fields[q.Level].ValueText.ToString();
+               rowname = protocols.Record.Fields[selectedNode.Level].ValueText.ToString();
             }
             if(!protocolColumns)
             {
-               columnname = protocols.Record.Fields[q.Level].HexText.ToString();
+               columnname = protocols.Record.Fields[selectedNode.Level].HexText.ToString();
             }
-            else if(q.Level+1 < protocols.ActiveFields)
+            else if(selectedNode.Level+1 < protocols.ActiveFields)
             {
-               columnname = protocols.Record.Fields[q.Level+1].Name;
+               columnname = protocols.Record.Fields[selectedNode.Level+1].Name;
             }
             else
             {
@@ -54,24 +54,24 @@ namespace PacketSelect
             }
             if(!rowTable.Contains(rowname))
             {
-               trow = new ProtocolRowValues(columnNames.Length);
-               trow.rowname = rowname;
-               rowTable.Add(rowname,trow);
+               row = new ProtocolRowValues(columnNames.Length);
+               row.rowname = rowname;
+               rowTable.Add(rowname,row);
             }
-            trow = (ProtocolRowValues) rowTable[rowname];
+            row = (ProtocolRowValues) rowTable[rowname];
             int column = GetColumnIndex(columnname);
-            if(column >= trow.rowdata.Length)
+            if(column >= row.rowdata.Length)
             {
-               System.Array.Resize(ref trow.rowdata, columnNames.Length);
-               rowTable[rowname] = trow;
+               System.Array.Resize(ref row.rowdata, columnNames.Length);
+               rowTable[rowname] = row;
             }
             if(displayData.SelectedIndex == 1)
             {
-               trow.rowdata[column] += (int) protocols.Record.Info.Length;
+               row.rowdata[column] += (int) protocols.Record.Info.Length;
             }
             else
             {
-               trow.rowdata[column]++;
+               row.rowdata[column]++;
             }
          }
          if(destinationRows)

@@ -79,7 +79,7 @@ namespace PacketSelect
       {
          isPopulated = false;
          textBuilder = new StringBuilder();
-         q = new DBS.TreeRecord();
+         selectedNode = new DBS.TreeRecord();
          columnNames = new string[256];
          rowNames = new string[256];
          matrix = new int[256,256];
@@ -459,13 +459,13 @@ namespace PacketSelect
 
       public void SetDatabase(DBS.PacketDecoder proto){protocols = proto;}
       private void CopyLevelData (ref DBS.TreeRecord node,
-                                       DBS.PacketDecoder.CacheEntry pp,
+                                       DBS.PacketDecoder.CacheEntry entry,
                                        int level)
       {
          for(int i = 0;i<=level;i++)
          {
             node.State.Fields[i].Name =
-               pp.Rule.Fields[i].Name;
+               entry.Rule.Fields[i].Name;
             node.State.Fields[i].Value =
                protocols.Record.Fields[i].Value;
             node.State.Fields[i].Separator =
@@ -487,42 +487,42 @@ namespace PacketSelect
          reportType.SelectedIndex = 0;
          displayData.SelectedIndex = 0;
          protocolTree.BeginUpdate();
-         foreach (DBS.PacketDecoder.CacheEntry pp in protocols.CacheTable.Values)
+         foreach (DBS.PacketDecoder.CacheEntry entry in protocols.CacheTable.Values)
          {
             if(protocolTree.Nodes.Count == 0)
             {
                TreeRecord rootnode = new TreeRecord();
-               rootnode.Title = pp.Values[0];
-               CopyLevelData(ref rootnode, pp, 0);
+               rootnode.Title = entry.Values[0];
+               CopyLevelData(ref rootnode, entry, 0);
                rootnode.Level = 0;
-               rootnode.Rank = pp.Hits;
-               rootnode.Weight = pp.Total;
+               rootnode.Rank = entry.Hits;
+               rootnode.Weight = entry.Total;
                textBuilder.Remove(0,textBuilder.Length);
                textBuilder.Append(rootnode.Title);
                textBuilder.Append(" Bytes:");
-               textBuilder.Append(pp.Total);
+               textBuilder.Append(entry.Total);
                textBuilder.Append(" Count:");
-               textBuilder.Append(pp.Hits);
+               textBuilder.Append(entry.Hits);
                rootnode.Text = textBuilder.ToString();
-               rootnode.Priority = pp.LastField;
-               rootnode.Details = pp.Children;
+               rootnode.Priority = entry.LastField;
+               rootnode.Details = entry.Children;
                protocolTree.Nodes.Add(rootnode);
-               AddChildNodes(pp,1,rootnode);
+               AddChildNodes(entry,1,rootnode);
             }
             else
             {
                TreeRecord node;
                int countsum,bytesum;
                bool found = false;
-               foreach(TreeRecord n1 in protocolTree.Nodes)
+               foreach(TreeRecord root in protocolTree.Nodes)
                {
-                  if(n1.Title == pp.Values[0])
+                  if(root.Title == entry.Values[0])
                   {
                      found = true;
-                     node = n1;
-                     AddChildNodes(pp,1,node);
-                     node.Rank +=pp.Hits;
-                     node.Weight +=pp.Total;
+                     node = root;
+                     AddChildNodes(entry,1,node);
+                     node.Rank +=entry.Hits;
+                     node.Weight +=entry.Total;
                      countsum = node.Rank;
                      bytesum = node.Weight;
                      textBuilder.Remove(0,textBuilder.Length);
@@ -532,10 +532,10 @@ namespace PacketSelect
                      textBuilder.Append(" Count:");
                      textBuilder.Append(countsum.ToString());
                      node.Text = textBuilder.ToString();
-                     node.Details = node.Details.Merge(pp.Children);
-                     if(pp.LastField < node.Priority)
+                     node.Details = node.Details.Merge(entry.Children);
+                     if(entry.LastField < node.Priority)
                      {
-                        node.Priority = pp.LastField;
+                        node.Priority = entry.LastField;
                      }
                      break;
                   }
@@ -543,22 +543,22 @@ namespace PacketSelect
                if(found == false)
                {
                   node = new TreeRecord();
-                  node.Title = pp.Values[0];
-                  CopyLevelData(ref node, pp, 0);
+                  node.Title = entry.Values[0];
+                  CopyLevelData(ref node, entry, 0);
                   node.Level = 0;
-                  node.Rank = pp.Hits;
-                  node.Weight = pp.Total;
+                  node.Rank = entry.Hits;
+                  node.Weight = entry.Total;
                   textBuilder.Remove(0,textBuilder.Length);
                   textBuilder.Append(node.Title);
                   textBuilder.Append(" Bytes:");
-                  textBuilder.Append(pp.Total);
+                  textBuilder.Append(entry.Total);
                   textBuilder.Append(" Count:");
-                  textBuilder.Append(pp.Hits);
+                  textBuilder.Append(entry.Hits);
                   node.Text = textBuilder.ToString();
-                  node.Priority = pp.LastField;
-                  node.Details = pp.Children;
+                  node.Priority = entry.LastField;
+                  node.Details = entry.Children;
                   protocolTree.Nodes.Add(node);
-                  AddChildNodes(pp,1,node);
+                  AddChildNodes(entry,1,node);
                }
             }
          }
@@ -566,95 +566,95 @@ namespace PacketSelect
          protocolTree.EndUpdate();
       }
 
-      private void AddChildNodes(DBS.PacketDecoder.CacheEntry pp, int level, DBS.TreeRecord node)
+      private void AddChildNodes(DBS.PacketDecoder.CacheEntry entry, int level, DBS.TreeRecord node)
       {
          if(level == 8)
          {
             return;
          }
-         if(pp.Values[level] == null)
+         if(entry.Values[level] == null)
          {
             return;
          }
          if(node.Nodes.Count == 0)
          {
-            DBS.TreeRecord node2 = new TreeRecord();
-            node2.Title = pp.Values[level];
-            node2.Rank = pp.Hits;
-            node2.Level = level;
-            node2.Weight = pp.Total;
-            CopyLevelData(ref node2,pp,level);
+            DBS.TreeRecord newChild = new TreeRecord();
+            newChild.Title = entry.Values[level];
+            newChild.Rank = entry.Hits;
+            newChild.Level = level;
+            newChild.Weight = entry.Total;
+            CopyLevelData(ref newChild,entry,level);
             textBuilder.Remove(0,textBuilder.Length);
-            textBuilder.Append(node2.Title);
+            textBuilder.Append(newChild.Title);
             textBuilder.Append(" Bytes:");
-            textBuilder.Append(pp.Total.ToString());
+            textBuilder.Append(entry.Total.ToString());
             textBuilder.Append(" Count:");
-            textBuilder.Append(pp.Hits.ToString());
-            node2.Text = textBuilder.ToString();
-            node2.Priority = pp.LastField;
-            node2.Details = pp.Children;
-            node.Nodes.Add (node2);
-            AddChildNodes (pp,level+1,node2);
+            textBuilder.Append(entry.Hits.ToString());
+            newChild.Text = textBuilder.ToString();
+            newChild.Priority = entry.LastField;
+            newChild.Details = entry.Children;
+            node.Nodes.Add (newChild);
+            AddChildNodes (entry,level+1,newChild);
          }
          else
          {
-            foreach (DBS.TreeRecord n1 in node.Nodes)
+            foreach (DBS.TreeRecord child in node.Nodes)
             {
-               if(n1.Title == pp.Values[level])
+               if(child.Title == entry.Values[level])
                {
-                  AddChildNodes(pp,level+1,n1);
-                  n1.Weight +=pp.Total;
-                  n1.Rank +=pp.Hits;
-                  int countsum = n1.Rank;
-                  int bytesum = n1.Weight;
+                  AddChildNodes(entry,level+1,child);
+                  child.Weight +=entry.Total;
+                  child.Rank +=entry.Hits;
+                  int countsum = child.Rank;
+                  int bytesum = child.Weight;
                   textBuilder.Remove(0,textBuilder.Length);
-                  textBuilder.Append(n1.Title);
+                  textBuilder.Append(child.Title);
                   textBuilder.Append(" Bytes:");
                   textBuilder.Append(bytesum.ToString());
                   textBuilder.Append(" Count:");
                   textBuilder.Append(countsum.ToString());
-                  n1.Text = textBuilder.ToString();
-                  n1.Details = n1.Details.Merge(pp.Children);
-                  if(pp.LastField < n1.Priority)
+                  child.Text = textBuilder.ToString();
+                  child.Details = child.Details.Merge(entry.Children);
+                  if(entry.LastField < child.Priority)
                   {
-                     n1.Priority = pp.LastField;
+                     child.Priority = entry.LastField;
                   }
                   return;
                }
             }
-            DBS.TreeRecord node3 = new TreeRecord();
-            node3.Text = pp.Values[level];
-            node3.Title = pp.Values[level];
-            CopyLevelData(ref node3,pp,level);
-            node3.Rank = pp.Hits;
-            node3.Level = level;
-            node3.Weight = pp.Total;
+            DBS.TreeRecord newChild = new TreeRecord();
+            newChild.Text = entry.Values[level];
+            newChild.Title = entry.Values[level];
+            CopyLevelData(ref newChild,entry,level);
+            newChild.Rank = entry.Hits;
+            newChild.Level = level;
+            newChild.Weight = entry.Total;
             textBuilder.Remove(0,textBuilder.Length);
-            textBuilder.Append(node3.Title);
+            textBuilder.Append(newChild.Title);
             textBuilder.Append(" Bytes:");
-            textBuilder.Append(pp.Total.ToString());
+            textBuilder.Append(entry.Total.ToString());
             textBuilder.Append(" Count:");
-            textBuilder.Append(pp.Hits.ToString());
-            node3.Text = textBuilder.ToString();
-            node3.Priority = pp.LastField;
-            node3.Details = pp.Children;
-            node.Nodes.Add(node3);
-            AddChildNodes(pp,level+1,node3);
+            textBuilder.Append(entry.Hits.ToString());
+            newChild.Text = textBuilder.ToString();
+            newChild.Priority = entry.LastField;
+            newChild.Details = entry.Children;
+            node.Nodes.Add(newChild);
+            AddChildNodes(entry,level+1,newChild);
          }
       }
 
       private void protocolTree_AfterSelect(object sender, System.Windows.Forms.TreeViewEventArgs e)
       {
          System.Windows.Forms.TreeView tree = (System.Windows.Forms.TreeView)sender;
-         q = (DBS.TreeRecord) tree.SelectedNode;
-         for(int i2 = 0;i2<=q.Level;i2++)
+         selectedNode = (DBS.TreeRecord) tree.SelectedNode;
+         for(int level = 0;level<=selectedNode.Level;level++)
          {
-            protocols.ProtocolRules[0].Fields[i2].Name =
-               q.State.Fields[i2].Name;
+            protocols.ProtocolRules[0].Fields[level].Name =
+               selectedNode.State.Fields[level].Name;
          }
-         protocols.ProtocolRules[0].Depth = q.Priority;
-         protocols.ProtocolRules[0].LastField = q.Level;
-         protocols.ProtocolRules[0].Children = q.Details;
+         protocols.ProtocolRules[0].Depth = selectedNode.Priority;
+         protocols.ProtocolRules[0].LastField = selectedNode.Level;
+         protocols.ProtocolRules[0].Children = selectedNode.Details;
          protocols.ProtocolRules[0].PrimaryKind = ' ';
          protocols.ProtocolRules[0].SecondaryKind = ' ';
          protocols.RuleCount = 1;
@@ -695,12 +695,12 @@ namespace PacketSelect
          }
          while(rowenumerator.MoveNext())
          {
-            ProtocolRowValues trow = (ProtocolRowValues) rowenumerator.Value;
+            ProtocolRowValues row = (ProtocolRowValues) rowenumerator.Value;
             currentRow = protocolDataSet.Tables[0].NewRow();
-            currentRow[0] = trow.rowname;
+            currentRow[0] = row.rowname;
             for(int i=0;i<columnCount;i++)
             {
-               currentRow[i+1] = i < trow.rowdata.Length ? trow.rowdata[i] : 0;
+               currentRow[i+1] = i < row.rowdata.Length ? row.rowdata[i] : 0;
             }
             protocolDataSet.Tables[0].Rows.Add(currentRow);
          }
@@ -727,17 +727,17 @@ namespace PacketSelect
 
       private void selectRowItem_Click (object sender, System.EventArgs e)
       {
-         int i2;
+         int level;
          if(protocolsTable.Rows.Count == 0)
          {
             return;
          }
-         for(i2 = 0;i2<=q.Level;i2++)
+         for(level = 0;level<=selectedNode.Level;level++)
          {
-            protocols.ProtocolRules[0].Fields[i2].Name =
-               q.State.Fields[i2].Name;
+            protocols.ProtocolRules[0].Fields[level].Name =
+               selectedNode.State.Fields[level].Name;
          }
-         protocols.ProtocolRules[0].LastField = q.Level;
+         protocols.ProtocolRules[0].LastField = selectedNode.Level;
          if(reportType.SelectedIndex == 0)
          {
             protocols.ProtocolRules[0].PrimaryKind = 's';
@@ -755,29 +755,29 @@ namespace PacketSelect
 
          if(protocols.ProtocolRules[0].PrimaryKind == 's')
          {
-            protocols.ProtocolRules[0].Fields[q.Level].ValueText =
+            protocols.ProtocolRules[0].Fields[selectedNode.Level].ValueText =
                (string) protocolsTable.Rows[currentrow][0];
          }
          if(protocols.ProtocolRules[0].PrimaryKind == 'd')
          {
-            protocols.ProtocolRules[0].Fields[q.Level].HexText =
+            protocols.ProtocolRules[0].Fields[selectedNode.Level].HexText =
                (string) protocolsTable.Rows[currentrow][0];
          }
       }
 
       private void selectCellItem_Click (object sender, System.EventArgs e)
       {
-         int i2;
+         int level;
          if(protocolsTable.Rows.Count == 0)
          {
             return;
          }
-         for(i2 = 0;i2<=q.Level;i2++)
+         for(level = 0;level<=selectedNode.Level;level++)
          {
-            protocols.ProtocolRules[0].Fields[i2].Name =
-               q.State.Fields[i2].Name;
+            protocols.ProtocolRules[0].Fields[level].Name =
+               selectedNode.State.Fields[level].Name;
          }
-         protocols.ProtocolRules[0].LastField = q.Level;
+         protocols.ProtocolRules[0].LastField = selectedNode.Level;
 
          if(reportType.SelectedIndex == 0)
          {
@@ -800,41 +800,41 @@ namespace PacketSelect
 
          if(protocols.ProtocolRules[0].PrimaryKind == 's')
          {
-            protocols.ProtocolRules[0].Fields[q.Level].ValueText =
+            protocols.ProtocolRules[0].Fields[selectedNode.Level].ValueText =
                (string) protocolsTable.Rows[currentrow][0];
          }
          if(protocols.ProtocolRules[0].PrimaryKind == 'd')
          {
-            protocols.ProtocolRules[0].Fields[q.Level].HexText =
+            protocols.ProtocolRules[0].Fields[selectedNode.Level].HexText =
                (string) protocolsTable.Rows[currentrow][0];
          }
          if(protocols.ProtocolRules[0].SecondaryKind == 's')
          {
-            protocols.ProtocolRules[0].Fields[q.Level].ValueText =
+            protocols.ProtocolRules[0].Fields[selectedNode.Level].ValueText =
                protocolsTable.Columns[currentcolumn].ColumnName;
             
          }
          if(protocols.ProtocolRules[0].SecondaryKind == 'd')
          {
-            protocols.ProtocolRules[0].Fields[q.Level].HexText =
+            protocols.ProtocolRules[0].Fields[selectedNode.Level].HexText =
                protocolsTable.Columns[currentcolumn].ColumnName;
          }
          if(protocols.ProtocolRules[0].SecondaryKind == 'p')
          {
-            protocols.ProtocolRules[0].Fields[q.Level+1].Name =
+            protocols.ProtocolRules[0].Fields[selectedNode.Level+1].Name =
                protocolsTable.Columns[currentcolumn].ColumnName;
          }
       }
 
       private void ClearSelection()
       {
-         for(int i2 = 0;i2<q.State.Fields.Length;i2++)
+         for(int i = 0;i<selectedNode.State.Fields.Length;i++)
          {
-            q.State.Fields[i2].Name = "";
-            q.State.Fields[i2].ValueText = "";
-            q.State.Fields[i2].HexText = "";
+            selectedNode.State.Fields[i].Name = "";
+            selectedNode.State.Fields[i].ValueText = "";
+            selectedNode.State.Fields[i].HexText = "";
          }
-         q.Level = 0;
+         selectedNode.Level = 0;
       }
 
       private void protocolDisplay_MouseDown (object sender, System.Windows.Forms.MouseEventArgs e)
