@@ -568,7 +568,7 @@ namespace PacketSelect
 
       private void AddChildNodes(DBS.PacketDecoder.CacheEntry entry, int level, DBS.TreeRecord node)
       {
-         if(level == 8)
+         if(level == PacketDecoder.FieldCount)
          {
             return;
          }
