@@ -47,8 +47,8 @@ namespace PacketFilter
             FilterCount=0;
             filtersEnabled=true;
             SelectionDirty=false;
-            SelectedLabels=new string[8];
-            SelectedIndices=new int[8];
+            SelectedLabels=new string[PacketDecoder.FieldCount];
+            SelectedIndices=new int[PacketDecoder.FieldCount];
             InitializeComponent();
             protocolTree1.filterForm.filterItems=filterItems;
             protocolTree1.filterForm.currentItemIndex=FilterCount;
