@@ -123,7 +123,7 @@ namespace PacketFilter
             this.filtersPage.SuspendLayout();
             this.SuspendLayout();
             // 
-            // label99
+            // stopLabel
             // 
             this.stopLabel.Location = new System.Drawing.Point(32, 120);
             this.stopLabel.Name = "label99";
@@ -132,7 +132,7 @@ namespace PacketFilter
             this.stopLabel.Text = "Stop:";
             this.stopLabel.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             // 
-            // label98
+            // startLabel
             // 
             this.startLabel.Location = new System.Drawing.Point(24, 56);
             this.startLabel.Name = "label98";
@@ -141,7 +141,7 @@ namespace PacketFilter
             this.startLabel.Text = "Start:";
             this.startLabel.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             // 
-            // packetstart
+            // PacketStartBox
             // 
             this.PacketStartBox.Location = new System.Drawing.Point(32, 88);
             this.PacketStartBox.Name = "packetstart";
@@ -151,7 +151,7 @@ namespace PacketFilter
             this.PacketStartBox.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
             this.PacketStartBox.Validating += new System.ComponentModel.CancelEventHandler(this.OnStartValidating);
             // 
-            // packetlimit
+            // PacketLimitBox
             // 
             this.PacketLimitBox.Location = new System.Drawing.Point(32, 160);
             this.PacketLimitBox.Name = "packetlimit";
@@ -161,7 +161,7 @@ namespace PacketFilter
             this.PacketLimitBox.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
             this.PacketLimitBox.Validating += new System.ComponentModel.CancelEventHandler(this.OnLimitValidating);
             // 
-            // label9
+            // limitLabel
             // 
             this.limitLabel.Location = new System.Drawing.Point(16, 24);
             this.limitLabel.Name = "label9";
@@ -169,12 +169,12 @@ namespace PacketFilter
             this.limitLabel.TabIndex = 122;
             this.limitLabel.Text = "Limit Packets:";
             // 
-            // errorProvider1
+            // errorProvider
             // 
             this.errorProvider.ContainerControl = this;
             this.errorProvider.DataMember = "";
             // 
-            // tabControl1
+            // tabControl
             // 
             this.tabControl.Controls.Add(this.protocolsPage);
             this.tabControl.Controls.Add(this.filtersPage);
@@ -185,7 +185,7 @@ namespace PacketFilter
             this.tabControl.Size = new System.Drawing.Size(928, 672);
             this.tabControl.TabIndex = 184;
             // 
-            // tabPage1
+            // protocolsPage
             // 
             this.protocolsPage.Controls.Add(this.protocolTree1);
             this.protocolsPage.Controls.Add(this.splitter);
@@ -205,7 +205,7 @@ namespace PacketFilter
             this.protocolTree1.TabIndex = 146;
             this.protocolTree1.Validated += new System.EventHandler(this.OnTreeValidated);
             // 
-            // splitter1
+            // splitter
             // 
             this.splitter.Dock = System.Windows.Forms.DockStyle.Right;
             this.splitter.Location = new System.Drawing.Point(776, 0);
@@ -214,7 +214,7 @@ namespace PacketFilter
             this.splitter.TabIndex = 148;
             this.splitter.TabStop = false;
             // 
-            // panel1
+            // optionsPanel
             // 
             this.optionsPanel.BackColor = System.Drawing.Color.LightSkyBlue;
             this.optionsPanel.Controls.Add(this.PacketLimitBox);
@@ -228,7 +228,7 @@ namespace PacketFilter
             this.optionsPanel.Size = new System.Drawing.Size(136, 646);
             this.optionsPanel.TabIndex = 147;
             // 
-            // tabPage2
+            // filtersPage
             // 
             this.filtersPage.Controls.Add(this.filteritemform16);
             this.filtersPage.Controls.Add(this.filteritemform15);
@@ -364,25 +364,25 @@ namespace PacketFilter
             this.filteritemform1.Size = new System.Drawing.Size(768, 32);
             this.filteritemform1.TabIndex = 0;
             // 
-            // contextMenu1
+            // fieldMenu
             // 
             this.fieldMenu.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
             this.deleteMenuItem,
             this.repeatMenuItem});
             // 
-            // menuItem1
+            // deleteMenuItem
             // 
             this.deleteMenuItem.Index = 0;
             this.deleteMenuItem.Text = "Delete Field Filter";
             this.deleteMenuItem.Click += new System.EventHandler(this.OnDeleteFieldFilter);
             // 
-            // menuItem2
+            // repeatMenuItem
             // 
             this.repeatMenuItem.Index = 1;
             this.repeatMenuItem.Text = "Repeat Field Filter";
             this.repeatMenuItem.Click += new System.EventHandler(this.OnRepeatFieldFilter);
             // 
-            // PacketFilter
+            // PacketFilterPanel
             // 
             this.BackColor = System.Drawing.Color.CornflowerBlue;
             this.Controls.Add(this.tabControl);
