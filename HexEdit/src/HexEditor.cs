@@ -1193,41 +1193,41 @@ namespace HexEdit {
 			rowCount = rows;
 		} /* end SetDimensions */
 
-		public uint ReadByte(int nibbleNum) {
-			int rowNibOffset = nibbleNum / bytesPerRow;
+		public uint ReadByte(int offset) {
+			int row = offset / bytesPerRow;
 			// This equals offset % bytesPerRow + 1, where the +1 skips the address column. For
 			// offset 70 with 32 per row: row 70 / 32 = 2, column 71 - 64 = 7, the byte headed 6 at
 			// address 040.
-			int nibbleColIndex = (nibbleNum + 1) - (rowNibOffset * bytesPerRow);
+			int column = (offset + 1) - (row * bytesPerRow);
 			// An empty or cleared cell reads as 0, so a zero byte and an empty cell cannot be told
 			// apart.
-			if(((HexGrid[rowNibOffset, nibbleColIndex] == null) | ((object)HexGrid[rowNibOffset, nibbleColIndex] == (object)DBNull.Value))) {
+			if(((HexGrid[row, column] == null) | ((object)HexGrid[row, column] == (object)DBNull.Value))) {
 				return 0;
 			} else {
-				return (uint)Convert.ToInt32(HexGrid[rowNibOffset, nibbleColIndex]);
+				return (uint)Convert.ToInt32(HexGrid[row, column]);
 			}
 		} /* end ReadByte */
 
-		public ushort ReadUInt16(int startNibble) {
-			ushort valByte1 = 0;
-			ushort valByte2 = 0;
-			int rowNibOffset = startNibble / bytesPerRow;
-			int nibbleColIndex = (startNibble + 1) - (rowNibOffset * bytesPerRow);
-			if(((HexGrid[rowNibOffset, nibbleColIndex] == null) | ((object)HexGrid[rowNibOffset, nibbleColIndex] == (object)DBNull.Value))) {
+		public ushort ReadUInt16(int offset) {
+			ushort highByte = 0;
+			ushort lowByte = 0;
+			int row = offset / bytesPerRow;
+			int column = (offset + 1) - (row * bytesPerRow);
+			if(((HexGrid[row, column] == null) | ((object)HexGrid[row, column] == (object)DBNull.Value))) {
 			} else {
-				valByte1 = Convert.ToUInt16(HexGrid[rowNibOffset, nibbleColIndex]);
+				highByte = Convert.ToUInt16(HexGrid[row, column]);
 			}
 			// The second byte's position is recomputed, so a value may span two rows. Start 31
 			// reads row 0 column 32, then row 1 column 1.
-			rowNibOffset = (startNibble + 1) / bytesPerRow;
-			nibbleColIndex = ((startNibble + 1) + 1) - (rowNibOffset * bytesPerRow);
-			if(((HexGrid[rowNibOffset, nibbleColIndex] == null) | ((object)HexGrid[rowNibOffset, nibbleColIndex] == (object)DBNull.Value))) {
+			row = (offset + 1) / bytesPerRow;
+			column = ((offset + 1) + 1) - (row * bytesPerRow);
+			if(((HexGrid[row, column] == null) | ((object)HexGrid[row, column] == (object)DBNull.Value))) {
 			} else {
-				valByte2 = Convert.ToUInt16(HexGrid[rowNibOffset, nibbleColIndex]);
+				lowByte = Convert.ToUInt16(HexGrid[row, column]);
 			}
 			// The first byte is the high byte. Bytes 12 and 34 give 0x1234, and an empty cell
 			// contributes 0.
-			return (ushort)(((valByte1 << 8) & 0xFF00) + (valByte2 & 0x00FF));
+			return (ushort)(((highByte << 8) & 0xFF00) + (lowByte & 0x00FF));
 		} /* end ReadUInt16 */
 
 		/// <summary>
