@@ -1201,7 +1201,7 @@ namespace HexEdit {
 			int column = (offset + 1) - (row * bytesPerRow);
 			// An empty or cleared cell reads as 0, so a zero byte and an empty cell cannot be told
 			// apart.
-			if(((HexGrid[row, column] == null) | ((object)HexGrid[row, column] == (object)DBNull.Value))) {
+			if(((HexGrid[row, column] == null) | (HexGrid[row, column] == DBNull.Value))) {
 				return 0;
 			} else {
 				return (uint)Convert.ToInt32(HexGrid[row, column]);
@@ -1213,7 +1213,7 @@ namespace HexEdit {
 			ushort lowByte = 0;
 			int row = offset / bytesPerRow;
 			int column = (offset + 1) - (row * bytesPerRow);
-			if(((HexGrid[row, column] == null) | ((object)HexGrid[row, column] == (object)DBNull.Value))) {
+			if(((HexGrid[row, column] == null) | (HexGrid[row, column] == DBNull.Value))) {
 			} else {
 				highByte = Convert.ToUInt16(HexGrid[row, column]);
 			}
@@ -1221,7 +1221,7 @@ namespace HexEdit {
 			// reads row 0 column 32, then row 1 column 1.
 			row = (offset + 1) / bytesPerRow;
 			column = ((offset + 1) + 1) - (row * bytesPerRow);
-			if(((HexGrid[row, column] == null) | ((object)HexGrid[row, column] == (object)DBNull.Value))) {
+			if(((HexGrid[row, column] == null) | (HexGrid[row, column] == DBNull.Value))) {
 			} else {
 				lowByte = Convert.ToUInt16(HexGrid[row, column]);
 			}
@@ -1288,7 +1288,7 @@ namespace HexEdit {
 				if((HexGrid[currentRow, currentColumn] == null)) {
 					return;
 				}
-				if(((object)HexGrid[currentRow, currentColumn] == (object)DBNull.Value)) {
+				if((HexGrid[currentRow, currentColumn] == DBNull.Value)) {
 					return;
 				}
 				// The cell holds a boxed byte because the bound column type is byte, so the unbox
@@ -1304,7 +1304,7 @@ namespace HexEdit {
 				if((HexGrid[currentRow, currentColumn] == null)) {
 					return;
 				}
-				if(((object)HexGrid[currentRow, currentColumn] == (object)DBNull.Value)) {
+				if((HexGrid[currentRow, currentColumn] == DBNull.Value)) {
 					return;
 				}
 				char realChar = ((string)HexGrid[currentRow, currentColumn])[0];
@@ -1353,7 +1353,7 @@ namespace HexEdit {
 					if((HexGrid[currentRow, currentColumn] == null)) {
 						return;
 					}
-					if(((object)HexGrid[currentRow, currentColumn] == (object)DBNull.Value)) {
+					if((HexGrid[currentRow, currentColumn] == DBNull.Value)) {
 						return;
 					}
 					byte hexValue = (byte)HexGrid[currentRow, currentColumn];
@@ -1365,11 +1365,11 @@ namespace HexEdit {
 					if((HexGrid[currentRow, currentColumn] == null)) {
 						return;
 					}
-					if(((object)HexGrid[currentRow, currentColumn] == (object)DBNull.Value)) {
+					if((HexGrid[currentRow, currentColumn] == DBNull.Value)) {
 						return;
 					}
 					// Takes only the first character of the text in the character cell.
-					char realChar = (char)(((string)HexGrid[currentRow, currentColumn])[0]);
+					char realChar = ((string)HexGrid[currentRow, currentColumn])[0];
 					byte hexValue = (byte)realChar;
 					// 'A' typed in column 33 writes 0x41 into column 33 - 32 = 1.
 					HexGrid[currentRow, (currentColumn - bytesPerRow)] = hexValue;
