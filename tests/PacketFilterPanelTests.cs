@@ -68,7 +68,7 @@ namespace Tests
         }
 
         string Rows(int count) =>
-            string.Join(" ", rows.Take(count).Select(r => r.NameLabel.Text + r.FieldNameLabel.Text + r.FromTextBox.Text));
+            string.Join(" ", rows.Take(count).Select(r => r.ProtocolNameLabel.Text + r.FieldNameLabel.Text + r.FromTextBox.Text));
 
         [Fact]
         public void StartAndLimitShowTheErrorUntilAValidNumber()
@@ -105,9 +105,9 @@ namespace Tests
 
             RowMenu(0, 1);
             Assert.Equal("UDPDPORT53 UDPDPORT53 UDPLEN UDPCSUM ", Rows(5));
-            Assert.Equal(1, rows[1].ScratchValues[0]);
+            Assert.Equal(1, rows[1].PathIndices[0]);
             AddFilter("ETHER/IPV4/TCP", "SPORT");
-            Assert.Equal("TCPSPORT", rows[4].NameLabel.Text + rows[4].FieldNameLabel.Text);
+            Assert.Equal("TCPSPORT", rows[4].ProtocolNameLabel.Text + rows[4].FieldNameLabel.Text);
         }
 
         [Fact]
@@ -141,10 +141,10 @@ namespace Tests
         [Fact]
         public void SignedAndTextRowsSaveTheirOwnValues()
         {
-            rows[0].ItemNumber = 1;
+            rows[0].FieldType = 1;
             rows[0].FromTextBox.Text = "-5";
             rows[0].ToTextBox.Text = "7";
-            rows[1].ItemNumber = 5;
+            rows[1].FieldType = 5;
             rows[1].FromTextBox.Text = "abc";
             rows[1].ToTextBox.Text = "abd";
             tree.filterForm.currentItemIndex = 2;
@@ -176,7 +176,7 @@ namespace Tests
             Assert.True(tree.Visible);
             Assert.False(panel.PacketStartBox.Visible || panel.PacketLimitBox.Visible);
             Setup.Private<TabControl>(panel, "tabControl").SelectedIndex = 1;
-            Assert.True(rows[9].Visible && rows[9].NameLabel.Visible);
+            Assert.True(rows[9].Visible && rows[9].ProtocolNameLabel.Visible);
             Assert.False(rows[9].FromTextBox.Visible || rows[9].ToTextBox.Visible || rows[9].ModeButton.Visible);
             Assert.False(rows[10].Visible);
         }

@@ -177,17 +177,17 @@ namespace Tests
 
                 control.filterForm.FieldTree.SelectedNode = fields[1];
                 fields[1].Checked = true;
-                Assert.Equal(new[] { "IPV4", "SRC", "H" }, new[] { rows[0].NameLabel.Text, rows[0].FieldNameLabel.Text, rows[0].ModeButton.Text });
-                Assert.Equal(5, rows[0].ItemNumber);
-                Assert.Equal(0, rows[0].ItemCount);
-                Assert.Equal(1, rows[0].ScratchValues[0]);
+                Assert.Equal(new[] { "IPV4", "SRC", "H" }, new[] { rows[0].ProtocolNameLabel.Text, rows[0].FieldNameLabel.Text, rows[0].ModeButton.Text });
+                Assert.Equal(5, rows[0].FieldType);
+                Assert.Equal(0, rows[0].Depth);
+                Assert.Equal(1, rows[0].PathIndices[0]);
 
                 // a field of a nested record: depth 1, path through the record's field
                 control.filterForm.FieldTree.SelectedNode = fields[3];
                 fields[3].Checked = true;
                 Assert.Equal(new[] { "SIZE", "D" }, new[] { rows[1].FieldNameLabel.Text, rows[1].ModeButton.Text });
-                Assert.Equal(1, rows[1].ItemCount);
-                Assert.Equal(new[] { 2, 1 }, rows[1].ScratchValues.Take(2));
+                Assert.Equal(1, rows[1].Depth);
+                Assert.Equal(new[] { 2, 1 }, rows[1].PathIndices.Take(2));
 
                 // unticking fills nothing
                 fields[3].Checked = false;

@@ -488,15 +488,15 @@ namespace PacketFilter
             document.IndexCount=FilterCount;
 			for (int item=1; item<=FilterCount; item++)
 			{
-				document.FieldIndexTable.Entries[item-1].KeyBytes = PacketDecoder.ByteStrings.ToBytes(filterItems[item-1].NameLabel.Text,14);
+				document.FieldIndexTable.Entries[item-1].KeyBytes = PacketDecoder.ByteStrings.ToBytes(filterItems[item-1].ProtocolNameLabel.Text,14);
 				document.FieldIndexTable.Entries[item-1].ValueBytes = PacketDecoder.ByteStrings.ToBytes(filterItems[item-1].FieldNameLabel.Text,20);
 				document.FieldIndexTable.Entries[item-1].Negated=(filterItems[item-1].ModeButton.Text=="H");
-				document.FieldIndexTable.Entries[item-1].Kind=filterItems[item-1].ItemNumber;
-				document.FieldIndexTable.Entries[item-1].StartIndex=filterItems[item-1].ItemCount;
-				document.FieldIndexTable.Entries[item-1].Path=filterItems[item-1].ScratchValues;
+				document.FieldIndexTable.Entries[item-1].Kind=filterItems[item-1].FieldType;
+				document.FieldIndexTable.Entries[item-1].StartIndex=filterItems[item-1].Depth;
+				document.FieldIndexTable.Entries[item-1].Path=filterItems[item-1].PathIndices;
 				document.FieldIndexTable.Entries[item-1].IsRange=filterItems[item-1].FromToCheckBox.Checked;
 				document.FieldIndexTable.Entries[item-1].TermCount=CountParts(filterItems[item-1].FromTextBox.Text);
-				if (filterItems[item-1].ItemNumber == 0)
+				if (filterItems[item-1].FieldType == 0)
 				{
 					int count=CountParts(filterItems[item-1].FromTextBox.Text);
 					string text = filterItems[item-1].FromTextBox.Text;
@@ -513,7 +513,7 @@ namespace PacketFilter
 						document.FieldIndexTable.Entries[item-1].MaxLimits[part] = uint.Parse(segment);
 					}
 				}
-				else if (filterItems[item-1].ItemNumber == 1)
+				else if (filterItems[item-1].FieldType == 1)
 				{
 					int count=CountParts(filterItems[item-1].FromTextBox.Text);
 					string text = filterItems[item-1].FromTextBox.Text;
@@ -530,7 +530,7 @@ namespace PacketFilter
 						document.FieldIndexTable.Entries[item-1].MaxValues[part] = int.Parse(segment);
 					}
 				}
-				else if (filterItems[item-1].ItemNumber == 2 | filterItems[item-1].ItemNumber == 5 | filterItems[item-1].ItemNumber == 6 | filterItems[item-1].ItemNumber == 7)
+				else if (filterItems[item-1].FieldType == 2 | filterItems[item-1].FieldType == 5 | filterItems[item-1].FieldType == 6 | filterItems[item-1].FieldType == 7)
 				{
 					document.FieldIndexTable.Entries[item-1].MinText = filterItems[item-1].FromTextBox.Text;
 					document.FieldIndexTable.Entries[item-1].MaxText = filterItems[item-1].ToTextBox.Text;
@@ -605,27 +605,27 @@ namespace PacketFilter
 		private void OnDeleteFieldFilter(object sender, System.EventArgs e)
 		{
 		int index = ((filteritemform.FilterItemControl) fieldMenu.SourceControl).TabIndex;
-        filterItems[index].NameLabel.Text="";
+        filterItems[index].ProtocolNameLabel.Text="";
         filterItems[index].FieldNameLabel.Text="";
         filterItems[index].FromTextBox.Text="";
         filterItems[index].ToTextBox.Text="";
         filterItems[index].ModeButton.Text="D";
         filterItems[index].FromToCheckBox.Checked=false;
-        filterItems[index].ItemNumber=0;
-        filterItems[index].ItemCount=0;
-        filterItems[index].ScratchValues=new int[10];
+        filterItems[index].FieldType=0;
+        filterItems[index].Depth=0;
+        filterItems[index].PathIndices=new int[10];
 		for (int row=index; row < 15; row++)
 		{
-            filterItems[row].NameLabel.Text=filterItems[(row+1)].NameLabel.Text;
+            filterItems[row].ProtocolNameLabel.Text=filterItems[(row+1)].ProtocolNameLabel.Text;
             filterItems[row].FieldNameLabel.Text=filterItems[(row+1)].FieldNameLabel.Text;
             filterItems[row].FromTextBox.Text=filterItems[(row+1)].FromTextBox.Text;
             filterItems[row].ToTextBox.Text=filterItems[(row+1)].ToTextBox.Text;
             filterItems[row].ModeButton.Text=filterItems[(row+1)].ModeButton.Text;
             filterItems[row].FromToCheckBox.Checked=filterItems[(row+1)].FromToCheckBox.Checked;
-            filterItems[row].ItemNumber=filterItems[(row+1)].ItemNumber;
-            filterItems[row].ItemCount=filterItems[(row+1)].ItemCount;
+            filterItems[row].FieldType=filterItems[(row+1)].FieldType;
+            filterItems[row].Depth=filterItems[(row+1)].Depth;
 			for (int slot = 0; slot < 10; slot++)
-                filterItems[row].ScratchValues[slot]=filterItems[(row+1)].ScratchValues[slot];
+                filterItems[row].PathIndices[slot]=filterItems[(row+1)].PathIndices[slot];
 		}
         protocolTree1.filterForm.currentItemIndex=(int)protocolTree1.filterForm.currentItemIndex-1;
 		}
@@ -635,16 +635,16 @@ namespace PacketFilter
 			int index = ((filteritemform.FilterItemControl) fieldMenu.SourceControl).TabIndex;
 			for (int row=15; row>index; row--)
 			{
-                filterItems[row].NameLabel.Text=filterItems[(row-1)].NameLabel.Text;
+                filterItems[row].ProtocolNameLabel.Text=filterItems[(row-1)].ProtocolNameLabel.Text;
                 filterItems[row].FieldNameLabel.Text=filterItems[(row-1)].FieldNameLabel.Text;
                 filterItems[row].FromTextBox.Text=filterItems[(row-1)].FromTextBox.Text;
                 filterItems[row].ToTextBox.Text=filterItems[(row-1)].ToTextBox.Text;
                 filterItems[row].ModeButton.Text=filterItems[(row-1)].ModeButton.Text;
                 filterItems[row].FromToCheckBox.Checked=filterItems[(row-1)].FromToCheckBox.Checked;
-                filterItems[row].ItemNumber=filterItems[(row-1)].ItemNumber;
-                filterItems[row].ItemCount=filterItems[(row-1)].ItemCount;
+                filterItems[row].FieldType=filterItems[(row-1)].FieldType;
+                filterItems[row].Depth=filterItems[(row-1)].Depth;
 				for (int slot = 0; slot < 10; slot++)
-                    filterItems[row].ScratchValues[slot]=filterItems[(row-1)].ScratchValues[slot];
+                    filterItems[row].PathIndices[slot]=filterItems[(row-1)].PathIndices[slot];
 			}
 			protocolTree1.filterForm.currentItemIndex=(int)protocolTree1.filterForm.currentItemIndex+1;
 		}

@@ -10,16 +10,16 @@ using System.Windows.Forms;
 
 namespace filteritemform {
 	public class FilterItemControl : System.Windows.Forms.UserControl {
-		public System.Windows.Forms.Label NameLabel;
+		public System.Windows.Forms.Label ProtocolNameLabel;
 		public System.Windows.Forms.Label FieldNameLabel;
 		public System.Windows.Forms.TextBox FromTextBox; 
 		public System.Windows.Forms.TextBox ToTextBox;
 		public System.Windows.Forms.CheckBox FromToCheckBox;
 		public System.Windows.Forms.Button ModeButton;
 		private System.ComponentModel.Container components = null;
-		public int[] ScratchValues = new int[10];
-		public int ItemNumber=0;
-		public int ItemCount;
+		public int[] PathIndices = new int[10];
+		public int FieldType=0;
+		public int Depth;
 
 		public FilterItemControl() {
 			InitializeComponent();
@@ -33,17 +33,17 @@ namespace filteritemform {
 			}
 
 		private void InitializeComponent() {
-			NameLabel = new System.Windows.Forms.Label();
+			ProtocolNameLabel = new System.Windows.Forms.Label();
 			FieldNameLabel = new System.Windows.Forms.Label();
 			FromToCheckBox = new System.Windows.Forms.CheckBox();
 			FromTextBox = new System.Windows.Forms.TextBox();
 			ToTextBox = new System.Windows.Forms.TextBox();
 			ModeButton = new System.Windows.Forms.Button();
 			SuspendLayout();
-			NameLabel.Location = new System.Drawing.Point(8, 8);
-			NameLabel.Name = "pname";
-			NameLabel.Size = new System.Drawing.Size(72, 16);
-			NameLabel.TabIndex = 2;
+			ProtocolNameLabel.Location = new System.Drawing.Point(8, 8);
+			ProtocolNameLabel.Name = "pname";
+			ProtocolNameLabel.Size = new System.Drawing.Size(72, 16);
+			ProtocolNameLabel.TabIndex = 2;
 			FieldNameLabel.Location = new System.Drawing.Point(88, 8);
 			FieldNameLabel.Name = "fname";
 			FieldNameLabel.Size = new System.Drawing.Size(88, 16);
@@ -77,7 +77,7 @@ namespace filteritemform {
 			Controls.Add(FromTextBox);
 			Controls.Add(FromToCheckBox);
 			Controls.Add(FieldNameLabel);
-			Controls.Add(NameLabel);
+			Controls.Add(ProtocolNameLabel);
 			Name = "filteritemform";
 			Size = new System.Drawing.Size(768, 32);
 			ResumeLayout(false);

@@ -104,14 +104,14 @@ namespace protocoltree
 			item = ((filteritemform.FilterItemControl[])filterItems)[index];
 			if (FieldTree.SelectedNode.Checked)
 			{
-				item.NameLabel.Text = ((FieldTreeNode)FieldTree.SelectedNode).Key;
+				item.ProtocolNameLabel.Text = ((FieldTreeNode)FieldTree.SelectedNode).Key;
 				item.FieldNameLabel.Text = ((FieldTreeNode)FieldTree.SelectedNode).FieldName;
-				item.ItemNumber = ((FieldTreeNode)FieldTree.SelectedNode).FieldType;
-				item.ItemCount = ((FieldTreeNode)FieldTree.SelectedNode).Depth;
-				item.ScratchValues = new int[10];
-				for (int level = 0; level <= item.ItemCount; level++)
+				item.FieldType = ((FieldTreeNode)FieldTree.SelectedNode).FieldType;
+				item.Depth = ((FieldTreeNode)FieldTree.SelectedNode).Depth;
+				item.PathIndices = new int[10];
+				for (int level = 0; level <= item.Depth; level++)
 				{
-					item.ScratchValues[level] = ((FieldTreeNode)FieldTree.SelectedNode).PathIndices[level];
+					item.PathIndices[level] = ((FieldTreeNode)FieldTree.SelectedNode).PathIndices[level];
 				}
 				if (((FieldTreeNode)FieldTree.SelectedNode).Display == 0)
 				{
