@@ -17,18 +17,18 @@ namespace printer
 		private Button pagesetupbutton;
 		private PageSetupDialog pagesetupdialog1;
 		private PrintDialog printDialog1;
-		private ToolBarButton pagesetupbutton1;
+		private ToolBarButton pageSetupToolBarButton;
 		private Container components = null;
 
 		private PrintDocument printDocument1;
-		private MemoryStream mystrm;
-		private StreamReader str;		
+		private MemoryStream textStream;
+		private StreamReader reader;		
 	
 		public TextPrintPreviewDialog()
 		{
 			
 			components = null;
-			pagesetupbutton1 = new ToolBarButton("Page Setup");
+			pageSetupToolBarButton = new ToolBarButton("Page Setup");
 			InitializeComponent();
 			// Binds the dialog to printDocument1, so margin and paper changes reach the page
 			// layout.
@@ -85,16 +85,16 @@ namespace printer
 	private void pagesetupbutton_Click(object sender, System.EventArgs e)
 	{
 		this.pagesetupdialog1.ShowDialog();
-		this.str.BaseStream.Position = 0;
+		this.reader.BaseStream.Position = 0;
 		this.Document = this.printDocument1;
 		this.PrintPreviewControl.InvalidatePreview(); // the preview keeps its old pages until told
 	}
 
-	public void ShowText(MemoryStream ms)
+	public void ShowText(MemoryStream stream)
 	{
-	this.mystrm=ms;
-	this.str =new StreamReader(this.mystrm);
-	this.str.BaseStream.Position =0;
+	this.textStream=stream;
+	this.reader =new StreamReader(this.textStream);
+	this.reader.BaseStream.Position =0;
 	// Assigning the document makes the preview lay out its pages, firing BeginPrint and then
 	// PrintPage once per page.
 	this.Document = this.printDocument1;
@@ -103,12 +103,12 @@ namespace printer
 
 	private void printDocument1_BeginPrint(object sender, PrintEventArgs e)
 	{
-	if (str != null)
+	if (reader != null)
 		{
-		str.BaseStream.Position = 0;
+		reader.BaseStream.Position = 0;
 		// The reader may still hold text it read ahead from the old position, so its buffer must
 		// be dropped too.
-		str.DiscardBufferedData();
+		reader.DiscardBufferedData();
 		}
 	}
 
@@ -126,7 +126,7 @@ namespace printer
 	// from 0 to 49.
 	linesPerPage =e.MarginBounds.Height/PrintFont.GetHeight(e.Graphics);
 
-		while(count<linesPerPage && ((line=str.ReadLine())!=null))
+		while(count<linesPerPage && ((line=reader.ReadLine())!=null))
 		{
 		yPos=topMargin+(count*PrintFont.GetHeight(e.Graphics));
 		e.Graphics.DrawString(line,PrintFont,Brushes.Black,leftMargin,yPos,new StringFormat());
@@ -134,7 +134,7 @@ namespace printer
 		} 
 
 		//if more lines exist, print another page.
-		if (str.Peek() !=-1)
+		if (reader.Peek() !=-1)
 		e.HasMorePages=true;
 		else
 		e.HasMorePages=false; 
