@@ -2340,26 +2340,26 @@ namespace datatables
             PacketDecoder.ProtocolEntry p = new PacketDecoder.ProtocolEntry(1);
             PacketDecoder.ProtocolDefinition r = new PacketDecoder.ProtocolDefinition();
             Boolean go = false;
-            int count2;
+            int position;
             FileStream t = new FileStream(openFileDialog1.FileName, FileMode.Open);
             StreamReader filedialog = new StreamReader(t);
             while (!go)
             {
-                count2 = 0;
+                position = 0;
                 holder = filedialog.ReadLine();
                 if (holder == null) break;
 
 
-                first = enchun(ref work, ref holder, ref count2);
+                first = nextitem(ref work, ref holder, ref position);
                 if (first == "P")
                 {
-                    name = enchun(ref work, ref holder, ref count2);
+                    name = nextitem(ref work, ref holder, ref position);
                     p = new PacketDecoder.ProtocolEntry(1);
                     r = new PacketDecoder.ProtocolDefinition();
                     fieldcount = 0;
                     p.Name = name;
 
-                    lastpart(holder, ref p, ref count2);
+                    lastpart(holder, ref p, ref position);
                     p.SaveBlock();
                     p.WriteBlock();
 
@@ -2368,9 +2368,9 @@ namespace datatables
                 else
                 {
 
-                    data = PacketDecoder.ByteStrings.ReadText(PacketDecoder.ByteStrings.ToBytes(enchun(ref work, ref holder, ref count2), 40));
+                    data = PacketDecoder.ByteStrings.ReadText(PacketDecoder.ByteStrings.ToBytes(nextitem(ref work, ref holder, ref position), 40));
 
-                    name = enchun(ref work, ref holder, ref count2);
+                    name = nextitem(ref work, ref holder, ref position);
                     if (name != protocolholder)
                     {
                         fieldcount = 0;
@@ -2379,7 +2379,7 @@ namespace datatables
 
                     }
                     r.Name = name;
-                    lastpart2(holder, ref r, ref protocolcount, ref fieldcount, ref count2);
+                    lastpart2(holder, ref r, ref protocolcount, ref fieldcount, ref position);
 
 
 
@@ -2407,7 +2407,7 @@ namespace datatables
             PacketDecoder.ProtocolEntry p = new PacketDecoder.ProtocolEntry(1);
             PacketDecoder.ProtocolDefinition r = new PacketDecoder.ProtocolDefinition();
             Boolean go = false;
-            int count2;
+            int position;
             FileStream t = new FileStream(pathname.Text.ToString() + filename.Text.ToString(), FileMode.Open);
             StreamReader filedialog = new StreamReader(t);
             clearprotocolsandscreen();
@@ -2420,17 +2420,17 @@ namespace datatables
             m_progressform.Show();
             while (!go)
             {
-                count2 = 0;
+                position = 0;
                 m_progressform.progressBar1.Value = (int)(filedialog.BaseStream.Position);
                 m_progressform.Refresh();
                 holder = filedialog.ReadLine();
                 if (holder == null) break;
 
 
-                first = enchun(ref work, ref holder, ref count2);
+                first = nextitem(ref work, ref holder, ref position);
                 if (first == "P")
                 {
-                    name = enchun(ref work, ref holder, ref count2);
+                    name = nextitem(ref work, ref holder, ref position);
                     if (name != protocolholder)
                     {
                         p = new PacketDecoder.ProtocolEntry(1);
@@ -2439,7 +2439,7 @@ namespace datatables
                         protocolholder = name;
                         p.Name = name;
 
-                        lastpart(holder, ref p, ref count2);
+                        lastpart(holder, ref p, ref position);
                         p.SaveBlock();
                         p.WriteBlock();
                     }
@@ -2447,9 +2447,9 @@ namespace datatables
                 }
                 else
                 {
-                    data = PacketDecoder.ByteStrings.ReadText(PacketDecoder.ByteStrings.ToBytes(enchun(ref work, ref holder, ref count2), 40));
+                    data = PacketDecoder.ByteStrings.ReadText(PacketDecoder.ByteStrings.ToBytes(nextitem(ref work, ref holder, ref position), 40));
 
-                    name = enchun(ref work, ref holder, ref count2);
+                    name = nextitem(ref work, ref holder, ref position);
                     if (name != recordholder)
                     {
                         fieldcount = 0;
@@ -2458,7 +2458,7 @@ namespace datatables
 
                     }
                     r.Name = name;
-                    lastpart2(holder, ref r, ref protocolcount, ref fieldcount, ref count2);
+                    lastpart2(holder, ref r, ref protocolcount, ref fieldcount, ref position);
 
 
 
@@ -2475,51 +2475,51 @@ namespace datatables
             m_progressform.Close();
         }
 
-        private void lastpart(String holder, ref PacketDecoder.ProtocolEntry p, ref Int32 count2)
+        private void lastpart(String holder, ref PacketDecoder.ProtocolEntry p, ref Int32 position)
         {
             StringBuilder work = new StringBuilder();
-            p.Extra = PacketDecoder.ByteStrings.ToBytes(enchun(ref work, ref holder, ref count2), 35);
+            p.Extra = PacketDecoder.ByteStrings.ToBytes(nextitem(ref work, ref holder, ref position), 35);
 
-            p.Description = enchun(ref work, ref holder, ref count2);
-            p.Checksum = Int32.Parse(enchun(ref work, ref holder, ref count2));
-            p.ByteOrder = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
-            p.FieldCount = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
+            p.Description = nextitem(ref work, ref holder, ref position);
+            p.Checksum = Int32.Parse(nextitem(ref work, ref holder, ref position));
+            p.ByteOrder = (Byte)(Int32.Parse(nextitem(ref work, ref holder, ref position)));
+            p.FieldCount = (Byte)(Int32.Parse(nextitem(ref work, ref holder, ref position)));
             for (int y = 0; y < 6; ++y)
             {
-                p.Signature[y] = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
+                p.Signature[y] = (Byte)(Int32.Parse(nextitem(ref work, ref holder, ref position)));
             }
-            p.Slots[0].Label = PacketDecoder.ByteStrings.ToBytes(enchun(ref work, ref holder, ref count2), 14);
-            p.Slots[0].Code = (UInt16)Int32.Parse(enchun(ref work, ref holder, ref count2));
-            p.Slots[0].Kind = (Byte)Int32.Parse(enchun(ref work, ref holder, ref count2));
-            p.Flags[0] = ("True" == enchun(ref work, ref holder, ref count2));
-            p.Slots[1].Label = PacketDecoder.ByteStrings.ToBytes(enchun(ref work, ref holder, ref count2), 14);
-            p.Slots[1].Code = (UInt16)Int32.Parse(enchun(ref work, ref holder, ref count2));
-            p.Slots[1].Kind = (Byte)Int32.Parse(enchun(ref work, ref holder, ref count2));
-            p.Flags[1] = ("True" == enchun(ref work, ref holder, ref count2));
-            p.Slots[2].Label = PacketDecoder.ByteStrings.ToBytes(enchun(ref work, ref holder, ref count2), 14);
-            p.Slots[2].Code = (UInt16)Int32.Parse(enchun(ref work, ref holder, ref count2));
-            p.Slots[2].Kind = (Byte)Int32.Parse(enchun(ref work, ref holder, ref count2));
-            p.Flags[2] = ("True" == enchun(ref work, ref holder, ref count2));
-            p.Slots[3].Label = PacketDecoder.ByteStrings.ToBytes(enchun(ref work, ref holder, ref count2), 14);
-            p.Slots[3].Code = (UInt16)Int32.Parse(enchun(ref work, ref holder, ref count2));
-            p.Slots[3].Kind = (Byte)Int32.Parse(enchun(ref work, ref holder, ref count2));
-            p.Flags[3] = ("True" == enchun(ref work, ref holder, ref count2));
+            p.Slots[0].Label = PacketDecoder.ByteStrings.ToBytes(nextitem(ref work, ref holder, ref position), 14);
+            p.Slots[0].Code = (UInt16)Int32.Parse(nextitem(ref work, ref holder, ref position));
+            p.Slots[0].Kind = (Byte)Int32.Parse(nextitem(ref work, ref holder, ref position));
+            p.Flags[0] = ("True" == nextitem(ref work, ref holder, ref position));
+            p.Slots[1].Label = PacketDecoder.ByteStrings.ToBytes(nextitem(ref work, ref holder, ref position), 14);
+            p.Slots[1].Code = (UInt16)Int32.Parse(nextitem(ref work, ref holder, ref position));
+            p.Slots[1].Kind = (Byte)Int32.Parse(nextitem(ref work, ref holder, ref position));
+            p.Flags[1] = ("True" == nextitem(ref work, ref holder, ref position));
+            p.Slots[2].Label = PacketDecoder.ByteStrings.ToBytes(nextitem(ref work, ref holder, ref position), 14);
+            p.Slots[2].Code = (UInt16)Int32.Parse(nextitem(ref work, ref holder, ref position));
+            p.Slots[2].Kind = (Byte)Int32.Parse(nextitem(ref work, ref holder, ref position));
+            p.Flags[2] = ("True" == nextitem(ref work, ref holder, ref position));
+            p.Slots[3].Label = PacketDecoder.ByteStrings.ToBytes(nextitem(ref work, ref holder, ref position), 14);
+            p.Slots[3].Code = (UInt16)Int32.Parse(nextitem(ref work, ref holder, ref position));
+            p.Slots[3].Kind = (Byte)Int32.Parse(nextitem(ref work, ref holder, ref position));
+            p.Flags[3] = ("True" == nextitem(ref work, ref holder, ref position));
 
         }
-        private void lastpart2(String holder, ref PacketDecoder.ProtocolDefinition record, ref int nextfield, ref int fieldindex, ref int count2)
+        private void lastpart2(String holder, ref PacketDecoder.ProtocolDefinition record, ref int nextfield, ref int fieldindex, ref int position)
         {
 
             StringBuilder work = new StringBuilder();
-            record.Trailer = PacketDecoder.ByteStrings.ToBytes(enchun(ref work, ref holder, ref count2), 35);
+            record.Trailer = PacketDecoder.ByteStrings.ToBytes(nextitem(ref work, ref holder, ref position), 35);
             record.FieldOffsets[fieldindex] = nextfield;
             nextfield = nextfield + 1;
-            record.Fields[fieldindex].FieldName = enchun(ref work, ref holder, ref count2);
-            record.Fields[fieldindex].Description = PacketDecoder.ByteStrings.ToBytes(enchun(ref work, ref holder, ref count2), 35);
-            record.Fields[fieldindex].FieldType = Int32.Parse(enchun(ref work, ref holder, ref count2));
-            record.Fields[fieldindex].SubType = Int32.Parse(enchun(ref work, ref holder, ref count2));
-            record.Fields[fieldindex].Mode = Int32.Parse(enchun(ref work, ref holder, ref count2));
-            record.Fields[fieldindex].Action = Int32.Parse(enchun(ref work, ref holder, ref count2));
-            record.Fields[fieldindex].Flags = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
+            record.Fields[fieldindex].FieldName = nextitem(ref work, ref holder, ref position);
+            record.Fields[fieldindex].Description = PacketDecoder.ByteStrings.ToBytes(nextitem(ref work, ref holder, ref position), 35);
+            record.Fields[fieldindex].FieldType = Int32.Parse(nextitem(ref work, ref holder, ref position));
+            record.Fields[fieldindex].SubType = Int32.Parse(nextitem(ref work, ref holder, ref position));
+            record.Fields[fieldindex].Mode = Int32.Parse(nextitem(ref work, ref holder, ref position));
+            record.Fields[fieldindex].Action = Int32.Parse(nextitem(ref work, ref holder, ref position));
+            record.Fields[fieldindex].Flags = (Byte)(Int32.Parse(nextitem(ref work, ref holder, ref position)));
             if ((record.Fields[fieldindex].Flags & 1) == 1)
             {
                 record.Fields[fieldindex].Present = true;
@@ -2528,27 +2528,27 @@ namespace datatables
             {
                 record.Fields[fieldindex].Present = false;
             }
-            record.Fields[fieldindex].Size = Int32.Parse(enchun(ref work, ref holder, ref count2));
-            record.Fields[fieldindex].Count = Int32.Parse(enchun(ref work, ref holder, ref count2));
-            record.Fields[fieldindex].Separator = enchun(ref work, ref holder, ref count2);
-            record.Fields[fieldindex].StartIndex = Int32.Parse(enchun(ref work, ref holder, ref count2));
-            record.Fields[fieldindex].EndIndex = Int32.Parse(enchun(ref work, ref holder, ref count2));
-            record.Fields[fieldindex].BitOffset = Int32.Parse(enchun(ref work, ref holder, ref count2));
-            record.Fields[fieldindex].BitLength = Int32.Parse(enchun(ref work, ref holder, ref count2));
-            record.Fields[fieldindex].Reserved = Int32.Parse(enchun(ref work, ref holder, ref count2));
-            record.Fields[fieldindex].Extension = PacketDecoder.ByteStrings.ToBytes(enchun(ref work, ref holder, ref count2), 20);
-            record.Fields[fieldindex].Display = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
-            record.Fields[fieldindex].Repeat = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
-            record.Fields[fieldindex].Terminator = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
-            record.Fields[fieldindex].SecondaryLength = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
-            record.Fields[fieldindex].LowText = enchun(ref work, ref holder, ref count2);
-            record.Fields[fieldindex].HighText = enchun(ref work, ref holder, ref count2);
-            record.Fields[fieldindex].Encoding = (Byte)((enchun(ref work, ref holder, ref count2))[0]);
-            record.Fields[fieldindex].Repeating = ("True" == enchun(ref work, ref holder, ref count2));
-            record.Fields[fieldindex].Format = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
-            record.Fields[fieldindex].CipherMode = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
-            record.Fields[fieldindex].Comparison = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
-            record.Fields[fieldindex].Alignment = (Byte)(Int32.Parse(enchun(ref work, ref holder, ref count2)));
+            record.Fields[fieldindex].Size = Int32.Parse(nextitem(ref work, ref holder, ref position));
+            record.Fields[fieldindex].Count = Int32.Parse(nextitem(ref work, ref holder, ref position));
+            record.Fields[fieldindex].Separator = nextitem(ref work, ref holder, ref position);
+            record.Fields[fieldindex].StartIndex = Int32.Parse(nextitem(ref work, ref holder, ref position));
+            record.Fields[fieldindex].EndIndex = Int32.Parse(nextitem(ref work, ref holder, ref position));
+            record.Fields[fieldindex].BitOffset = Int32.Parse(nextitem(ref work, ref holder, ref position));
+            record.Fields[fieldindex].BitLength = Int32.Parse(nextitem(ref work, ref holder, ref position));
+            record.Fields[fieldindex].Reserved = Int32.Parse(nextitem(ref work, ref holder, ref position));
+            record.Fields[fieldindex].Extension = PacketDecoder.ByteStrings.ToBytes(nextitem(ref work, ref holder, ref position), 20);
+            record.Fields[fieldindex].Display = (Byte)(Int32.Parse(nextitem(ref work, ref holder, ref position)));
+            record.Fields[fieldindex].Repeat = (Byte)(Int32.Parse(nextitem(ref work, ref holder, ref position)));
+            record.Fields[fieldindex].Terminator = (Byte)(Int32.Parse(nextitem(ref work, ref holder, ref position)));
+            record.Fields[fieldindex].SecondaryLength = (Byte)(Int32.Parse(nextitem(ref work, ref holder, ref position)));
+            record.Fields[fieldindex].LowText = nextitem(ref work, ref holder, ref position);
+            record.Fields[fieldindex].HighText = nextitem(ref work, ref holder, ref position);
+            record.Fields[fieldindex].Encoding = (Byte)((nextitem(ref work, ref holder, ref position))[0]);
+            record.Fields[fieldindex].Repeating = ("True" == nextitem(ref work, ref holder, ref position));
+            record.Fields[fieldindex].Format = (Byte)(Int32.Parse(nextitem(ref work, ref holder, ref position)));
+            record.Fields[fieldindex].CipherMode = (Byte)(Int32.Parse(nextitem(ref work, ref holder, ref position)));
+            record.Fields[fieldindex].Comparison = (Byte)(Int32.Parse(nextitem(ref work, ref holder, ref position)));
+            record.Fields[fieldindex].Alignment = (Byte)(Int32.Parse(nextitem(ref work, ref holder, ref position)));
             record.FillHeader();
             record.SaveToDatabase();
             record.Fields[fieldindex].SaveToBuffer();
@@ -2556,11 +2556,11 @@ namespace datatables
             fieldindex = fieldindex + 1;
 
         }
-        private String enchun(ref StringBuilder work, ref String holder, ref Int32 count2)
+        private String nextitem(ref StringBuilder work, ref String holder, ref Int32 position)
         {
             work.Length = 0;
 
-            for (int count = count2; count < holder.Length; ++count)
+            for (int count = position; count < holder.Length; ++count)
             {
                 if (holder[count] != ',')
                 {
@@ -2570,10 +2570,10 @@ namespace datatables
                 }
                 else
                 {
-                    count2 = count2 + 1;
+                    position = position + 1;
                     return work.ToString();
                 }
-                count2 = count2 + 1;
+                position = position + 1;
 
             }
             return work.ToString();
