@@ -1851,34 +1851,34 @@ namespace datatables
 
             // fields table
 
-            PacketDecoder.FieldDefinition myfield2 = new PacketDecoder.FieldDefinition();
+            PacketDecoder.FieldDefinition myfield = new PacketDecoder.FieldDefinition();
             nextfreedisplay.Text = m_datapage.FieldsVersion.ToString();
 
             fields.Rows.Clear();
             for (int i = 1; i < 4000; ++i)
             {
-                myfield2.ReadDefinition(i);
-                if (myfield2.FieldName.Length > 0)
+                myfield.ReadDefinition(i);
+                if (myfield.FieldName.Length > 0)
                 {
 
                     tblRow = fields.NewRow();
-                    tblRow["fieldname"] = myfield2.FieldName;
-                    tblRow["fielddescription"] = PacketDecoder.ByteStrings.ReadText(myfield2.Description);
-                    tblRow["fielddisplaytype"] = myfield2.Mode;
-                    tblRow["fieldtype"] = myfield2.FieldType;
-                    tblRow["packetaffect"] = myfield2.Action;
-                    tblRow["protocolflag"] = myfield2.Present;
+                    tblRow["fieldname"] = myfield.FieldName;
+                    tblRow["fielddescription"] = PacketDecoder.ByteStrings.ReadText(myfield.Description);
+                    tblRow["fielddisplaytype"] = myfield.Mode;
+                    tblRow["fieldtype"] = myfield.FieldType;
+                    tblRow["packetaffect"] = myfield.Action;
+                    tblRow["protocolflag"] = myfield.Present;
 
-                    tblRow["fieldaffect"] = myfield2.SubType;
-                    tblRow["length"] = myfield2.Size;
-                    tblRow["count"] = myfield2.Count;
+                    tblRow["fieldaffect"] = myfield.SubType;
+                    tblRow["length"] = myfield.Size;
+                    tblRow["count"] = myfield.Count;
                     tblRow["fieldnumber"] = i;
-                    tblRow["specchar"] = myfield2.Terminator;
-                    tblRow["specchar2"] = myfield2.SecondaryLength;
-                    tblRow["selfselectstring"] = myfield2.LowText;
-                    tblRow["selfselectstring2"] = myfield2.HighText;
-                    tblRow["fieldaffected"] = (myfield2.StartIndex.ToString());
-                    tblRow["fieldaffected2"] = (myfield2.EndIndex.ToString());
+                    tblRow["specchar"] = myfield.Terminator;
+                    tblRow["specchar2"] = myfield.SecondaryLength;
+                    tblRow["selfselectstring"] = myfield.LowText;
+                    tblRow["selfselectstring2"] = myfield.HighText;
+                    tblRow["fieldaffected"] = (myfield.StartIndex.ToString());
+                    tblRow["fieldaffected2"] = (myfield.EndIndex.ToString());
 
                     fields.Rows.Add(tblRow);
                 }
@@ -1986,9 +1986,9 @@ namespace datatables
             Byte[] recordstring = new Byte[256];
             Byte[] bytestrim1024 = new Byte[1024];
 
-            int number_of_bytes = Int32.Parse(protocollength.Text);
-            int fieldslength1 = Int32.Parse(fieldslength.Text);
-            int number_of_bytes2 = Int32.Parse(recordslength.Text);
+            int number_of_protocols = Int32.Parse(protocollength.Text);
+            int number_of_fields = Int32.Parse(fieldslength.Text);
+            int number_of_records = Int32.Parse(recordslength.Text);
             int codings_length = Int32.Parse(codingslength.Text);
 
             FileStream fs = new FileStream(Application.StartupPath + "\\protocols.db1", FileMode.OpenOrCreate, FileAccess.ReadWrite);
@@ -2020,16 +2020,16 @@ namespace datatables
             }
 
 
-            for (int i = 0; i < number_of_bytes; ++i)
+            for (int i = 0; i < number_of_protocols; ++i)
             {
                 w1.Write(bytestrim, 0, 256);
             }
-            for (int i = 0; i < fieldslength1; ++i)
+            for (int i = 0; i < number_of_fields; ++i)
             {
                 w3.Write(bytestrim128, 0, 128);
             }
             m_datapage.FieldsVersion = 0;
-            for (int i = 0; i < number_of_bytes2; ++i)
+            for (int i = 0; i < number_of_records; ++i)
             {
                 w2.Write(recordstring, 0, 256);
             }
@@ -2177,13 +2177,13 @@ namespace datatables
 
         private void clearcodes_Click(object sender, System.EventArgs e)
         {
-            Byte[] bytestrim128 = new Byte[1024];
+            Byte[] bytestrim1024 = new Byte[1024];
             int codings_length = Int32.Parse(codingslength.Text);
             FileStream f11 = new FileStream("codings.db1", FileMode.OpenOrCreate, FileAccess.ReadWrite);
             BinaryWriter w4 = new BinaryWriter(f11);
             for (int i = 0; i < codings_length; ++i)
             {
-                w4.Write(bytestrim128, 0, 1024);
+                w4.Write(bytestrim1024, 0, 1024);
             }
             f11.Close();
 
@@ -2337,16 +2337,16 @@ namespace datatables
             int fieldcount = 0;
             m_datapage.LoadFieldsVersion();
             int protocolcount = m_datapage.FieldsVersion;
-            PacketDecoder.ProtocolEntry p = new PacketDecoder.ProtocolEntry(1);
-            PacketDecoder.ProtocolDefinition r = new PacketDecoder.ProtocolDefinition();
+            PacketDecoder.ProtocolEntry protocol = new PacketDecoder.ProtocolEntry(1);
+            PacketDecoder.ProtocolDefinition record = new PacketDecoder.ProtocolDefinition();
             Boolean go = false;
             int position;
-            FileStream t = new FileStream(openFileDialog1.FileName, FileMode.Open);
-            StreamReader filedialog = new StreamReader(t);
+            FileStream stream = new FileStream(openFileDialog1.FileName, FileMode.Open);
+            StreamReader reader = new StreamReader(stream);
             while (!go)
             {
                 position = 0;
-                holder = filedialog.ReadLine();
+                holder = reader.ReadLine();
                 if (holder == null) break;
 
 
@@ -2354,14 +2354,14 @@ namespace datatables
                 if (first == "P")
                 {
                     name = nextitem(ref work, ref holder, ref position);
-                    p = new PacketDecoder.ProtocolEntry(1);
-                    r = new PacketDecoder.ProtocolDefinition();
+                    protocol = new PacketDecoder.ProtocolEntry(1);
+                    record = new PacketDecoder.ProtocolDefinition();
                     fieldcount = 0;
-                    p.Name = name;
+                    protocol.Name = name;
 
-                    lastpart(holder, ref p, ref position);
-                    p.SaveBlock();
-                    p.WriteBlock();
+                    lastpart(holder, ref protocol, ref position);
+                    protocol.SaveBlock();
+                    protocol.WriteBlock();
 
 
                 }
@@ -2375,11 +2375,11 @@ namespace datatables
                     {
                         fieldcount = 0;
                         protocolholder = name;
-                        r = new PacketDecoder.ProtocolDefinition();
+                        record = new PacketDecoder.ProtocolDefinition();
 
                     }
-                    r.Name = name;
-                    lastpart2(holder, ref r, ref protocolcount, ref fieldcount, ref position);
+                    record.Name = name;
+                    lastpart2(holder, ref record, ref protocolcount, ref fieldcount, ref position);
 
 
 
@@ -2389,7 +2389,7 @@ namespace datatables
 
 
             }
-            filedialog.Close();
+            reader.Close();
             m_datapage.SetNextFreeDisplay(protocolcount);
             m_datapage.LoadProtocolLinks();
             m_datapage.SaveDatabases();
@@ -2404,26 +2404,26 @@ namespace datatables
             String name, data, first;
             int fieldcount = 0;
             int protocolcount = 1;
-            PacketDecoder.ProtocolEntry p = new PacketDecoder.ProtocolEntry(1);
-            PacketDecoder.ProtocolDefinition r = new PacketDecoder.ProtocolDefinition();
+            PacketDecoder.ProtocolEntry protocol = new PacketDecoder.ProtocolEntry(1);
+            PacketDecoder.ProtocolDefinition record = new PacketDecoder.ProtocolDefinition();
             Boolean go = false;
             int position;
-            FileStream t = new FileStream(pathname.Text.ToString() + filename.Text.ToString(), FileMode.Open);
-            StreamReader filedialog = new StreamReader(t);
+            FileStream stream = new FileStream(pathname.Text.ToString() + filename.Text.ToString(), FileMode.Open);
+            StreamReader reader = new StreamReader(stream);
             clearprotocolsandscreen();
             PacketDecoder.IsLoaded = false;
             m_datapage.LoadDatabases();
             m_progressform = new ProgressForm();
 
             m_progressform.label1.Text = "Reloading Database";
-            m_progressform.progressBar1.Maximum = (int)(t.Length);
+            m_progressform.progressBar1.Maximum = (int)(stream.Length);
             m_progressform.Show();
             while (!go)
             {
                 position = 0;
-                m_progressform.progressBar1.Value = (int)(filedialog.BaseStream.Position);
+                m_progressform.progressBar1.Value = (int)(reader.BaseStream.Position);
                 m_progressform.Refresh();
-                holder = filedialog.ReadLine();
+                holder = reader.ReadLine();
                 if (holder == null) break;
 
 
@@ -2433,15 +2433,15 @@ namespace datatables
                     name = nextitem(ref work, ref holder, ref position);
                     if (name != protocolholder)
                     {
-                        p = new PacketDecoder.ProtocolEntry(1);
-                        r = new PacketDecoder.ProtocolDefinition();
+                        protocol = new PacketDecoder.ProtocolEntry(1);
+                        record = new PacketDecoder.ProtocolDefinition();
                         fieldcount = 0;
                         protocolholder = name;
-                        p.Name = name;
+                        protocol.Name = name;
 
-                        lastpart(holder, ref p, ref position);
-                        p.SaveBlock();
-                        p.WriteBlock();
+                        lastpart(holder, ref protocol, ref position);
+                        protocol.SaveBlock();
+                        protocol.WriteBlock();
                     }
 
                 }
@@ -2454,11 +2454,11 @@ namespace datatables
                     {
                         fieldcount = 0;
                         recordholder = name;
-                        r = new PacketDecoder.ProtocolDefinition();
+                        record = new PacketDecoder.ProtocolDefinition();
 
                     }
-                    r.Name = name;
-                    lastpart2(holder, ref r, ref protocolcount, ref fieldcount, ref position);
+                    record.Name = name;
+                    lastpart2(holder, ref record, ref protocolcount, ref fieldcount, ref position);
 
 
 
@@ -2468,7 +2468,7 @@ namespace datatables
 
 
             }
-            filedialog.Close();
+            reader.Close();
             m_datapage.SetNextFreeDisplay(protocolcount);
             m_datapage.LoadProtocolLinks();
             m_datapage.SaveDatabases();
