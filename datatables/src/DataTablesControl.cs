@@ -1786,10 +1786,10 @@ namespace datatables
 		}
         #endregion
 
-        public void AssignDatabase(PacketDecoder system, System.Drawing.Printing.PrintDocument mypage)
+        public void AssignDatabase(PacketDecoder decoder, System.Drawing.Printing.PrintDocument mypage)
         {
-            m_datapage = system;
-            packetFilter1.SetData(system);
+            m_datapage = decoder;
+            packetFilter1.SetData(decoder);
         }
         private void updatethedatabase_Click(object sender, System.EventArgs e)
         {
@@ -2257,14 +2257,14 @@ namespace datatables
 
         }
 
-        private void printit2(StreamWriter writer, PacketDecoder.ProtocolDefinition record, String recordname, String protocolname, String M)
+        private void printit2(StreamWriter writer, PacketDecoder.ProtocolDefinition record, String recordname, String protocolname, String linetype)
         {
 
             for (int i = 0; i < 30; ++i)
             {
                 if (record.Fields[i].FieldName.Length == 0) break;
                 m_work.Length = 0;
-                m_work.Append(M);
+                m_work.Append(linetype);
                 m_work.Append(recordname + ",");
                 m_work.Append(record.Name + ",");
                 m_work.Append(PacketDecoder.ByteStrings.ReadText(record.Trailer) + ",");
@@ -2475,35 +2475,35 @@ namespace datatables
             m_progressform.Close();
         }
 
-        private void lastpart(String holder, ref PacketDecoder.ProtocolEntry p, ref Int32 position)
+        private void lastpart(String holder, ref PacketDecoder.ProtocolEntry protocol, ref Int32 position)
         {
             StringBuilder work = new StringBuilder();
-            p.Extra = PacketDecoder.ByteStrings.ToBytes(nextitem(ref work, ref holder, ref position), 35);
+            protocol.Extra = PacketDecoder.ByteStrings.ToBytes(nextitem(ref work, ref holder, ref position), 35);
 
-            p.Description = nextitem(ref work, ref holder, ref position);
-            p.Checksum = Int32.Parse(nextitem(ref work, ref holder, ref position));
-            p.ByteOrder = (Byte)(Int32.Parse(nextitem(ref work, ref holder, ref position)));
-            p.FieldCount = (Byte)(Int32.Parse(nextitem(ref work, ref holder, ref position)));
+            protocol.Description = nextitem(ref work, ref holder, ref position);
+            protocol.Checksum = Int32.Parse(nextitem(ref work, ref holder, ref position));
+            protocol.ByteOrder = (Byte)(Int32.Parse(nextitem(ref work, ref holder, ref position)));
+            protocol.FieldCount = (Byte)(Int32.Parse(nextitem(ref work, ref holder, ref position)));
             for (int y = 0; y < 6; ++y)
             {
-                p.Signature[y] = (Byte)(Int32.Parse(nextitem(ref work, ref holder, ref position)));
+                protocol.Signature[y] = (Byte)(Int32.Parse(nextitem(ref work, ref holder, ref position)));
             }
-            p.Slots[0].Label = PacketDecoder.ByteStrings.ToBytes(nextitem(ref work, ref holder, ref position), 14);
-            p.Slots[0].Code = (UInt16)Int32.Parse(nextitem(ref work, ref holder, ref position));
-            p.Slots[0].Kind = (Byte)Int32.Parse(nextitem(ref work, ref holder, ref position));
-            p.Flags[0] = ("True" == nextitem(ref work, ref holder, ref position));
-            p.Slots[1].Label = PacketDecoder.ByteStrings.ToBytes(nextitem(ref work, ref holder, ref position), 14);
-            p.Slots[1].Code = (UInt16)Int32.Parse(nextitem(ref work, ref holder, ref position));
-            p.Slots[1].Kind = (Byte)Int32.Parse(nextitem(ref work, ref holder, ref position));
-            p.Flags[1] = ("True" == nextitem(ref work, ref holder, ref position));
-            p.Slots[2].Label = PacketDecoder.ByteStrings.ToBytes(nextitem(ref work, ref holder, ref position), 14);
-            p.Slots[2].Code = (UInt16)Int32.Parse(nextitem(ref work, ref holder, ref position));
-            p.Slots[2].Kind = (Byte)Int32.Parse(nextitem(ref work, ref holder, ref position));
-            p.Flags[2] = ("True" == nextitem(ref work, ref holder, ref position));
-            p.Slots[3].Label = PacketDecoder.ByteStrings.ToBytes(nextitem(ref work, ref holder, ref position), 14);
-            p.Slots[3].Code = (UInt16)Int32.Parse(nextitem(ref work, ref holder, ref position));
-            p.Slots[3].Kind = (Byte)Int32.Parse(nextitem(ref work, ref holder, ref position));
-            p.Flags[3] = ("True" == nextitem(ref work, ref holder, ref position));
+            protocol.Slots[0].Label = PacketDecoder.ByteStrings.ToBytes(nextitem(ref work, ref holder, ref position), 14);
+            protocol.Slots[0].Code = (UInt16)Int32.Parse(nextitem(ref work, ref holder, ref position));
+            protocol.Slots[0].Kind = (Byte)Int32.Parse(nextitem(ref work, ref holder, ref position));
+            protocol.Flags[0] = ("True" == nextitem(ref work, ref holder, ref position));
+            protocol.Slots[1].Label = PacketDecoder.ByteStrings.ToBytes(nextitem(ref work, ref holder, ref position), 14);
+            protocol.Slots[1].Code = (UInt16)Int32.Parse(nextitem(ref work, ref holder, ref position));
+            protocol.Slots[1].Kind = (Byte)Int32.Parse(nextitem(ref work, ref holder, ref position));
+            protocol.Flags[1] = ("True" == nextitem(ref work, ref holder, ref position));
+            protocol.Slots[2].Label = PacketDecoder.ByteStrings.ToBytes(nextitem(ref work, ref holder, ref position), 14);
+            protocol.Slots[2].Code = (UInt16)Int32.Parse(nextitem(ref work, ref holder, ref position));
+            protocol.Slots[2].Kind = (Byte)Int32.Parse(nextitem(ref work, ref holder, ref position));
+            protocol.Flags[2] = ("True" == nextitem(ref work, ref holder, ref position));
+            protocol.Slots[3].Label = PacketDecoder.ByteStrings.ToBytes(nextitem(ref work, ref holder, ref position), 14);
+            protocol.Slots[3].Code = (UInt16)Int32.Parse(nextitem(ref work, ref holder, ref position));
+            protocol.Slots[3].Kind = (Byte)Int32.Parse(nextitem(ref work, ref holder, ref position));
+            protocol.Flags[3] = ("True" == nextitem(ref work, ref holder, ref position));
 
         }
         private void lastpart2(String holder, ref PacketDecoder.ProtocolDefinition record, ref int nextfield, ref int fieldindex, ref int position)
