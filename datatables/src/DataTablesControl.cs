@@ -1796,7 +1796,7 @@ namespace datatables
             packetFilter1.LoadTree();
 
             DataRow tblRow;
-            PacketDecoder.ProtocolEntry myprotocol = new PacketDecoder.ProtocolEntry((int)(1));
+            PacketDecoder.ProtocolEntry myprotocol = new PacketDecoder.ProtocolEntry(1);
             protocols.Rows.Clear();
             for (int i = 0; i < 4000; ++i)
             {
