@@ -223,19 +223,19 @@ namespace DBS
 			fieldWriter.Close();
 			File.Delete(Application.StartupPath + "\\ph1" + processId.ToString ());
 		}
-		public void OpenPacketFile(OpenFileDialog x, ref BinaryReader reader, ref FileStream stream, ref string fileName, ref long position)
+		public void OpenPacketFile(OpenFileDialog dialog, ref BinaryReader reader, ref FileStream stream, ref string fileName, ref long position)
 		{
-			x.DefaultExt = "pkt";
-			x.Filter = "Packet Files(*.pkt)|*.pkt|Text Files(*.txt)|*.txt|All Files(*.*)|*.*";
-			x.Title = "Packet File Selection(*.pkt}";
+			dialog.DefaultExt = "pkt";
+			dialog.Filter = "Packet Files(*.pkt)|*.pkt|Text Files(*.txt)|*.txt|All Files(*.*)|*.*";
+			dialog.Title = "Packet File Selection(*.pkt}";
 			if(!(reader == null))
 			{
 				reader.Close();
 				stream.Close();
 			}
-			if(x.ShowDialog() == DialogResult.OK)
+			if(dialog.ShowDialog() == DialogResult.OK)
 			{
-				fileName = x.FileName;
+				fileName = dialog.FileName;
 				if(!(fileName == null))
 				{
 					ErrorCount = 0;
@@ -300,27 +300,27 @@ namespace DBS
 				CacheTable.Add(cacheKey, currentEntry);
 			}
 		}
-		private void CopyFieldSnapshots(ref CacheEntry x)
+		private void CopyFieldSnapshots(ref CacheEntry entry)
 		{
-			x.Rule.Fields = new FieldSnapshot[8];
+			entry.Rule.Fields = new FieldSnapshot[8];
 			for(int num = 0; num < 8; num++)
 			{
-				x.Rule.Fields [num].Name = Record.Fields [num].Name;
+				entry.Rule.Fields [num].Name = Record.Fields [num].Name;
 				if(Record.Fields [num].Name.Length == 0)
 				{
 					return;
 				}
-				x.Rule.Fields [num].Value = Record.Fields [num].Value;
-				x.Rule.Fields [num].Separator = Record.Fields [num].Separator;
-				x.Rule.Fields [num].ValueText = Record.Fields [num].ValueText.ToString();
-				x.Rule.Fields [num].HexText = Record.Fields [num].HexText.ToString();
+				entry.Rule.Fields [num].Value = Record.Fields [num].Value;
+				entry.Rule.Fields [num].Separator = Record.Fields [num].Separator;
+				entry.Rule.Fields [num].ValueText = Record.Fields [num].ValueText.ToString();
+				entry.Rule.Fields [num].HexText = Record.Fields [num].HexText.ToString();
 			}
 		}
-		public void ReadRecordsWithProgress(StatusBar x, ProgressBar y, ref BinaryReader reader, int start, int end, ref FileStream stream, ref long position, ref long sinceUpdate, ref long updateInterval)
+		public void ReadRecordsWithProgress(StatusBar statusBar, ProgressBar progressBar, ref BinaryReader reader, int start, int end, ref FileStream stream, ref long position, ref long sinceUpdate, ref long updateInterval)
 		{
 			textWriter = new StreamWriter(tempBuffer);
 			textReader = new StreamReader(tempBuffer);
-			x.Panels [2].Text = "READING";
+			statusBar.Panels [2].Text = "READING";
 			AttachDataFile(stream);
 			long num = 0L;
 			bool flag = false;
@@ -394,11 +394,11 @@ namespace DBS
 				if(sinceUpdate >= updateInterval)
 				{
 					sinceUpdate = 0L;
-					x.Panels [0].Text = "Read: " + Counters.Read2.ToString();
-					x.Panels [1].Text = "Selected: " + Counters.Selected.ToString();
-					x.Panels [3].Text = "Errors: " + ErrorCount.ToString();
-					y.Value = (int) (position / 2048L);
-					y.Refresh();
+					statusBar.Panels [0].Text = "Read: " + Counters.Read2.ToString();
+					statusBar.Panels [1].Text = "Selected: " + Counters.Selected.ToString();
+					statusBar.Panels [3].Text = "Errors: " + ErrorCount.ToString();
+					progressBar.Value = (int) (position / 2048L);
+					progressBar.Refresh();
 				}
 				if(ErrorCount > 50)
 				{
@@ -407,19 +407,19 @@ namespace DBS
 			} while(!flag);
 			if(ErrorCount <= 50)
 			{
-				x.Panels [2].Text = "Complete";
+				statusBar.Panels [2].Text = "Complete";
 			}
 			if(ErrorCount > 50)
 			{
-				x.Panels [2].Text = "Stopped by errors!";
+				statusBar.Panels [2].Text = "Stopped by errors!";
 			}
-			x.Panels [0].Text = "Read: " + Counters.Read2.ToString();
-			x.Panels [1].Text = "Selected: " + Counters.Selected.ToString();
-			y.Value = (int) (position / 2048L);
+			statusBar.Panels [0].Text = "Read: " + Counters.Read2.ToString();
+			statusBar.Panels [1].Text = "Selected: " + Counters.Selected.ToString();
+			progressBar.Value = (int) (position / 2048L);
 		}
-		public bool ReadRecordsQuietly(StatusBar x, ProgressBar y, ref BinaryReader reader, int start, int end, ref FileStream stream, ref long position, ref long sinceUpdate, ref long updateInterval)
+		public bool ReadRecordsQuietly(StatusBar statusBar, ProgressBar progressBar, ref BinaryReader reader, int start, int end, ref FileStream stream, ref long position, ref long sinceUpdate, ref long updateInterval)
 		{
-			x.Panels [0].Text = "READING";
+			statusBar.Panels [0].Text = "READING";
 			AttachDataFile(stream);
 			long num = 0L;
 			bool flag = false;
@@ -474,16 +474,16 @@ namespace DBS
 				if(sinceUpdate >= updateInterval)
 				{
 					sinceUpdate = 0L;
-					x.Panels [1].Text = "Read: " + Counters.Read2.ToString();
-					x.Panels [2].Text = "Selected: " + Counters.Selected.ToString();
-					y.Value = (int) (position / 2048L);
-					y.Refresh();
+					statusBar.Panels [1].Text = "Read: " + Counters.Read2.ToString();
+					statusBar.Panels [2].Text = "Selected: " + Counters.Selected.ToString();
+					progressBar.Value = (int) (position / 2048L);
+					progressBar.Refresh();
 				}
 			} while(!(RecordMatches() | StopRequested) && (!flag && (end == 0 || Counters.Read2 <= end)));
-			x.Panels [0].Text = "Complete";
-			x.Panels [1].Text = Counters.Read2.ToString();
-			x.Panels [2].Text = Counters.Selected.ToString();
-			y.Value = (int) (position / 2048L);
+			statusBar.Panels [0].Text = "Complete";
+			statusBar.Panels [1].Text = Counters.Read2.ToString();
+			statusBar.Panels [2].Text = Counters.Selected.ToString();
+			progressBar.Value = (int) (position / 2048L);
 			return flag;
 		}
 		public void LoadFieldsVersion()
@@ -650,13 +650,13 @@ namespace DBS
 			}
 			FindField(ref field, definition.SubProtocols [path [depth]], depth + 1, target, path);
 		}
-		private string ToDecimalText(string x)
+		private string ToDecimalText(string text)
 		{
-			if(x.StartsWith("0x") || x.StartsWith("0X"))
+			if(text.StartsWith("0x") || text.StartsWith("0X"))
 			{
-				return int.Parse(x.Substring(2), NumberStyles.HexNumber).ToString();
+				return int.Parse(text.Substring(2), NumberStyles.HexNumber).ToString();
 			}
-			return x;
+			return text;
 		}
 		public bool PassesFilters()
 		{
@@ -838,12 +838,12 @@ namespace DBS
 			return (int) Math.Min((long) Record.Info.Length, remaining);
 		}
 
-		public bool LoadRecordIndex(int x)
+		public bool LoadRecordIndex(int index)
 		{
 			bool result;
 			try
 			{
-				indexReader.BaseStream.Seek((long)(x * 135), SeekOrigin.Begin);
+				indexReader.BaseStream.Seek((long)(index * 135), SeekOrigin.Begin);
 				ClearFieldValues();
 				DataOffset = indexReader.ReadInt64();
 				Record.Info.Seconds = indexReader.ReadUInt32();
@@ -961,9 +961,9 @@ namespace DBS
 			return result;
 		}
 
-		public void StartRecordDecode(bool x)
+		public void StartRecordDecode(bool enqueue)
 		{
-			if(x)
+			if(enqueue)
 			{
 				Records = new Queue();
 				AddHeaderRecords();
@@ -978,10 +978,10 @@ namespace DBS
 			reference.Name = ProtocolName;
 			LoadProtocolEntry(ref Protocols [0], reference);
 			Protocols [0].StartPos = 0;
-			DecodeNextProtocol(x);
+			DecodeNextProtocol(enqueue);
 			ActiveFields++;
 		}
-		private void DecodeNextProtocol(bool x)
+		private void DecodeNextProtocol(bool enqueue)
 		{
 			protocolKey.Length = 0;
 			alternateKey.Length = 0;
@@ -991,7 +991,7 @@ namespace DBS
 				return;
 			}
 			Record.Fields [ActiveFields].Position = ReadOffset;
-			DecodeProtocol(Protocols [ActiveFields], x);
+			DecodeProtocol(Protocols [ActiveFields], enqueue);
 			Record.Fields [ActiveFields].ValueText.Length = 0;
 			Record.Fields [ActiveFields].HexText.Length = 0;
 			if(Record.Fields [ActiveFields].Value != 0)
@@ -1061,7 +1061,7 @@ namespace DBS
 						return;
 					}
 					Record.Fields [ActiveFields].Name = Protocols [ActiveFields].Name;
-					DecodeNextProtocol(x);
+					DecodeNextProtocol(enqueue);
 				}
 				else
 				{
@@ -1078,7 +1078,7 @@ namespace DBS
 							return;
 						}
 						Record.Fields [ActiveFields].Name = Protocols [ActiveFields].Name;
-						DecodeNextProtocol(x);
+						DecodeNextProtocol(enqueue);
 					}
 					else
 					{
@@ -1145,7 +1145,7 @@ namespace DBS
 									break;
 								}
 								Record.Fields [ActiveFields].Name = Protocols [ActiveFields].Name;
-								DecodeNextProtocol(x);
+								DecodeNextProtocol(enqueue);
 							}
 							else
 							{
@@ -1515,12 +1515,12 @@ namespace DBS
 				}
 			}
 		}
-		private void WriteValue(ProtocolDefinition definition, int index, long x)
+		private void WriteValue(ProtocolDefinition definition, int index, long value)
 		{
 			for(int num = definition.Fields [index].Size - 1; num >= 0; num--)
 			{
-				RecordData [ReadOffset + num] = (byte) (x & 255L);
-				x >>= 8;
+				RecordData [ReadOffset + num] = (byte) (value & 255L);
+				value >>= 8;
 			}
 			ReadOffset += definition.Fields [index].Size;
 		}
@@ -1562,24 +1562,24 @@ namespace DBS
 				}
 			}
 		}
-		public void DecodeField(ProtocolDefinition definition, ref int x, bool enqueue, int depth, int pass)
+		public void DecodeField(ProtocolDefinition definition, ref int index, bool enqueue, int depth, int pass)
 		{
 			int num = 0;
 			bool flag = ReadOffset > definition.EndOffset;
 			if(!flag)
 			{
-				bool flag2 = definition.Matches [x] != 1;
+				bool flag2 = definition.Matches [index] != 1;
 				if(!flag2)
 				{
-					for(int i = 0 ; i < definition.Repeats [x]; ++i)
+					for(int i = 0 ; i < definition.Repeats [index]; ++i)
 					{
-						bool flag3 = definition.Fields [x].Mode == 0;
+						bool flag3 = definition.Fields [index].Mode == 0;
 						if(flag3)
 						{
-							bool flag4 = definition.Fields [x].Action == 5;
+							bool flag4 = definition.Fields [index].Action == 5;
 							if(flag4)
 							{
-								bool flag5 = definition.Fields [x].Display == 1;
+								bool flag5 = definition.Fields [index].Display == 1;
 								if(flag5)
 								{
 									Record.Fields [ActiveFields].IsHex = true;
@@ -1588,30 +1588,30 @@ namespace DBS
 								{
 									Record.Fields [ActiveFields].IsHex = false;
 								}
-								Record.Fields [ActiveFields].Size = (byte) definition.Fields [x].Count;
+								Record.Fields [ActiveFields].Size = (byte) definition.Fields [index].Count;
 							}
-							ReadFieldValues(definition, x, 0, definition.Fields [x].Count, enqueue, false, 0, pass);
-							bool flag6 = definition.Fields [x].FieldType != 4 && definition.Fields [x].FieldType != 11 && enqueue;
+							ReadFieldValues(definition, index, 0, definition.Fields [index].Count, enqueue, false, 0, pass);
+							bool flag6 = definition.Fields [index].FieldType != 4 && definition.Fields [index].FieldType != 11 && enqueue;
 							if(flag6)
 							{
-								EnqueueField(definition, x, 0, definition.Fields [x].Count, false, 0);
+								EnqueueField(definition, index, 0, definition.Fields [index].Count, false, 0);
 							}
 						}
 						else
 						{
-							if(definition.Fields [x].Mode == 1 || definition.Fields [x].Mode == 5 || definition.Fields [x].Mode == 8)
+							if(definition.Fields [index].Mode == 1 || definition.Fields [index].Mode == 5 || definition.Fields [index].Mode == 8)
 							{
-								DecodeRepeated(definition, ref x, 0, depth, definition.EndOffset, enqueue, pass);
-								x = 30;
+								DecodeRepeated(definition, ref index, 0, depth, definition.EndOffset, enqueue, pass);
+								index = 30;
 								return;
 							}
-							if(definition.Fields [x].Mode == 2)
+							if(definition.Fields [index].Mode == 2)
 							{
 								int num3 = ReadOffset;
 								while(ReadOffset <= definition.EndOffset)
 								{
 									num3 = ReadOffset;
-									for(int num4 = x; num4 < 30; num4++)
+									for(int num4 = index; num4 < 30; num4++)
 									{
 										bool flag7 = definition.Fields [num4].Count > 0;
 										if(flag7)
@@ -1630,27 +1630,27 @@ namespace DBS
 										break;
 									}
 								}
-								x = 30;
+								index = 30;
 								return;
 							}
-							if(definition.Fields [x].Mode == 3)
+							if(definition.Fields [index].Mode == 3)
 							{
 								num = 0;
 								int num5 = ReadOffset;
-								while(ReadOffset <= definition.EndOffset && RecordData [ReadOffset] != (byte) definition.Fields [x].Terminator)
+								while(ReadOffset <= definition.EndOffset && RecordData [ReadOffset] != (byte) definition.Fields [index].Terminator)
 								{
-									EnsureCapacity(definition, x, num, 1 + num, 8);
-									ReadFieldValues(definition, x, num, 1 + num, enqueue, false, 0, pass);
+									EnsureCapacity(definition, index, num, 1 + num, 8);
+									ReadFieldValues(definition, index, num, 1 + num, enqueue, false, 0, pass);
 									num++;
 								}
 								ValueStart = num5;
-								definition.Fields [x].Count = num;
-								bool flag10 = definition.Fields [x].FieldType != 4 && definition.Fields [x].FieldType != 11 && enqueue;
+								definition.Fields [index].Count = num;
+								bool flag10 = definition.Fields [index].FieldType != 4 && definition.Fields [index].FieldType != 11 && enqueue;
 								if(flag10)
 								{
-									EnqueueField(definition, x, 0, definition.Fields [x].Count, false, 0);
+									EnqueueField(definition, index, 0, definition.Fields [index].Count, false, 0);
 								}
-								bool repeating = definition.Fields [x].Repeating;
+								bool repeating = definition.Fields [index].Repeating;
 								if(!repeating)
 								{
 									ReadOffset++;
@@ -1658,28 +1658,28 @@ namespace DBS
 							}
 							else
 							{
-								if(definition.Fields [x].Mode == 4)
+								if(definition.Fields [index].Mode == 4)
 								{
 									num = 0;
 									int num6 = ReadOffset;
-									while(ReadOffset < definition.EndOffset && RecordData [ReadOffset] != (byte) definition.Fields [x].Terminator)
+									while(ReadOffset < definition.EndOffset && RecordData [ReadOffset] != (byte) definition.Fields [index].Terminator)
 									{
 										num6 = ReadOffset;
-										bool flag11 = definition.Fields [x].Count > 0;
+										bool flag11 = definition.Fields [index].Count > 0;
 										if(flag11)
 										{
-											ReadFieldValues(definition, x, 0, definition.Fields [x].Count, enqueue, false, 0, pass);
+											ReadFieldValues(definition, index, 0, definition.Fields [index].Count, enqueue, false, 0, pass);
 										}
-										bool flag12 = RecordData [ReadOffset] == (byte) definition.Fields [x].Terminator;
+										bool flag12 = RecordData [ReadOffset] == (byte) definition.Fields [index].Terminator;
 										if(flag12)
 										{
-											definition.Fields [x].Matched = true;
-											definition.Fields [x].MatchValue = definition.Fields [x].Terminator;
+											definition.Fields [index].Matched = true;
+											definition.Fields [index].MatchValue = definition.Fields [index].Terminator;
 										}
-										bool flag13 = definition.Fields [x].FieldType != 4 && definition.Fields [x].FieldType != 11 && enqueue;
+										bool flag13 = definition.Fields [index].FieldType != 4 && definition.Fields [index].FieldType != 11 && enqueue;
 										if(flag13)
 										{
-											EnqueueField(definition, x, 0, definition.Fields [x].Count, false, 0);
+											EnqueueField(definition, index, 0, definition.Fields [index].Count, false, 0);
 										}
 										bool flag14 = ReadOffset == num6;
 										if(flag14)
@@ -1687,7 +1687,7 @@ namespace DBS
 											break;
 										}
 									}
-									bool repeating2 = definition.Fields [x].Repeating;
+									bool repeating2 = definition.Fields [index].Repeating;
 									if(!repeating2)
 									{
 										ReadOffset++;
@@ -1696,36 +1696,36 @@ namespace DBS
 								}
 								else
 								{
-									if(definition.Fields [x].Mode == 6)
+									if(definition.Fields [index].Mode == 6)
 									{
 										int num7 = ReadOffset;
 										num = 0;
 										while(ReadOffset <= definition.EndOffset)
 										{
-											EnsureCapacity(definition, x, num, 1 + num, 8);
-											ReadFieldValues(definition, x, num, 1 + num, enqueue, false, 0, pass);
+											EnsureCapacity(definition, index, num, 1 + num, 8);
+											ReadFieldValues(definition, index, num, 1 + num, enqueue, false, 0, pass);
 											num++;
 										}
 										ValueStart = num7;
-										definition.Fields [x].Count = num;
-										bool flag15 = definition.Fields [x].FieldType != 4 && definition.Fields [x].FieldType != 11 && enqueue;
+										definition.Fields [index].Count = num;
+										bool flag15 = definition.Fields [index].FieldType != 4 && definition.Fields [index].FieldType != 11 && enqueue;
 										if(flag15)
 										{
-											EnqueueField(definition, x, 0, definition.Fields [x].Count, false, 0);
+											EnqueueField(definition, index, 0, definition.Fields [index].Count, false, 0);
 										}
 									}
 									else
 									{
-										bool flag16 = definition.Fields [x].Mode == 9 && (ReadOffset & 1) == 1;
+										bool flag16 = definition.Fields [index].Mode == 9 && (ReadOffset & 1) == 1;
 										if(flag16)
 										{
-											definition.Fields [x].Count = 1;
-											definition.Fields [x].Size = 1;
-											ReadFieldValues(definition, x, 0, definition.Fields [x].Count, enqueue, false, 0, pass);
-											bool flag17 = definition.Fields [x].FieldType != 4 && definition.Fields [x].FieldType != 11 && enqueue;
+											definition.Fields [index].Count = 1;
+											definition.Fields [index].Size = 1;
+											ReadFieldValues(definition, index, 0, definition.Fields [index].Count, enqueue, false, 0, pass);
+											bool flag17 = definition.Fields [index].FieldType != 4 && definition.Fields [index].FieldType != 11 && enqueue;
 											if(flag17)
 											{
-												EnqueueField(definition, x, 0, definition.Fields [x].Count, false, 0);
+												EnqueueField(definition, index, 0, definition.Fields [index].Count, false, 0);
 											}
 										}
 									}
@@ -2173,7 +2173,7 @@ namespace DBS
 				}
 			}
 		}
-		private void DecodeRepeated(ProtocolDefinition definition, ref int x, int level, int depth, int end, bool enqueue, int pass)
+		private void DecodeRepeated(ProtocolDefinition definition, ref int index, int level, int depth, int end, bool enqueue, int pass)
 		{
 			int num = 0;
 			bool flag = false;
@@ -2181,7 +2181,7 @@ namespace DBS
 			bool flag2 = ReadOffset > end;
 			if(flag2)
 			{
-				x = 30;
+				index = 30;
 			}
 			else
 			{
@@ -2193,7 +2193,7 @@ namespace DBS
 				{
 					int num3 = ReadOffset;
 					bool found = false;
-					for(int i = x; i < 30; i++)
+					for(int i = index; i < 30; i++)
 					{
 						bool flag3 = definition.Fields [i].FieldName.Length == 0;
 						if(flag3)
@@ -2286,10 +2286,10 @@ namespace DBS
 						}
 					}
 				} while(depth == 0 & ReadOffset <= end);
-				x = 30;
+				index = 30;
 			}
 		}
-		private bool TestField(ref ProtocolDefinition definition, int fieldIndex, int x, char c, bool enqueue, int pass)
+		private bool TestField(ref ProtocolDefinition definition, int fieldIndex, int count, char mode, bool enqueue, int pass)
 		{
 			bool result;
 			bool flag = definition.Fields [fieldIndex].Count == 0;
@@ -2301,13 +2301,13 @@ namespace DBS
 			bool flag2;
 			int num = ValueStart;
 			int num2 = ReadOffset;
-			if(c == 'R')
+			if(mode == 'R')
 			{
 				for(int i = 0; i < fieldIndex; i++)
 				{
 					ReadFieldValues(definition, i, 0, definition.Fields [i].Count, false, true, 0, pass);
 				}
-				for(int j = fieldIndex; j < fieldIndex + x; j++)
+				for(int j = fieldIndex; j < fieldIndex + count; j++)
 				{
 					bool flag3 = definition.Fields [j].FieldName == "";
 					if(flag3)
@@ -2472,34 +2472,34 @@ namespace DBS
 			}
 			return result;
 		}
-		private void ReadDomainName(ref ProtocolDefinition definition, int index, ref int g, ref int count)
+		private void ReadDomainName(ref ProtocolDefinition definition, int index, ref int position, ref int count)
 		{
 			bool flag = false;
-			int nameStart = g;
+			int nameStart = position;
 			while(!flag)
 			{
-				if(g < 0 || g >= RecordData.Length)
+				if(position < 0 || position >= RecordData.Length)
 				{
 					break;
 				}
-				int num = (int) RecordData [g];
+				int num = (int) RecordData [position];
 				bool flag2 = num == 0;
 				if(flag2)
 				{
-					g++;
+					position++;
 					break;
 				}
 				bool flag3 = (num & 192) != 192;
 				if(!flag3)
 				{
-					if(g + 1 >= RecordData.Length)
+					if(position + 1 >= RecordData.Length)
 					{
-						g = RecordData.Length;
+						position = RecordData.Length;
 						break;
 					}
 					int num2 = recordStart;
-					int num3 = ((int) (RecordData [g] & 63) << 8) + (int) RecordData [g + 1];
-					g += 2;
+					int num3 = ((int) (RecordData [position] & 63) << 8) + (int) RecordData [position + 1];
+					position += 2;
 					num2 += num3;
 					// compression pointers refer to a name that starts earlier in the record
 					if(num2 < nameStart)
@@ -2508,16 +2508,16 @@ namespace DBS
 					}
 					break;
 				}
-				g++;
-				if(g + num > RecordData.Length)
+				position++;
+				if(position + num > RecordData.Length)
 				{
-					g = RecordData.Length;
+					position = RecordData.Length;
 					break;
 				}
 				EnsureCapacity(definition, index, count, count + 1, 8);
 				definition.Fields [index].Texts [count].Length = 0;
-				definition.Fields [index].Texts [count].Append(ByteStrings.ReadText(RecordData, g, num));
-				g += num;
+				definition.Fields [index].Texts [count].Append(ByteStrings.ReadText(RecordData, position, num));
+				position += num;
 				count++;
 			}
 		}
@@ -2625,7 +2625,7 @@ namespace DBS
 			}
 			Records.Enqueue(record);
 		}
-		public void BuildTree(ref TreeView x)
+		public void BuildTree(ref TreeView tree)
 		{
 			Stack stack = new Stack();
 			StateNode childNode = new StateNode(1);
@@ -2634,7 +2634,7 @@ namespace DBS
 			StateNode leafNode;
 			string text = "";
 			int num = 0;
-			x.Nodes.Clear();
+			tree.Nodes.Clear();
 			foreach(DecodedRecord record in Records)
 			{
 				bool flag = text == "";
@@ -2646,7 +2646,7 @@ namespace DBS
 					rootNode.Counts [0] = 0;
 					currentNode = rootNode;
 					stack.Push(rootNode);
-					x.Nodes.Add(currentNode);
+					tree.Nodes.Add(currentNode);
 					text = record.Protocol;
 				}
 				else if(record.Protocol != text)
@@ -2683,7 +2683,7 @@ namespace DBS
 					rootNode.Counts [0] = record.ValueStart;
 					currentNode = rootNode;
 					stack.Push(rootNode);
-					x.Nodes.Add(currentNode);
+					tree.Nodes.Add(currentNode);
 					text = record.Protocol;
 				}
 				bool flag6 = record.Definition.FieldType == 4 || record.Definition.FieldType == 11;
@@ -2775,7 +2775,7 @@ namespace DBS
 				{
 					leafNode.Text = "Padding";
 				}
-				x.Nodes.Add(leafNode);
+				tree.Nodes.Add(leafNode);
 			}
 		}
 		public void DecodeFields(ProtocolDefinition definition, bool enqueue, int depth, int pass)
@@ -2812,11 +2812,11 @@ namespace DBS
 				}
 			}
 		}
-		private int FindSummaryEntry(string x)
+		private int FindSummaryEntry(string name)
 		{
 			for (int i = 0 ; i < summaryCount; ++i)
 			{
-				if(x == summaryEntries [i].Name)
+				if(name == summaryEntries [i].Name)
 				{
 					return i;
 				}
@@ -3173,23 +3173,23 @@ namespace DBS
 					this.buffer[124] = this.CipherMode;
 				}
 			}
-			public void WriteDefinition(int x)
+			public void WriteDefinition(int index)
 			{
 				bool flag = this.FieldName.Length == 0;
 				if(!flag)
 				{
-					bool flag2 = x == 0;
+					bool flag2 = index == 0;
 					if(!flag2)
 					{
-						int num = x * 128;
+						int num = index * 128;
 						PacketDecoder.fieldsMemory.Seek((long)num, SeekOrigin.Begin);
 						PacketDecoder.fieldsMemory.Write(this.buffer, 0, 128);
 					}
 				}
 			}
-			public void ReadDefinition(int x)
+			public void ReadDefinition(int index)
 			{
-				PacketDecoder.fieldsMemory.Seek((long)(x << 7), SeekOrigin.Begin);
+				PacketDecoder.fieldsMemory.Seek((long)(index << 7), SeekOrigin.Begin);
 				this.FieldType = PacketDecoder.fieldsMemory.ReadByte();
 				this.SubType = PacketDecoder.fieldsMemory.ReadByte();
 				PacketDecoder.fieldsMemory.Read(nameBuffer, 0, 20);
@@ -3534,9 +3534,9 @@ namespace DBS
 					}
 				}
 			}
-			public void Load(int x)
+			public void Load(int index)
 			{
-				int num = x << 8;
+				int num = index << 8;
 				PacketDecoder.recordsMemory.Seek((long)num, SeekOrigin.Begin);
 				PacketDecoder.recordsMemory.Read(this.nameBuffer, 0, 40);
 				this.Name = PacketDecoder.ByteStrings.ReadText(this.nameBuffer, 0, 40);
@@ -3625,10 +3625,10 @@ namespace DBS
 					Definition.Load(this.Name, this.Description);
 				}
 			}
-			public bool Open(string x)
+			public bool Open(string name)
 			{
 				bool result = false;
-				bool flag = x.Length == 0;
+				bool flag = name.Length == 0;
 				bool result2;
 				bool flag2;
 				if(flag)
@@ -3637,22 +3637,22 @@ namespace DBS
 				}
 				else
 				{
-					flag2 = (x [0] == '?');
+					flag2 = (name [0] == '?');
 					if(flag2)
 					{
 						result2 = false;
 					}
 					else
 					{
-						bool flag4 = x.Length > 0;
+						bool flag4 = name.Length > 0;
 						if(flag4)
 						{
-							result = Read(x);
+							result = Read(name);
 							bool flag3 = result;
 							if(flag3)
 							{
 								Definition.ClearState();
-								Definition.Load(x, this.Description);
+								Definition.Load(name, this.Description);
 								result2 = true;
 							}
 							else
@@ -3830,10 +3830,10 @@ namespace DBS
 					}
 				}
 			}
-			public bool Read(string x)
+			public bool Read(string name)
 			{
 				string text;
-				this.Slot = PacketDecoder.SlotLocator.ComputeSlot(x);
+				this.Slot = PacketDecoder.SlotLocator.ComputeSlot(name);
 		
 				int num3 = this.Slot << 8;
 				PacketDecoder.protocolsMemory.Seek((long)num3, SeekOrigin.Begin);
@@ -3848,7 +3848,7 @@ namespace DBS
 					if(flag3)
 					{
 						flag2 = true;
-						bool flag4 = text != x;
+						bool flag4 = text != name;
 						if(flag4)
 						{
 							flag2 = false;
@@ -3957,10 +3957,10 @@ namespace DBS
 				return true;
 			}
 
-			public bool Read(int x)
+			public bool Read(int index)
 			{
 				byte[] array = new byte[20];
-				PacketDecoder.protocolsMemory.Seek((long)(x << 8), SeekOrigin.Begin);
+				PacketDecoder.protocolsMemory.Seek((long)(index << 8), SeekOrigin.Begin);
 				PacketDecoder.protocolsMemory.Read(PacketDecoder.nameBuffer, 0, 14);
 				Name = PacketDecoder.ByteStrings.ReadText(PacketDecoder.nameBuffer);
 				bool flag = Name.Length == 0;
@@ -4082,14 +4082,14 @@ namespace DBS
 					fileStream.Close();
 				}
 			}
-			public void Load(System.IO.BinaryReader x, int block)
+			public void Load(System.IO.BinaryReader reader, int block)
 			{
 				this.Offset = block * 1024;
-				x.BaseStream.Seek((long)this.Offset, SeekOrigin.Begin);
+				reader.BaseStream.Seek((long)this.Offset, SeekOrigin.Begin);
 
 				for(int i = 0; i < 32; i++)
 				{
-					this.Codings[i] = x.ReadString();
+					this.Codings[i] = reader.ReadString();
 				}
 			}
 
@@ -4101,24 +4101,24 @@ namespace DBS
 		{
 			public static int ComputeSlot(string name)
 			{
-				int x = (name[0] - 65) * 80 + (name[1] - 48) * 40 + (name[2] - 48) * 20;
+				int slot = (name[0] - 65) * 80 + (name[1] - 48) * 40 + (name[2] - 48) * 20;
 				if(name.Length > 3)
 				{
-					x += name[3] - 49;
+					slot += name[3] - 49;
 					if(name.Length > 4)
 					{
-						x += name[4] - 49;
+						slot += name[4] - 49;
 					}
 				}
-				if(x <= 0)
+				if(slot <= 0)
 				{
-					x = 1;
+					slot = 1;
 				}
-				if(x > 4000)
+				if(slot > 4000)
 				{
-					x -= 4000;
+					slot -= 4000;
 				}
-				return x;
+				return slot;
 			}
 		}
 		public class ByteStrings
@@ -4180,12 +4180,12 @@ namespace DBS
 				return result;
 			}
 
-			public static bool BytesEqual(ref byte[] first, ref byte[,] second, int num)
+			public static bool BytesEqual(ref byte[] first, ref byte[,] second, int row)
 			{
 				int length = first.Length;
 				for(int i = 0; i < length; i++)
 				{
-					bool flag = first[i] != second[num, i];
+					bool flag = first[i] != second[row, i];
 					if(flag)
 					{
 						return false;
@@ -4247,19 +4247,19 @@ namespace DBS
 				}
 				return array;
 			}
-			public static byte[] ToBytes(string text, int num)
+			public static byte[] ToBytes(string text, int length)
 			{
-				byte[] array = new byte[num];
+				byte[] array = new byte[length];
 				int num3 = 0;
-				while(num3 < text.Length && num3 < num)
+				while(num3 < text.Length && num3 < length)
 				{
 					array[num3] = (byte)text[num3];
 					num3++;
 				}
-				bool flag = text.Length < num;
+				bool flag = text.Length < length;
 				if(flag)
 				{
-					for(int i = num3; i < num; i++)
+					for(int i = num3; i < length; i++)
 					{
 						array[i] = 0;
 					}
@@ -4281,7 +4281,7 @@ namespace DBS
 				return builder.ToString();
 			}
 
-			public static string ReadText(byte[] bytes, ref int num, byte wide)
+			public static string ReadText(byte[] bytes, ref int position, byte wide)
 			{
 				builder.Length = 0;
 				int num2 = 0;
@@ -4294,12 +4294,12 @@ namespace DBS
 				{
 					num3 = 1;
 				}
-				for (int i = num; i < bytes.Length; i += num3)
+				for (int i = position; i < bytes.Length; i += num3)
 				{
 					bool flag = bytes[i] == 0;
 					if (flag)
 					{
-						num = i + num3;
+						position = i + num3;
 						return builder.ToString();
 					}
 					num2 += num3;
@@ -4314,32 +4314,32 @@ namespace DBS
 						builder.Append((char)bytes[i]);
 					}
 				}
-				num += num2 + 1;
+				position += num2 + 1;
 				return builder.ToString();
 			}
-			public static string ReadQuoted(byte[] bytes, ref int num)
+			public static string ReadQuoted(byte[] bytes, ref int position)
 			{
 				builder.Length = 0;
 				int num2 = 0;
-				builder.Append((char)bytes[num]);
-				num++;
-				for(int i = num; i < bytes.Length; i++)
+				builder.Append((char)bytes[position]);
+				position++;
+				for(int i = position; i < bytes.Length; i++)
 				{
 					bool flag = bytes[i] == 34;
 					if(flag)
 					{
 						builder.Append((char)bytes[i]);
-						num = i + 1;
+						position = i + 1;
 						return builder.ToString();
 					}
 					num2++;
 					builder.Append((char)bytes[i]);
 				}
-				num += num2 + 1;
+				position += num2 + 1;
 				return builder.ToString();
 			}
 
-			public static string ReadText(byte[] bytes, ref int num, byte wide, byte terminator)
+			public static string ReadText(byte[] bytes, ref int position, byte wide, byte terminator)
 			{
 				builder.Length = 0;
 				int num2 = 0;
@@ -4352,12 +4352,12 @@ namespace DBS
 				{
 					num3 = 1;
 				}
-				for(int i = num; i < bytes.Length; i += num3)
+				for(int i = position; i < bytes.Length; i += num3)
 				{
 					bool flag = bytes[i] == terminator;
 					if(flag)
 					{
-						num = i + num3;
+						position = i + num3;
 						return builder.ToString();
 					}
 					num2 += num3;
@@ -4372,25 +4372,25 @@ namespace DBS
 						builder.Append((char)bytes[i]);
 					}
 				}
-				num += num2 + 1;
+				position += num2 + 1;
 				return builder.ToString();
 			}
-			public static string ReadText(byte[] bytes, ref int x, byte wide, byte first, byte second)
+			public static string ReadText(byte[] bytes, ref int position, byte wide, byte first, byte second)
 			{
 				builder.Length = 0;
 				int num = 0;
-				for(int i = x; i < bytes.Length; i++)
+				for(int i = position; i < bytes.Length; i++)
 				{
 					bool flag = bytes[i] == first && bytes[i + 1] == second;
 					if(flag)
 					{
-						x = i + 2;
+						position = i + 2;
 						return builder.ToString();
 					}
 					num++;
 					builder.Append((char)bytes[i]);
 				}
-				x += num + 1;
+				position += num + 1;
 				return builder.ToString();
 			}
 			public static string ReadText(byte[] bytes, int start, int length, int width)
@@ -4464,17 +4464,17 @@ namespace DBS
 					}
 				}
 			}
-			public static void ReadText(byte[] bytes, ref int num, int length, ref StringBuilder text)
+			public static void ReadText(byte[] bytes, ref int position, int length, ref StringBuilder text)
 			{
 				text.Length = 0;
 				for(int i = 0; i < length; i++)
 				{
-					bool flag = bytes[num] != 0;
+					bool flag = bytes[position] != 0;
 					if(flag)
 					{
-						text.Append((char)bytes[num]);
+						text.Append((char)bytes[position]);
 					}
-					num++;
+					position++;
 				}
 			}
 			
