@@ -5,8 +5,8 @@ namespace DBS
 		// the next free field number, kept in the first four bytes of the fields table
 		public void SetNextFreeDisplay(int next)
 		{
-			FieldsVersion = next;
-			SaveFieldsVersion();
+			NextFreeField = next;
+			SaveNextFreeField();
 		}
 	}
 }

@@ -163,7 +163,7 @@ namespace DBS
 		private ProtocolDefinition fallbackDefinition;
 		private int fallbackIndex;
 		public int ActiveFields;
-		public int FieldsVersion;
+		public int NextFreeField;
 		public byte[] RecordData;
 		private byte[] spareBytes;
 		public FieldMatch[,] MatchTable;
@@ -486,35 +486,35 @@ namespace DBS
 			progressBar.Value = (int) (position / 2048L);
 			return flag;
 		}
-		public void LoadFieldsVersion()
+		public void LoadNextFreeField()
 		{
 			FileStream fileStream = new FileStream(Application.StartupPath + "\\fields.db1", FileMode.Open, FileAccess.ReadWrite);
 			BinaryReader binaryReader = new BinaryReader(fileStream);
 			fileStream.Seek(0L, SeekOrigin.Begin);
-			FieldsVersion = binaryReader.ReadInt32();
-			bool flag = FieldsVersion == 0;
+			NextFreeField = binaryReader.ReadInt32();
+			bool flag = NextFreeField == 0;
 			if(flag)
 			{
-				FieldsVersion = 1;
+				NextFreeField = 1;
 			}
 			fileStream.Close();
 		}
-		public void SaveFieldsVersion()
+		public void SaveNextFreeField()
 		{
 			fieldsMemory.Seek(0L, SeekOrigin.Begin);
-			fieldsMemory.WriteByte((byte) (FieldsVersion & 255));
-			fieldsMemory.WriteByte((byte) (FieldsVersion >> 8 & 255));
-			fieldsMemory.WriteByte((byte) (FieldsVersion >> 16 & 255));
-			fieldsMemory.WriteByte((byte) (FieldsVersion >> 24 & 255));
+			fieldsMemory.WriteByte((byte) (NextFreeField & 255));
+			fieldsMemory.WriteByte((byte) (NextFreeField >> 8 & 255));
+			fieldsMemory.WriteByte((byte) (NextFreeField >> 16 & 255));
+			fieldsMemory.WriteByte((byte) (NextFreeField >> 24 & 255));
 		}
 
-		public void WriteFieldsVersion(int version)
+		public void WriteNextFreeField(int next)
 		{
 			fieldsMemory.Seek(0L, SeekOrigin.Begin);
-			fieldsMemory.WriteByte((byte) (version & 255));
-			fieldsMemory.WriteByte((byte) (version >> 8 & 255));
-			fieldsMemory.WriteByte((byte) (version >> 16 & 255));
-			fieldsMemory.WriteByte((byte) (version >> 24 & 255));
+			fieldsMemory.WriteByte((byte) (next & 255));
+			fieldsMemory.WriteByte((byte) (next >> 8 & 255));
+			fieldsMemory.WriteByte((byte) (next >> 16 & 255));
+			fieldsMemory.WriteByte((byte) (next >> 24 & 255));
 		}
 		public void AttachDataFile(FileStream stream)
 		{
@@ -1204,7 +1204,7 @@ namespace DBS
 				binaryReader3.Close();
 				fileStream3.Close();
 				LoadProtocolLinks();
-				LoadFieldsVersion();
+				LoadNextFreeField();
 			}
 			catch(Exception ex)
 			{

@@ -1852,7 +1852,7 @@ namespace datatables
             // fields table
 
             PacketDecoder.FieldDefinition myfield = new PacketDecoder.FieldDefinition();
-            nextfreedisplay.Text = m_datapage.FieldsVersion.ToString();
+            nextfreedisplay.Text = m_datapage.NextFreeField.ToString();
 
             fields.Rows.Clear();
             for (int i = 1; i < 4000; ++i)
@@ -2028,7 +2028,7 @@ namespace datatables
             {
                 w3.Write(bytestrim128, 0, 128);
             }
-            m_datapage.FieldsVersion = 0;
+            m_datapage.NextFreeField = 0;
             for (int i = 0; i < number_of_records; ++i)
             {
                 w2.Write(recordstring, 0, 256);
@@ -2335,8 +2335,8 @@ namespace datatables
             String protocolholder = "";
             String name, data, first;
             int fieldcount = 0;
-            m_datapage.LoadFieldsVersion();
-            int protocolcount = m_datapage.FieldsVersion;
+            m_datapage.LoadNextFreeField();
+            int protocolcount = m_datapage.NextFreeField;
             PacketDecoder.ProtocolEntry protocol = new PacketDecoder.ProtocolEntry(1);
             PacketDecoder.ProtocolDefinition record = new PacketDecoder.ProtocolDefinition();
             Boolean go = false;
