@@ -159,7 +159,7 @@ namespace Tests
             Setup.OpenCapture(decoder, ref reader, ref stream, ref position);
             Match(0, "ETHER", "IPV4", "TCP");
             Assert.False(decoder.ReadRecordsQuietly(status, new ProgressBar(), ref reader, 0, 0, ref stream, ref position, ref sinceUpdate, ref interval));
-            Assert.Equal(new[] { 4, 1 }, new[] { decoder.Counters.Read2, decoder.Counters.Selected });
+            Assert.Equal(new[] { 4, 1 }, new[] { decoder.Counters.Read, decoder.Counters.Selected });
             Assert.Contains("TCP[1030>80]", Stack(0));
         }
 

@@ -343,12 +343,12 @@ namespace DBS
 						sinceUpdate += (long) ((ulong) (16U + Record.Info.Length));
 						num = reader.BaseStream.Position;
 						RecordData = reader.ReadBytes(ReadableLength(reader.BaseStream));
-						Counters.Read2++;
-						if(Counters.Read2 - 1 < start)
+						Counters.Read++;
+						if(Counters.Read - 1 < start)
 						{
 							continue;
 						}
-						if(end > 0 && Counters.Read2 - 1 > end)
+						if(end > 0 && Counters.Read - 1 > end)
 						{
 							break;
 						}
@@ -394,7 +394,7 @@ namespace DBS
 				if(sinceUpdate >= updateInterval)
 				{
 					sinceUpdate = 0L;
-					statusBar.Panels [0].Text = "Read: " + Counters.Read2.ToString();
+					statusBar.Panels [0].Text = "Read: " + Counters.Read.ToString();
 					statusBar.Panels [1].Text = "Selected: " + Counters.Selected.ToString();
 					statusBar.Panels [3].Text = "Errors: " + ErrorCount.ToString();
 					progressBar.Value = (int) (position / 2048L);
@@ -413,7 +413,7 @@ namespace DBS
 			{
 				statusBar.Panels [2].Text = "Stopped by errors!";
 			}
-			statusBar.Panels [0].Text = "Read: " + Counters.Read2.ToString();
+			statusBar.Panels [0].Text = "Read: " + Counters.Read.ToString();
 			statusBar.Panels [1].Text = "Selected: " + Counters.Selected.ToString();
 			progressBar.Value = (int) (position / 2048L);
 		}
@@ -441,7 +441,7 @@ namespace DBS
 					sinceUpdate += (long) ((ulong) (16U + Record.Info.Length));
 					num = reader.BaseStream.Position;
 					RecordData = reader.ReadBytes(ReadableLength(reader.BaseStream));
-					Counters.Read2++;
+					Counters.Read++;
 					StartRecordDecode(true);
 					if( RecordMatches() | StopRequested)
 					{
@@ -474,14 +474,14 @@ namespace DBS
 				if(sinceUpdate >= updateInterval)
 				{
 					sinceUpdate = 0L;
-					statusBar.Panels [1].Text = "Read: " + Counters.Read2.ToString();
+					statusBar.Panels [1].Text = "Read: " + Counters.Read.ToString();
 					statusBar.Panels [2].Text = "Selected: " + Counters.Selected.ToString();
 					progressBar.Value = (int) (position / 2048L);
 					progressBar.Refresh();
 				}
-			} while(!(RecordMatches() | StopRequested) && (!flag && (end == 0 || Counters.Read2 <= end)));
+			} while(!(RecordMatches() | StopRequested) && (!flag && (end == 0 || Counters.Read <= end)));
 			statusBar.Panels [0].Text = "Complete";
-			statusBar.Panels [1].Text = Counters.Read2.ToString();
+			statusBar.Panels [1].Text = Counters.Read.ToString();
 			statusBar.Panels [2].Text = Counters.Selected.ToString();
 			progressBar.Value = (int) (position / 2048L);
 			return flag;
@@ -2913,7 +2913,7 @@ namespace DBS
 		public struct RecordCounters
 		{
 			public int Selected;
-			public int Read2;
+			public int Read;
 			public int Begin;
 			public int Offset; 
 			public int Origin;
@@ -2923,7 +2923,7 @@ namespace DBS
 				Selected = start;
 				this.Begin = start;
 				this.Origin = start;
-				Read2 = start;
+				Read = start;
 				this.Offset = start;
 			}
 		}
