@@ -335,12 +335,12 @@ namespace DBS
 					else
 					{
 						Record.Header = reader.ReadBytes(16);
-						Record.Info.Length = (uint) Record.Header [8];
-						Record.Info.Length += (uint) ((uint) Record.Header [9] << 8);
-						Record.Info.Length += (uint) ((uint) Record.Header [10] << 16);
-						Record.Info.Length += (uint) ((uint) Record.Header [11] << 24);
-						position += (long) ((ulong) (16U + Record.Info.Length));
-						sinceUpdate += (long) ((ulong) (16U + Record.Info.Length));
+						Record.Info.Length = Record.Header [8];
+						Record.Info.Length += (uint) Record.Header [9] << 8;
+						Record.Info.Length += (uint) Record.Header [10] << 16;
+						Record.Info.Length += (uint) Record.Header [11] << 24;
+						position += 16U + Record.Info.Length;
+						sinceUpdate += 16U + Record.Info.Length;
 						num = reader.BaseStream.Position;
 						RecordData = reader.ReadBytes(ReadableLength(reader.BaseStream));
 						Counters.Read++;
@@ -433,12 +433,12 @@ namespace DBS
 					{
 						throw new System.IO.EndOfStreamException();
 					}
-					Record.Info.Length = (uint) Record.Header [8];
-					Record.Info.Length += (uint) ((uint) Record.Header [9] << 8);
-					Record.Info.Length += (uint) ((uint) Record.Header [10] << 16);
-					Record.Info.Length += (uint) ((uint) Record.Header [11] << 24);
-					position += (long) ((ulong) (16U + Record.Info.Length));
-					sinceUpdate += (long) ((ulong) (16U + Record.Info.Length));
+					Record.Info.Length = Record.Header [8];
+					Record.Info.Length += (uint) Record.Header [9] << 8;
+					Record.Info.Length += (uint) Record.Header [10] << 16;
+					Record.Info.Length += (uint) Record.Header [11] << 24;
+					position += 16U + Record.Info.Length;
+					sinceUpdate += 16U + Record.Info.Length;
 					num = reader.BaseStream.Position;
 					RecordData = reader.ReadBytes(ReadableLength(reader.BaseStream));
 					Counters.Read++;
@@ -614,7 +614,7 @@ namespace DBS
 								int num3 = 0;
 								while(num3 < currentCondition.TermCount)
 								{
-									if(conditionField.Values [num3] < (ulong) currentCondition.MinLimits [num3] || conditionField.Values [num3] > (ulong) currentCondition.MaxLimits [num3])
+									if(conditionField.Values [num3] < currentCondition.MinLimits [num3] || conditionField.Values [num3] > currentCondition.MaxLimits [num3])
 									{
 										return false;
 									}
@@ -699,7 +699,7 @@ namespace DBS
 			{
 				bool flagx = false;
 		        ReadDataRecord();
-				for(int num3 = 0; num3 <= (long) ((ulong) Record.Info.Length) - PatternLength; num3++)
+				for(int num3 = 0; num3 <= Record.Info.Length - PatternLength; num3++)
 				{
 					flagx = true;
 					for(int num4 = 0; num4 < PatternLength; num4++)
@@ -843,14 +843,14 @@ namespace DBS
 			bool result;
 			try
 			{
-				indexReader.BaseStream.Seek((long)(index * 135), SeekOrigin.Begin);
+				indexReader.BaseStream.Seek(index * 135, SeekOrigin.Begin);
 				ClearFieldValues();
 				DataOffset = indexReader.ReadInt64();
 				Record.Info.Seconds = indexReader.ReadUInt32();
 				Record.Info.Fraction = indexReader.ReadUInt32();
 				Record.Info.Length = indexReader.ReadUInt32();
 				Record.Info.Reserved = indexReader.ReadUInt32();
-				ActiveFields = (int) indexReader.ReadByte();
+				ActiveFields = indexReader.ReadByte();
 				for(int i = 0 ; i < 2; ++i)
 				{	
 					Record.Fields [i].Value = indexReader.ReadUInt16();
@@ -861,7 +861,7 @@ namespace DBS
 						indexReader.ReadBytes(35); // the rest of the unused field: size, parts, extras, hex flag, separator
 						continue;
 					}
-					Record.Fields [i].Size = (byte) indexReader.ReadByte();
+					Record.Fields [i].Size = indexReader.ReadByte();
 					for(int i2 = 0 ; i2 < 8; i2++)
 					{
 						Record.Fields [i].Parts [i2] = indexReader.ReadUInt16();
@@ -893,7 +893,7 @@ namespace DBS
 						Record.Fields [i].Name = ByteStrings.ReadText(nameBuffer);
 						if(Record.Fields [i].Name.Length == 0)
 							break;
-						Record.Fields [i].Size = (byte) fieldReader.ReadByte();
+						Record.Fields [i].Size = fieldReader.ReadByte();
 						for(int i2 = 0 ; i2 < 8; i2++)
 						{
 							Record.Fields [i].Parts [i2] = fieldReader.ReadUInt16();
@@ -1545,7 +1545,7 @@ namespace DBS
 			{
 				for(int num4 = 0; num4 < definition.Fields [index].Size - 1; num4++)
 				{
-					num = (num << 8) + (int) RecordData [ReadOffset + num4];
+					num = (num << 8) + RecordData [ReadOffset + num4];
 				}
 				int num5 = 8 - definition.Fields [index].BitOffset - definition.Fields [index].BitLength;
 				int num6 = value << num5;
@@ -1637,7 +1637,7 @@ namespace DBS
 							{
 								num = 0;
 								int num5 = ReadOffset;
-								while(ReadOffset <= definition.EndOffset && RecordData [ReadOffset] != (byte) definition.Fields [index].Terminator)
+								while(ReadOffset <= definition.EndOffset && RecordData [ReadOffset] != definition.Fields [index].Terminator)
 								{
 									EnsureCapacity(definition, index, num, 1 + num, 8);
 									ReadFieldValues(definition, index, num, 1 + num, enqueue, false, 0, pass);
@@ -1662,7 +1662,7 @@ namespace DBS
 								{
 									num = 0;
 									int num6 = ReadOffset;
-									while(ReadOffset < definition.EndOffset && RecordData [ReadOffset] != (byte) definition.Fields [index].Terminator)
+									while(ReadOffset < definition.EndOffset && RecordData [ReadOffset] != definition.Fields [index].Terminator)
 									{
 										num6 = ReadOffset;
 										bool flag11 = definition.Fields [index].Count > 0;
@@ -1670,7 +1670,7 @@ namespace DBS
 										{
 											ReadFieldValues(definition, index, 0, definition.Fields [index].Count, enqueue, false, 0, pass);
 										}
-										bool flag12 = RecordData [ReadOffset] == (byte) definition.Fields [index].Terminator;
+										bool flag12 = RecordData [ReadOffset] == definition.Fields [index].Terminator;
 										if(flag12)
 										{
 											definition.Fields [index].Matched = true;
@@ -1784,14 +1784,14 @@ namespace DBS
 									{
 										for(int i2 = 0; i2 < fieldSize; i2++)
 										{
-											definition.Fields [index].Values [i] = (definition.Fields [index].Values [i] << 8) + (ulong) RecordData [ReadOffset + i2];
+											definition.Fields [index].Values [i] = (definition.Fields [index].Values [i] << 8) + RecordData [ReadOffset + i2];
 										}
 									}
 									else
 									{
 										for(int i3 = fieldSize - 1; i3 >= 0; i3--)
 										{
-											definition.Fields [index].Values [i] = (definition.Fields [index].Values [i] << 8) + (ulong) RecordData [ReadOffset + i3];
+											definition.Fields [index].Values [i] = (definition.Fields [index].Values [i] << 8) + RecordData [ReadOffset + i3];
 										}
 									}
 									ReadOffset += fieldSize;
@@ -1822,7 +1822,7 @@ namespace DBS
 											}
 											int num3 = 8 - definition.Fields [index].BitOffset - definition.Fields [index].BitLength;
 											num2 <<= num3;
-											definition.Fields [index].Values [0] = ((ulong) RecordData [ReadOffset] & num2) >> num3;
+											definition.Fields [index].Values [0] = (RecordData [ReadOffset] & num2) >> num3;
 											bool flag9 = definition.Fields [index].BitOffset + definition.Fields [index].BitLength == 8;
 											if(flag9)
 											{
@@ -1834,7 +1834,7 @@ namespace DBS
 										{
 											for(int k = 0; k < fieldSize; k++)
 											{
-												definition.Fields [index].Values [0] = (definition.Fields [index].Values [0] << 8) + (ulong) RecordData [ReadOffset];
+												definition.Fields [index].Values [0] = (definition.Fields [index].Values [0] << 8) + RecordData [ReadOffset];
 												ReadOffset++;
 											}
 											for(int l = 0; l < definition.Fields [index].BitLength; l++)
@@ -1876,7 +1876,7 @@ namespace DBS
 											}
 											int num7 = definition.Fields [index].BitOffset;
 											num6 <<= num7;
-											num5 = ((ulong) RecordData [ReadOffset] & num6) >> num7;
+											num5 = (RecordData [ReadOffset] & num6) >> num7;
 											definition.Fields [index].Values [0] = num5;
 											bool flag15 = definition.Fields [index].BitOffset + definition.Fields [index].BitLength == 8;
 											if(flag15)
@@ -1889,7 +1889,7 @@ namespace DBS
 										{
 											for(int n = 0; n < fieldSize; n++)
 											{
-												definition.Fields [index].Values [0] = (definition.Fields [index].Values [0] << 8) + (ulong) RecordData [ReadOffset];
+												definition.Fields [index].Values [0] = (definition.Fields [index].Values [0] << 8) + RecordData [ReadOffset];
 												ReadOffset++;
 											}
 											for(int num8 = 0; num8 < definition.Fields [index].BitLength; num8++)
@@ -1930,14 +1930,14 @@ namespace DBS
 								{
 									for(int num11 = 0; num11 < definition.Fields [index].Size; num11++)
 									{
-										definition.Fields [index].SignedValues [num10] = (definition.Fields [index].SignedValues [num10] << 8) + (long) ((ulong) RecordData [ReadOffset + num11]);
+										definition.Fields [index].SignedValues [num10] = (definition.Fields [index].SignedValues [num10] << 8) + RecordData [ReadOffset + num11];
 									}
 								}
 								else
 								{
 									for(int num12 = definition.Fields [index].Size - 1; num12 >= 0; num12--)
 									{
-										definition.Fields [index].SignedValues [num10] = (definition.Fields [index].SignedValues [num10] << 8) + (long) ((ulong) RecordData [ReadOffset + num12]);
+										definition.Fields [index].SignedValues [num10] = (definition.Fields [index].SignedValues [num10] << 8) + RecordData [ReadOffset + num12];
 									}
 								}
 								ReadOffset += definition.Fields [index].Size;
@@ -1967,7 +1967,7 @@ namespace DBS
 						case 6 :
 							for(int num15 = first; num15 < count; num15++)
 							{
-								int num16 = (int) RecordData [ReadOffset];
+								int num16 = RecordData [ReadOffset];
 								ReadOffset++;
 								definition.Fields [index].Texts [num15].Length = 0;
 								ByteStrings.ReadText(RecordData, ref ReadOffset, num16, ref definition.Fields [index].Texts [num15]);
@@ -2231,7 +2231,7 @@ namespace DBS
 									else
 									{
 										long num4 = long.Parse(definition.Fields [i].LowText);
-										bool flag8 = num4 == (long) ((ulong) RecordData [ReadOffset]);
+										bool flag8 = num4 == RecordData [ReadOffset];
 										if(flag8)
 										{
 											flag = true;
@@ -2482,7 +2482,7 @@ namespace DBS
 				{
 					break;
 				}
-				int num = (int) RecordData [position];
+				int num = RecordData [position];
 				bool flag2 = num == 0;
 				if(flag2)
 				{
@@ -2498,7 +2498,7 @@ namespace DBS
 						break;
 					}
 					int num2 = recordStart;
-					int num3 = ((int) (RecordData [position] & 63) << 8) + (int) RecordData [position + 1];
+					int num3 = ((RecordData [position] & 63) << 8) + RecordData [position + 1];
 					position += 2;
 					num2 += num3;
 					// compression pointers refer to a name that starts earlier in the record
@@ -2523,7 +2523,7 @@ namespace DBS
 		}
 		private void AddHeaderRecords()
 		{
-			DateTime dateTime = BaseTime.AddSeconds((double) Record.Info.Seconds + this.TimeZoneOffset * 60.0 * 60.0);
+			DateTime dateTime = BaseTime.AddSeconds(Record.Info.Seconds + this.TimeZoneOffset * 60.0 * 60.0);
 			DecodedRecord record;
 			record = default(DecodedRecord);
 			record.Values = new string[1];
@@ -2760,12 +2760,12 @@ namespace DBS
 				currentNode.Counts [1] = 1 + num - currentNode.Counts [0];
 				currentNode.Text = currentNode.Text + "," + num.ToString() + "}";
 			}
-			bool flag13 = (long) ((ulong) Record.Info.Length) != 1 + num;
+			bool flag13 = Record.Info.Length != 1 + num;
 			if(flag13)
 			{
 				leafNode = new StateNode(4);
 				leafNode.Counts [0] = num + 1;
-				leafNode.Counts [1] = (int) ((long) ((ulong) Record.Info.Length) - num);
+				leafNode.Counts [1] = (int) (Record.Info.Length - num);
 				bool flag14 = Record.Info.Length > 60U;
 				if(flag14)
 				{
@@ -3182,14 +3182,14 @@ namespace DBS
 					if(!flag2)
 					{
 						int num = index * 128;
-						PacketDecoder.fieldsMemory.Seek((long)num, SeekOrigin.Begin);
+						PacketDecoder.fieldsMemory.Seek(num, SeekOrigin.Begin);
 						PacketDecoder.fieldsMemory.Write(this.buffer, 0, 128);
 					}
 				}
 			}
 			public void ReadDefinition(int index)
 			{
-				PacketDecoder.fieldsMemory.Seek((long)(index << 7), SeekOrigin.Begin);
+				PacketDecoder.fieldsMemory.Seek(index << 7, SeekOrigin.Begin);
 				this.FieldType = PacketDecoder.fieldsMemory.ReadByte();
 				this.SubType = PacketDecoder.fieldsMemory.ReadByte();
 				PacketDecoder.fieldsMemory.Read(nameBuffer, 0, 20);
@@ -3267,7 +3267,7 @@ namespace DBS
 				FileStream fileStream = new FileStream("codings.db1", FileMode.OpenOrCreate, FileAccess.ReadWrite);
 				BinaryReader binaryReader = new BinaryReader(fileStream);
 				int num = block * 1024;
-				fileStream.Seek((long)num, SeekOrigin.Begin);
+				fileStream.Seek(num, SeekOrigin.Begin);
 				for(int i = 0; i < 32; i++)
 				{
 					array[i] = binaryReader.ReadString();
@@ -3413,7 +3413,7 @@ namespace DBS
 					if(!flag2)
 					{
 						int num = this.slot << 8;
-						PacketDecoder.recordsMemory.Seek((long)num, SeekOrigin.Begin);
+						PacketDecoder.recordsMemory.Seek(num, SeekOrigin.Begin);
 						byte[] array = new byte[40];
 						bool flag3 = false;
 						bool flag4 = false;
@@ -3462,7 +3462,7 @@ namespace DBS
 					bool flag2 = false;
 					bool flag3 = false;
 					bool flag4 = false;
-					PacketDecoder.recordsMemory.Seek((long)num, SeekOrigin.Begin);
+					PacketDecoder.recordsMemory.Seek(num, SeekOrigin.Begin);
 					while(!flag2)
 					{
 						PacketDecoder.recordsMemory.Read(this.nameBuffer, 0, 40);
@@ -3537,7 +3537,7 @@ namespace DBS
 			public void Load(int index)
 			{
 				int num = index << 8;
-				PacketDecoder.recordsMemory.Seek((long)num, SeekOrigin.Begin);
+				PacketDecoder.recordsMemory.Seek(num, SeekOrigin.Begin);
 				PacketDecoder.recordsMemory.Read(this.nameBuffer, 0, 40);
 				this.Name = PacketDecoder.ByteStrings.ReadText(this.nameBuffer, 0, 40);
 				bool flag = this.Name.Length > 0;
@@ -3788,7 +3788,7 @@ namespace DBS
 					{
 						this.Slot = PacketDecoder.SlotLocator.ComputeSlot(this.Name);
 						int num2 = this.Slot << 8;
-						PacketDecoder.protocolsMemory.Seek((long)num2, SeekOrigin.Begin);
+						PacketDecoder.protocolsMemory.Seek(num2, SeekOrigin.Begin);
 						byte[] array = new byte[14];
 						bool flag2 = false;
 						bool flag3 = false;
@@ -3836,7 +3836,7 @@ namespace DBS
 				this.Slot = PacketDecoder.SlotLocator.ComputeSlot(name);
 		
 				int num3 = this.Slot << 8;
-				PacketDecoder.protocolsMemory.Seek((long)num3, SeekOrigin.Begin);
+				PacketDecoder.protocolsMemory.Seek(num3, SeekOrigin.Begin);
 				bool flag = false;
 				bool flag2 = false;
 				while(!flag)
@@ -3960,7 +3960,7 @@ namespace DBS
 			public bool Read(int index)
 			{
 				byte[] array = new byte[20];
-				PacketDecoder.protocolsMemory.Seek((long)(index << 8), SeekOrigin.Begin);
+				PacketDecoder.protocolsMemory.Seek(index << 8, SeekOrigin.Begin);
 				PacketDecoder.protocolsMemory.Read(PacketDecoder.nameBuffer, 0, 14);
 				Name = PacketDecoder.ByteStrings.ReadText(PacketDecoder.nameBuffer);
 				bool flag = Name.Length == 0;
@@ -4063,7 +4063,7 @@ namespace DBS
 				System.IO.FileStream fileStream = new System.IO.FileStream(Application.StartupPath + "\\codings.db1", FileMode.OpenOrCreate, FileAccess.ReadWrite);
 				System.IO.BinaryReader binaryReader = new System.IO.BinaryReader(fileStream);
 				this.Offset = this.Block * 1024;
-				fileStream.Seek((long)this.Offset, SeekOrigin.Begin);
+				fileStream.Seek(this.Offset, SeekOrigin.Begin);
 				this.Count = 0;
 				try
 				{
@@ -4085,7 +4085,7 @@ namespace DBS
 			public void Load(System.IO.BinaryReader reader, int block)
 			{
 				this.Offset = block * 1024;
-				reader.BaseStream.Seek((long)this.Offset, SeekOrigin.Begin);
+				reader.BaseStream.Seek(this.Offset, SeekOrigin.Begin);
 
 				for(int i = 0; i < 32; i++)
 				{
@@ -4226,7 +4226,7 @@ namespace DBS
 					{
 						break;
 					}
-					array[num2] = (byte)first[num2];
+					array[num2] = first[num2];
 					num2++;
 				}
 				int num3 = 0;
@@ -4306,7 +4306,7 @@ namespace DBS
 					bool flag2 = wide == 1;
 					if (flag2)
 					{
-						char value = (char) ((int) bytes[i] + ((int) bytes[i + 1] << 8));
+						char value = (char) (bytes[i] + (bytes[i + 1] << 8));
 						builder.Append(value);
 					}
 					else
@@ -4364,7 +4364,7 @@ namespace DBS
 					bool flag2 = wide == 1;
 					if(flag2)
 					{
-						char value = (char)((int) (bytes[i]) + ((int) bytes[i + 1] << 8));
+						char value = (char)(bytes[i] + (bytes[i + 1] << 8));
 						builder.Append(value);
 					}
 					else
@@ -4497,7 +4497,7 @@ namespace DBS
 				value = 0;
 				for(int i = 0; i < length; i++)
 				{
-					value = (value << 8) + (int)bytes[start + i];
+					value = (value << 8) + bytes[start + i];
 				}
 			}
 
@@ -4506,7 +4506,7 @@ namespace DBS
 				value = 0;
 				for(int i = 0; i < length; i++)
 				{
-					value = (ushort)((value << 8) + (int)bytes[start + i]);
+					value = (ushort)((value << 8) + bytes[start + i]);
 				}
 			}
 			private static StringBuilder builder = new StringBuilder();
