@@ -39,12 +39,12 @@ namespace DBS
 			Header.HeaderFlags = 53;
 			Header.LinkType = 1;
 			Record = new RecordBuffer(1);
-			for(int i = 0; i < 8; i++)
+			for(int i = 0; i < FieldCount; i++)
 			{
 				Record.Fields [i].Reset(1);
 			}
-			Protocols = new ProtocolEntry[8];
-			for(int i = 0; i < 8; i++)
+			Protocols = new ProtocolEntry[FieldCount];
+			for(int i = 0; i < FieldCount; i++)
 			{
 				Protocols [i] = new ProtocolEntry(1);
 			}
@@ -264,7 +264,7 @@ namespace DBS
 		public void CacheCurrentRecord()
 		{
 			cacheKeyBuilder.Length = 0;
-			for(int n = 0; n < 8; n++)
+			for(int n = 0; n < FieldCount; n++)
 			{
 				if(Record.Fields [n].Name.Length > 0)
 				{
@@ -285,12 +285,12 @@ namespace DBS
 				currentEntry = default(CacheEntry);
 				currentEntry.Total = (int) Record.Info.Length;
 				currentEntry.Hits = 1;
-				currentEntry.Values = new string[8];
+				currentEntry.Values = new string[FieldCount];
 				currentEntry.Children = new IntSequence();
 				currentEntry.LastField = Counters.Selected - 1;
 				currentEntry.Children.Append(Counters.Selected - 1);
 				CopyFieldSnapshots(ref currentEntry);
-				for(int num = 0; num < 8; num++)
+				for(int num = 0; num < FieldCount; num++)
 				{
 					if(Record.Fields [num].Name.Length > 0)
 					{
@@ -302,8 +302,8 @@ namespace DBS
 		}
 		private void CopyFieldSnapshots(ref CacheEntry entry)
 		{
-			entry.Rule.Fields = new FieldSnapshot[8];
-			for(int num = 0; num < 8; num++)
+			entry.Rule.Fields = new FieldSnapshot[FieldCount];
+			for(int num = 0; num < FieldCount; num++)
 			{
 				entry.Rule.Fields [num].Name = Record.Fields [num].Name;
 				if(Record.Fields [num].Name.Length == 0)
@@ -524,7 +524,7 @@ namespace DBS
 		// clears protocol read up
 		public void ClearFieldValues()
 		{
-			for(int num = 0; num < 8; num++)
+			for(int num = 0; num < FieldCount; num++)
 			{
 				Record.Fields [num].Value = 0;
 				Record.Fields [num].Name = "";
@@ -914,7 +914,7 @@ namespace DBS
 						Record.Fields [i].Separator = fieldReader.ReadByte();
 					}
 				}
-				for(int i = 0; i < 8; ++i)
+				for(int i = 0; i < FieldCount; ++i)
 				{
 					Record.Fields [i].ValueText.Length = 0;
 					Record.Fields [i].HexText.Length = 0;
@@ -2882,7 +2882,7 @@ namespace DBS
 			{
 				Info = default(RecordInfo);
 				Header = new byte[16];
-				Fields = new FieldValue[8];
+				Fields = new FieldValue[FieldCount];
 			}
 		}
 		public struct FieldValue
@@ -2942,8 +2942,8 @@ namespace DBS
 				LastField = 0;
 				PrimaryKind = ' ';
 				SecondaryKind = ' ';
-				Fields = new FieldSnapshot[8];
-				for(int i = 0; i < 8; i++)
+				Fields = new FieldSnapshot[FieldCount];
+				for(int i = 0; i < FieldCount; i++)
 				{
 					Fields[i] = default(FieldSnapshot);
 				}
