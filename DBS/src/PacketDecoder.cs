@@ -756,8 +756,7 @@ namespace DBS
 					indexWriter.Write(Record.Fields [num].Extras [5]);
 					indexWriter.Write(Record.Fields [num].Extras [6]);
 					indexWriter.Write(Record.Fields [num].Extras [7]);
-					bool isHex = Record.Fields [num].IsHex;
-					if(isHex)
+					if(Record.Fields [num].IsHex)
 					{
 						indexWriter.Write((byte) 1);
 					}
@@ -806,8 +805,7 @@ namespace DBS
 						fieldWriter.Write(Record.Fields [num3].Extras [5]);
 						fieldWriter.Write(Record.Fields [num3].Extras [6]);
 						fieldWriter.Write(Record.Fields [num3].Extras [7]);
-						bool isHex2 = Record.Fields [num3].IsHex;
-						if(isHex2)
+						if(Record.Fields [num3].IsHex)
 						{
 							fieldWriter.Write((byte) 1);
 						}
@@ -934,8 +932,7 @@ namespace DBS
 					bool flag6 = Record.Fields [i].Size > 0;
 					if(flag6)
 					{
-						bool isHex = Record.Fields [i].IsHex;
-						if(isHex)
+						if(Record.Fields [i].IsHex)
 						{
 							Record.Fields [i].ValueText.Append(Record.Fields [i].Parts [Record.Fields [i].Size - 1].ToString("X2"));
 							Record.Fields [i].HexText.Append(Record.Fields [i].Extras [Record.Fields [i].Size - 1].ToString("X2"));
@@ -1085,19 +1082,14 @@ namespace DBS
 						unknownName.Length = 0;
 						unknownName.Append("?");
 						unknownName.Append(Record.Fields [ActiveFields].Name);
-						bool isHex = Record.Fields [ActiveFields].IsHex;
-						if(isHex)
+						if(Record.Fields [ActiveFields].IsHex)
 						{
 							unknownName.Append("0X");
-							StringBuilder stringBuilder = unknownName;
-							uint num = (uint) Record.Fields [ActiveFields].Value;
-							stringBuilder.Append(num.ToString("X2"));
+							unknownName.Append(Record.Fields [ActiveFields].Value.ToString("X2"));
 						}
 						else
 						{
-							StringBuilder stringBuilder2 = unknownName;
-							uint num = (uint) Record.Fields [ActiveFields].Value;
-							stringBuilder2.Append(num.ToString());
+							unknownName.Append(Record.Fields [ActiveFields].Value.ToString());
 						}
 						ActiveFields++;
 						Record.Fields [ActiveFields].Name = unknownName.ToString();
@@ -1133,8 +1125,7 @@ namespace DBS
 									flag11 = false;
 								}
 							}
-							bool flag14 = flag11;
-							if(flag14)
+							if(flag11)
 							{
 								ActiveFields++;
 								LoadProtocolEntry(ref Protocols [ActiveFields], (ProtocolReference) protocolLinks [protocolKey.ToString()]);
@@ -1382,13 +1373,11 @@ namespace DBS
 								{
 									definition.Matches [num12] = 0;
 									candidate = definition.Fields [num12];
-									string lowText = candidate.LowText;
-									string highText = candidate.HighText;
-									if(ByteStrings.PrefixMatches(selector.Texts [0].ToString(), lowText))
+									if(ByteStrings.PrefixMatches(selector.Texts [0].ToString(), candidate.LowText))
 									{
 										definition.Matches [num12] = 1;
 									}
-									if(selector.Texts [0].Length > 0 && ByteStrings.PrefixMatches(selector.Texts [0].ToString(), highText))
+									if(selector.Texts [0].Length > 0 && ByteStrings.PrefixMatches(selector.Texts [0].ToString(), candidate.HighText))
 									{
 										definition.Matches [num12] = 1;
 									}
@@ -1650,8 +1639,7 @@ namespace DBS
 								{
 									EnqueueField(definition, index, 0, definition.Fields [index].Count, false, 0);
 								}
-								bool repeating = definition.Fields [index].Repeating;
-								if(!repeating)
+								if(!definition.Fields [index].Repeating)
 								{
 									ReadOffset++;
 								}
@@ -1687,8 +1675,7 @@ namespace DBS
 											break;
 										}
 									}
-									bool repeating2 = definition.Fields [index].Repeating;
-									if(!repeating2)
+									if(!definition.Fields [index].Repeating)
 									{
 										ReadOffset++;
 									}
@@ -2114,8 +2101,7 @@ namespace DBS
 					bool flag8 = num == 30;
 					if(!flag8)
 					{
-						bool flag9 = flag;
-						if(flag9)
+						if(flag)
 						{							
 							string key = definition.Fields [index].FieldName + definition.SubProtocols [index].Fields [num].Values [0].ToString();
 							bool flag10 = protocolLinks.ContainsKey(key);
@@ -2242,8 +2228,7 @@ namespace DBS
 										}
 									}
 								}
-								bool flag9 = flag;
-								if(flag9)
+								if(flag)
 								{
 									bool flag10 = definition.Fields [i].Count == 0;
 									if(flag10)
@@ -2317,8 +2302,7 @@ namespace DBS
 					}
 					ReadFieldValues(definition, j, 0, definition.Fields [j].Count, false, true, 0, pass);
 					flag2 = CompareValue(ref definition, j);
-					bool flag4 = !flag2;
-					if(flag4)
+					if(!flag2)
 					{						
 						ValueStart = num;
 						ReadOffset = num2;
@@ -3123,8 +3107,7 @@ namespace DBS
 					this.buffer[73] = (byte)(this.Reserved & 255);
 					this.Extension.CopyTo(this.buffer, 74);
 					this.buffer[94] = this.Display;
-					bool flag4 = this.Present;
-					if(flag4)
+					if(this.Present)
 					{
 						this.Flags = (byte)(this.Flags | 1);
 					}
@@ -3160,8 +3143,7 @@ namespace DBS
 						}
 					}
 					this.buffer[121] = this.Encoding;
-					bool flag7 = this.Repeating;
-					if(flag7)
+					if(this.Repeating)
 					{
 						this.buffer[122] = 1;
 					}
@@ -3437,8 +3419,7 @@ namespace DBS
 										flag4 = false;
 									}
 								}
-								bool flag7 = flag4;
-								if(flag7)
+								if(flag4)
 								{
 									flag3 = true;
 								}
@@ -3477,8 +3458,7 @@ namespace DBS
 							{
 								flag4 = false;
 							}
-							bool flag7 = flag4;
-							if(flag7)
+							if(flag4)
 							{
 								flag2 = true;
 							}
@@ -3493,8 +3473,7 @@ namespace DBS
 							flag3 = true;
 						}
 					}
-					bool flag8 = !flag3;
-					if(flag8)
+					if(!flag3)
 					{
 						PacketDecoder.recordsMemory.Read(this.nameBuffer, 0, 40);
 						this.Name = PacketDecoder.ByteStrings.ReadText(this.nameBuffer);
@@ -3648,8 +3627,7 @@ namespace DBS
 						if(flag4)
 						{
 							result = Read(name);
-							bool flag3 = result;
-							if(flag3)
+							if(result)
 							{
 								Definition.ClearState();
 								Definition.Load(name, this.Description);
@@ -3703,8 +3681,7 @@ namespace DBS
 						}
 					}
 					Block[69] = this.ByteOrder;
-					bool flag4 = this.Flags [0];
-					if(flag4)
+					if(this.Flags [0])
 					{
 						this.Block[70] = 1;
 					}
@@ -3717,8 +3694,7 @@ namespace DBS
 					{
 						this.Block[72 + i] = this.Signature[i];
 					}
-					bool flag5 = this.Flags [4];
-					if(flag5)
+					if(this.Flags [4])
 					{
 						this.Block[84] = 1;
 					}
@@ -3726,8 +3702,7 @@ namespace DBS
 					{
 						this.Block[84] = 0;
 					}
-					bool flag6 = this.Flags [5];
-					if(flag6)
+					if(this.Flags [5])
 					{
 						this.Block[85] = 1;
 					}
@@ -3735,8 +3710,7 @@ namespace DBS
 					{
 						this.Block[85] = 0;
 					}
-					bool flag7 = this.Flags [1];
-					if(flag7)
+					if(this.Flags [1])
 					{
 						this.Block[86] = 1;
 					}
@@ -3744,8 +3718,7 @@ namespace DBS
 					{
 						this.Block[86] = 0;
 					}
-					bool flag8 = this.Flags [2];
-					if(flag8)
+					if(this.Flags [2])
 					{
 						this.Block[87] = 1;
 					}
@@ -3753,8 +3726,7 @@ namespace DBS
 					{
 						this.Block[87] = 0;
 					}
-					bool flag9 = this.Flags [3];
-					if(flag9)
+					if(this.Flags [3])
 					{
 						this.Block[88] = 1;
 					}
@@ -3812,8 +3784,7 @@ namespace DBS
 										flag3 = false;
 									}
 								}
-								bool flag6 = flag3;
-								if(flag6)
+								if(flag3)
 								{
 									flag2 = true;
 								}
@@ -3853,8 +3824,7 @@ namespace DBS
 						{
 							flag2 = false;
 						}
-						bool flag5 = flag2;
-						if(flag5)
+						if(flag2)
 						{
 							flag = true;
 						}
