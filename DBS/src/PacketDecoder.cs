@@ -428,8 +428,7 @@ namespace DBS
 				try
 				{
 					Record.Header = reader.ReadBytes(16);
-					bool flag2 = Record.Header.Length < 16;
-					if(flag2)
+					if(Record.Header.Length < 16)
 					{
 						throw new System.IO.EndOfStreamException();
 					}
@@ -492,8 +491,7 @@ namespace DBS
 			BinaryReader binaryReader = new BinaryReader(fileStream);
 			fileStream.Seek(0L, SeekOrigin.Begin);
 			NextFreeField = binaryReader.ReadInt32();
-			bool flag = NextFreeField == 0;
-			if(flag)
+			if(NextFreeField == 0)
 			{
 				NextFreeField = 1;
 			}
@@ -880,8 +878,7 @@ namespace DBS
 				}
 				
 				long num = indexReader.ReadInt64();
-				bool flag2 = num >= 0L;
-				if(flag2)
+				if(num >= 0L)
 				{
 					fieldReader.BaseStream.Seek(num, SeekOrigin.Begin);
 					for(int i = 2 ; i < ActiveFields; ++i)
@@ -900,8 +897,7 @@ namespace DBS
 						{
 							Record.Fields [i].Extras [i2] = fieldReader.ReadUInt16();
 						}
-						bool flag4 = fieldReader.ReadByte() == 1;
-						if(flag4)
+						if(fieldReader.ReadByte() == 1)
 						{
 							Record.Fields [i].IsHex = true;
 						}
@@ -929,8 +925,7 @@ namespace DBS
 							Record.Fields [i].HexText.Append(Record.Fields [i].Extras [ix].ToString() + (char) Record.Fields [i].Separator);
 						}
 					}
-					bool flag6 = Record.Fields [i].Size > 0;
-					if(flag6)
+					if(Record.Fields [i].Size > 0)
 					{
 						if(Record.Fields [i].IsHex)
 						{
@@ -995,8 +990,7 @@ namespace DBS
 			{
 				if(Record.Fields [ActiveFields].Name == IpTypeName || Record.Fields [ActiveFields].Name == IpAltName)
 				{
-					bool flag = Record.Fields [ActiveFields].Parts [0] > 0 && (Record.Fields [ActiveFields].Parts [0] < Record.Fields [ActiveFields].Extras [0] || Record.Fields [ActiveFields].Extras [0] == 0);
-					if(flag)
+					if(Record.Fields [ActiveFields].Parts [0] > 0 && (Record.Fields [ActiveFields].Parts [0] < Record.Fields [ActiveFields].Extras [0] || Record.Fields [ActiveFields].Extras [0] == 0))
 					{
 						Record.Fields [ActiveFields].Value = Record.Fields [ActiveFields].Parts [0];
 						protocolKey.Append(Record.Fields [ActiveFields].Name);
@@ -1015,8 +1009,7 @@ namespace DBS
 				}
 				else if(Record.Fields [ActiveFields].Name == LinkTypeOne && Record.Fields [ActiveFields].Value < 1536)
 				{
-					bool flag3 = RecordData [14] == 255 && RecordData [15] == 255;
-					if(flag3)
+					if(RecordData [14] == 255 && RecordData [15] == 255)
 					{
 						protocolKey.Append(Record.Fields [ActiveFields].Name);
 						protocolKey.Append("2");
@@ -1029,8 +1022,7 @@ namespace DBS
 				}
 				else if(Record.Fields [ActiveFields].Name == PppTypeName && Record.Fields [ActiveFields].Value == 32923)
 				{
-					bool flag4 = RecordData [19] == 248;
-					if(flag4)
+					if(RecordData [19] == 248)
 					{
 						protocolKey.Append(Record.Fields [ActiveFields].Name);
 						protocolKey.Append("1");
@@ -1046,14 +1038,12 @@ namespace DBS
 					protocolKey.Append(Record.Fields [ActiveFields].Name);
 					protocolKey.Append(Record.Fields [ActiveFields].Value.ToString());
 				}
-				bool flag5 = protocolLinks.ContainsKey(protocolKey.ToString());
-				if(flag5)
+				if(protocolLinks.ContainsKey(protocolKey.ToString()))
 				{
 					ActiveFields++;
 					LoadProtocolEntry(ref Protocols [ActiveFields], (ProtocolReference) protocolLinks [protocolKey.ToString()]);
 					Protocols [ActiveFields].StartPos = ReadOffset;
-					bool flag6 = ActiveFields > 7;
-					if(flag6)
+					if(ActiveFields > 7)
 					{
 						return;
 					}
@@ -1062,15 +1052,13 @@ namespace DBS
 				}
 				else
 				{
-					bool flag7 = protocolLinks.ContainsKey(alternateKey.ToString());
-					if(flag7)
+					if(protocolLinks.ContainsKey(alternateKey.ToString()))
 					{
 						Record.Fields [ActiveFields].Value = Record.Fields [ActiveFields].Extras [0];
 						ActiveFields++;
 						LoadProtocolEntry(ref Protocols [ActiveFields], (ProtocolReference) protocolLinks [alternateKey.ToString()]);
 						Protocols [ActiveFields].StartPos = ReadOffset;
-						bool flag8 = ActiveFields > 7;
-						if(flag8)
+						if(ActiveFields > 7)
 						{
 							return;
 						}
@@ -1099,8 +1087,7 @@ namespace DBS
 			}
 			else
 			{
-				bool flag9 = ReadOffset <= LastRecordIndex - 7;
-				if(flag9)
+				if(ReadOffset <= LastRecordIndex - 7)
 				{
 					int num2 = 0;
 					bool flag10 = true;
@@ -1111,16 +1098,14 @@ namespace DBS
 						protocolKey.Append(Record.Fields [ActiveFields].Name);
 						protocolKey.Append("?");
 						protocolKey.Append(num2.ToString());
-						bool flag12 = protocolLinks.ContainsKey(protocolKey.ToString());
-						if(flag12)
+						if(protocolLinks.ContainsKey(protocolKey.ToString()))
 						{
 							flag10 = false;
 							LoadProtocolEntry(ref candidateEntry, (ProtocolReference) protocolLinks [protocolKey.ToString()]);
 							flag11 = true;
 							for(int i = 0; i < candidateEntry.FieldCount; i++)
 							{
-								bool flag13 = RecordData [ReadOffset + i] != candidateEntry.Signature [i];
-								if(flag13)
+								if(RecordData [ReadOffset + i] != candidateEntry.Signature [i])
 								{
 									flag11 = false;
 								}
@@ -1130,8 +1115,7 @@ namespace DBS
 								ActiveFields++;
 								LoadProtocolEntry(ref Protocols [ActiveFields], (ProtocolReference) protocolLinks [protocolKey.ToString()]);
 								Protocols [ActiveFields].StartPos = ReadOffset;
-								bool flag15 = ActiveFields > 7;
-								if(flag15)
+								if(ActiveFields > 7)
 								{
 									break;
 								}
@@ -1524,8 +1508,7 @@ namespace DBS
 				int num3 = value << num2;
 				b = (byte) (b | num3);
 				RecordData [ReadOffset] = b;
-				bool flag = definition.Fields [index].BitOffset + definition.Fields [index].BitLength == 8;
-				if(flag)
+				if(definition.Fields [index].BitOffset + definition.Fields [index].BitLength == 8)
 				{
 					ReadOffset++;
 				}
@@ -1544,8 +1527,7 @@ namespace DBS
 					int shift = 8 * definition.Fields [index].Size - 8 * num7;
 					RecordData [ReadOffset + num7] = (byte) (num >> shift & 255);
 				}
-				bool flag2 = definition.Fields [index].BitOffset + definition.Fields [index].BitLength == 8 * definition.Fields [index].Size;
-				if(flag2)
+				if(definition.Fields [index].BitOffset + definition.Fields [index].BitLength == 8 * definition.Fields [index].Size)
 				{
 					ReadOffset = ReadOffset + definition.Fields [index].Size;
 				}
@@ -1554,22 +1536,17 @@ namespace DBS
 		public void DecodeField(ProtocolDefinition definition, ref int index, bool enqueue, int depth, int pass)
 		{
 			int num = 0;
-			bool flag = ReadOffset > definition.EndOffset;
-			if(!flag)
+			if(ReadOffset <= definition.EndOffset)
 			{
-				bool flag2 = definition.Matches [index] != 1;
-				if(!flag2)
+				if(definition.Matches [index] == 1)
 				{
 					for(int i = 0 ; i < definition.Repeats [index]; ++i)
 					{
-						bool flag3 = definition.Fields [index].Mode == 0;
-						if(flag3)
+						if(definition.Fields [index].Mode == 0)
 						{
-							bool flag4 = definition.Fields [index].Action == 5;
-							if(flag4)
+							if(definition.Fields [index].Action == 5)
 							{
-								bool flag5 = definition.Fields [index].Display == 1;
-								if(flag5)
+								if(definition.Fields [index].Display == 1)
 								{
 									Record.Fields [ActiveFields].IsHex = true;
 								}
@@ -1580,8 +1557,7 @@ namespace DBS
 								Record.Fields [ActiveFields].Size = (byte) definition.Fields [index].Count;
 							}
 							ReadFieldValues(definition, index, 0, definition.Fields [index].Count, enqueue, false, 0, pass);
-							bool flag6 = definition.Fields [index].FieldType != 4 && definition.Fields [index].FieldType != 11 && enqueue;
-							if(flag6)
+							if(definition.Fields [index].FieldType != 4 && definition.Fields [index].FieldType != 11 && enqueue)
 							{
 								EnqueueField(definition, index, 0, definition.Fields [index].Count, false, 0);
 							}
@@ -1602,19 +1578,16 @@ namespace DBS
 									num3 = ReadOffset;
 									for(int num4 = index; num4 < 30; num4++)
 									{
-										bool flag7 = definition.Fields [num4].Count > 0;
-										if(flag7)
+										if(definition.Fields [num4].Count > 0)
 										{
 											ReadFieldValues(definition, num4, 0, definition.Fields [num4].Count, enqueue, false, 0, pass);
-											bool flag8 = definition.Fields [num4].FieldType != 4 && definition.Fields [num4].FieldType != 11 && enqueue;
-											if(flag8)
+											if(definition.Fields [num4].FieldType != 4 && definition.Fields [num4].FieldType != 11 && enqueue)
 											{
 												EnqueueField(definition, num4, 0, definition.Fields [num4].Count, false, 0);
 											}
 										}
 									}
-									bool flag9 = ReadOffset == num3;
-									if(flag9)
+									if(ReadOffset == num3)
 									{
 										break;
 									}
@@ -1634,8 +1607,7 @@ namespace DBS
 								}
 								ValueStart = num5;
 								definition.Fields [index].Count = num;
-								bool flag10 = definition.Fields [index].FieldType != 4 && definition.Fields [index].FieldType != 11 && enqueue;
-								if(flag10)
+								if(definition.Fields [index].FieldType != 4 && definition.Fields [index].FieldType != 11 && enqueue)
 								{
 									EnqueueField(definition, index, 0, definition.Fields [index].Count, false, 0);
 								}
@@ -1653,24 +1625,20 @@ namespace DBS
 									while(ReadOffset < definition.EndOffset && RecordData [ReadOffset] != definition.Fields [index].Terminator)
 									{
 										num6 = ReadOffset;
-										bool flag11 = definition.Fields [index].Count > 0;
-										if(flag11)
+										if(definition.Fields [index].Count > 0)
 										{
 											ReadFieldValues(definition, index, 0, definition.Fields [index].Count, enqueue, false, 0, pass);
 										}
-										bool flag12 = RecordData [ReadOffset] == definition.Fields [index].Terminator;
-										if(flag12)
+										if(RecordData [ReadOffset] == definition.Fields [index].Terminator)
 										{
 											definition.Fields [index].Matched = true;
 											definition.Fields [index].MatchValue = definition.Fields [index].Terminator;
 										}
-										bool flag13 = definition.Fields [index].FieldType != 4 && definition.Fields [index].FieldType != 11 && enqueue;
-										if(flag13)
+										if(definition.Fields [index].FieldType != 4 && definition.Fields [index].FieldType != 11 && enqueue)
 										{
 											EnqueueField(definition, index, 0, definition.Fields [index].Count, false, 0);
 										}
-										bool flag14 = ReadOffset == num6;
-										if(flag14)
+										if(ReadOffset == num6)
 										{
 											break;
 										}
@@ -1695,22 +1663,19 @@ namespace DBS
 										}
 										ValueStart = num7;
 										definition.Fields [index].Count = num;
-										bool flag15 = definition.Fields [index].FieldType != 4 && definition.Fields [index].FieldType != 11 && enqueue;
-										if(flag15)
+										if(definition.Fields [index].FieldType != 4 && definition.Fields [index].FieldType != 11 && enqueue)
 										{
 											EnqueueField(definition, index, 0, definition.Fields [index].Count, false, 0);
 										}
 									}
 									else
 									{
-										bool flag16 = definition.Fields [index].Mode == 9 && (ReadOffset & 1) == 1;
-										if(flag16)
+										if(definition.Fields [index].Mode == 9 && (ReadOffset & 1) == 1)
 										{
 											definition.Fields [index].Count = 1;
 											definition.Fields [index].Size = 1;
 											ReadFieldValues(definition, index, 0, definition.Fields [index].Count, enqueue, false, 0, pass);
-											bool flag17 = definition.Fields [index].FieldType != 4 && definition.Fields [index].FieldType != 11 && enqueue;
-											if(flag17)
+											if(definition.Fields [index].FieldType != 4 && definition.Fields [index].FieldType != 11 && enqueue)
 											{
 												EnqueueField(definition, index, 0, definition.Fields [index].Count, false, 0);
 											}
@@ -1726,8 +1691,7 @@ namespace DBS
 		private void EnsureCapacity(ProtocolDefinition definition, int index, int first, int count, int extra)
 		{
 			int num = definition.Fields [index].Values.Length;
-			bool flag = count > num;
-			if(flag)
+			if(count > num)
 			{
 				int num2 = count + extra - num;
 				Array array = definition.Fields [index].Values;
@@ -1747,27 +1711,23 @@ namespace DBS
 		}
 		private void ReadFieldValues(ProtocolDefinition definition, int index, int first, int count, bool enqueue, bool isHeader, int depth, int pass)
 		{
-			bool flag = count == 0;
-			if(!flag)
+			if(count != 0)
 			{
 				ulong num = 0UL;
 				ValueStart = ReadOffset;
-				bool flag2 = ReadOffset > definition.EndOffset;
-				if(!flag2)
+				if(ReadOffset <= definition.EndOffset)
 				{
 					EnsureCapacity(definition, index, first, count, 0);
 					fieldSize = definition.Fields [index].Size;
 					switch(definition.Fields [index].FieldType)
 					{
 						case 0 :
-							bool flag3 = definition.Fields [index].BitLength == 0;
-							if(flag3)
+							if(definition.Fields [index].BitLength == 0)
 							{
 								for(int i = first; i < count; i++)
 								{
 									definition.Fields [index].Values [i] = 0UL;
-									bool flag4 = Protocols [ActiveFields].ByteOrder == 0;
-									if(flag4)
+									if(Protocols [ActiveFields].ByteOrder == 0)
 									{
 										for(int i2 = 0; i2 < fieldSize; i2++)
 										{
@@ -1792,16 +1752,13 @@ namespace DBS
 							}
 							else
 							{
-								bool flag6 = definition.Fields [index].BitLength > 0;
-								if(flag6)
+								if(definition.Fields [index].BitLength > 0)
 								{
-									bool flag7 = definition.Fields [index].Encoding == 77;
-									if(flag7)
+									if(definition.Fields [index].Encoding == 77)
 									{
 										definition.Fields [index].Values [0] = 0UL;
 										ulong num2 = 0UL;
-										bool flag8 = fieldSize == 1;
-										if(flag8)
+										if(fieldSize == 1)
 										{
 											for(int j = 0; j < definition.Fields [index].BitLength; j++)
 											{
@@ -1810,14 +1767,12 @@ namespace DBS
 											int num3 = 8 - definition.Fields [index].BitOffset - definition.Fields [index].BitLength;
 											num2 <<= num3;
 											definition.Fields [index].Values [0] = (RecordData [ReadOffset] & num2) >> num3;
-											bool flag9 = definition.Fields [index].BitOffset + definition.Fields [index].BitLength == 8;
-											if(flag9)
+											if(definition.Fields [index].BitOffset + definition.Fields [index].BitLength == 8)
 											{
 												ReadOffset++;
 											}
 										}
-										bool flag10 = fieldSize > 1;
-										if(flag10)
+										if(fieldSize > 1)
 										{
 											for(int k = 0; k < fieldSize; k++)
 											{
@@ -1831,13 +1786,11 @@ namespace DBS
 											int num4 = 8 * definition.Fields [index].Size - definition.Fields [index].BitOffset - definition.Fields [index].BitLength;
 											num2 <<= num4;
 											definition.Fields [index].Values [0] = ((definition.Fields [index].Values [0] & num2) >> num4);
-											bool flag11 = definition.Fields [index].BitOffset + definition.Fields [index].BitLength < 16;
-											if(flag11)
+											if(definition.Fields [index].BitOffset + definition.Fields [index].BitLength < 16)
 											{
 												ReadOffset--;
 											}
-											bool flag12 = definition.Fields [index].BitOffset + definition.Fields [index].BitLength < 8;
-											if(flag12)
+											if(definition.Fields [index].BitOffset + definition.Fields [index].BitLength < 8)
 											{
 												ReadOffset--;
 											}
@@ -1854,8 +1807,7 @@ namespace DBS
 										definition.Fields [index].Values [0] = 0UL;
 										ulong num5 = 0UL;
 										ulong num6 = 0UL;
-										bool flag14 = fieldSize == 1;
-										if(flag14)
+										if(fieldSize == 1)
 										{
 											for(int m = 0; m < definition.Fields [index].BitLength; m++)
 											{
@@ -1865,14 +1817,12 @@ namespace DBS
 											num6 <<= num7;
 											num5 = (RecordData [ReadOffset] & num6) >> num7;
 											definition.Fields [index].Values [0] = num5;
-											bool flag15 = definition.Fields [index].BitOffset + definition.Fields [index].BitLength == 8;
-											if(flag15)
+											if(definition.Fields [index].BitOffset + definition.Fields [index].BitLength == 8)
 											{
 												ReadOffset++;
 											}
 										}
-										bool flag16 = fieldSize > 1;
-										if(flag16)
+										if(fieldSize > 1)
 										{
 											for(int n = 0; n < fieldSize; n++)
 											{
@@ -1887,13 +1837,11 @@ namespace DBS
 											num6 <<= num9;
 											num5 = (definition.Fields [index].Values [0] & num6) >> num9;
 											definition.Fields [index].Values [0] = num5;
-											bool flag17 = definition.Fields [index].BitOffset + definition.Fields [index].BitLength < 16;
-											if(flag17)
+											if(definition.Fields [index].BitOffset + definition.Fields [index].BitLength < 16)
 											{
 												ReadOffset--;
 											}
-											bool flag18 = definition.Fields [index].BitOffset + definition.Fields [index].BitLength < 8;
-											if(flag18)
+											if(definition.Fields [index].BitOffset + definition.Fields [index].BitLength < 8)
 											{
 												ReadOffset--;
 											}
@@ -1912,8 +1860,7 @@ namespace DBS
 							for(int num10 = first; num10 < count; num10++)
 							{
 								definition.Fields [index].SignedValues [num10] = 0L;
-								bool flag20 = Protocols [ActiveFields].ByteOrder == 0;
-								if(flag20)
+								if(Protocols [ActiveFields].ByteOrder == 0)
 								{
 									for(int num11 = 0; num11 < definition.Fields [index].Size; num11++)
 									{
@@ -1963,14 +1910,12 @@ namespace DBS
 						case 7 :
 							for(int num17 = first; num17 < count; num17++)
 							{
-								bool flag22 = definition.Fields [index].SecondaryLength == 0 && ReadOffset <= definition.EndOffset;
-								if(flag22)
+								if(definition.Fields [index].SecondaryLength == 0 && ReadOffset <= definition.EndOffset)
 								{
 									definition.Fields [index].Texts [num17].Length = 0;
 									definition.Fields [index].Texts [num17].Append(ByteStrings.ReadText(RecordData, ref ReadOffset, definition.Fields [index].Format, definition.Fields [index].Terminator));
 								}
-								bool flag23 = definition.Fields [index].SecondaryLength != 0 && ReadOffset <= definition.EndOffset - 1;
-								if(flag23)
+								if(definition.Fields [index].SecondaryLength != 0 && ReadOffset <= definition.EndOffset - 1)
 								{
 									definition.Fields [index].Texts [num17].Length = 0;
 									definition.Fields [index].Texts [num17].Append(ByteStrings.ReadText(RecordData, ref ReadOffset, definition.Fields [index].Format, definition.Fields [index].Terminator, (byte) definition.Fields [index].SecondaryLength));
@@ -2019,8 +1964,7 @@ namespace DBS
 								{
 									EnqueueField(definition, index, first, count, isHeader, depth);
 								}
-								bool flag25 = definition.Fields [index].Size != 0;
-								if(flag25)
+								if(definition.Fields [index].Size != 0)
 								{
 									definition.SubProtocols [index].FixedLength = definition.Fields [index].Size;
 								}
@@ -2034,8 +1978,7 @@ namespace DBS
 								definition.SubProtocols [index].LongSize = definition.LongSize;
 								definition.SubProtocols [index].Parent = definition;
 								definition.SubProtocols [index].Name = definition.Fields [index].FieldName;
-								bool flag26 = definition.Fields [index].Size != 0;
-								if(flag26)
+								if(definition.Fields [index].Size != 0)
 								{
 									definition.SubProtocols [index].FixedLength = definition.Fields [index].Size;
 								}
@@ -2059,12 +2002,10 @@ namespace DBS
 			subProtocol.Loaded = false;
 			bool flag = false;
 			currentDefinition = subProtocol;
-			bool flag2 = subProtocol.Name.Length == 0;
-			if(!flag2)
+			if(subProtocol.Name.Length != 0)
 			{
 				subProtocol.DataStart = ReadOffset;
-				bool flag3 = subProtocol.FixedLength == 0;
-				if(flag3)
+				if(subProtocol.FixedLength == 0)
 				{
 					subProtocol.EndOffset = (int) Record.Info.Length - 1;
 				}
@@ -2072,40 +2013,34 @@ namespace DBS
 				{
 					subProtocol.EndOffset = ReadOffset + subProtocol.FixedLength - 1;
 				}
-				bool flag4 = subProtocol.EndOffset > LastRecordIndex;
-				if(flag4)
+				if(subProtocol.EndOffset > LastRecordIndex)
 				{
 					subProtocol.EndOffset = LastRecordIndex;
 				}
 				for(int num = 0; num < 30; num++)
 				{
 					currentField = num;
-					bool flag5 = subProtocol.Fields [num].FieldName.Length == 0;
-					if(flag5)
+					if(subProtocol.Fields [num].FieldName.Length == 0)
 					{
 						break;
 					}
-					bool flag6 = subProtocol.Fields [num].Present || subProtocol.Fields [num].Action == 1;
-					if(flag6)
+					if(subProtocol.Fields [num].Present || subProtocol.Fields [num].Action == 1)
 					{
 						flag = true;
 						subProtocol.Fields [num].Action = 0;
 						subProtocol.Fields [num].Present = false;
 					}
-					bool flag7 = subProtocol.Fields [num].Action == 3;
-					if(flag7)
+					if(subProtocol.Fields [num].Action == 3)
 					{
 						subProtocol.Fields [num].Action = 0;
 					}
 					DecodeField(subProtocol, ref num, enqueue, depth, 0);
-					bool flag8 = num == 30;
-					if(!flag8)
+					if(num != 30)
 					{
 						if(flag)
 						{							
 							string key = definition.Fields [index].FieldName + definition.SubProtocols [index].Fields [num].Values [0].ToString();
-							bool flag10 = protocolLinks.ContainsKey(key);
-							if(flag10)
+							if(protocolLinks.ContainsKey(key))
 							{
 								definition.Fields [index + 1].FieldName = ((ProtocolReference) protocolLinks [key]).Name;
 								definition.Fields [index + 1].FieldType = 11;
@@ -2127,19 +2062,16 @@ namespace DBS
 			StringBuilder stringBuilder = new StringBuilder();
 			for(int num = 0; num < 30; num++)
 			{
-				bool flag = definition.SubProtocols [index].Fields [num].FieldName.Length == 0;
-				if(flag)
+				if(definition.SubProtocols [index].Fields [num].FieldName.Length == 0)
 				{
 					break;
 				}
-				bool flag2 = definition.SubProtocols [index].Fields [num].Present || definition.SubProtocols [index].Fields [num].Action == 1;
-				if(flag2)
+				if(definition.SubProtocols [index].Fields [num].Present || definition.SubProtocols [index].Fields [num].Action == 1)
 				{
 					definition.SubProtocols [index].Fields [num].Action = 0;
 					definition.SubProtocols [index].Fields [num].Present = false;
 					string key = definition.Fields [index].FieldName + definition.SubProtocols [index].Fields [num].Values [0].ToString();
-					bool flag3 = protocolLinks.ContainsKey(key);
-					if(flag3)
+					if(protocolLinks.ContainsKey(key))
 					{
 						definition.Fields [index + 1].FieldName = ((ProtocolReference) protocolLinks [key]).Name;
 						definition.Fields [index + 1].FieldType = 11;
@@ -2152,8 +2084,7 @@ namespace DBS
 						definition.SubProtocols [index + 1].Load(definition.Fields [index + 1].FieldName, stringBuilder.ToString());
 					}
 				}
-				bool flag4 = definition.SubProtocols [index].Fields [num].Action == 3;
-				if(flag4)
+				if(definition.SubProtocols [index].Fields [num].Action == 3)
 				{
 					definition.SubProtocols [index].Fields [num].Action = 0;
 				}
@@ -2164,8 +2095,7 @@ namespace DBS
 			int num = 0;
 			bool flag = false;
 			fallbackDefinition = null;
-			bool flag2 = ReadOffset > end;
-			if(flag2)
+			if(ReadOffset > end)
 			{
 				index = 30;
 			}
@@ -2181,44 +2111,38 @@ namespace DBS
 					bool found = false;
 					for(int i = index; i < 30; i++)
 					{
-						bool flag3 = definition.Fields [i].FieldName.Length == 0;
-						if(flag3)
+						if(definition.Fields [i].FieldName.Length == 0)
 						{
 							break;
 						}
-						bool flag4 = definition.Fields [i].Mode == 5;
-						if(flag4)
+						if(definition.Fields [i].Mode == 5)
 						{
 							fallbackDefinition = definition;
 							fallbackIndex = i;
 						}
 						else
 						{
-							bool flag5 = i == 29 && definition.Fields [i].FieldType == 4 && definition.Fields [i].Mode == 8;
-							if(flag5)
+							if(i == 29 && definition.Fields [i].FieldType == 4 && definition.Fields [i].Mode == 8)
 							{
 								num = 0;
 								DecodeRepeated(definition.SubProtocols [i], ref num, level, 1 + depth, end, enqueue, pass);
 							}
 							else
 							{
-								bool flag6 = definition.Fields [i].FieldType != 4;
-								if(flag6)
+								if(definition.Fields [i].FieldType != 4)
 								{
 									flag = TestField(ref definition, i, 1, 'F', enqueue, pass);
 								}
 								else
 								{
-									bool flag7 = definition.Fields [i].SecondaryLength > 0;
-									if(flag7)
+									if(definition.Fields [i].SecondaryLength > 0)
 									{
 										flag = TestField(ref definition.SubProtocols [i], definition.Fields [i].Terminator, definition.Fields [i].SecondaryLength, 'R', enqueue, pass);
 									}
 									else
 									{
 										long num4 = long.Parse(definition.Fields [i].LowText);
-										bool flag8 = num4 == RecordData [ReadOffset];
-										if(flag8)
+										if(num4 == RecordData [ReadOffset])
 										{
 											flag = true;
 										}
@@ -2230,14 +2154,12 @@ namespace DBS
 								}
 								if(flag)
 								{
-									bool flag10 = definition.Fields [i].Count == 0;
-									if(flag10)
+									if(definition.Fields [i].Count == 0)
 									{
 										definition.Fields [i].Count = 1;
 									}
 									ReadFieldValues(definition, i, 0, definition.Fields [i].Count, enqueue, true, depth, pass);
-									bool flag11 = definition.Fields [i].FieldType != 4 && enqueue;
-									if(flag11)
+									if(definition.Fields [i].FieldType != 4 && enqueue)
 									{
 										EnqueueField(definition, i, 0, definition.Fields [i].Count, true, depth);
 									}
@@ -2249,23 +2171,19 @@ namespace DBS
 					}
 					if(!found)
 					{
-						bool flag12 = depth == 0 & fallbackDefinition != null;
-						if(flag12)
+						if(depth == 0 & fallbackDefinition != null)
 						{
-							bool flag13 = fallbackDefinition.Fields [fallbackIndex].Count == 0;
-							if(flag13)
+							if(fallbackDefinition.Fields [fallbackIndex].Count == 0)
 							{
 								fallbackDefinition.Fields [fallbackIndex].Count = 1;
 							}
 							ReadFieldValues(fallbackDefinition, fallbackIndex, 0, fallbackDefinition.Fields [fallbackIndex].Count, enqueue, true, depth, pass);
-							bool flag14 = fallbackDefinition.Fields [fallbackIndex].FieldType != 4 && enqueue;
-							if(flag14)
+							if(fallbackDefinition.Fields [fallbackIndex].FieldType != 4 && enqueue)
 							{
 								EnqueueField(fallbackDefinition, fallbackIndex, 0, fallbackDefinition.Fields [fallbackIndex].Count, true, depth);
 							}
 						}
-						bool flag15 = num3 == ReadOffset;
-						if(flag15)
+						if(num3 == ReadOffset)
 						{
 							break;
 						}
@@ -2277,8 +2195,7 @@ namespace DBS
 		private bool TestField(ref ProtocolDefinition definition, int fieldIndex, int count, char mode, bool enqueue, int pass)
 		{
 			bool result;
-			bool flag = definition.Fields [fieldIndex].Count == 0;
-			if(flag)
+			if(definition.Fields [fieldIndex].Count == 0)
 			{
 				definition.Fields [fieldIndex].Count = 1;
 			}
@@ -2294,8 +2211,7 @@ namespace DBS
 				}
 				for(int j = fieldIndex; j < fieldIndex + count; j++)
 				{
-					bool flag3 = definition.Fields [j].FieldName == "";
-					if(flag3)
+					if(definition.Fields [j].FieldName == "")
 					{
 						result = false;
 						return result;
@@ -2326,8 +2242,7 @@ namespace DBS
 		private bool CompareValue(ref ProtocolDefinition definition, int fieldIndex)
 		{
 			bool result;
-			bool flag = definition.Fields [fieldIndex].LowText.Length <= 0;
-			if(flag)
+			if(definition.Fields [fieldIndex].LowText.Length <= 0)
 			{
 				result = true;
 			}
@@ -2338,8 +2253,7 @@ namespace DBS
 				if(definition.Fields [fieldIndex].FieldType == 0)
 				{
 					num = int.Parse(definition.Fields [fieldIndex].LowText);
-					bool flag2 = definition.Fields [fieldIndex].HighText.Length > 0;
-					if(flag2)
+					if(definition.Fields [fieldIndex].HighText.Length > 0)
 					{
 						num2 = int.Parse(definition.Fields [fieldIndex].HighText);
 					}
@@ -2347,17 +2261,14 @@ namespace DBS
 					{
 						num2 = 0;
 					}
-					bool flag3 = definition.Fields [fieldIndex].Comparison == 0;
-					if(flag3)
+					if(definition.Fields [fieldIndex].Comparison == 0)
 					{
-						bool flag4 = num == (int) definition.Fields [fieldIndex].Values [0];
-						if(flag4)
+						if(num == (int) definition.Fields [fieldIndex].Values [0])
 						{
 							result = true;
 							return result;
 						}
-						bool flag5 = num2 != 0 && num2 == (int) definition.Fields [fieldIndex].Values [0];
-						if(flag5)
+						if(num2 != 0 && num2 == (int) definition.Fields [fieldIndex].Values [0])
 						{
 							result = true;
 							return result;
@@ -2365,17 +2276,14 @@ namespace DBS
 					}
 					else
 					{
-						bool flag6 = definition.Fields [fieldIndex].Comparison == 1;
-						if(flag6)
+						if(definition.Fields [fieldIndex].Comparison == 1)
 						{
-							bool flag7 = (int) definition.Fields [fieldIndex].Values [0] < num;
-							if(flag7)
+							if((int) definition.Fields [fieldIndex].Values [0] < num)
 							{
 								result = true;
 								return result;
 							}
-							bool flag8 = num2 != 0 && (int) definition.Fields [fieldIndex].Values [0] < num2;
-							if(flag8)
+							if(num2 != 0 && (int) definition.Fields [fieldIndex].Values [0] < num2)
 							{
 								result = true;
 								return result;
@@ -2383,17 +2291,14 @@ namespace DBS
 						}
 						else
 						{
-							bool flag9 = definition.Fields [fieldIndex].Comparison == 2;
-							if(flag9)
+							if(definition.Fields [fieldIndex].Comparison == 2)
 							{
-								bool flag10 = (int) definition.Fields [fieldIndex].Values [0] > num;
-								if(flag10)
+								if((int) definition.Fields [fieldIndex].Values [0] > num)
 								{
 									result = true;
 									return result;
 								}
-								bool flag11 = num2 != 0 && (int) definition.Fields [fieldIndex].Values [0] > num2;
-								if(flag11)
+								if(num2 != 0 && (int) definition.Fields [fieldIndex].Values [0] > num2)
 								{
 									result = true;
 									return result;
@@ -2404,8 +2309,7 @@ namespace DBS
 					result = false;
 					return result;
 				}
-				bool flag12 = definition.Fields [fieldIndex].FieldType == 1;
-				if(flag12)
+				if(definition.Fields [fieldIndex].FieldType == 1)
 				{
 					num = int.Parse(definition.Fields [fieldIndex].LowText);
 					bool flag13 = definition.Fields [fieldIndex].HighText.Length > 0;
@@ -2417,14 +2321,12 @@ namespace DBS
 					{
 						num2 = 0;
 					}
-					bool flag14 = num == definition.Fields [fieldIndex].SignedValues [0];
-					if(flag14)
+					if(num == definition.Fields [fieldIndex].SignedValues [0])
 					{
 						result = true;
 						return result;
 					}
-					bool flag15 = flag13 && num2 == definition.Fields [fieldIndex].SignedValues [0];
-					if(flag15)
+					if(flag13 && num2 == definition.Fields [fieldIndex].SignedValues [0])
 					{
 						result = true;
 						return result;
@@ -2439,14 +2341,12 @@ namespace DBS
 						result = false;
 						return result;
 					}
-					bool flag17 = definition.Fields [fieldIndex].LowText == definition.Fields [fieldIndex].Texts [0].ToString();
-					if(flag17)
+					if(definition.Fields [fieldIndex].LowText == definition.Fields [fieldIndex].Texts [0].ToString())
 					{
 						result = true;
 						return result;
 					}
-					bool flag16 = (definition.Fields [fieldIndex].HighText == definition.Fields [fieldIndex].Texts [0].ToString());
-					if(flag16)
+					if(definition.Fields [fieldIndex].HighText == definition.Fields [fieldIndex].Texts [0].ToString())
 					{						
 						result = true;
 						return result;
@@ -2467,14 +2367,12 @@ namespace DBS
 					break;
 				}
 				int num = RecordData [position];
-				bool flag2 = num == 0;
-				if(flag2)
+				if(num == 0)
 				{
 					position++;
 					break;
 				}
-				bool flag3 = (num & 192) != 192;
-				if(!flag3)
+				if((num & 192) == 192)
 				{
 					if(position + 1 >= RecordData.Length)
 					{
@@ -2541,8 +2439,7 @@ namespace DBS
 			record.IsHeader = isHeader;
 			record.Index = index;
 			record.FieldName = definition.Fields [index].FieldName;
-			bool flag = definition.Fields [index].Mode == 1 && depth > 0;
-			if(flag)
+			if(definition.Fields [index].Mode == 1 && depth > 0)
 			{
 				record.Owner = repeatOwner;
 			}
@@ -2552,8 +2449,7 @@ namespace DBS
 			}
 			record.Definition = definition.Fields [index];
 			record.ValueEnd = ReadOffset - 1;
-			bool flag2 = record.ValueEnd > LastRecordIndex;
-			if(flag2)
+			if(record.ValueEnd > LastRecordIndex)
 			{
 				record.ValueEnd = LastRecordIndex;
 			}
@@ -2562,8 +2458,7 @@ namespace DBS
 			record.FirstValue = first;
 			record.Kind = definition.Fields [index].MatchValue;
 			record.Matched = definition.Fields [index].Matched;
-			bool flag3 = definition.Fields [index].FieldType != 4 && definition.Fields [index].FieldType != 11;
-			if(flag3)
+			if(definition.Fields [index].FieldType != 4 && definition.Fields [index].FieldType != 11)
 			{
 				record.ValueCount = count;
 				for(int i = first; i < count; i++)
@@ -2589,8 +2484,7 @@ namespace DBS
 						record.Values [i] = definition.Fields [index].Texts [i].ToString();
 					}
 				}
-				bool flag13 = record.Definition.CipherMode == 1;
-				if(flag13)
+				if(record.Definition.CipherMode == 1)
 				{
 					StringBuilder stringBuilder = new StringBuilder();
 					string text = definition.Fields [index].Texts [0].ToString();
@@ -2621,8 +2515,7 @@ namespace DBS
 			tree.Nodes.Clear();
 			foreach(DecodedRecord record in Records)
 			{
-				bool flag = text == "";
-				if(flag)
+				if(text == "")
 				{
 					rootNode = new StateNode(4);
 					rootNode.Text = record.Protocol + "{" + record.ValueStart.ToString();
@@ -2635,19 +2528,16 @@ namespace DBS
 				}
 				else if(record.Protocol != text)
 				{
-					bool flag3 = text != "Header";
-					if(flag3)
+					if(text != "Header")
 					{
 						while(record.Owner != currentNode.Key)
 						{
-							bool flag4 = stack.Count == 0;
-							if(flag4)
+							if(stack.Count == 0)
 							{
 								break;
 							}
 							currentNode = (StateNode) stack.Peek();
-							bool flag5 = record.Owner != currentNode.Key;
-							if(flag5)
+							if(record.Owner != currentNode.Key)
 							{
 								currentNode.Counts [1] = record.ValueStart - currentNode.Counts [0];
 								currentNode.Text = currentNode.Text + "," + (record.ValueStart - 1).ToString() + "}";
@@ -2670,19 +2560,16 @@ namespace DBS
 					tree.Nodes.Add(currentNode);
 					text = record.Protocol;
 				}
-				bool flag6 = record.Definition.FieldType == 4 || record.Definition.FieldType == 11;
-				if(flag6)
+				if(record.Definition.FieldType == 4 || record.Definition.FieldType == 11)
 				{
 					while(record.Owner != currentNode.Key)
 					{
-						bool flag7 = stack.Count == 0;
-						if(flag7)
+						if(stack.Count == 0)
 						{
 							break;
 						}
 						currentNode = (StateNode) stack.Peek();
-						bool flag8 = record.Owner != currentNode.Key;
-						if(flag8)
+						if(record.Owner != currentNode.Key)
 						{
 							currentNode.Counts [1] = record.ValueStart - currentNode.Counts [0];
 							currentNode.Text = currentNode.Text + "," + (record.ValueStart - 1).ToString() + "}";
@@ -2701,14 +2588,12 @@ namespace DBS
 				}
 				while(record.Owner != currentNode.Key)
 				{
-					bool flag9 = stack.Count == 0;
-					if(flag9)
+					if(stack.Count == 0)
 					{
 						break;
 					}
 					currentNode = (StateNode) stack.Peek();
-					bool flag10 = record.Owner != currentNode.Key;
-					if(flag10)
+					if(record.Owner != currentNode.Key)
 					{
 						currentNode.Counts [1] = record.ValueStart - currentNode.Counts [0];
 						currentNode.Text = currentNode.Text + "," + (record.ValueStart - 1).ToString() + "}";
@@ -2718,15 +2603,13 @@ namespace DBS
 				leafNode = new StateNode(4);
 				leafNode.Counts [0] = record.ValueStart;
 				leafNode.Counts [1] = 1 + record.ValueEnd - record.ValueStart;
-				bool flag11 = record.Definition.BitLength > 0;
-				if(flag11)
+				if(record.Definition.BitLength > 0)
 				{
 					leafNode.Counts [1] = record.Definition.Size * record.Definition.Count;
 				}
 				leafNode.Text = record.Definition.FieldName + " " + ByteStrings.ReadText(record.Definition.Description);
 				leafNode.Text += ": ";
-				bool flag12 = record.Values.Length > 0;
-				if(flag12)
+				if(record.Values.Length > 0)
 				{
 					leafNode.Text += record.Values [0];
 				}
@@ -2744,14 +2627,12 @@ namespace DBS
 				currentNode.Counts [1] = 1 + num - currentNode.Counts [0];
 				currentNode.Text = currentNode.Text + "," + num.ToString() + "}";
 			}
-			bool flag13 = Record.Info.Length != 1 + num;
-			if(flag13)
+			if(Record.Info.Length != 1 + num)
 			{
 				leafNode = new StateNode(4);
 				leafNode.Counts [0] = num + 1;
 				leafNode.Counts [1] = (int) (Record.Info.Length - num);
-				bool flag14 = Record.Info.Length > 60U;
-				if(flag14)
+				if(Record.Info.Length > 60U)
 				{
 					leafNode.Text = "Data:";
 				}
@@ -2766,12 +2647,10 @@ namespace DBS
 		{
 			definition.Loaded = false;
 			currentDefinition = definition;
-			bool flag = definition.Name.Length == 0;
-			if(!flag)
+			if(definition.Name.Length != 0)
 			{
 				definition.DataStart = ReadOffset;
-				bool flag2 = definition.FixedLength == 0;
-				if(flag2)
+				if(definition.FixedLength == 0)
 				{
 					definition.EndOffset = (int) Record.Info.Length - 1;
 				}
@@ -2779,16 +2658,14 @@ namespace DBS
 				{
 					definition.EndOffset = ReadOffset + definition.FixedLength - 1;
 				}
-				bool flag3 = definition.EndOffset > LastRecordIndex;
-				if(flag3)
+				if(definition.EndOffset > LastRecordIndex)
 				{
 					definition.EndOffset = LastRecordIndex;
 				}
 				for(int num = 0; num < 30; num++)
 				{
 					currentField = num;
-					bool flag4 = definition.Fields [num].FieldName.Length == 0;
-					if(flag4)
+					if(definition.Fields [num].FieldName.Length == 0)
 					{
 						break;
 					}
@@ -3065,11 +2942,9 @@ namespace DBS
 
 			public void SaveToBuffer()
 			{
-				bool flag = this.FieldName.Length == 0;
-				if(!flag)
+				if(this.FieldName.Length != 0)
 				{
-					bool flag2 = this.Separator.Length == 0;
-					if(flag2)
+					if(this.Separator.Length == 0)
 					{
 						this.Separator = " ";
 					}
@@ -3077,8 +2952,7 @@ namespace DBS
 					this.buffer[1] = (byte)(this.SubType & 255);
 					for(int i = 0; i < 20; i++)
 					{
-						bool flag3 = this.FieldName.Length > i;
-						if(flag3)
+						if(this.FieldName.Length > i)
 						{
 							this.buffer[2 + i] = (byte)this.FieldName[i];
 						}
@@ -3123,8 +2997,7 @@ namespace DBS
 					this.buffer[SecondaryLengthOffset] = (byte)this.SecondaryLength;
 					for(int i = 0; i < 10; i++)
 					{
-						bool flag5 = this.LowText.Length > i;
-						if(flag5)
+						if(this.LowText.Length > i)
 						{
 							this.buffer[101 + i] = (byte)this.LowText[i];
 						}
@@ -3132,8 +3005,7 @@ namespace DBS
 						{
 							this.buffer[101 + i] = 0;
 						}
-						bool flag6 = this.HighText.Length > i;
-						if(flag6)
+						if(this.HighText.Length > i)
 						{
 							this.buffer[111 + i] = (byte)this.HighText[i];
 						}
@@ -3157,11 +3029,9 @@ namespace DBS
 			}
 			public void WriteDefinition(int index)
 			{
-				bool flag = this.FieldName.Length == 0;
-				if(!flag)
+				if(this.FieldName.Length != 0)
 				{
-					bool flag2 = index == 0;
-					if(!flag2)
+					if(index != 0)
 					{
 						int num = index * 128;
 						PacketDecoder.fieldsMemory.Seek(num, SeekOrigin.Begin);
@@ -3184,8 +3054,7 @@ namespace DBS
 				this.Count = PacketDecoder.fieldsMemory.ReadByte();
 				this.Count = (this.Count << 8) + PacketDecoder.fieldsMemory.ReadByte();
 				int num = PacketDecoder.fieldsMemory.ReadByte();
-				bool flag = num != 0;
-				if(flag)
+				if(num != 0)
 				{
 					this.Separator = ((char)num).ToString();
 				}
@@ -3207,8 +3076,7 @@ namespace DBS
 				this.Display = (byte)PacketDecoder.fieldsMemory.ReadByte();
 				this.Flags = (byte)PacketDecoder.fieldsMemory.ReadByte();
 				this.Repeat = (byte)PacketDecoder.fieldsMemory.ReadByte();
-				bool flag2 = (this.Flags & 1) == 1;
-				if(flag2)
+				if((this.Flags & 1) == 1)
 				{
 					this.Present = true;
 				}
@@ -3225,14 +3093,12 @@ namespace DBS
 				PacketDecoder.fieldsMemory.Read(nameBuffer, 0, 10);
 				this.HighText = PacketDecoder.ByteStrings.ReadText(nameBuffer, 0, 10);
 				this.Encoding = (byte)PacketDecoder.fieldsMemory.ReadByte();
-				bool flag3 = this.Encoding == 0;
-				if(flag3)
+				if(this.Encoding == 0)
 				{
 					this.Encoding = 77;
 				}
 				int num2 = PacketDecoder.fieldsMemory.ReadByte();
-				bool flag4 = num2 == 1;
-				if(flag4)
+				if(num2 == 1)
 				{
 					this.Repeating = true;
 				}
@@ -3325,8 +3191,7 @@ namespace DBS
 				LongSize = 4;
 				for(int i = 0; i < 30; i++)
 				{
-					bool flag = FieldOffsets[i] == 0;
-					if(flag)
+					if(FieldOffsets[i] == 0)
 					{
 						break;
 					}
@@ -3338,13 +3203,11 @@ namespace DBS
 			}
 			public void FillHeader()
 			{
-				bool flag = this.Name.Length == 0;
-				if(!flag)
+				if(this.Name.Length != 0)
 				{
 					for(int i = 0; i < 40; i++)
 					{
-						bool flag2 = this.Name.Length > i;
-						if(flag2)
+						if(this.Name.Length > i)
 						{
 							this.buffer[i] = (byte)this.Name[i];
 						}
@@ -3371,15 +3234,13 @@ namespace DBS
 				this.SaveToDatabase();
 				for(int i = 0; i < 30; i++)
 				{
-					bool flag = Fields[i].FieldName.Length == 0;
-					if(flag)
+					if(Fields[i].FieldName.Length == 0)
 					{
 						break;
 					}
 					this.Fields[i].SaveToBuffer();
 					this.Fields[i].WriteDefinition(this.FieldOffsets[i]);
-					bool flag2 = this.Fields[i].FieldType == 4;
-					if(flag2)
+					if(this.Fields[i].FieldType == 4)
 					{
 						this.SubProtocols[i].SaveDefinition();
 					}
@@ -3387,12 +3248,10 @@ namespace DBS
 			}
 			public void SaveToDatabase()
 			{
-				bool flag = this.Name.Length == 0;
-				if(!flag)
+				if(this.Name.Length != 0)
 				{
 					this.slot = PacketDecoder.SlotLocator.ComputeSlot(this.Name);
-					bool flag2 = this.slot == 0;
-					if(!flag2)
+					if(this.slot != 0)
 					{
 						int num = this.slot << 8;
 						PacketDecoder.recordsMemory.Seek(num, SeekOrigin.Begin);
@@ -3403,8 +3262,7 @@ namespace DBS
 						{
 							PacketDecoder.recordsMemory.Read(array, 0, 40);
 							PacketDecoder.recordsMemory.Seek(-40L, SeekOrigin.Current);
-							bool flag5 = array[0] == 0;
-							if(flag5)
+							if(array[0] == 0)
 							{
 								flag3 = true;
 							}
@@ -3413,8 +3271,7 @@ namespace DBS
 								flag4 = true;
 								for(int i = 0; i < 40; i++)
 								{
-									bool flag6 = array[i] != this.buffer[i];
-									if(flag6)
+									if(array[i] != this.buffer[i])
 									{
 										flag4 = false;
 									}
@@ -3435,8 +3292,7 @@ namespace DBS
 			}
 			public void Load(string protocolName, string recordKey)
 			{
-				bool flag = recordKey.Length == 0;
-				if(!flag)
+				if(recordKey.Length != 0)
 				{
 					this.slot = PacketDecoder.SlotLocator.ComputeSlot(recordKey);
 					int num = this.slot << 8;
@@ -3449,12 +3305,10 @@ namespace DBS
 						PacketDecoder.recordsMemory.Read(this.nameBuffer, 0, 40);
 						string text = PacketDecoder.ByteStrings.ReadText(this.nameBuffer);
 						PacketDecoder.recordsMemory.Seek(-40L, SeekOrigin.Current);
-						bool flag5 = text.Length > 0;
-						if(flag5)
+						if(text.Length > 0)
 						{
 							flag4 = true;
-							bool flag6 = text != recordKey;
-							if(flag6)
+							if(text != recordKey)
 							{
 								flag4 = false;
 							}
@@ -3484,14 +3338,12 @@ namespace DBS
 						}
 						for(int i = 0; i < 30; i++)
 						{
-							bool flag9 = this.FieldOffsets[i] == 0;
-							if(flag9)
+							if(this.FieldOffsets[i] == 0)
 							{
 								break;
 							}
 							this.Fields[i].ReadDefinition(this.FieldOffsets[i]);
-							bool flag10 = this.Fields[i].FieldType == 4;
-							if(flag10)
+							if(this.Fields[i].FieldType == 4)
 							{
 								this.keyBuilder.Length = 0;
 								this.keyBuilder.Append(protocolName);
@@ -3499,8 +3351,7 @@ namespace DBS
 								this.SubProtocols[i] = new PacketDecoder.ProtocolDefinition();
 								this.SubProtocols[i].Load(protocolName, this.keyBuilder.ToString());
 							}
-							bool flag11 = this.Fields[i].FieldType == 11;
-							if(flag11)
+							if(this.Fields[i].FieldType == 11)
 							{
 								this.keyBuilder.Length = 0;
 								this.keyBuilder.Append(this.Fields[i].FieldName);
@@ -3519,8 +3370,7 @@ namespace DBS
 				PacketDecoder.recordsMemory.Seek(num, SeekOrigin.Begin);
 				PacketDecoder.recordsMemory.Read(this.nameBuffer, 0, 40);
 				this.Name = PacketDecoder.ByteStrings.ReadText(this.nameBuffer, 0, 40);
-				bool flag = this.Name.Length > 0;
-				if(flag)
+				if(this.Name.Length > 0)
 				{
 					PacketDecoder.recordsMemory.Read(this.Trailer, 0, 25);
 					for(int i = 0; i < 30; i++)
@@ -3597,8 +3447,7 @@ namespace DBS
 			public void Open(int index)
 			{
 				Read(index);
-				bool flag = this.Name.Length > 0;
-				if(flag)
+				if(this.Name.Length > 0)
 				{
 					Definition.ClearState();
 					Definition.Load(this.Name, this.Description);
@@ -3623,8 +3472,7 @@ namespace DBS
 					}
 					else
 					{
-						bool flag4 = name.Length > 0;
-						if(flag4)
+						if(name.Length > 0)
 						{
 							result = Read(name);
 							if(result)
@@ -3652,13 +3500,11 @@ namespace DBS
 			}
 			public void SaveBlock()
 			{
-				bool flag = this.Name.Length == 0;
-				if(!flag)
+				if(this.Name.Length != 0)
 				{
 					for(int i = 0; i < 14; i++)
 					{
-						bool flag2 = this.Name.Length > i;
-						if(flag2)
+						if(this.Name.Length > i)
 						{
 							this.Block [i] = (byte) this.Name[i];
 						}
@@ -3670,8 +3516,7 @@ namespace DBS
 					this.Extra.CopyTo(this.Block, 14);
 					for(int i = 0; i < 20; i++)
 					{
-						bool flag3 = this.Description.Length > i;
-						if(flag3)
+						if(this.Description.Length > i)
 						{
 							Block[49 + i] = (byte) this.Description[i];
 						}
@@ -3738,8 +3583,7 @@ namespace DBS
 					this.Block[90] = (byte) (this.Checksum & 255);
 					for(int i = 0; i < 6; i++)
 					{
-						bool flag10 = this.Slots [i].Label[0] != 0;
-						if(flag10)
+						if(this.Slots [i].Label[0] != 0)
 						{
 							this.Slots[i].Label.CopyTo(this.Block, 91 + i * 20);
 							this.Block[105 + i * 20] = (byte) (this.Slots[i].Code >> 24 & 255);
@@ -3753,8 +3597,7 @@ namespace DBS
 			}
 			public void WriteBlock()
 			{
-				bool flag = this.Name.Length == 0;
-				if(!flag)
+				if(this.Name.Length != 0)
 				{
 					try
 					{
@@ -3768,8 +3611,7 @@ namespace DBS
 						{
 							PacketDecoder.protocolsMemory.Read(array, 0, 14);
 							PacketDecoder.protocolsMemory.Seek(-14L, SeekOrigin.Current);
-							bool flag4 = array[0] == 0;
-							if(flag4)
+							if(array[0] == 0)
 							{
 								flag2 = true;
 							}
@@ -3778,8 +3620,7 @@ namespace DBS
 								flag3 = true;
 								for(int i = 0; i < 14; i++)
 								{
-									bool flag5 = array[i] != this.Block[i];
-									if(flag5)
+									if(array[i] != this.Block[i])
 									{
 										flag3 = false;
 									}
@@ -3815,12 +3656,10 @@ namespace DBS
 					PacketDecoder.protocolsMemory.Read(PacketDecoder.nameBuffer, 0, 14);
 					text = PacketDecoder.ByteStrings.ReadText(PacketDecoder.nameBuffer);
 					PacketDecoder.protocolsMemory.Seek(-14L, SeekOrigin.Current);
-					bool flag3 = text.Length > 0;
-					if(flag3)
+					if(text.Length > 0)
 					{
 						flag2 = true;
-						bool flag4 = text != name;
-						if(flag4)
+						if(text != name)
 						{
 							flag2 = false;
 						}
@@ -3847,8 +3686,7 @@ namespace DBS
 				ByteOrder = (byte)PacketDecoder.protocolsMemory.ReadByte();
 				byte[] array = new byte[20];
 				array[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
-				bool flag6 = array[0] == 1;
-				if(flag6)
+				if(array[0] == 1)
 				{
 					Flags[0] = true;
 				}
@@ -3863,8 +3701,7 @@ namespace DBS
 				}
 				PacketDecoder.protocolsMemory.Read(array, 0, 6);
 				array[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
-				bool flag7 = array[0] == 1;
-				if(flag7)
+				if(array[0] == 1)
 				{
 					Flags[4] = true;
 				}
@@ -3873,8 +3710,7 @@ namespace DBS
 					Flags[4] = false;
 				}
 				array[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
-				bool flag8 = array[0] == 1;
-				if(flag8)
+				if(array[0] == 1)
 				{
 					Flags[5] = true;
 				}
@@ -3883,8 +3719,7 @@ namespace DBS
 					Flags[5] = false;
 				}
 				array[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
-				bool flag9 = array[0] == 1;
-				if(flag9)
+				if(array[0] == 1)
 				{
 					Flags[1] = true;
 				}
@@ -3893,8 +3728,7 @@ namespace DBS
 					Flags[1] = false;
 				}
 				array[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
-				bool flag10 = array[0] == 1;
-				if(flag10)
+				if(array[0] == 1)
 				{
 					Flags[2] = true;
 				}
@@ -3903,8 +3737,7 @@ namespace DBS
 					Flags[2] = false;
 				}
 				array[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
-				bool flag11 = array[0] == 1;
-				if(flag11)
+				if(array[0] == 1)
 				{
 					Flags[3] = true;
 				}
@@ -3933,8 +3766,7 @@ namespace DBS
 				PacketDecoder.protocolsMemory.Seek(index << 8, SeekOrigin.Begin);
 				PacketDecoder.protocolsMemory.Read(PacketDecoder.nameBuffer, 0, 14);
 				Name = PacketDecoder.ByteStrings.ReadText(PacketDecoder.nameBuffer);
-				bool flag = Name.Length == 0;
-				if(flag)
+				if(Name.Length == 0)
 				{
 					return true;
 				}
@@ -3943,8 +3775,7 @@ namespace DBS
 				Description = PacketDecoder.ByteStrings.ReadText(PacketDecoder.nameBuffer);
 				ByteOrder = (byte)PacketDecoder.protocolsMemory.ReadByte();
 				array[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
-				bool flag2 = array[0] == 1;
-				if(flag2)
+				if(array[0] == 1)
 				{
 					Flags[0] = true;
 				}
@@ -3959,8 +3790,7 @@ namespace DBS
 				}
 				PacketDecoder.protocolsMemory.Read(array, 0, 6);
 				array[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
-				bool flag3 = array[0] == 1;
-				if(flag3)
+				if(array[0] == 1)
 				{
 					Flags[4] = true;
 				}
@@ -3969,8 +3799,7 @@ namespace DBS
 					Flags[4] = false;
 				}
 				array[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
-				bool flag4 = array[0] == 1;
-				if(flag4)
+				if(array[0] == 1)
 				{
 					Flags[5] = true;
 				}
@@ -3979,8 +3808,7 @@ namespace DBS
 					Flags[5] = false;
 				}
 				array[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
-				bool flag5 = array[0] == 1;
-				if(flag5)
+				if(array[0] == 1)
 				{
 					Flags[1] = true;
 				}
@@ -3989,8 +3817,7 @@ namespace DBS
 					Flags[1] = false;
 				}
 				array[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
-				bool flag6 = array[0] == 1;
-				if(flag6)
+				if(array[0] == 1)
 				{
 					Flags[2] = true;
 				}
@@ -3999,8 +3826,7 @@ namespace DBS
 					Flags[2] = false;
 				}
 				array[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
-				bool flag7 = array[0] == 1;
-				if(flag7)
+				if(array[0] == 1)
 				{
 					Flags[3] = true;
 				}
@@ -4097,8 +3923,7 @@ namespace DBS
 			{
 				int num = first.Length;
 				bool result;
-				bool flag = num != second.Length;
-				if(flag)
+				if(num != second.Length)
 				{
 					result = false;
 				}
@@ -4106,8 +3931,7 @@ namespace DBS
 				{
 					for(int i = 0; i < num; i++)
 					{
-						bool flag2 = first[i] != second[i];
-						if(flag2)
+						if(first[i] != second[i])
 						{
 							result = false;
 							return result;
@@ -4124,22 +3948,19 @@ namespace DBS
 				int num = x.Length;
 				int num2 = y.Length;
 				bool result;
-				bool flag = num2 == 0;
-				if(flag)
+				if(num2 == 0)
 				{
 					result = false;
 				}
 				else
 				{					
-					bool flag3 = num2 < num;
-					if(flag3)
+					if(num2 < num)
 					{
 						num = num2;
 					}
 					for(int i = 0; i < num; i++)
 					{
-						bool flag4 = x[i] != y[i];
-						if(flag4)
+						if(x[i] != y[i])
 						{
 							result = false;
 							return result;
@@ -4155,8 +3976,7 @@ namespace DBS
 				int length = first.Length;
 				for(int i = 0; i < length; i++)
 				{
-					bool flag = first[i] != second[row, i];
-					if(flag)
+					if(first[i] != second[row, i])
 					{
 						return false;
 					}
@@ -4174,8 +3994,7 @@ namespace DBS
 					num2++;
 				}
 				
-				bool flag = text.Length < num;
-				if(flag)
+				if(text.Length < num)
 				{
 					for(int i = num2; i < num; i++)
 					{
@@ -4191,8 +4010,7 @@ namespace DBS
 
 				while (num2 < first.Length)
 				{
-					bool flag = first[num2] == 0;
-					if (flag)
+					if (first[num2] == 0)
 					{
 						break;
 					}
@@ -4202,13 +4020,11 @@ namespace DBS
 				int num3 = 0;
 				while (num3 < second.Length)
 				{
-					bool flag2 = second[num3] == 0;
-					if (flag2)
+					if (second[num3] == 0)
 					{
 						break;
 					}
-					bool flag3 = num3 > 39;
-					if (flag3)
+					if (num3 > 39)
 					{
 						return array;
 					}
@@ -4226,8 +4042,7 @@ namespace DBS
 					array[num3] = (byte)text[num3];
 					num3++;
 				}
-				bool flag = text.Length < length;
-				if(flag)
+				if(text.Length < length)
 				{
 					for(int i = num3; i < length; i++)
 					{
@@ -4241,8 +4056,7 @@ namespace DBS
 				builder.Length = 0;
 				for(int i = 0; i < bytes.Length; i++)
 				{
-					bool flag = bytes[i] == 0;
-					if(flag)
+					if(bytes[i] == 0)
 					{
 						return builder.ToString();
 					}
@@ -4266,15 +4080,13 @@ namespace DBS
 				}
 				for (int i = position; i < bytes.Length; i += num3)
 				{
-					bool flag = bytes[i] == 0;
-					if (flag)
+					if (bytes[i] == 0)
 					{
 						position = i + num3;
 						return builder.ToString();
 					}
 					num2 += num3;
-					bool flag2 = wide == 1;
-					if (flag2)
+					if (wide == 1)
 					{
 						char value = (char) (bytes[i] + (bytes[i + 1] << 8));
 						builder.Append(value);
@@ -4295,8 +4107,7 @@ namespace DBS
 				position++;
 				for(int i = position; i < bytes.Length; i++)
 				{
-					bool flag = bytes[i] == 34;
-					if(flag)
+					if(bytes[i] == 34)
 					{
 						builder.Append((char)bytes[i]);
 						position = i + 1;
@@ -4324,15 +4135,13 @@ namespace DBS
 				}
 				for(int i = position; i < bytes.Length; i += num3)
 				{
-					bool flag = bytes[i] == terminator;
-					if(flag)
+					if(bytes[i] == terminator)
 					{
 						position = i + num3;
 						return builder.ToString();
 					}
 					num2 += num3;
-					bool flag2 = wide == 1;
-					if(flag2)
+					if(wide == 1)
 					{
 						char value = (char)(bytes[i] + (bytes[i + 1] << 8));
 						builder.Append(value);
@@ -4351,8 +4160,7 @@ namespace DBS
 				int num = 0;
 				for(int i = position; i < bytes.Length; i++)
 				{
-					bool flag = bytes[i] == first && bytes[i + 1] == second;
-					if(flag)
+					if(bytes[i] == first && bytes[i + 1] == second)
 					{
 						position = i + 2;
 						return builder.ToString();
@@ -4368,13 +4176,11 @@ namespace DBS
 				builder.Length = 0;
 				for(int i = start; i < start + length; i++)
 				{
-					bool flag = i > width;
-					if(flag)
+					if(i > width)
 					{
 						return builder.ToString();
 					}
-					bool flag2 = bytes[i] == 0;
-					if(flag2)
+					if(bytes[i] == 0)
 					{
 						return builder.ToString();
 					}
@@ -4387,8 +4193,7 @@ namespace DBS
 				builder.Length = 0;
 				for(int i = start; i < start + length; i++)
 				{
-					bool flag = bytes[i] == 0;
-					if(flag)
+					if(bytes[i] == 0)
 					{
 						return builder.ToString();
 					}
@@ -4401,15 +4206,13 @@ namespace DBS
 			{
 				builder.Length = 0;
 				int num = bytes.Length;
-				bool flag = text.Length < num;
-				if(flag)
+				if(text.Length < num)
 				{
 					num = text.Length;
 				}
 				for(int i = 0; i < num; i++)
 				{
-					bool flag2 = bytes[i] != 0;
-					if(flag2)
+					if(bytes[i] != 0)
 					{
 						builder.Append((char)bytes[i]);
 					}
@@ -4425,8 +4228,7 @@ namespace DBS
 					bytes[start + i] = (byte)text[i];
 				}
 				
-				bool flag = text.Length < length;
-				if(flag)
+				if(text.Length < length)
 				{
 					for(int j = i; j < length; j++)
 					{
@@ -4439,8 +4241,7 @@ namespace DBS
 				text.Length = 0;
 				for(int i = 0; i < length; i++)
 				{
-					bool flag = bytes[position] != 0;
-					if(flag)
+					if(bytes[position] != 0)
 					{
 						text.Append((char)bytes[position]);
 					}
@@ -4453,8 +4254,7 @@ namespace DBS
 				builder.Length = 0;
 				for(int i = 0; i < length; i++)
 				{
-					bool flag = bytes[start + i] != 0;
-					if(flag)
+					if(bytes[start + i] != 0)
 					{
 						builder.Append((char)bytes[start + i]);
 					}
