@@ -264,11 +264,11 @@ namespace DBS
 		public void CacheCurrentRecord()
 		{
 			cacheKeyBuilder.Length = 0;
-			for(int n = 0; n < FieldCount; n++)
+			for(int i = 0; i < FieldCount; i++)
 			{
-				if(Record.Fields [n].Name.Length > 0)
+				if(Record.Fields [i].Name.Length > 0)
 				{
-					cacheKeyBuilder.Append(Record.Fields [n].Name);
+					cacheKeyBuilder.Append(Record.Fields [i].Name);
 				}
 			}
 			cacheKey = cacheKeyBuilder.ToString();
@@ -290,11 +290,11 @@ namespace DBS
 				currentEntry.LastField = Counters.Selected - 1;
 				currentEntry.Children.Append(Counters.Selected - 1);
 				CopyFieldSnapshots(ref currentEntry);
-				for(int num = 0; num < FieldCount; num++)
+				for(int i = 0; i < FieldCount; i++)
 				{
-					if(Record.Fields [num].Name.Length > 0)
+					if(Record.Fields [i].Name.Length > 0)
 					{
-						currentEntry.Values [num] = Record.Fields [num].Name;
+						currentEntry.Values [i] = Record.Fields [i].Name;
 					}
 				}
 				CacheTable.Add(cacheKey, currentEntry);
@@ -303,17 +303,17 @@ namespace DBS
 		private void CopyFieldSnapshots(ref CacheEntry entry)
 		{
 			entry.Rule.Fields = new FieldSnapshot[FieldCount];
-			for(int num = 0; num < FieldCount; num++)
+			for(int i = 0; i < FieldCount; i++)
 			{
-				entry.Rule.Fields [num].Name = Record.Fields [num].Name;
-				if(Record.Fields [num].Name.Length == 0)
+				entry.Rule.Fields [i].Name = Record.Fields [i].Name;
+				if(Record.Fields [i].Name.Length == 0)
 				{
 					return;
 				}
-				entry.Rule.Fields [num].Value = Record.Fields [num].Value;
-				entry.Rule.Fields [num].Separator = Record.Fields [num].Separator;
-				entry.Rule.Fields [num].ValueText = Record.Fields [num].ValueText.ToString();
-				entry.Rule.Fields [num].HexText = Record.Fields [num].HexText.ToString();
+				entry.Rule.Fields [i].Value = Record.Fields [i].Value;
+				entry.Rule.Fields [i].Separator = Record.Fields [i].Separator;
+				entry.Rule.Fields [i].ValueText = Record.Fields [i].ValueText.ToString();
+				entry.Rule.Fields [i].HexText = Record.Fields [i].HexText.ToString();
 			}
 		}
 		public void ReadRecordsWithProgress(StatusBar statusBar, ProgressBar progressBar, ref BinaryReader reader, int start, int end, ref FileStream stream, ref long position, ref long sinceUpdate, ref long updateInterval)
@@ -322,15 +322,15 @@ namespace DBS
 			textReader = new StreamReader(tempBuffer);
 			statusBar.Panels [2].Text = "READING";
 			AttachDataFile(stream);
-			long num = 0L;
-			bool flag = false;
+			long dataPosition = 0L;
+			bool atEnd = false;
 			do
 			{
 				try
 				{
 					if(position >= stream.Length)
 					{
-						flag = true;
+						atEnd = true;
 					}
 					else
 					{
@@ -341,7 +341,7 @@ namespace DBS
 						Record.Info.Length += (uint) Record.Header [11] << 24;
 						position += 16U + Record.Info.Length;
 						sinceUpdate += 16U + Record.Info.Length;
-						num = reader.BaseStream.Position;
+						dataPosition = reader.BaseStream.Position;
 						RecordData = reader.ReadBytes(ReadableLength(reader.BaseStream));
 						Counters.Read++;
 						if(Counters.Read - 1 < start)
@@ -355,7 +355,7 @@ namespace DBS
 						StartRecordDecode(false);
 						if(RecordMatches())
 						{
-							WriteRecordIndex(num);
+							WriteRecordIndex(dataPosition);
 							Counters.Selected ++;
 							CacheCurrentRecord();
 						}
@@ -364,13 +364,13 @@ namespace DBS
 				catch(EndOfStreamException)
 				{
 					MessageBox.Show("end of file found unexpectedly");
-					flag = true;
+					atEnd = true;
 				}
 				catch(Exception ex)
 				{
 					if(RecordMatches())
 					{
-						WriteRecordIndex(num);
+						WriteRecordIndex(dataPosition);
 						Counters.Selected ++;
 						CacheCurrentRecord();
 					}
@@ -404,7 +404,7 @@ namespace DBS
 				{
 					break;
 				}
-			} while(!flag);
+			} while(!atEnd);
 			if(ErrorCount <= 50)
 			{
 				statusBar.Panels [2].Text = "Complete";
@@ -421,8 +421,8 @@ namespace DBS
 		{
 			statusBar.Panels [0].Text = "READING";
 			AttachDataFile(stream);
-			long num = 0L;
-			bool flag = false;
+			long dataPosition = 0L;
+			bool atEnd = false;
 			do
 			{
 				try
@@ -438,20 +438,20 @@ namespace DBS
 					Record.Info.Length += (uint) Record.Header [11] << 24;
 					position += 16U + Record.Info.Length;
 					sinceUpdate += 16U + Record.Info.Length;
-					num = reader.BaseStream.Position;
+					dataPosition = reader.BaseStream.Position;
 					RecordData = reader.ReadBytes(ReadableLength(reader.BaseStream));
 					Counters.Read++;
 					StartRecordDecode(true);
 					if( RecordMatches() | StopRequested)
 					{
 
-						WriteRecordIndex(num);
+						WriteRecordIndex(dataPosition);
 						Counters.Selected++;
 					}
 				}
 				catch(EndOfStreamException)
 				{
-					flag = true;
+					atEnd = true;
 				}
 				catch(Exception ex)
 				{
@@ -478,12 +478,12 @@ namespace DBS
 					progressBar.Value = (int) (position / 2048L);
 					progressBar.Refresh();
 				}
-			} while(!(RecordMatches() | StopRequested) && (!flag && (end == 0 || Counters.Read <= end)));
+			} while(!(RecordMatches() | StopRequested) && (!atEnd && (end == 0 || Counters.Read <= end)));
 			statusBar.Panels [0].Text = "Complete";
 			statusBar.Panels [1].Text = Counters.Read.ToString();
 			statusBar.Panels [2].Text = Counters.Selected.ToString();
 			progressBar.Value = (int) (position / 2048L);
-			return flag;
+			return atEnd;
 		}
 		public void LoadNextFreeField()
 		{
@@ -522,16 +522,16 @@ namespace DBS
 		// clears protocol read up
 		public void ClearFieldValues()
 		{
-			for(int num = 0; num < FieldCount; num++)
+			for(int i = 0; i < FieldCount; i++)
 			{
-				Record.Fields [num].Value = 0;
-				Record.Fields [num].Name = "";
-				Record.Fields [num].Size = 0;
-				Record.Fields [num].IsHex = false;
-				for(int num2 = 0; num2 < 6; num2++)
+				Record.Fields [i].Value = 0;
+				Record.Fields [i].Name = "";
+				Record.Fields [i].Size = 0;
+				Record.Fields [i].IsHex = false;
+				for(int j = 0; j < 6; j++)
 				{
-					Record.Fields [num].Parts [num2] = 0;
-					Record.Fields [num].Extras [num2] = 0;
+					Record.Fields [i].Parts [j] = 0;
+					Record.Fields [i].Extras [j] = 0;
 				}
 			}
 		}
@@ -553,21 +553,21 @@ namespace DBS
 		}
 		private bool MatchesProtocols()
 		{
-			for(int num = 0; num < MatchCount; num++)
+			for(int i = 0; i < MatchCount; i++)
 			{
 				bool matched = true;
-				for(int num2 = 0; num2 < Record.Fields.Length; num2++)
+				for(int j = 0; j < Record.Fields.Length; j++)
 				{
-					if(Record.Fields [num2].Name != MatchTable [num, num2].Field.Name)
+					if(Record.Fields [j].Name != MatchTable [i, j].Field.Name)
 					{
 						matched = false;
 						break;
 					}
-					if(MatchTable [num, num2].IsMatch)
+					if(MatchTable [i, j].IsMatch)
 					{
 						return true;
 					}
-					if(Record.Fields [num2].Name.Length == 0 && MatchTable [num, num2].Field.Name.Length == 0)
+					if(Record.Fields [j].Name.Length == 0 && MatchTable [i, j].Field.Name.Length == 0)
 					{
 						return true;
 					}
@@ -581,14 +581,14 @@ namespace DBS
 		}
 		private bool MatchesConditions()
 		{
-			for(int num = 0; num < IndexCount; num++)
+			for(int i = 0; i < IndexCount; i++)
 			{
-				for(int num2 = 0; num2 < ActiveFields; num2++)
+				for(int j = 0; j < ActiveFields; j++)
 				{
-					if(Record.Fields [num2].Name == ByteStrings.ReadText(FieldIndexTable.Entries [num].KeyBytes))
+					if(Record.Fields [j].Name == ByteStrings.ReadText(FieldIndexTable.Entries [i].KeyBytes))
 					{
-						currentCondition = FieldIndexTable.Entries [num];
-						FindField(ref conditionField, Protocols [num2].Definition, 0, currentCondition.StartIndex, currentCondition.Path);
+						currentCondition = FieldIndexTable.Entries [i];
+						FindField(ref conditionField, Protocols [j].Definition, 0, currentCondition.StartIndex, currentCondition.Path);
 						if(currentCondition.IsRange == false)
 						{
 							if(currentCondition.Kind == 0 && conditionField.Values [0] == currentCondition.MinLimits [0])
@@ -609,27 +609,27 @@ namespace DBS
 						{
 							if(currentCondition.Kind == 0)
 							{
-								int num3 = 0;
-								while(num3 < currentCondition.TermCount)
+								int term = 0;
+								while(term < currentCondition.TermCount)
 								{
-									if(conditionField.Values [num3] < currentCondition.MinLimits [num3] || conditionField.Values [num3] > currentCondition.MaxLimits [num3])
+									if(conditionField.Values [term] < currentCondition.MinLimits [term] || conditionField.Values [term] > currentCondition.MaxLimits [term])
 									{
 										return false;
 									}
-									num3++;
+									term++;
 								}
 								return true;
 							}
 							if(currentCondition.Kind == 1)
 							{
-								int num4 = 0;
-								while(num4 < currentCondition.TermCount)
+								int term = 0;
+								while(term < currentCondition.TermCount)
 								{
-									if(conditionField.SignedValues [num4] < currentCondition.MinValues [num4] || conditionField.SignedValues [num4] > currentCondition.MaxValues [num4])
+									if(conditionField.SignedValues [term] < currentCondition.MinValues [term] || conditionField.SignedValues [term] > currentCondition.MaxValues [term])
 									{
 										return false;
 									}
-									num4++;
+									term++;
 								}
 								return true;
 							}
@@ -662,32 +662,32 @@ namespace DBS
 			{
 				return true;
 			}
-			for(int num = 0; num < RuleCount; num++)
+			for(int i = 0; i < RuleCount; i++)
 			{
-				for(int num2 = 0; num2 <= ProtocolRules [num].LastField; num2++)
+				for(int j = 0; j <= ProtocolRules [i].LastField; j++)
 				{
-					if(ProtocolRules [num].Fields [num2].Name != Record.Fields [num2].Name)
+					if(ProtocolRules [i].Fields [j].Name != Record.Fields [j].Name)
 					{
 						return false;
 					}
 				}
-				if(ProtocolRules [num].PrimaryKind == 's' || ProtocolRules [num].SecondaryKind == 's')
+				if(ProtocolRules [i].PrimaryKind == 's' || ProtocolRules [i].SecondaryKind == 's')
 				{
-					if(ProtocolRules [num].Fields [ProtocolRules [num].LastField].ValueText != Record.Fields [ProtocolRules [num].LastField].ValueText.ToString())
+					if(ProtocolRules [i].Fields [ProtocolRules [i].LastField].ValueText != Record.Fields [ProtocolRules [i].LastField].ValueText.ToString())
 					{
 						return false;
 					}
 				}
-				if(ProtocolRules [num].PrimaryKind == 'd' || ProtocolRules [num].SecondaryKind == 'd')
+				if(ProtocolRules [i].PrimaryKind == 'd' || ProtocolRules [i].SecondaryKind == 'd')
 				{
-					if(ProtocolRules [num].Fields [ProtocolRules [num].LastField].HexText != Record.Fields [ProtocolRules [num].LastField].HexText.ToString())
+					if(ProtocolRules [i].Fields [ProtocolRules [i].LastField].HexText != Record.Fields [ProtocolRules [i].LastField].HexText.ToString())
 					{
 						return false;
 					}
 				}
-				if(ProtocolRules [num].PrimaryKind == 'p' || ProtocolRules [num].SecondaryKind == 'p')
+				if(ProtocolRules [i].PrimaryKind == 'p' || ProtocolRules [i].SecondaryKind == 'p')
 				{
-					if(ProtocolRules [num].Fields [ProtocolRules [num].LastField + 1].Name != Record.Fields [ProtocolRules [num].LastField + 1].Name)
+					if(ProtocolRules [i].Fields [ProtocolRules [i].LastField + 1].Name != Record.Fields [ProtocolRules [i].LastField + 1].Name)
 					{
 						return false;
 					}
@@ -695,24 +695,24 @@ namespace DBS
 			}
 			if(PatternLength > 0)
 			{
-				bool flagx = false;
+				bool found = false;
 		        ReadDataRecord();
-				for(int num3 = 0; num3 <= Record.Info.Length - PatternLength; num3++)
+				for(int start = 0; start <= Record.Info.Length - PatternLength; start++)
 				{
-					flagx = true;
-					for(int num4 = 0; num4 < PatternLength; num4++)
+					found = true;
+					for(int k = 0; k < PatternLength; k++)
 					{
-						if(RecordData [num3 + num4] != PatternBytes [num4])
+						if(RecordData [start + k] != PatternBytes [k])
 						{
-							flagx = false;
+							found = false;
 						}
 					}
-					if(flagx)
+					if(found)
 					{
-						return flagx;
+						return found;
 					}
 				}
-				return flagx;
+				return found;
 			}
 			return true;
 		}
@@ -723,38 +723,38 @@ namespace DBS
 				indexWriter.Write(position);
 				indexWriter.Write(Record.Header, 0, 16);
 				indexWriter.Write((byte) ActiveFields);
-				for(int num = 0; num < 2; num++)
+				for(int i = 0; i < 2; i++)
 				{
-					indexWriter.Write(Record.Fields [num].Value);
-					for(int num2 = 0; num2 < 14; num2++)
+					indexWriter.Write(Record.Fields [i].Value);
+					for(int j = 0; j < 14; j++)
 					{
-						if(Record.Fields [num].Name.Length > num2)
+						if(Record.Fields [i].Name.Length > j)
 						{
-							indexWriter.Write((byte) Record.Fields [num].Name [num2]);
+							indexWriter.Write((byte) Record.Fields [i].Name [j]);
 						}
 						else
 						{
 							indexWriter.Write((byte) 0);
 						}
 					}
-					indexWriter.Write(Record.Fields [num].Size);
-					indexWriter.Write(Record.Fields [num].Parts [0]);
-					indexWriter.Write(Record.Fields [num].Parts [1]);
-					indexWriter.Write(Record.Fields [num].Parts [2]);
-					indexWriter.Write(Record.Fields [num].Parts [3]);
-					indexWriter.Write(Record.Fields [num].Parts [4]);
-					indexWriter.Write(Record.Fields [num].Parts [5]);
-					indexWriter.Write(Record.Fields [num].Parts [6]);
-					indexWriter.Write(Record.Fields [num].Parts [7]);
-					indexWriter.Write(Record.Fields [num].Extras [0]);
-					indexWriter.Write(Record.Fields [num].Extras [1]);
-					indexWriter.Write(Record.Fields [num].Extras [2]);
-					indexWriter.Write(Record.Fields [num].Extras [3]);
-					indexWriter.Write(Record.Fields [num].Extras [4]);
-					indexWriter.Write(Record.Fields [num].Extras [5]);
-					indexWriter.Write(Record.Fields [num].Extras [6]);
-					indexWriter.Write(Record.Fields [num].Extras [7]);
-					if(Record.Fields [num].IsHex)
+					indexWriter.Write(Record.Fields [i].Size);
+					indexWriter.Write(Record.Fields [i].Parts [0]);
+					indexWriter.Write(Record.Fields [i].Parts [1]);
+					indexWriter.Write(Record.Fields [i].Parts [2]);
+					indexWriter.Write(Record.Fields [i].Parts [3]);
+					indexWriter.Write(Record.Fields [i].Parts [4]);
+					indexWriter.Write(Record.Fields [i].Parts [5]);
+					indexWriter.Write(Record.Fields [i].Parts [6]);
+					indexWriter.Write(Record.Fields [i].Parts [7]);
+					indexWriter.Write(Record.Fields [i].Extras [0]);
+					indexWriter.Write(Record.Fields [i].Extras [1]);
+					indexWriter.Write(Record.Fields [i].Extras [2]);
+					indexWriter.Write(Record.Fields [i].Extras [3]);
+					indexWriter.Write(Record.Fields [i].Extras [4]);
+					indexWriter.Write(Record.Fields [i].Extras [5]);
+					indexWriter.Write(Record.Fields [i].Extras [6]);
+					indexWriter.Write(Record.Fields [i].Extras [7]);
+					if(Record.Fields [i].IsHex)
 					{
 						indexWriter.Write((byte) 1);
 					}
@@ -762,7 +762,7 @@ namespace DBS
 					{
 						indexWriter.Write((byte) 0);
 					}
-					indexWriter.Write(Record.Fields [num].Separator);
+					indexWriter.Write(Record.Fields [i].Separator);
 				}
 				if(ActiveFields <= 2)
 				{
@@ -771,39 +771,39 @@ namespace DBS
 				else
 				{
 					indexWriter.Write(ExtendedOffset);
-					for(int num3 = 2; num3 < ActiveFields; num3++)
+					for(int i = 2; i < ActiveFields; i++)
 					{
 						ExtendedOffset += 51L;
-						fieldWriter.Write(Record.Fields [num3].Value);
-						for(int num4 = 0; num4 < 14; num4++)
+						fieldWriter.Write(Record.Fields [i].Value);
+						for(int j = 0; j < 14; j++)
 						{
-							if(Record.Fields [num3].Name.Length > num4)
+							if(Record.Fields [i].Name.Length > j)
 							{
-								fieldWriter.Write((byte) Record.Fields [num3].Name [num4]);
+								fieldWriter.Write((byte) Record.Fields [i].Name [j]);
 							}
 							else
 							{
 								fieldWriter.Write((byte) 0);
 							}
 						}
-						fieldWriter.Write(Record.Fields [num3].Size);
-						fieldWriter.Write(Record.Fields [num3].Parts [0]);
-						fieldWriter.Write(Record.Fields [num3].Parts [1]);
-						fieldWriter.Write(Record.Fields [num3].Parts [2]);
-						fieldWriter.Write(Record.Fields [num3].Parts [3]);
-						fieldWriter.Write(Record.Fields [num3].Parts [4]);
-						fieldWriter.Write(Record.Fields [num3].Parts [5]);
-						fieldWriter.Write(Record.Fields [num3].Parts [6]);
-						fieldWriter.Write(Record.Fields [num3].Parts [7]);
-						fieldWriter.Write(Record.Fields [num3].Extras [0]);
-						fieldWriter.Write(Record.Fields [num3].Extras [1]);
-						fieldWriter.Write(Record.Fields [num3].Extras [2]);
-						fieldWriter.Write(Record.Fields [num3].Extras [3]);
-						fieldWriter.Write(Record.Fields [num3].Extras [4]);
-						fieldWriter.Write(Record.Fields [num3].Extras [5]);
-						fieldWriter.Write(Record.Fields [num3].Extras [6]);
-						fieldWriter.Write(Record.Fields [num3].Extras [7]);
-						if(Record.Fields [num3].IsHex)
+						fieldWriter.Write(Record.Fields [i].Size);
+						fieldWriter.Write(Record.Fields [i].Parts [0]);
+						fieldWriter.Write(Record.Fields [i].Parts [1]);
+						fieldWriter.Write(Record.Fields [i].Parts [2]);
+						fieldWriter.Write(Record.Fields [i].Parts [3]);
+						fieldWriter.Write(Record.Fields [i].Parts [4]);
+						fieldWriter.Write(Record.Fields [i].Parts [5]);
+						fieldWriter.Write(Record.Fields [i].Parts [6]);
+						fieldWriter.Write(Record.Fields [i].Parts [7]);
+						fieldWriter.Write(Record.Fields [i].Extras [0]);
+						fieldWriter.Write(Record.Fields [i].Extras [1]);
+						fieldWriter.Write(Record.Fields [i].Extras [2]);
+						fieldWriter.Write(Record.Fields [i].Extras [3]);
+						fieldWriter.Write(Record.Fields [i].Extras [4]);
+						fieldWriter.Write(Record.Fields [i].Extras [5]);
+						fieldWriter.Write(Record.Fields [i].Extras [6]);
+						fieldWriter.Write(Record.Fields [i].Extras [7]);
+						if(Record.Fields [i].IsHex)
 						{
 							fieldWriter.Write((byte) 1);
 						}
@@ -811,7 +811,7 @@ namespace DBS
 						{
 							fieldWriter.Write((byte) 0);
 						}
-						fieldWriter.Write(Record.Fields [num3].Separator);
+						fieldWriter.Write(Record.Fields [i].Separator);
 					}
 				}
 				WrittenCount++;
@@ -877,10 +877,10 @@ namespace DBS
 					Record.Fields [i].Separator = indexReader.ReadByte();
 				}
 				
-				long num = indexReader.ReadInt64();
-				if(num >= 0L)
+				long fieldOffset = indexReader.ReadInt64();
+				if(fieldOffset >= 0L)
 				{
-					fieldReader.BaseStream.Seek(num, SeekOrigin.Begin);
+					fieldReader.BaseStream.Seek(fieldOffset, SeekOrigin.Begin);
 					for(int i = 2 ; i < ActiveFields; ++i)
 					{
 						Record.Fields [i].Value = fieldReader.ReadUInt16();
@@ -1089,28 +1089,28 @@ namespace DBS
 			{
 				if(ReadOffset <= LastRecordIndex - 7)
 				{
-					int num2 = 0;
-					bool flag10 = true;
-					bool flag11 = false;
+					int signatureIndex = 0;
+					bool exhausted = true;
+					bool matched = false;
 					do
 					{
 						protocolKey.Length = 0;
 						protocolKey.Append(Record.Fields [ActiveFields].Name);
 						protocolKey.Append("?");
-						protocolKey.Append(num2.ToString());
+						protocolKey.Append(signatureIndex.ToString());
 						if(protocolLinks.ContainsKey(protocolKey.ToString()))
 						{
-							flag10 = false;
+							exhausted = false;
 							LoadProtocolEntry(ref candidateEntry, (ProtocolReference) protocolLinks [protocolKey.ToString()]);
-							flag11 = true;
+							matched = true;
 							for(int i = 0; i < candidateEntry.FieldCount; i++)
 							{
 								if(RecordData [ReadOffset + i] != candidateEntry.Signature [i])
 								{
-									flag11 = false;
+									matched = false;
 								}
 							}
-							if(flag11)
+							if(matched)
 							{
 								ActiveFields++;
 								LoadProtocolEntry(ref Protocols [ActiveFields], (ProtocolReference) protocolLinks [protocolKey.ToString()]);
@@ -1124,14 +1124,14 @@ namespace DBS
 							}
 							else
 							{
-								num2++;
+								signatureIndex++;
 							}
 						}
 						else
 						{
-							flag10 = true;
+							exhausted = true;
 						}
-					} while(!flag10 && !flag11);
+					} while(!exhausted && !matched);
 				}
 			}
 		}
@@ -1148,36 +1148,36 @@ namespace DBS
 				protocolsMemory = new MemoryStream();
 				recordsMemory = new MemoryStream();
 				fieldsMemory = new MemoryStream();
-				FileStream fileStream = new FileStream(Application.StartupPath + "\\protocols.db1", FileMode.Open, FileAccess.Read, FileShare.Read);
-				BinaryReader binaryReader = new BinaryReader(fileStream);
+				FileStream protocolsFile = new FileStream(Application.StartupPath + "\\protocols.db1", FileMode.Open, FileAccess.Read, FileShare.Read);
+				BinaryReader protocolsReader = new BinaryReader(protocolsFile);
 				byte[] buffer = new byte[256];
 				protocolsMemory.Position = 0L;
-				for(int num = 0; num < 4000; num++)
+				for(int i = 0; i < 4000; i++)
 				{
-					buffer = binaryReader.ReadBytes(256);
+					buffer = protocolsReader.ReadBytes(256);
 					protocolsMemory.Write(buffer, 0, 256);
 				}
-				binaryReader.Close();
-				FileStream fileStream2 = new FileStream(Application.StartupPath + "\\records.db1", FileMode.Open, FileAccess.Read, FileShare.Read);
-				BinaryReader binaryReader2 = new BinaryReader(fileStream2);
+				protocolsReader.Close();
+				FileStream recordsFile = new FileStream(Application.StartupPath + "\\records.db1", FileMode.Open, FileAccess.Read, FileShare.Read);
+				BinaryReader recordsReader = new BinaryReader(recordsFile);
 				recordsMemory.Position = 0L;
 				for(int i = 0; i < 8000; i++)
 				{
-					buffer = binaryReader2.ReadBytes(256);
+					buffer = recordsReader.ReadBytes(256);
 					recordsMemory.Write(buffer, 0, 256);
 				}
-				binaryReader2.Close();
-				fileStream2.Close();
-				FileStream fileStream3 = new FileStream(Application.StartupPath + "\\fields.db1", FileMode.Open, FileAccess.Read, FileShare.Read);
-				BinaryReader binaryReader3 = new BinaryReader(fileStream3);
+				recordsReader.Close();
+				recordsFile.Close();
+				FileStream fieldsFile = new FileStream(Application.StartupPath + "\\fields.db1", FileMode.Open, FileAccess.Read, FileShare.Read);
+				BinaryReader fieldsReader = new BinaryReader(fieldsFile);
 				fieldsMemory.Position = 0L;
 				for(int i = 0; i < 4000; i++)
 				{
-					buffer = binaryReader3.ReadBytes(128);
+					buffer = fieldsReader.ReadBytes(128);
 					fieldsMemory.Write(buffer, 0, 128);
 				}
-				binaryReader3.Close();
-				fileStream3.Close();
+				fieldsReader.Close();
+				fieldsFile.Close();
 				LoadProtocolLinks();
 				LoadNextFreeField();
 			}
@@ -1189,15 +1189,15 @@ namespace DBS
 		}
 		public void SaveDatabases()
 		{
-			FileStream fileStream = new FileStream(Application.StartupPath + "\\protocols.db1", FileMode.Open, FileAccess.ReadWrite);
-			protocolsMemory.WriteTo(fileStream);
-			fileStream.Close();
-			FileStream fileStream2 = new FileStream(Application.StartupPath + "\\records.db1", FileMode.Open, FileAccess.ReadWrite);
-			recordsMemory.WriteTo(fileStream2);
-			fileStream2.Close();
-			FileStream fileStream3 = new FileStream(Application.StartupPath + "\\fields.db1", FileMode.Open, FileAccess.ReadWrite);
-			fieldsMemory.WriteTo(fileStream3);
-			fileStream3.Close();
+			FileStream protocolsFile = new FileStream(Application.StartupPath + "\\protocols.db1", FileMode.Open, FileAccess.ReadWrite);
+			protocolsMemory.WriteTo(protocolsFile);
+			protocolsFile.Close();
+			FileStream recordsFile = new FileStream(Application.StartupPath + "\\records.db1", FileMode.Open, FileAccess.ReadWrite);
+			recordsMemory.WriteTo(recordsFile);
+			recordsFile.Close();
+			FileStream fieldsFile = new FileStream(Application.StartupPath + "\\fields.db1", FileMode.Open, FileAccess.ReadWrite);
+			fieldsMemory.WriteTo(fieldsFile);
+			fieldsFile.Close();
 		}
 		private void ApplyDefaultCount(ref ProtocolDefinition definition, int index, int count)
 		{
@@ -1244,30 +1244,30 @@ namespace DBS
 						{
 							definition.Fields [index].EndIndex = definition.Fields [index].StartIndex;
 						}
-						int num;
+						int sizeStep;
 						if(definition.Fields [index].Repeat == 1)
 						{
-							num = 1;
+							sizeStep = 1;
 						}
 						else
 						{
-							num = definition.Fields [index].EndIndex - definition.Fields [index].StartIndex;
+							sizeStep = definition.Fields [index].EndIndex - definition.Fields [index].StartIndex;
 						}
-						if(num == 0)
+						if(sizeStep == 0)
 						{
-							num = 1;
+							sizeStep = 1;
 						}
-						int num2 = value;
-						if(num2 > 1 + LastRecordIndex - ReadOffset)
+						int size = value;
+						if(size > 1 + LastRecordIndex - ReadOffset)
 						{
-							num2 = 1 + LastRecordIndex - ReadOffset;
+							size = 1 + LastRecordIndex - ReadOffset;
 						}
-						for(int num3 = definition.Fields [index].StartIndex; num3 <= definition.Fields [index].EndIndex; num3 += num)
+						for(int i = definition.Fields [index].StartIndex; i <= definition.Fields [index].EndIndex; i += sizeStep)
 						{
-							definition.Fields [num3].Size = num2;
-							if(definition.Fields [num3].FieldType == 4)
+							definition.Fields [i].Size = size;
+							if(definition.Fields [i].FieldType == 4)
 							{
-								definition.SubProtocols [num3].FixedLength = num2;
+								definition.SubProtocols [i].FixedLength = size;
 							}
 						}
 						break;
@@ -1276,94 +1276,94 @@ namespace DBS
 						{
 							definition.Fields [index].EndIndex = definition.Fields [index].StartIndex;
 						}
-						int num4;
+						int countStep;
 						if(definition.Fields [index].Repeat == 1)
 						{
-							num4 = 1;
+							countStep = 1;
 						}
 						else
 						{
-							num4 = definition.Fields [index].EndIndex - definition.Fields [index].StartIndex;
+							countStep = definition.Fields [index].EndIndex - definition.Fields [index].StartIndex;
 						}
-						if(num4 == 0)
+						if(countStep == 0)
 						{
-							num4 = 1;
+							countStep = 1;
 						}
-						int num5 = value;
-						if(num5 > 1 + LastRecordIndex - ReadOffset)
+						int newCount = value;
+						if(newCount > 1 + LastRecordIndex - ReadOffset)
 						{
-							num5 = 1 + LastRecordIndex - ReadOffset;
+							newCount = 1 + LastRecordIndex - ReadOffset;
 						}
-						for(int num6 = definition.Fields [index].StartIndex; num6 <= definition.Fields [index].EndIndex; num6 += num4)
+						for(int i = definition.Fields [index].StartIndex; i <= definition.Fields [index].EndIndex; i += countStep)
 						{
-							definition.Fields [num6].Count = num5;
+							definition.Fields [i].Count = newCount;
 						}
 						break;
 					case 3 :
 						FieldDefinition selector = definition.Fields [index], candidate = definition.Fields [index];
-						int num7 = 0;
-						bool flag = false;
-						bool flag2 = false;
+						int defaultIndex = 0;
+						bool matched = false;
+						bool hasDefault = false;
 						if(definition.Fields [index].EndIndex < definition.Fields [index].StartIndex)
 						{
 							definition.Fields [index].EndIndex = definition.Fields [index].StartIndex;
 						}
-						int num8;
+						int selectStep;
 						if(selector.Repeat == 1)
 						{
-							num8 = 1;
+							selectStep = 1;
 						}
 						else
 						{
-							num8 = selector.EndIndex - selector.StartIndex;
+							selectStep = selector.EndIndex - selector.StartIndex;
 						}
-						if(num8 == 0)
+						if(selectStep == 0)
 						{
-							num8 = 1;
+							selectStep = 1;
 						}
 						if(selector.FieldType <= 1)
 						{
-							for(int num9 = selector.StartIndex; num9 <= selector.EndIndex; num9 += num8)
+							for(int i = selector.StartIndex; i <= selector.EndIndex; i += selectStep)
 							{
-								definition.Matches [num9] = 0;
-								candidate = definition.Fields [num9];
+								definition.Matches [i] = 0;
+								candidate = definition.Fields [i];
 								if(candidate.Mode == 7)
 								{
-									flag2 = true;
-									num7 = num9;
+									hasDefault = true;
+									defaultIndex = i;
 								}
-								int num10 = int.Parse(ToDecimalText(candidate.LowText));
-								int num11 = 0;
+								int low = int.Parse(ToDecimalText(candidate.LowText));
+								int high = 0;
 								if(candidate.HighText.Length > 0)
 								{
-									num11 = int.Parse(ToDecimalText(candidate.HighText));
+									high = int.Parse(ToDecimalText(candidate.HighText));
 								}
-								if(num10 == value || (value != 0 && num11 == value))
+								if(low == value || (value != 0 && high == value))
 								{
-									definition.Matches [num9] = 1;
-									flag = true;
+									definition.Matches [i] = 1;
+									matched = true;
 								}
 							}
-							if(!flag && flag2)
+							if(!matched && hasDefault)
 							{
-								definition.Matches [num7] = 1;
+								definition.Matches [defaultIndex] = 1;
 							}
 						}
 						else
 						{
 							if(selector.FieldType > 1)
 							{
-								for(int num12 = selector.StartIndex; num12 <= selector.EndIndex; num12 += num8)
+								for(int i = selector.StartIndex; i <= selector.EndIndex; i += selectStep)
 								{
-									definition.Matches [num12] = 0;
-									candidate = definition.Fields [num12];
+									definition.Matches [i] = 0;
+									candidate = definition.Fields [i];
 									if(ByteStrings.PrefixMatches(selector.Texts [0].ToString(), candidate.LowText))
 									{
-										definition.Matches [num12] = 1;
+										definition.Matches [i] = 1;
 									}
 									if(selector.Texts [0].Length > 0 && ByteStrings.PrefixMatches(selector.Texts [0].ToString(), candidate.HighText))
 									{
-										definition.Matches [num12] = 1;
+										definition.Matches [i] = 1;
 									}
 								}
 							}
@@ -1387,18 +1387,18 @@ namespace DBS
 					case 5 :
 						if(definition.Fields [definition.Fields [index].StartIndex].FieldType != 4)
 						{
-							int num16 = definition.Fields [index].StartIndex;
-							if(definition.Fields [num16].Size != 0)
+							int start = definition.Fields [index].StartIndex;
+							if(definition.Fields [start].Size != 0)
 							{
-								definition.Repeats [num16] = value / (definition.Fields [num16].Size * definition.Fields [num16].Count);
+								definition.Repeats [start] = value / (definition.Fields [start].Size * definition.Fields [start].Count);
 							}
 						}
 						if(definition.Fields [index].EndIndex != 0 && definition.Fields [definition.Fields [index].EndIndex].FieldType != 4)
 						{
-							int num17 = definition.Fields [index].EndIndex;
-							if(definition.Fields [num17].Size != 0)
+							int end = definition.Fields [index].EndIndex;
+							if(definition.Fields [end].Size != 0)
 							{
-								definition.Repeats [num17] = value / (definition.Fields [num17].Size * definition.Fields [num17].Count);
+								definition.Repeats [end] = value / (definition.Fields [end].Size * definition.Fields [end].Count);
 							}
 						}
 						if(definition.Fields [definition.Fields [index].StartIndex].FieldType == 4)
@@ -1467,16 +1467,16 @@ namespace DBS
 						definition.EndOffset = ReadOffset + definition.SubLength - 1;
 						break;
 					case 5 :
-						for(int num18 = 0; num18 < definition.Fields [index].Count; num18++)
+						for(int i = 0; i < definition.Fields [index].Count; i++)
 						{
-							Record.Fields [ActiveFields].Parts [num18] = (ushort) definition.Fields [index].Values [num18];
+							Record.Fields [ActiveFields].Parts [i] = (ushort) definition.Fields [index].Values [i];
 						}
 						Record.Fields [ActiveFields].Separator = (byte) definition.Fields [index].Separator [0];
 						break;
 					case 6 :
-						for(int num19 = 0; num19 < definition.Fields [index].Count; num19++)
+						for(int i = 0; i < definition.Fields [index].Count; i++)
 						{
-							Record.Fields [ActiveFields].Extras [num19] = (ushort) definition.Fields [index].Values [num19];
+							Record.Fields [ActiveFields].Extras [i] = (ushort) definition.Fields [index].Values [i];
 						}
 						break;
 					case 7 :
@@ -1490,9 +1490,9 @@ namespace DBS
 		}
 		private void WriteValue(ProtocolDefinition definition, int index, long value)
 		{
-			for(int num = definition.Fields [index].Size - 1; num >= 0; num--)
+			for(int i = definition.Fields [index].Size - 1; i >= 0; i--)
 			{
-				RecordData [ReadOffset + num] = (byte) (value & 255L);
+				RecordData [ReadOffset + i] = (byte) (value & 255L);
 				value >>= 8;
 			}
 			ReadOffset += definition.Fields [index].Size;
@@ -1500,13 +1500,13 @@ namespace DBS
 		private void WriteBits(ProtocolDefinition definition, int index, int value)
 		{
 			byte b;
-			int num = 0;
+			int word = 0;
 			if(definition.Fields [index].Size == 1)
 			{
 				b = RecordData [ReadOffset];
-				int num2 = 8 - definition.Fields [index].BitOffset - definition.Fields [index].BitLength;
-				int num3 = value << num2;
-				b = (byte) (b | num3);
+				int shift = 8 - definition.Fields [index].BitOffset - definition.Fields [index].BitLength;
+				int shifted = value << shift;
+				b = (byte) (b | shifted);
 				RecordData [ReadOffset] = b;
 				if(definition.Fields [index].BitOffset + definition.Fields [index].BitLength == 8)
 				{
@@ -1515,17 +1515,17 @@ namespace DBS
 			}
 			else
 			{
-				for(int num4 = 0; num4 < definition.Fields [index].Size - 1; num4++)
+				for(int i = 0; i < definition.Fields [index].Size - 1; i++)
 				{
-					num = (num << 8) + RecordData [ReadOffset + num4];
+					word = (word << 8) + RecordData [ReadOffset + i];
 				}
-				int num5 = 8 - definition.Fields [index].BitOffset - definition.Fields [index].BitLength;
-				int num6 = value << num5;
-				num |= num6;
-				for(int num7 = 0; num7 < definition.Fields [index].Size - 1; num7++)
+				int bitShift = 8 - definition.Fields [index].BitOffset - definition.Fields [index].BitLength;
+				int shifted = value << bitShift;
+				word |= shifted;
+				for(int i = 0; i < definition.Fields [index].Size - 1; i++)
 				{
-					int shift = 8 * definition.Fields [index].Size - 8 * num7;
-					RecordData [ReadOffset + num7] = (byte) (num >> shift & 255);
+					int shift = 8 * definition.Fields [index].Size - 8 * i;
+					RecordData [ReadOffset + i] = (byte) (word >> shift & 255);
 				}
 				if(definition.Fields [index].BitOffset + definition.Fields [index].BitLength == 8 * definition.Fields [index].Size)
 				{
@@ -1535,7 +1535,7 @@ namespace DBS
 		}
 		public void DecodeField(ProtocolDefinition definition, ref int index, bool enqueue, int depth, int pass)
 		{
-			int num = 0;
+			int valueCount = 0;
 			if(ReadOffset <= definition.EndOffset)
 			{
 				if(definition.Matches [index] == 1)
@@ -1572,22 +1572,22 @@ namespace DBS
 							}
 							if(definition.Fields [index].Mode == 2)
 							{
-								int num3 = ReadOffset;
+								int start = ReadOffset;
 								while(ReadOffset <= definition.EndOffset)
 								{
-									num3 = ReadOffset;
-									for(int num4 = index; num4 < 30; num4++)
+									start = ReadOffset;
+									for(int j = index; j < 30; j++)
 									{
-										if(definition.Fields [num4].Count > 0)
+										if(definition.Fields [j].Count > 0)
 										{
-											ReadFieldValues(definition, num4, 0, definition.Fields [num4].Count, enqueue, false, 0, pass);
-											if(definition.Fields [num4].FieldType != 4 && definition.Fields [num4].FieldType != 11 && enqueue)
+											ReadFieldValues(definition, j, 0, definition.Fields [j].Count, enqueue, false, 0, pass);
+											if(definition.Fields [j].FieldType != 4 && definition.Fields [j].FieldType != 11 && enqueue)
 											{
-												EnqueueField(definition, num4, 0, definition.Fields [num4].Count, false, 0);
+												EnqueueField(definition, j, 0, definition.Fields [j].Count, false, 0);
 											}
 										}
 									}
-									if(ReadOffset == num3)
+									if(ReadOffset == start)
 									{
 										break;
 									}
@@ -1597,16 +1597,16 @@ namespace DBS
 							}
 							if(definition.Fields [index].Mode == 3)
 							{
-								num = 0;
-								int num5 = ReadOffset;
+								valueCount = 0;
+								int start = ReadOffset;
 								while(ReadOffset <= definition.EndOffset && RecordData [ReadOffset] != definition.Fields [index].Terminator)
 								{
-									EnsureCapacity(definition, index, num, 1 + num, 8);
-									ReadFieldValues(definition, index, num, 1 + num, enqueue, false, 0, pass);
-									num++;
+									EnsureCapacity(definition, index, valueCount, 1 + valueCount, 8);
+									ReadFieldValues(definition, index, valueCount, 1 + valueCount, enqueue, false, 0, pass);
+									valueCount++;
 								}
-								ValueStart = num5;
-								definition.Fields [index].Count = num;
+								ValueStart = start;
+								definition.Fields [index].Count = valueCount;
 								if(definition.Fields [index].FieldType != 4 && definition.Fields [index].FieldType != 11 && enqueue)
 								{
 									EnqueueField(definition, index, 0, definition.Fields [index].Count, false, 0);
@@ -1620,11 +1620,11 @@ namespace DBS
 							{
 								if(definition.Fields [index].Mode == 4)
 								{
-									num = 0;
-									int num6 = ReadOffset;
+									valueCount = 0;
+									int start = ReadOffset;
 									while(ReadOffset < definition.EndOffset && RecordData [ReadOffset] != definition.Fields [index].Terminator)
 									{
-										num6 = ReadOffset;
+										start = ReadOffset;
 										if(definition.Fields [index].Count > 0)
 										{
 											ReadFieldValues(definition, index, 0, definition.Fields [index].Count, enqueue, false, 0, pass);
@@ -1638,7 +1638,7 @@ namespace DBS
 										{
 											EnqueueField(definition, index, 0, definition.Fields [index].Count, false, 0);
 										}
-										if(ReadOffset == num6)
+										if(ReadOffset == start)
 										{
 											break;
 										}
@@ -1653,16 +1653,16 @@ namespace DBS
 								{
 									if(definition.Fields [index].Mode == 6)
 									{
-										int num7 = ReadOffset;
-										num = 0;
+										int start = ReadOffset;
+										valueCount = 0;
 										while(ReadOffset <= definition.EndOffset)
 										{
-											EnsureCapacity(definition, index, num, 1 + num, 8);
-											ReadFieldValues(definition, index, num, 1 + num, enqueue, false, 0, pass);
-											num++;
+											EnsureCapacity(definition, index, valueCount, 1 + valueCount, 8);
+											ReadFieldValues(definition, index, valueCount, 1 + valueCount, enqueue, false, 0, pass);
+											valueCount++;
 										}
-										ValueStart = num7;
-										definition.Fields [index].Count = num;
+										ValueStart = start;
+										definition.Fields [index].Count = valueCount;
 										if(definition.Fields [index].FieldType != 4 && definition.Fields [index].FieldType != 11 && enqueue)
 										{
 											EnqueueField(definition, index, 0, definition.Fields [index].Count, false, 0);
@@ -1690,20 +1690,20 @@ namespace DBS
 		}
 		private void EnsureCapacity(ProtocolDefinition definition, int index, int first, int count, int extra)
 		{
-			int num = definition.Fields [index].Values.Length;
-			if(count > num)
+			int length = definition.Fields [index].Values.Length;
+			if(count > length)
 			{
-				int num2 = count + extra - num;
-				Array array = definition.Fields [index].Values;
+				int added = count + extra - length;
+				Array old = definition.Fields [index].Values;
 				definition.Fields [index].Values = new ulong[count + extra];
-				array.CopyTo(definition.Fields [index].Values, 0);
-				array = definition.Fields [index].SignedValues;
+				old.CopyTo(definition.Fields [index].Values, 0);
+				old = definition.Fields [index].SignedValues;
 				definition.Fields [index].SignedValues = new long[count + extra];
-				array.CopyTo(definition.Fields [index].SignedValues, 0);
-				array = definition.Fields [index].Texts;
+				old.CopyTo(definition.Fields [index].SignedValues, 0);
+				old = definition.Fields [index].Texts;
 				definition.Fields [index].Texts = new StringBuilder[count + extra];
-				array.CopyTo(definition.Fields [index].Texts, 0);
-				for(int i = num; i < num + num2; i++)
+				old.CopyTo(definition.Fields [index].Texts, 0);
+				for(int i = length; i < length + added; i++)
 				{
 					definition.Fields [index].Texts [i] = new StringBuilder();
 				}
@@ -1713,7 +1713,7 @@ namespace DBS
 		{
 			if(count != 0)
 			{
-				ulong num = 0UL;
+				ulong value = 0UL;
 				ValueStart = ReadOffset;
 				if(ReadOffset <= definition.EndOffset)
 				{
@@ -1748,7 +1748,7 @@ namespace DBS
 										definition.Fields [index].Texts [i].Append(definition.Fields [index].Values [i].ToString());
 									}
 								}
-								num = definition.Fields [index].Values [0];
+								value = definition.Fields [index].Values [0];
 							}
 							else
 							{
@@ -1757,16 +1757,16 @@ namespace DBS
 									if(definition.Fields [index].Encoding == 77)
 									{
 										definition.Fields [index].Values [0] = 0UL;
-										ulong num2 = 0UL;
+										ulong mask = 0UL;
 										if(fieldSize == 1)
 										{
 											for(int j = 0; j < definition.Fields [index].BitLength; j++)
 											{
-												num2 = (num2 << 1) + 1UL;
+												mask = (mask << 1) + 1UL;
 											}
-											int num3 = 8 - definition.Fields [index].BitOffset - definition.Fields [index].BitLength;
-											num2 <<= num3;
-											definition.Fields [index].Values [0] = (RecordData [ReadOffset] & num2) >> num3;
+											int shift = 8 - definition.Fields [index].BitOffset - definition.Fields [index].BitLength;
+											mask <<= shift;
+											definition.Fields [index].Values [0] = (RecordData [ReadOffset] & mask) >> shift;
 											if(definition.Fields [index].BitOffset + definition.Fields [index].BitLength == 8)
 											{
 												ReadOffset++;
@@ -1781,11 +1781,11 @@ namespace DBS
 											}
 											for(int l = 0; l < definition.Fields [index].BitLength; l++)
 											{
-												num2 = (num2 << 1) + 1UL;
+												mask = (mask << 1) + 1UL;
 											}
-											int num4 = 8 * definition.Fields [index].Size - definition.Fields [index].BitOffset - definition.Fields [index].BitLength;
-											num2 <<= num4;
-											definition.Fields [index].Values [0] = ((definition.Fields [index].Values [0] & num2) >> num4);
+											int shift = 8 * definition.Fields [index].Size - definition.Fields [index].BitOffset - definition.Fields [index].BitLength;
+											mask <<= shift;
+											definition.Fields [index].Values [0] = ((definition.Fields [index].Values [0] & mask) >> shift);
 											if(definition.Fields [index].BitOffset + definition.Fields [index].BitLength < 16)
 											{
 												ReadOffset--;
@@ -1795,28 +1795,28 @@ namespace DBS
 												ReadOffset--;
 											}
 										}
-										num = definition.Fields [index].Values [0];
+										value = definition.Fields [index].Values [0];
 										if(enqueue)
 										{
 											definition.Fields [index].Texts [0].Length = 0;
-											definition.Fields [index].Texts [0].Append(num.ToString());
+											definition.Fields [index].Texts [0].Append(value.ToString());
 										}
 									}
 									else
 									{
 										definition.Fields [index].Values [0] = 0UL;
-										ulong num5 = 0UL;
-										ulong num6 = 0UL;
+										ulong bits = 0UL;
+										ulong mask = 0UL;
 										if(fieldSize == 1)
 										{
 											for(int m = 0; m < definition.Fields [index].BitLength; m++)
 											{
-												num6 = (num6 << 1) + 1UL;
+												mask = (mask << 1) + 1UL;
 											}
-											int num7 = definition.Fields [index].BitOffset;
-											num6 <<= num7;
-											num5 = (RecordData [ReadOffset] & num6) >> num7;
-											definition.Fields [index].Values [0] = num5;
+											int shift = definition.Fields [index].BitOffset;
+											mask <<= shift;
+											bits = (RecordData [ReadOffset] & mask) >> shift;
+											definition.Fields [index].Values [0] = bits;
 											if(definition.Fields [index].BitOffset + definition.Fields [index].BitLength == 8)
 											{
 												ReadOffset++;
@@ -1829,14 +1829,14 @@ namespace DBS
 												definition.Fields [index].Values [0] = (definition.Fields [index].Values [0] << 8) + RecordData [ReadOffset];
 												ReadOffset++;
 											}
-											for(int num8 = 0; num8 < definition.Fields [index].BitLength; num8++)
+											for(int j = 0; j < definition.Fields [index].BitLength; j++)
 											{
-												num6 = (num6 << 1) + 1UL;
+												mask = (mask << 1) + 1UL;
 											}
-											int num9 = definition.Fields [index].BitOffset;
-											num6 <<= num9;
-											num5 = (definition.Fields [index].Values [0] & num6) >> num9;
-											definition.Fields [index].Values [0] = num5;
+											int shift = definition.Fields [index].BitOffset;
+											mask <<= shift;
+											bits = (definition.Fields [index].Values [0] & mask) >> shift;
+											definition.Fields [index].Values [0] = bits;
 											if(definition.Fields [index].BitOffset + definition.Fields [index].BitLength < 16)
 											{
 												ReadOffset--;
@@ -1846,95 +1846,95 @@ namespace DBS
 												ReadOffset--;
 											}
 										}
-										num = definition.Fields [index].Values [0];
+										value = definition.Fields [index].Values [0];
 										if(enqueue)
 										{
 											definition.Fields [index].Texts [0].Length = 0;
-											definition.Fields [index].Texts [0].Append(num.ToString());
+											definition.Fields [index].Texts [0].Append(value.ToString());
 										}
 									}
 								}
 							}
 							break;
 						case 1 :
-							for(int num10 = first; num10 < count; num10++)
+							for(int i = first; i < count; i++)
 							{
-								definition.Fields [index].SignedValues [num10] = 0L;
+								definition.Fields [index].SignedValues [i] = 0L;
 								if(Protocols [ActiveFields].ByteOrder == 0)
 								{
-									for(int num11 = 0; num11 < definition.Fields [index].Size; num11++)
+									for(int j = 0; j < definition.Fields [index].Size; j++)
 									{
-										definition.Fields [index].SignedValues [num10] = (definition.Fields [index].SignedValues [num10] << 8) + RecordData [ReadOffset + num11];
+										definition.Fields [index].SignedValues [i] = (definition.Fields [index].SignedValues [i] << 8) + RecordData [ReadOffset + j];
 									}
 								}
 								else
 								{
-									for(int num12 = definition.Fields [index].Size - 1; num12 >= 0; num12--)
+									for(int j = definition.Fields [index].Size - 1; j >= 0; j--)
 									{
-										definition.Fields [index].SignedValues [num10] = (definition.Fields [index].SignedValues [num10] << 8) + RecordData [ReadOffset + num12];
+										definition.Fields [index].SignedValues [i] = (definition.Fields [index].SignedValues [i] << 8) + RecordData [ReadOffset + j];
 									}
 								}
 								ReadOffset += definition.Fields [index].Size;
 								if(enqueue)
 								{
-									definition.Fields [index].Texts [num10].Length = 0;
-									definition.Fields [index].Texts [num10].Append(definition.Fields [index].SignedValues [num10].ToString());
+									definition.Fields [index].Texts [i].Length = 0;
+									definition.Fields [index].Texts [i].Append(definition.Fields [index].SignedValues [i].ToString());
 								}
 							}
-							num = (ulong) definition.Fields [index].SignedValues [0];
+							value = (ulong) definition.Fields [index].SignedValues [0];
 							break;
 						case 2 :
-							for(int num13 = first; num13 < count; num13++)
+							for(int i = first; i < count; i++)
 							{
-								definition.Fields [index].Texts [num13].Length = 0;
-								definition.Fields [index].Texts [num13].Append(ByteStrings.ReadText(RecordData, ReadOffset, definition.Fields [index].Size, LastRecordIndex));
+								definition.Fields [index].Texts [i].Length = 0;
+								definition.Fields [index].Texts [i].Append(ByteStrings.ReadText(RecordData, ReadOffset, definition.Fields [index].Size, LastRecordIndex));
 								ReadOffset += definition.Fields [index].Size;
 							}
 							break;
 						case 5 :
-							for(int num14 = first; num14 < count; num14++)
+							for(int i = first; i < count; i++)
 							{
-								definition.Fields [index].Texts [num14].Length = 0;
-								definition.Fields [index].Texts [num14].Append(ByteStrings.ReadText(RecordData, ref ReadOffset, definition.Fields [index].Format));
+								definition.Fields [index].Texts [i].Length = 0;
+								definition.Fields [index].Texts [i].Append(ByteStrings.ReadText(RecordData, ref ReadOffset, definition.Fields [index].Format));
 							}
 							break;
 						case 6 :
-							for(int num15 = first; num15 < count; num15++)
+							for(int i = first; i < count; i++)
 							{
-								int num16 = RecordData [ReadOffset];
+								int length = RecordData [ReadOffset];
 								ReadOffset++;
-								definition.Fields [index].Texts [num15].Length = 0;
-								ByteStrings.ReadText(RecordData, ref ReadOffset, num16, ref definition.Fields [index].Texts [num15]);
+								definition.Fields [index].Texts [i].Length = 0;
+								ByteStrings.ReadText(RecordData, ref ReadOffset, length, ref definition.Fields [index].Texts [i]);
 							}
 							break;
 						case 7 :
-							for(int num17 = first; num17 < count; num17++)
+							for(int i = first; i < count; i++)
 							{
 								if(definition.Fields [index].SecondaryLength == 0 && ReadOffset <= definition.EndOffset)
 								{
-									definition.Fields [index].Texts [num17].Length = 0;
-									definition.Fields [index].Texts [num17].Append(ByteStrings.ReadText(RecordData, ref ReadOffset, definition.Fields [index].Format, definition.Fields [index].Terminator));
+									definition.Fields [index].Texts [i].Length = 0;
+									definition.Fields [index].Texts [i].Append(ByteStrings.ReadText(RecordData, ref ReadOffset, definition.Fields [index].Format, definition.Fields [index].Terminator));
 								}
 								if(definition.Fields [index].SecondaryLength != 0 && ReadOffset <= definition.EndOffset - 1)
 								{
-									definition.Fields [index].Texts [num17].Length = 0;
-									definition.Fields [index].Texts [num17].Append(ByteStrings.ReadText(RecordData, ref ReadOffset, definition.Fields [index].Format, definition.Fields [index].Terminator, (byte) definition.Fields [index].SecondaryLength));
+									definition.Fields [index].Texts [i].Length = 0;
+									definition.Fields [index].Texts [i].Append(ByteStrings.ReadText(RecordData, ref ReadOffset, definition.Fields [index].Format, definition.Fields [index].Terminator, (byte) definition.Fields [index].SecondaryLength));
 								}
 							}
 							break;
 						case 8 :
-							int num18 = 0;
-							ReadDomainName(ref definition, index, ref ReadOffset, ref num18);
-							definition.Fields [index].Count = num18;
-							count = num18;
+							int labelCount = 0;
+							ReadDomainName(ref definition, index, ref ReadOffset, ref labelCount);
+							definition.Fields [index].Count = labelCount;
+							count = labelCount;
 							break;
 						case 9 :
-							for(int num20 = first; num20 < count; num20++)
+							for(int i = first; i < count; i++)
 							{
-								definition.Fields [index].Texts [num20].Length = 0;
+								definition.Fields [index].Texts [i].Length = 0;
 								while(ReadOffset <= definition.EndOffset && RecordData [ReadOffset] > 32 && RecordData [ReadOffset] != definition.Fields [index].Terminator)
 								{
-									definition.Fields [index].Texts [num20].Append((char) RecordData [ReadOffset]);
+									definition.Fields [index].Texts [i].Append((char) RecordData [ReadOffset]);
 									ReadOffset++;
 								}
 								if(ReadOffset > definition.EndOffset)
@@ -1945,10 +1945,10 @@ namespace DBS
 							}
 							break;
 						case 10 :
-							for(int num19 = first; num19 < count; num19++)
+							for(int i = first; i < count; i++)
 							{
-								definition.Fields [index].Texts [num19].Length = 0;
-								definition.Fields [index].Texts [num19].Append(ByteStrings.ReadQuoted(RecordData, ref ReadOffset));
+								definition.Fields [index].Texts [i].Length = 0;
+								definition.Fields [index].Texts [i].Append(ByteStrings.ReadQuoted(RecordData, ref ReadOffset));
 							}
 							break;
 						case 3 :
@@ -1993,14 +1993,14 @@ namespace DBS
 							return;
 						
 					}
-					StoreFieldValue(ref definition, index, (int) num, count, pass);
+					StoreFieldValue(ref definition, index, (int) value, count, pass);
 				}
 			}
 		}
 		public void DecodeSubProtocol(ProtocolDefinition definition, int index, ProtocolDefinition subProtocol, bool enqueue, int depth)
 		{
 			subProtocol.Loaded = false;
-			bool flag = false;
+			bool selectsNext = false;
 			currentDefinition = subProtocol;
 			if(subProtocol.Name.Length != 0)
 			{
@@ -2017,29 +2017,29 @@ namespace DBS
 				{
 					subProtocol.EndOffset = LastRecordIndex;
 				}
-				for(int num = 0; num < 30; num++)
+				for(int i = 0; i < 30; i++)
 				{
-					currentField = num;
-					if(subProtocol.Fields [num].FieldName.Length == 0)
+					currentField = i;
+					if(subProtocol.Fields [i].FieldName.Length == 0)
 					{
 						break;
 					}
-					if(subProtocol.Fields [num].Present || subProtocol.Fields [num].Action == 1)
+					if(subProtocol.Fields [i].Present || subProtocol.Fields [i].Action == 1)
 					{
-						flag = true;
-						subProtocol.Fields [num].Action = 0;
-						subProtocol.Fields [num].Present = false;
+						selectsNext = true;
+						subProtocol.Fields [i].Action = 0;
+						subProtocol.Fields [i].Present = false;
 					}
-					if(subProtocol.Fields [num].Action == 3)
+					if(subProtocol.Fields [i].Action == 3)
 					{
-						subProtocol.Fields [num].Action = 0;
+						subProtocol.Fields [i].Action = 0;
 					}
-					DecodeField(subProtocol, ref num, enqueue, depth, 0);
-					if(num != 30)
+					DecodeField(subProtocol, ref i, enqueue, depth, 0);
+					if(i != 30)
 					{
-						if(flag)
+						if(selectsNext)
 						{							
-							string key = definition.Fields [index].FieldName + definition.SubProtocols [index].Fields [num].Values [0].ToString();
+							string key = definition.Fields [index].FieldName + definition.SubProtocols [index].Fields [i].Values [0].ToString();
 							if(protocolLinks.ContainsKey(key))
 							{
 								definition.Fields [index + 1].FieldName = ((ProtocolReference) protocolLinks [key]).Name;
@@ -2060,17 +2060,17 @@ namespace DBS
 		private void LinkSubProtocol(ProtocolDefinition definition, int index)
 		{
 			StringBuilder stringBuilder = new StringBuilder();
-			for(int num = 0; num < 30; num++)
+			for(int i = 0; i < 30; i++)
 			{
-				if(definition.SubProtocols [index].Fields [num].FieldName.Length == 0)
+				if(definition.SubProtocols [index].Fields [i].FieldName.Length == 0)
 				{
 					break;
 				}
-				if(definition.SubProtocols [index].Fields [num].Present || definition.SubProtocols [index].Fields [num].Action == 1)
+				if(definition.SubProtocols [index].Fields [i].Present || definition.SubProtocols [index].Fields [i].Action == 1)
 				{
-					definition.SubProtocols [index].Fields [num].Action = 0;
-					definition.SubProtocols [index].Fields [num].Present = false;
-					string key = definition.Fields [index].FieldName + definition.SubProtocols [index].Fields [num].Values [0].ToString();
+					definition.SubProtocols [index].Fields [i].Action = 0;
+					definition.SubProtocols [index].Fields [i].Present = false;
+					string key = definition.Fields [index].FieldName + definition.SubProtocols [index].Fields [i].Values [0].ToString();
 					if(protocolLinks.ContainsKey(key))
 					{
 						definition.Fields [index + 1].FieldName = ((ProtocolReference) protocolLinks [key]).Name;
@@ -2084,16 +2084,16 @@ namespace DBS
 						definition.SubProtocols [index + 1].Load(definition.Fields [index + 1].FieldName, stringBuilder.ToString());
 					}
 				}
-				if(definition.SubProtocols [index].Fields [num].Action == 3)
+				if(definition.SubProtocols [index].Fields [i].Action == 3)
 				{
-					definition.SubProtocols [index].Fields [num].Action = 0;
+					definition.SubProtocols [index].Fields [i].Action = 0;
 				}
 			}
 		}
 		private void DecodeRepeated(ProtocolDefinition definition, ref int index, int level, int depth, int end, bool enqueue, int pass)
 		{
-			int num = 0;
-			bool flag = false;
+			int subIndex = 0;
+			bool matched = false;
 			fallbackDefinition = null;
 			if(ReadOffset > end)
 			{
@@ -2107,7 +2107,7 @@ namespace DBS
 				}
 				do
 				{
-					int num3 = ReadOffset;
+					int start = ReadOffset;
 					bool found = false;
 					for(int i = index; i < 30; i++)
 					{
@@ -2124,35 +2124,35 @@ namespace DBS
 						{
 							if(i == 29 && definition.Fields [i].FieldType == 4 && definition.Fields [i].Mode == 8)
 							{
-								num = 0;
-								DecodeRepeated(definition.SubProtocols [i], ref num, level, 1 + depth, end, enqueue, pass);
+								subIndex = 0;
+								DecodeRepeated(definition.SubProtocols [i], ref subIndex, level, 1 + depth, end, enqueue, pass);
 							}
 							else
 							{
 								if(definition.Fields [i].FieldType != 4)
 								{
-									flag = TestField(ref definition, i, 1, 'F', enqueue, pass);
+									matched = TestField(ref definition, i, 1, 'F', enqueue, pass);
 								}
 								else
 								{
 									if(definition.Fields [i].SecondaryLength > 0)
 									{
-										flag = TestField(ref definition.SubProtocols [i], definition.Fields [i].Terminator, definition.Fields [i].SecondaryLength, 'R', enqueue, pass);
+										matched = TestField(ref definition.SubProtocols [i], definition.Fields [i].Terminator, definition.Fields [i].SecondaryLength, 'R', enqueue, pass);
 									}
 									else
 									{
-										long num4 = long.Parse(definition.Fields [i].LowText);
-										if(num4 == RecordData [ReadOffset])
+										long expected = long.Parse(definition.Fields [i].LowText);
+										if(expected == RecordData [ReadOffset])
 										{
-											flag = true;
+											matched = true;
 										}
 										else
 										{
-											flag = false;
+											matched = false;
 										}
 									}
 								}
-								if(flag)
+								if(matched)
 								{
 									if(definition.Fields [i].Count == 0)
 									{
@@ -2183,7 +2183,7 @@ namespace DBS
 								EnqueueField(fallbackDefinition, fallbackIndex, 0, fallbackDefinition.Fields [fallbackIndex].Count, true, depth);
 							}
 						}
-						if(num3 == ReadOffset)
+						if(start == ReadOffset)
 						{
 							break;
 						}
@@ -2200,9 +2200,9 @@ namespace DBS
 				definition.Fields [fieldIndex].Count = 1;
 			}
 			definition.EndOffset = (int) Record.Info.Length;
-			bool flag2;
-			int num = ValueStart;
-			int num2 = ReadOffset;
+			bool matched;
+			int savedValueStart = ValueStart;
+			int savedOffset = ReadOffset;
 			if(mode == 'R')
 			{
 				for(int i = 0; i < fieldIndex; i++)
@@ -2217,24 +2217,24 @@ namespace DBS
 						return result;
 					}
 					ReadFieldValues(definition, j, 0, definition.Fields [j].Count, false, true, 0, pass);
-					flag2 = CompareValue(ref definition, j);
-					if(!flag2)
+					matched = CompareValue(ref definition, j);
+					if(!matched)
 					{						
-						ValueStart = num;
-						ReadOffset = num2;
+						ValueStart = savedValueStart;
+						ReadOffset = savedOffset;
 						result = false;
 						return result;
 					}
 				}
-				ValueStart = num;
-				ReadOffset = num2;
+				ValueStart = savedValueStart;
+				ReadOffset = savedOffset;
 				result = true;
 			}
 			else
 			{
 				ReadFieldValues(definition, fieldIndex, 0, definition.Fields [fieldIndex].Count, false, true, 0, pass);
-				ValueStart = num;
-				ReadOffset = num2;
+				ValueStart = savedValueStart;
+				ReadOffset = savedOffset;
 				result = CompareValue(ref definition, fieldIndex);
 			}
 			return result;
@@ -2248,27 +2248,27 @@ namespace DBS
 			}
 			else
 			{
-				int num;
-				int num2;
+				int low;
+				int high;
 				if(definition.Fields [fieldIndex].FieldType == 0)
 				{
-					num = int.Parse(definition.Fields [fieldIndex].LowText);
+					low = int.Parse(definition.Fields [fieldIndex].LowText);
 					if(definition.Fields [fieldIndex].HighText.Length > 0)
 					{
-						num2 = int.Parse(definition.Fields [fieldIndex].HighText);
+						high = int.Parse(definition.Fields [fieldIndex].HighText);
 					}
 					else
 					{
-						num2 = 0;
+						high = 0;
 					}
 					if(definition.Fields [fieldIndex].Comparison == 0)
 					{
-						if(num == (int) definition.Fields [fieldIndex].Values [0])
+						if(low == (int) definition.Fields [fieldIndex].Values [0])
 						{
 							result = true;
 							return result;
 						}
-						if(num2 != 0 && num2 == (int) definition.Fields [fieldIndex].Values [0])
+						if(high != 0 && high == (int) definition.Fields [fieldIndex].Values [0])
 						{
 							result = true;
 							return result;
@@ -2278,12 +2278,12 @@ namespace DBS
 					{
 						if(definition.Fields [fieldIndex].Comparison == 1)
 						{
-							if((int) definition.Fields [fieldIndex].Values [0] < num)
+							if((int) definition.Fields [fieldIndex].Values [0] < low)
 							{
 								result = true;
 								return result;
 							}
-							if(num2 != 0 && (int) definition.Fields [fieldIndex].Values [0] < num2)
+							if(high != 0 && (int) definition.Fields [fieldIndex].Values [0] < high)
 							{
 								result = true;
 								return result;
@@ -2293,12 +2293,12 @@ namespace DBS
 						{
 							if(definition.Fields [fieldIndex].Comparison == 2)
 							{
-								if((int) definition.Fields [fieldIndex].Values [0] > num)
+								if((int) definition.Fields [fieldIndex].Values [0] > low)
 								{
 									result = true;
 									return result;
 								}
-								if(num2 != 0 && (int) definition.Fields [fieldIndex].Values [0] > num2)
+								if(high != 0 && (int) definition.Fields [fieldIndex].Values [0] > high)
 								{
 									result = true;
 									return result;
@@ -2311,22 +2311,22 @@ namespace DBS
 				}
 				if(definition.Fields [fieldIndex].FieldType == 1)
 				{
-					num = int.Parse(definition.Fields [fieldIndex].LowText);
-					bool flag13 = definition.Fields [fieldIndex].HighText.Length > 0;
-					if(flag13)
+					low = int.Parse(definition.Fields [fieldIndex].LowText);
+					bool hasHigh = definition.Fields [fieldIndex].HighText.Length > 0;
+					if(hasHigh)
 					{
-						num2 = int.Parse(definition.Fields [fieldIndex].HighText);
+						high = int.Parse(definition.Fields [fieldIndex].HighText);
 					}
 					else
 					{
-						num2 = 0;
+						high = 0;
 					}
-					if(num == definition.Fields [fieldIndex].SignedValues [0])
+					if(low == definition.Fields [fieldIndex].SignedValues [0])
 					{
 						result = true;
 						return result;
 					}
-					if(flag13 && num2 == definition.Fields [fieldIndex].SignedValues [0])
+					if(hasHigh && high == definition.Fields [fieldIndex].SignedValues [0])
 					{
 						result = true;
 						return result;
@@ -2358,48 +2358,48 @@ namespace DBS
 		}
 		private void ReadDomainName(ref ProtocolDefinition definition, int index, ref int position, ref int count)
 		{
-			bool flag = false;
+			bool done = false;
 			int nameStart = position;
-			while(!flag)
+			while(!done)
 			{
 				if(position < 0 || position >= RecordData.Length)
 				{
 					break;
 				}
-				int num = RecordData [position];
-				if(num == 0)
+				int length = RecordData [position];
+				if(length == 0)
 				{
 					position++;
 					break;
 				}
-				if((num & 192) == 192)
+				if((length & 192) == 192)
 				{
 					if(position + 1 >= RecordData.Length)
 					{
 						position = RecordData.Length;
 						break;
 					}
-					int num2 = recordStart;
-					int num3 = ((RecordData [position] & 63) << 8) + RecordData [position + 1];
+					int pointer = recordStart;
+					int offset = ((RecordData [position] & 63) << 8) + RecordData [position + 1];
 					position += 2;
-					num2 += num3;
+					pointer += offset;
 					// compression pointers refer to a name that starts earlier in the record
-					if(num2 < nameStart)
+					if(pointer < nameStart)
 					{
-						ReadDomainName(ref definition, index, ref num2, ref count);
+						ReadDomainName(ref definition, index, ref pointer, ref count);
 					}
 					break;
 				}
 				position++;
-				if(position + num > RecordData.Length)
+				if(position + length > RecordData.Length)
 				{
 					position = RecordData.Length;
 					break;
 				}
 				EnsureCapacity(definition, index, count, count + 1, 8);
 				definition.Fields [index].Texts [count].Length = 0;
-				definition.Fields [index].Texts [count].Append(ByteStrings.ReadText(RecordData, position, num));
-				position += num;
+				definition.Fields [index].Texts [count].Append(ByteStrings.ReadText(RecordData, position, length));
+				position += length;
 				count++;
 			}
 		}
@@ -2488,10 +2488,10 @@ namespace DBS
 				{
 					StringBuilder stringBuilder = new StringBuilder();
 					string text = definition.Fields [index].Texts [0].ToString();
-					int num;
-					for(num = 0; num < text.Length; num += 2)
+					int i;
+					for(i = 0; i < text.Length; i += 2)
 					{
-						char value = (char) (((text [num] & 15) - 1 << 4) + ((text [num + 1] & 15) - 1));
+						char value = (char) (((text [i] & 15) - 1 << 4) + ((text [i + 1] & 15) - 1));
 						stringBuilder.Append(value);
 					}
 					record.Values [0] = record.Values [0] + " = " + stringBuilder.ToString();
@@ -2510,12 +2510,12 @@ namespace DBS
 			StateNode rootNode = new StateNode(4);
 			StateNode currentNode = new StateNode(4);
 			StateNode leafNode;
-			string text = "";
-			int num = 0;
+			string protocol = "";
+			int lastEnd = 0;
 			tree.Nodes.Clear();
 			foreach(DecodedRecord record in Records)
 			{
-				if(text == "")
+				if(protocol == "")
 				{
 					rootNode = new StateNode(4);
 					rootNode.Text = record.Protocol + "{" + record.ValueStart.ToString();
@@ -2524,11 +2524,11 @@ namespace DBS
 					currentNode = rootNode;
 					stack.Push(rootNode);
 					tree.Nodes.Add(currentNode);
-					text = record.Protocol;
+					protocol = record.Protocol;
 				}
-				else if(record.Protocol != text)
+				else if(record.Protocol != protocol)
 				{
-					if(text != "Header")
+					if(protocol != "Header")
 					{
 						while(record.Owner != currentNode.Key)
 						{
@@ -2558,7 +2558,7 @@ namespace DBS
 					currentNode = rootNode;
 					stack.Push(rootNode);
 					tree.Nodes.Add(currentNode);
-					text = record.Protocol;
+					protocol = record.Protocol;
 				}
 				if(record.Definition.FieldType == 4 || record.Definition.FieldType == 11)
 				{
@@ -2618,20 +2618,20 @@ namespace DBS
 					leafNode.Text = leafNode.Text + "." + record.Values [i];
 				}
 				currentNode.Nodes.Add(leafNode);
-				num = record.ValueEnd;
+				lastEnd = record.ValueEnd;
 			}
 			int count = stack.Count;
 			for(int j = 0; j < count; j++)
 			{
 				currentNode = (StateNode) stack.Pop();
-				currentNode.Counts [1] = 1 + num - currentNode.Counts [0];
-				currentNode.Text = currentNode.Text + "," + num.ToString() + "}";
+				currentNode.Counts [1] = 1 + lastEnd - currentNode.Counts [0];
+				currentNode.Text = currentNode.Text + "," + lastEnd.ToString() + "}";
 			}
-			if(Record.Info.Length != 1 + num)
+			if(Record.Info.Length != 1 + lastEnd)
 			{
 				leafNode = new StateNode(4);
-				leafNode.Counts [0] = num + 1;
-				leafNode.Counts [1] = (int) (Record.Info.Length - num);
+				leafNode.Counts [0] = lastEnd + 1;
+				leafNode.Counts [1] = (int) (Record.Info.Length - lastEnd);
 				if(Record.Info.Length > 60U)
 				{
 					leafNode.Text = "Data:";
@@ -2662,14 +2662,14 @@ namespace DBS
 				{
 					definition.EndOffset = LastRecordIndex;
 				}
-				for(int num = 0; num < 30; num++)
+				for(int i = 0; i < 30; i++)
 				{
-					currentField = num;
-					if(definition.Fields [num].FieldName.Length == 0)
+					currentField = i;
+					if(definition.Fields [i].FieldName.Length == 0)
 					{
 						break;
 					}
-					DecodeField(definition, ref num, enqueue, depth, pass);
+					DecodeField(definition, ref i, enqueue, depth, pass);
 				}
 			}
 		}
@@ -3033,8 +3033,8 @@ namespace DBS
 				{
 					if(index != 0)
 					{
-						int num = index * 128;
-						PacketDecoder.fieldsMemory.Seek(num, SeekOrigin.Begin);
+						int position = index * 128;
+						PacketDecoder.fieldsMemory.Seek(position, SeekOrigin.Begin);
 						PacketDecoder.fieldsMemory.Write(this.buffer, 0, 128);
 					}
 				}
@@ -3053,10 +3053,10 @@ namespace DBS
 				this.Size = (this.Size << 8) + PacketDecoder.fieldsMemory.ReadByte();
 				this.Count = PacketDecoder.fieldsMemory.ReadByte();
 				this.Count = (this.Count << 8) + PacketDecoder.fieldsMemory.ReadByte();
-				int num = PacketDecoder.fieldsMemory.ReadByte();
-				if(num != 0)
+				int separatorByte = PacketDecoder.fieldsMemory.ReadByte();
+				if(separatorByte != 0)
 				{
-					this.Separator = ((char)num).ToString();
+					this.Separator = ((char)separatorByte).ToString();
 				}
 				else
 				{
@@ -3097,8 +3097,8 @@ namespace DBS
 				{
 					this.Encoding = 77;
 				}
-				int num2 = PacketDecoder.fieldsMemory.ReadByte();
-				if(num2 == 1)
+				int repeatingByte = PacketDecoder.fieldsMemory.ReadByte();
+				if(repeatingByte == 1)
 				{
 					this.Repeating = true;
 				}
@@ -3111,17 +3111,17 @@ namespace DBS
 			}
 			private string ReadCoding(int block, int reserved)
 			{
-				string[] array = new string[32];
+				string[] codings = new string[32];
 				FileStream fileStream = new FileStream("codings.db1", FileMode.OpenOrCreate, FileAccess.ReadWrite);
 				BinaryReader binaryReader = new BinaryReader(fileStream);
-				int num = block * 1024;
-				fileStream.Seek(num, SeekOrigin.Begin);
+				int position = block * 1024;
+				fileStream.Seek(position, SeekOrigin.Begin);
 				for(int i = 0; i < 32; i++)
 				{
-					array[i] = binaryReader.ReadString();
+					codings[i] = binaryReader.ReadString();
 				}
 				fileStream.Close();
-				return array[reserved];
+				return codings[reserved];
 			}
 		}
 		public class ProtocolDefinition
@@ -3217,14 +3217,14 @@ namespace DBS
 						}
 					}
 					this.Trailer.CopyTo(this.buffer, 40);
-					int num = 0;
+					int offset = 0;
 					for(int i = 0; i < 30; i++)
 					{
-						this.buffer[65 + num] = (byte)(this.FieldOffsets[i] >> 24 & 255);
-						this.buffer[66 + num] = (byte)(this.FieldOffsets[i] >> 16 & 255);
-						this.buffer[67 + num] = (byte)(this.FieldOffsets[i] >> 8 & 255);
-						this.buffer[68 + num] = (byte)(this.FieldOffsets[i] & 255);
-						num += 4;
+						this.buffer[65 + offset] = (byte)(this.FieldOffsets[i] >> 24 & 255);
+						this.buffer[66 + offset] = (byte)(this.FieldOffsets[i] >> 16 & 255);
+						this.buffer[67 + offset] = (byte)(this.FieldOffsets[i] >> 8 & 255);
+						this.buffer[68 + offset] = (byte)(this.FieldOffsets[i] & 255);
+						offset += 4;
 					}
 				}
 			}
@@ -3253,32 +3253,32 @@ namespace DBS
 					this.slot = PacketDecoder.SlotLocator.ComputeSlot(this.Name);
 					if(this.slot != 0)
 					{
-						int num = this.slot << 8;
-						PacketDecoder.recordsMemory.Seek(num, SeekOrigin.Begin);
-						byte[] array = new byte[40];
-						bool flag3 = false;
-						bool flag4 = false;
-						while(!flag3)
+						int position = this.slot << 8;
+						PacketDecoder.recordsMemory.Seek(position, SeekOrigin.Begin);
+						byte[] name = new byte[40];
+						bool done = false;
+						bool same = false;
+						while(!done)
 						{
-							PacketDecoder.recordsMemory.Read(array, 0, 40);
+							PacketDecoder.recordsMemory.Read(name, 0, 40);
 							PacketDecoder.recordsMemory.Seek(-40L, SeekOrigin.Current);
-							if(array[0] == 0)
+							if(name[0] == 0)
 							{
-								flag3 = true;
+								done = true;
 							}
 							else
 							{
-								flag4 = true;
+								same = true;
 								for(int i = 0; i < 40; i++)
 								{
-									if(array[i] != this.buffer[i])
+									if(name[i] != this.buffer[i])
 									{
-										flag4 = false;
+										same = false;
 									}
 								}
-								if(flag4)
+								if(same)
 								{
-									flag3 = true;
+									done = true;
 								}
 								else
 								{
@@ -3295,26 +3295,26 @@ namespace DBS
 				if(recordKey.Length != 0)
 				{
 					this.slot = PacketDecoder.SlotLocator.ComputeSlot(recordKey);
-					int num = this.slot << 8;
-					bool flag2 = false;
-					bool flag3 = false;
-					bool flag4 = false;
-					PacketDecoder.recordsMemory.Seek(num, SeekOrigin.Begin);
-					while(!flag2)
+					int position = this.slot << 8;
+					bool done = false;
+					bool notFound = false;
+					bool same = false;
+					PacketDecoder.recordsMemory.Seek(position, SeekOrigin.Begin);
+					while(!done)
 					{
 						PacketDecoder.recordsMemory.Read(this.nameBuffer, 0, 40);
 						string text = PacketDecoder.ByteStrings.ReadText(this.nameBuffer);
 						PacketDecoder.recordsMemory.Seek(-40L, SeekOrigin.Current);
 						if(text.Length > 0)
 						{
-							flag4 = true;
+							same = true;
 							if(text != recordKey)
 							{
-								flag4 = false;
+								same = false;
 							}
-							if(flag4)
+							if(same)
 							{
-								flag2 = true;
+								done = true;
 							}
 							else
 							{
@@ -3323,11 +3323,11 @@ namespace DBS
 						}
 						else
 						{
-							flag2 = true;
-							flag3 = true;
+							done = true;
+							notFound = true;
 						}
 					}
-					if(!flag3)
+					if(!notFound)
 					{
 						PacketDecoder.recordsMemory.Read(this.nameBuffer, 0, 40);
 						this.Name = PacketDecoder.ByteStrings.ReadText(this.nameBuffer);
@@ -3366,8 +3366,8 @@ namespace DBS
 			}
 			public void Load(int index)
 			{
-				int num = index << 8;
-				PacketDecoder.recordsMemory.Seek(num, SeekOrigin.Begin);
+				int position = index << 8;
+				PacketDecoder.recordsMemory.Seek(position, SeekOrigin.Begin);
 				PacketDecoder.recordsMemory.Read(this.nameBuffer, 0, 40);
 				this.Name = PacketDecoder.ByteStrings.ReadText(this.nameBuffer, 0, 40);
 				if(this.Name.Length > 0)
@@ -3455,44 +3455,44 @@ namespace DBS
 			}
 			public bool Open(string name)
 			{
-				bool result = false;
-				bool flag = name.Length == 0;
-				bool result2;
-				bool flag2;
-				if(flag)
+				bool found = false;
+				bool empty = name.Length == 0;
+				bool opened;
+				bool unknown;
+				if(empty)
 				{
-					result2 = false;
+					opened = false;
 				}
 				else
 				{
-					flag2 = (name [0] == '?');
-					if(flag2)
+					unknown = (name [0] == '?');
+					if(unknown)
 					{
-						result2 = false;
+						opened = false;
 					}
 					else
 					{
 						if(name.Length > 0)
 						{
-							result = Read(name);
-							if(result)
+							found = Read(name);
+							if(found)
 							{
 								Definition.ClearState();
 								Definition.Load(name, this.Description);
-								result2 = true;
+								opened = true;
 							}
 							else
 							{
-								result2 = false;
+								opened = false;
 							}
 						}
 						else
 						{
-							result2 = false;
+							opened = false;
 						}
 					}
 				}
-				return result2;
+				return opened;
 			}		
 			public void Reload()
 			{
@@ -3602,32 +3602,32 @@ namespace DBS
 					try
 					{
 						this.Slot = PacketDecoder.SlotLocator.ComputeSlot(this.Name);
-						int num2 = this.Slot << 8;
-						PacketDecoder.protocolsMemory.Seek(num2, SeekOrigin.Begin);
-						byte[] array = new byte[14];
-						bool flag2 = false;
-						bool flag3 = false;
-						while(!flag2)
+						int position = this.Slot << 8;
+						PacketDecoder.protocolsMemory.Seek(position, SeekOrigin.Begin);
+						byte[] name = new byte[14];
+						bool done = false;
+						bool same = false;
+						while(!done)
 						{
-							PacketDecoder.protocolsMemory.Read(array, 0, 14);
+							PacketDecoder.protocolsMemory.Read(name, 0, 14);
 							PacketDecoder.protocolsMemory.Seek(-14L, SeekOrigin.Current);
-							if(array[0] == 0)
+							if(name[0] == 0)
 							{
-								flag2 = true;
+								done = true;
 							}
 							else
 							{
-								flag3 = true;
+								same = true;
 								for(int i = 0; i < 14; i++)
 								{
-									if(array[i] != this.Block[i])
+									if(name[i] != this.Block[i])
 									{
-										flag3 = false;
+										same = false;
 									}
 								}
-								if(flag3)
+								if(same)
 								{
-									flag2 = true;
+									done = true;
 								}
 								else
 								{
@@ -3647,25 +3647,25 @@ namespace DBS
 				string text;
 				this.Slot = PacketDecoder.SlotLocator.ComputeSlot(name);
 		
-				int num3 = this.Slot << 8;
-				PacketDecoder.protocolsMemory.Seek(num3, SeekOrigin.Begin);
-				bool flag = false;
-				bool flag2 = false;
-				while(!flag)
+				int position = this.Slot << 8;
+				PacketDecoder.protocolsMemory.Seek(position, SeekOrigin.Begin);
+				bool done = false;
+				bool same = false;
+				while(!done)
 				{
 					PacketDecoder.protocolsMemory.Read(PacketDecoder.nameBuffer, 0, 14);
 					text = PacketDecoder.ByteStrings.ReadText(PacketDecoder.nameBuffer);
 					PacketDecoder.protocolsMemory.Seek(-14L, SeekOrigin.Current);
 					if(text.Length > 0)
 					{
-						flag2 = true;
+						same = true;
 						if(text != name)
 						{
-							flag2 = false;
+							same = false;
 						}
-						if(flag2)
+						if(same)
 						{
-							flag = true;
+							done = true;
 						}
 						else
 						{						
@@ -3674,7 +3674,7 @@ namespace DBS
 					}
 					else
 					{
-						flag = true;
+						done = true;
 						return false;
 					}
 				}
@@ -3684,9 +3684,9 @@ namespace DBS
 				PacketDecoder.protocolsMemory.Read(PacketDecoder.nameBuffer, 0, 20);
 				Description = PacketDecoder.ByteStrings.ReadText(PacketDecoder.nameBuffer);
 				ByteOrder = (byte)PacketDecoder.protocolsMemory.ReadByte();
-				byte[] array = new byte[20];
-				array[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
-				if(array[0] == 1)
+				byte[] scratch = new byte[20];
+				scratch[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
+				if(scratch[0] == 1)
 				{
 					Flags[0] = true;
 				}
@@ -3699,9 +3699,9 @@ namespace DBS
 				{
 					Signature[i] = (byte)PacketDecoder.protocolsMemory.ReadByte();
 				}
-				PacketDecoder.protocolsMemory.Read(array, 0, 6);
-				array[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
-				if(array[0] == 1)
+				PacketDecoder.protocolsMemory.Read(scratch, 0, 6);
+				scratch[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
+				if(scratch[0] == 1)
 				{
 					Flags[4] = true;
 				}
@@ -3709,8 +3709,8 @@ namespace DBS
 				{
 					Flags[4] = false;
 				}
-				array[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
-				if(array[0] == 1)
+				scratch[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
+				if(scratch[0] == 1)
 				{
 					Flags[5] = true;
 				}
@@ -3718,8 +3718,8 @@ namespace DBS
 				{
 					Flags[5] = false;
 				}
-				array[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
-				if(array[0] == 1)
+				scratch[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
+				if(scratch[0] == 1)
 				{
 					Flags[1] = true;
 				}
@@ -3727,8 +3727,8 @@ namespace DBS
 				{
 					Flags[1] = false;
 				}
-				array[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
-				if(array[0] == 1)
+				scratch[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
+				if(scratch[0] == 1)
 				{
 					Flags[2] = true;
 				}
@@ -3736,8 +3736,8 @@ namespace DBS
 				{
 					Flags[2] = false;
 				}
-				array[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
-				if(array[0] == 1)
+				scratch[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
+				if(scratch[0] == 1)
 				{
 					Flags[3] = true;
 				}
@@ -3755,14 +3755,14 @@ namespace DBS
 					Slots[i].Code = (Slots[i].Code << 8) + PacketDecoder.protocolsMemory.ReadByte();
 					Slots[i].Code = (Slots[i].Code << 8) + PacketDecoder.protocolsMemory.ReadByte();
 					Slots[i].Kind = (byte)PacketDecoder.protocolsMemory.ReadByte();
-					PacketDecoder.protocolsMemory.Read(array, 0, 1);
+					PacketDecoder.protocolsMemory.Read(scratch, 0, 1);
 				}	
 				return true;
 			}
 
 			public bool Read(int index)
 			{
-				byte[] array = new byte[20];
+				byte[] scratch = new byte[20];
 				PacketDecoder.protocolsMemory.Seek(index << 8, SeekOrigin.Begin);
 				PacketDecoder.protocolsMemory.Read(PacketDecoder.nameBuffer, 0, 14);
 				Name = PacketDecoder.ByteStrings.ReadText(PacketDecoder.nameBuffer);
@@ -3774,8 +3774,8 @@ namespace DBS
 				PacketDecoder.protocolsMemory.Read(PacketDecoder.nameBuffer, 0, 20);
 				Description = PacketDecoder.ByteStrings.ReadText(PacketDecoder.nameBuffer);
 				ByteOrder = (byte)PacketDecoder.protocolsMemory.ReadByte();
-				array[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
-				if(array[0] == 1)
+				scratch[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
+				if(scratch[0] == 1)
 				{
 					Flags[0] = true;
 				}
@@ -3788,9 +3788,9 @@ namespace DBS
 				{
 					Signature[i] = (byte)PacketDecoder.protocolsMemory.ReadByte();
 				}
-				PacketDecoder.protocolsMemory.Read(array, 0, 6);
-				array[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
-				if(array[0] == 1)
+				PacketDecoder.protocolsMemory.Read(scratch, 0, 6);
+				scratch[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
+				if(scratch[0] == 1)
 				{
 					Flags[4] = true;
 				}
@@ -3798,8 +3798,8 @@ namespace DBS
 				{
 					Flags[4] = false;
 				}
-				array[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
-				if(array[0] == 1)
+				scratch[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
+				if(scratch[0] == 1)
 				{
 					Flags[5] = true;
 				}
@@ -3807,8 +3807,8 @@ namespace DBS
 				{
 					Flags[5] = false;
 				}
-				array[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
-				if(array[0] == 1)
+				scratch[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
+				if(scratch[0] == 1)
 				{
 					Flags[1] = true;
 				}
@@ -3816,8 +3816,8 @@ namespace DBS
 				{
 					Flags[1] = false;
 				}
-				array[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
-				if(array[0] == 1)
+				scratch[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
+				if(scratch[0] == 1)
 				{
 					Flags[2] = true;
 				}
@@ -3825,8 +3825,8 @@ namespace DBS
 				{
 					Flags[2] = false;
 				}
-				array[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
-				if(array[0] == 1)
+				scratch[0] = (byte)PacketDecoder.protocolsMemory.ReadByte();
+				if(scratch[0] == 1)
 				{
 					Flags[3] = true;
 				}
@@ -3844,7 +3844,7 @@ namespace DBS
 					Slots[i].Code = (Slots[i].Code << 8) + PacketDecoder.protocolsMemory.ReadByte();
 					Slots[i].Code = (Slots[i].Code << 8) + PacketDecoder.protocolsMemory.ReadByte();
 					Slots[i].Kind = (byte)PacketDecoder.protocolsMemory.ReadByte();
-					PacketDecoder.protocolsMemory.Read(array, 0, 1);
+					PacketDecoder.protocolsMemory.Read(scratch, 0, 1);
 				}
 				return true;
 			}
@@ -3921,15 +3921,15 @@ namespace DBS
 		{
 			public static bool BytesEqual(ref byte[] first, ref byte[] second)
 			{
-				int num = first.Length;
+				int length = first.Length;
 				bool result;
-				if(num != second.Length)
+				if(length != second.Length)
 				{
 					result = false;
 				}
 				else
 				{
-					for(int i = 0; i < num; i++)
+					for(int i = 0; i < length; i++)
 					{
 						if(first[i] != second[i])
 						{
@@ -3945,20 +3945,20 @@ namespace DBS
 			//if length differ)) characters/bytes
 			public static bool PrefixMatches(string x, string y)
 			{
-				int num = x.Length;
-				int num2 = y.Length;
+				int length = x.Length;
+				int otherLength = y.Length;
 				bool result;
-				if(num2 == 0)
+				if(otherLength == 0)
 				{
 					result = false;
 				}
 				else
 				{					
-					if(num2 < num)
+					if(otherLength < length)
 					{
-						num = num2;
+						length = otherLength;
 					}
-					for(int i = 0; i < num; i++)
+					for(int i = 0; i < length; i++)
 					{
 						if(x[i] != y[i])
 						{
@@ -3986,17 +3986,17 @@ namespace DBS
 
 			public static void ToBytes(ref byte[] bytes, string text)
 			{
-				int num = bytes.Length;
-				int num2 = 0;
-				while(num2 < text.Length)
+				int length = bytes.Length;
+				int copied = 0;
+				while(copied < text.Length)
 				{
-					bytes[num2] = (byte)text[num2];
-					num2++;
+					bytes[copied] = (byte)text[copied];
+					copied++;
 				}
 				
-				if(text.Length < num)
+				if(text.Length < length)
 				{
-					for(int i = num2; i < num; i++)
+					for(int i = copied; i < length; i++)
 					{
 						bytes[i] = 0;
 					}
@@ -4005,51 +4005,51 @@ namespace DBS
 
 			public static byte[] JoinBytes(ref byte[] first, ref byte[] second)
 			{
-				byte[] array = new byte[40];
-				int num2 = 0;
+				byte[] joined = new byte[40];
+				int i = 0;
 
-				while (num2 < first.Length)
+				while (i < first.Length)
 				{
-					if (first[num2] == 0)
+					if (first[i] == 0)
 					{
 						break;
 					}
-					array[num2] = first[num2];
-					num2++;
+					joined[i] = first[i];
+					i++;
 				}
-				int num3 = 0;
-				while (num3 < second.Length)
+				int j = 0;
+				while (j < second.Length)
 				{
-					if (second[num3] == 0)
+					if (second[j] == 0)
 					{
 						break;
 					}
-					if (num3 > 39)
+					if (j > 39)
 					{
-						return array;
+						return joined;
 					}
-					array[num2 + num3] = second[num3];
-					num3++;
+					joined[i + j] = second[j];
+					j++;
 				}
-				return array;
+				return joined;
 			}
 			public static byte[] ToBytes(string text, int length)
 			{
-				byte[] array = new byte[length];
-				int num3 = 0;
-				while(num3 < text.Length && num3 < length)
+				byte[] bytes = new byte[length];
+				int copied = 0;
+				while(copied < text.Length && copied < length)
 				{
-					array[num3] = (byte)text[num3];
-					num3++;
+					bytes[copied] = (byte)text[copied];
+					copied++;
 				}
 				if(text.Length < length)
 				{
-					for(int i = num3; i < length; i++)
+					for(int i = copied; i < length; i++)
 					{
-						array[i] = 0;
+						bytes[i] = 0;
 					}
 				}
-				return array;
+				return bytes;
 			}
 			public static string ReadText(byte[] bytes)
 			{
@@ -4068,24 +4068,24 @@ namespace DBS
 			public static string ReadText(byte[] bytes, ref int position, byte wide)
 			{
 				builder.Length = 0;
-				int num2 = 0;
-				int num3;
+				int consumed = 0;
+				int step;
 				if (wide == 1)
 				{
-					num3 = 2;
+					step = 2;
 				}
 				else
 				{
-					num3 = 1;
+					step = 1;
 				}
-				for (int i = position; i < bytes.Length; i += num3)
+				for (int i = position; i < bytes.Length; i += step)
 				{
 					if (bytes[i] == 0)
 					{
-						position = i + num3;
+						position = i + step;
 						return builder.ToString();
 					}
-					num2 += num3;
+					consumed += step;
 					if (wide == 1)
 					{
 						char value = (char) (bytes[i] + (bytes[i + 1] << 8));
@@ -4096,13 +4096,13 @@ namespace DBS
 						builder.Append((char)bytes[i]);
 					}
 				}
-				position += num2 + 1;
+				position += consumed + 1;
 				return builder.ToString();
 			}
 			public static string ReadQuoted(byte[] bytes, ref int position)
 			{
 				builder.Length = 0;
-				int num2 = 0;
+				int consumed = 0;
 				builder.Append((char)bytes[position]);
 				position++;
 				for(int i = position; i < bytes.Length; i++)
@@ -4113,34 +4113,34 @@ namespace DBS
 						position = i + 1;
 						return builder.ToString();
 					}
-					num2++;
+					consumed++;
 					builder.Append((char)bytes[i]);
 				}
-				position += num2 + 1;
+				position += consumed + 1;
 				return builder.ToString();
 			}
 
 			public static string ReadText(byte[] bytes, ref int position, byte wide, byte terminator)
 			{
 				builder.Length = 0;
-				int num2 = 0;
-				int num3;
+				int consumed = 0;
+				int step;
 				if(wide == 1)
 				{
-					num3 = 2;
+					step = 2;
 				}
 				else
 				{
-					num3 = 1;
+					step = 1;
 				}
-				for(int i = position; i < bytes.Length; i += num3)
+				for(int i = position; i < bytes.Length; i += step)
 				{
 					if(bytes[i] == terminator)
 					{
-						position = i + num3;
+						position = i + step;
 						return builder.ToString();
 					}
-					num2 += num3;
+					consumed += step;
 					if(wide == 1)
 					{
 						char value = (char)(bytes[i] + (bytes[i + 1] << 8));
@@ -4151,13 +4151,13 @@ namespace DBS
 						builder.Append((char)bytes[i]);
 					}
 				}
-				position += num2 + 1;
+				position += consumed + 1;
 				return builder.ToString();
 			}
 			public static string ReadText(byte[] bytes, ref int position, byte wide, byte first, byte second)
 			{
 				builder.Length = 0;
-				int num = 0;
+				int consumed = 0;
 				for(int i = position; i < bytes.Length; i++)
 				{
 					if(bytes[i] == first && bytes[i + 1] == second)
@@ -4165,10 +4165,10 @@ namespace DBS
 						position = i + 2;
 						return builder.ToString();
 					}
-					num++;
+					consumed++;
 					builder.Append((char)bytes[i]);
 				}
-				position += num + 1;
+				position += consumed + 1;
 				return builder.ToString();
 			}
 			public static string ReadText(byte[] bytes, int start, int length, int width)
@@ -4205,12 +4205,12 @@ namespace DBS
 			public static void ReadText(byte[] bytes, ref string text)
 			{
 				builder.Length = 0;
-				int num = bytes.Length;
-				if(text.Length < num)
+				int length = bytes.Length;
+				if(text.Length < length)
 				{
-					num = text.Length;
+					length = text.Length;
 				}
-				for(int i = 0; i < num; i++)
+				for(int i = 0; i < length; i++)
 				{
 					if(bytes[i] != 0)
 					{
