@@ -1103,7 +1103,7 @@ namespace DBS
 							exhausted = false;
 							LoadProtocolEntry(ref candidateEntry, (ProtocolReference) protocolLinks [protocolKey.ToString()]);
 							matched = true;
-							for(int i = 0; i < candidateEntry.FieldCount; i++)
+							for(int i = 0; i < candidateEntry.SignatureLength; i++)
 							{
 								if(RecordData [ReadOffset + i] != candidateEntry.Signature [i])
 								{
@@ -3397,7 +3397,7 @@ namespace DBS
 			private Label descriptionLabel;
 			public ComboBox Selector;
 			public bool[] Flags;
-			public byte FieldCount;
+			public byte SignatureLength;
 			public byte[] Signature;
 			private NestedLink[] links;
 
@@ -3440,7 +3440,7 @@ namespace DBS
 				descriptionLabel = null;
 				Selector = null;
 				Flags = new bool[6];
-				FieldCount = 0;
+				SignatureLength = 0;
 				Signature = new byte[6];
 				links = null;
 			}
@@ -3534,7 +3534,7 @@ namespace DBS
 					{
 						this.Block[70] = 0;
 					}
-					this.Block[71] = this.FieldCount;
+					this.Block[71] = this.SignatureLength;
 					for(int i = 0; i < 6; i++)
 					{
 						this.Block[72 + i] = this.Signature[i];
@@ -3694,7 +3694,7 @@ namespace DBS
 				{
 					Flags[0] = false;
 				}
-				FieldCount = (byte)PacketDecoder.protocolsMemory.ReadByte();
+				SignatureLength = (byte)PacketDecoder.protocolsMemory.ReadByte();
 				for(int i = 0; i < 6; i++)
 				{
 					Signature[i] = (byte)PacketDecoder.protocolsMemory.ReadByte();
@@ -3783,7 +3783,7 @@ namespace DBS
 				{
 					Flags[0] = false;
 				}
-				FieldCount = (byte)PacketDecoder.protocolsMemory.ReadByte();
+				SignatureLength = (byte)PacketDecoder.protocolsMemory.ReadByte();
 				for(int i = 0; i < 6; i++)
 				{
 					Signature[i] = (byte)PacketDecoder.protocolsMemory.ReadByte();

@@ -2226,7 +2226,7 @@ namespace datatables
             m_work1.Append(iprotocol.Description + ",");
             m_work1.Append(iprotocol.Checksum.ToString() + ",");
             m_work1.Append(iprotocol.ByteOrder.ToString() + ",");
-            m_work1.Append(iprotocol.FieldCount.ToString() + ",");
+            m_work1.Append(iprotocol.SignatureLength.ToString() + ",");
             for (int y = 0; y < 6; ++y)
             {
                 m_work1.Append(iprotocol.Signature[y].ToString() + ",");
@@ -2483,7 +2483,7 @@ namespace datatables
             protocol.Description = nextitem(ref work, ref holder, ref position);
             protocol.Checksum = Int32.Parse(nextitem(ref work, ref holder, ref position));
             protocol.ByteOrder = (Byte)(Int32.Parse(nextitem(ref work, ref holder, ref position)));
-            protocol.FieldCount = (Byte)(Int32.Parse(nextitem(ref work, ref holder, ref position)));
+            protocol.SignatureLength = (Byte)(Int32.Parse(nextitem(ref work, ref holder, ref position)));
             for (int y = 0; y < 6; ++y)
             {
                 protocol.Signature[y] = (Byte)(Int32.Parse(nextitem(ref work, ref holder, ref position)));
