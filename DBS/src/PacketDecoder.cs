@@ -72,8 +72,8 @@ namespace DBS
 			PatternBytes = new byte[10];
 			nameBuffer = new byte[20];
 			BaseTime = new DateTime(1970, 1, 1);
-			LinkTypeOne = "ETHER";
-			LinkTypeOneFive = "WLAN";
+			LinkType1Name = "ETHER";
+			LinkType105Name = "WLAN";
 			PppTypeName = "ETHER";
 			IpTypeName = "UDP";
 			IpAltName = "TCP";
@@ -198,8 +198,8 @@ namespace DBS
 		public static string IpTypeName;
 		public static string IpAltName;
 		public static string VlanTypeName;
-		public static string LinkTypeOne;
-		public static string LinkTypeOneFive;
+		public static string LinkType1Name;
+		public static string LinkType105Name;
 		public static string PppTypeName;
 		public static string ArpTypeName;
 		public static string UdpTypeName;
@@ -251,11 +251,11 @@ namespace DBS
 					Header.LinkType = reader.ReadInt32();
 					if(Header.LinkType == 1)
 					{
-						ProtocolName = LinkTypeOne;
+						ProtocolName = LinkType1Name;
 					}
 					else if(Header.LinkType == 105)
 					{
-						ProtocolName = LinkTypeOneFive;
+						ProtocolName = LinkType105Name;
 					}
 					position = 24L;
 				}
@@ -1007,7 +1007,7 @@ namespace DBS
 						alternateKey.Append(Record.Fields [ActiveFields].Parts [0].ToString());
 					}
 				}
-				else if(Record.Fields [ActiveFields].Name == LinkTypeOne && Record.Fields [ActiveFields].Value < 1536)
+				else if(Record.Fields [ActiveFields].Name == LinkType1Name && Record.Fields [ActiveFields].Value < 1536)
 				{
 					if(RecordData [14] == 255 && RecordData [15] == 255)
 					{
