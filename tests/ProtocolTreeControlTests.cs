@@ -182,8 +182,7 @@ namespace Tests
                 Assert.Equal(0, rows[0].Depth);
                 Assert.Equal(1, rows[0].PathIndices[0]);
 
-                // a field of a nested record: depth 1, path through the record's field
-                control.filterForm.FieldTree.SelectedNode = fields[3];
+                // a field of a nested record: depth 1, path through the record's field; its box ticked while another field stays selected
                 fields[3].Checked = true;
                 Assert.Equal(new[] { "SIZE", "D" }, new[] { rows[1].FieldNameLabel.Text, rows[1].ModeButton.Text });
                 Assert.Equal(1, rows[1].Depth);

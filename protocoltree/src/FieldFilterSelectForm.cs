@@ -100,6 +100,7 @@ namespace protocoltree
 		{
 			filteritemform.FilterItemControl item;
 			int index;
+			FieldTree.SelectedNode = e.Node;
 			index = (int)currentItemIndex;
 			item = ((filteritemform.FilterItemControl[])filterItems)[index];
 			if (FieldTree.SelectedNode.Checked)
